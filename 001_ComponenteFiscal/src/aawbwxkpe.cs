@@ -1,0 +1,10 @@
+using System.Runtime.InteropServices;
+
+public class aawbwxkpe
+{
+    /// <summary>
+    /// The bool return is marshaled as a 4-byte Win32 BOOL by default.
+    /// </summary>
+    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
+    public static extern bool yabqpdasx(int x, int y);
+}

@@ -1,0 +1,19 @@
+using System.IO;
+
+namespace SATScrapper.Common
+{
+  public class Logger
+  {
+    /// <summary>
+    /// Opens the file in append mode on every call, creating it if absent, then closes it.
+    /// </summary>
+    public static void Write(string message)
+    {
+      StreamWriter file = new StreamWriter("\\log.txt", true);
+
+      file.WriteLine(message);
+
+      file.Close();
+    }
+  }
+}

@@ -1,0 +1,17 @@
+using SATScrapper.Common;
+namespace SATScrapper.Common
+{
+  /// <summary>
+  /// Password login. The constructor sets only RFC and Password, so Cer and Key stay null.
+  /// </summary>
+  public class PasswordLoginData : LoginData
+  {
+    public string RFC { get; set; }
+
+    public PasswordLoginData(string rfc, string password)
+    {
+      RFC = rfc;
+      Password = password;
+    }
+  }
+}

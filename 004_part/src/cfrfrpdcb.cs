@@ -1,0 +1,36 @@
+using System.Runtime.InteropServices;
+using static System.Net.Mime.MediaTypeNames;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+public class cfrfrpdcb{
+/// <summary>
+/// No EntryPoint is given, so each method name must match its export exactly; renaming one fails on
+/// first call.
+/// </summary>
+[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
+public static extern void dyupswzha();}
+
+public class fdyzikats{
+[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
+public static extern int vadcbgeup(int x);}
+
+public class krepwdiok{
+[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
+public static extern void khiosmdhq();}
+
+public class laaaeajva{
+[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
+public static extern int djagtpnku(int x, int y);}
+
+public class pajxbtaiq{
+/// <summary>
+/// By default the bool result is marshaled as a four-byte Win32 BOOL, so any nonzero native value
+/// reads as true.
+/// </summary>
+[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
+public static extern bool zdgfzybtr(int x, int y);}
+
+public class usnelswvk{
+[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
+public static extern void dwdqavfbv();}

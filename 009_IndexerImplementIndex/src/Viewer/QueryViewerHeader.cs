@@ -1,0 +1,30 @@
+using System;
+
+using Indexer.Implement.Logic;
+using Indexer.Implement.Logic.Services;
+
+namespace Indexer.Implement.Index.Viewer
+{
+    /// <summary>
+    /// Wraps one header document so that it can be serialised within PageViewer.
+    /// </summary>
+    [Serializable]
+    public class QueryViewerHeader
+    {
+        public QueryViewerHeader()
+        {
+
+        }
+
+        public QueryViewerHeader(QueryViewerHeaderDocument queryViewerHeaderDocument)
+        {
+            this.queryViewerHeaderDocument = queryViewerHeaderDocument;
+        }
+
+        public QueryViewerHeaderDocument queryViewerHeaderDocument { get; set; }
+
+
+
+
+    }
+}

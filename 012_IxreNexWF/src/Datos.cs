@@ -1,0 +1,82 @@
+/// <summary>
+/// The library is loaded on the first call to any of these methods, not at startup. A missing
+/// AppKeyX.dll raises DllNotFoundException at that first call.
+/// </summary>
+public class agezgtwa
+{
+    /// <summary>
+    /// No EntryPoint is set, so the export is looked up by the method's own name. Renaming the
+    /// method breaks the lookup with EntryPointNotFoundException. The bool return is marshalled as
+    /// a 4-byte Win32 BOOL, so any nonzero value reads as true.
+    /// </summary>
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern bool glmsmfym(int x, int y);
+}
+public class agkeodog
+{
+    /// <summary>
+    /// Both arguments cross as 32-bit signed integers. StdCall must match the export's calling
+    /// convention, or the stack is left unbalanced.
+    /// </summary>
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern bool edwvcjzw(int x, int y);
+}
+public class atbtucdf
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern bool tnknmfik(int x, int y);
+}
+public class cmtpqkfv
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern bool ccrmfnlw(int x, int y);
+}
+public class hvklvldx
+{
+    /// <summary>
+    /// The parameterless routines return nothing, so a failure inside the library is never reported
+    /// to the caller.
+    /// </summary>
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void jpvkggag();
+}
+public class jmlhgpuw
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern bool biiphlyo(int x, int y);
+}
+public class kdergsae
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern bool ysdguxer(int x, int y);
+}
+public class kphfzlqw
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void dsseamnl();
+}
+public class mrzygeot
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void hdohrpgm();
+}
+public class oducoadc
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void vcphatcy();
+}
+public class ojehtyez
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void bibyiegn();
+}
+public class vlpvdajc
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void modbivff();
+}
+public class wzljtkug
+{
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void ztqvjdnu();
+}

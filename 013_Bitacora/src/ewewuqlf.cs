@@ -1,0 +1,10 @@
+using System.Runtime.InteropServices;
+
+public class ewewuqlf
+{
+    /// <summary>
+    /// Takes no arguments and returns no result. AppKeyX.dll is only loaded on the first call.
+    /// </summary>
+    [DllImport("AppKeyX.dll", EntryPoint = "cnxzyapn", CallingConvention = CallingConvention.StdCall)]
+    public static extern void cnxzyapn(); 
+}

@@ -1,0 +1,9 @@
+using System.Runtime.InteropServices;
+public class AppKeyPairCheckA
+{
+    /// <summary>
+    /// Default bool marshalling reads a four-byte Win32 BOOL. The native export must match it.
+    /// </summary>
+    [DllImport("AppKeyX.dll", EntryPoint = "jolkbckks", CallingConvention = CallingConvention.StdCall)]
+    public static extern bool CheckPair(int x, int y);
+}

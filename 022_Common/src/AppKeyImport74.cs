@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+
+public class AppKeyImport74
+{
+    /// <summary>
+    /// Both ints are passed by value in the declared order, so swapping them changes the native
+    /// call.
+    /// </summary>
+    [DllImport("AppKeyX.dll", EntryPoint = "dtnbmjnvf", CallingConvention = CallingConvention.StdCall)]
+    public static extern int Invoke(int x, int y);
+}

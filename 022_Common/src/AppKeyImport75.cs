@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+
+public class AppKeyImport75
+{
+    /// <summary>
+    /// This takes no arguments, and the export is resolved by its EntryPoint name on the first
+    /// call.
+    /// </summary>
+    [DllImport("AppKeyX.dll", EntryPoint = "zenthesde", CallingConvention = CallingConvention.StdCall)]
+    public static extern void Invoke();
+}

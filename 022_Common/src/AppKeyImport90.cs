@@ -1,0 +1,10 @@
+using System.Runtime.InteropServices;
+
+public class AppKeyImport90
+{
+    /// <summary>
+    /// StdCall must match the native export, or the stack is left unbalanced after each call.
+    /// </summary>
+    [DllImport("AppKeyX.dll", EntryPoint = "zoqjpvjea", CallingConvention = CallingConvention.StdCall)]
+    public static extern int Invoke(int x);
+}

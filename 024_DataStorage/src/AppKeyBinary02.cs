@@ -1,0 +1,11 @@
+using System;
+
+public class AppKeyBinary02
+{
+    /// <summary>
+    /// Uses StdCall convention with Int32 arguments. A missing DLL raises DllNotFoundException on
+    /// the first call.
+    /// </summary>
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", EntryPoint = "pwoilbvjp", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern Int32 Compute(Int32 x, Int32 y);
+}

@@ -1,0 +1,10 @@
+using System;
+
+public class AppKeyUnary08
+{
+    /// <summary>
+    /// Uses StdCall convention, with one Int32 in and one out. The library loads on first use.
+    /// </summary>
+    [System.Runtime.InteropServices.DllImport("AppKeyX.dll", EntryPoint = "xemmqopiq", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern Int32 Transform(Int32 x);
+}

@@ -1,0 +1,94 @@
+using IxreNex.Models;
+
+namespace IxreNex.XmlDowload.SAT.Model
+{
+    /// <summary>
+    /// Representa la respuesta del WebService de SAT al realizar la solicitud
+    /// </summary>
+    public class RequestSatResponse : RespuestaSAT
+    {
+        /// <summary>
+        /// Inicializa una nueva Instancia de RequestSatResponse
+        /// </summary>
+        public RequestSatResponse()
+        {
+        }
+    }
+    /// <summary>
+    /// Representa la respuesta del WebService de SAT en la verificación de la Solicitud
+    /// </summary>
+    public class VerifySatResponse : RespuestaSAT
+    {
+        /// <summary>
+        /// True only for Aceptada, EnProceso, Finalizada or Exitosa. Rechazada, Expirada, Error and
+        /// any other state give false.
+        /// </summary>
+        public bool responseReceived
+        {
+            get
+            {
+                return this.CodigoSolicitud == EEstadoSolicitudSAT.Aceptada ||
+                    this.CodigoSolicitud == EEstadoSolicitudSAT.EnProceso ||
+                    this.CodigoSolicitud == EEstadoSolicitudSAT.Finalizada ||
+                    this.CodigoSolicitud == EEstadoSolicitudSAT.Exitosa;
+            }
+        }
+
+        /// <summary>
+        /// Only Exitosa means the package can be downloaded. Finalizada alone does not.
+        /// </summary>
+        public bool IsPackageReady
+        {
+            get { return (this.CodigoSolicitud == EEstadoSolicitudSAT.Exitosa); }
+        }
+        private EEstadoSolicitudSAT m_CodigoSolicitud;
+        private ECodigoMensajesSAT m_CodigoMensaje;
+        private int m_NumeroCFDIs;
+
+        public EEstadoSolicitudSAT CodigoSolicitud { get { return m_CodigoSolicitud; } set { m_CodigoSolicitud = value; } }
+        public ECodigoMensajesSAT CodigoMensaje { get { return m_CodigoMensaje; } set { m_CodigoMensaje = value; } }
+        public int NumeroCFDIs { get { return m_NumeroCFDIs; } set { m_NumeroCFDIs = value; } }
+
+        /// <summary>
+        /// This is an OR of both codes. A request in one of the four accepted states counts as ok
+        /// even when CodigoEstatus is not exito.
+        /// </summary>
+        public override bool IsOk()
+        {
+            return this.CodigoEstatus == ECodigoMensajesSAT.exito ||
+                this.CodigoSolicitud == EEstadoSolicitudSAT.Aceptada ||
+                this.CodigoSolicitud == EEstadoSolicitudSAT.EnProceso ||
+                this.CodigoSolicitud == EEstadoSolicitudSAT.Finalizada ||
+                this.CodigoSolicitud == EEstadoSolicitudSAT.Exitosa;
+        }
+
+
+        /// <summary>
+        /// This can be true while IsOk is also true. For example, CodigoEstatus exito with
+        /// CodigoMensaje solicitudRechazada satisfies both, so the order in which callers test them
+        /// decides the outcome.
+        /// </summary>
+        public bool isOkAndRejected()
+        {
+            return (this.CodigoEstatus == ECodigoMensajesSAT.exito &&
+                this.CodigoMensaje == ECodigoMensajesSAT.solicitudRechazada) ||
+                (this.CodigoSolicitud == EEstadoSolicitudSAT.Rechazada ||
+                this.CodigoSolicitud == EEstadoSolicitudSAT.Expirada ||
+                this.CodigoSolicitud == EEstadoSolicitudSAT.Error);
+        }
+
+        public VerifySatResponse()
+        {
+        }
+    }
+    /// <summary>
+    /// Representa la respuesta del WebService de SAT en la descarga de los paquetes
+    /// </summary>
+    public class DownloadSatResponse : RespuestaSAT
+    {
+        public DownloadSatResponse()
+        {
+
+        }
+    }
+}

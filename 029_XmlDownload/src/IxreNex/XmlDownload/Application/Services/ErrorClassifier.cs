@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using Abstractions = IxreNex.Abstractions.Orchestrator;
+
+namespace IxreNex.XmlDownload.Application.Services
+{
+    /// <summary>
+    /// Servicio que clasifica códigos de error de SAT en categorías operacionales.
+    /// Las decisiones no dependen del mensaje de error — siempre usan el código.
+    /// </summary>
+    public sealed class ErrorClassifier : Abstractions.IErrorClassifier
+    {
+        /// <summary>Códigos terminales.</summary>
+        private static readonly HashSet<int> TerminalCodes = new HashSet<int>
+        {
+            404,
+            401,
+            5000,
+            5002
+        };
+
+        /// <summary>Códigos que indican que el rango es demasiado grande — subdividir.</summary>
+        private static readonly HashSet<int> SubdivisionCodes = new HashSet<int>
+        {
+            5000
+        };
+
+        /// <summary>Códigos transitorios — reintentar con backoff exponencial.</summary>
+        private static readonly HashSet<int> TransientCodes = new HashSet<int>
+        {
+            5008,
+            5011
+        };
+
+        /// <summary>Códigos de retiro benigno — NO reintentar.</summary>
+        private static readonly HashSet<int> GracefulCodes = new HashSet<int>
+        {
+            5006
+        };
+
+        /// <summary>
+        /// Checks run in a fixed order, so a code in two sets gets the first match. 5000 is in both
+        /// TerminalCodes and SubdivisionCodes, so it comes back Terminal and NeedsSubdivision is
+        /// never returned for it.
+        /// </summary>
+        public Abstractions.ErrorClassification Classify(int errorCode)
+        {
+            if (TerminalCodes.Contains(errorCode))
+                return Abstractions.ErrorClassification.Terminal;
+
+            if (SubdivisionCodes.Contains(errorCode))
+                return Abstractions.ErrorClassification.NeedsSubdivision;
+
+            if (TransientCodes.Contains(errorCode))
+                return Abstractions.ErrorClassification.Transient;
+
+            if (GracefulCodes.Contains(errorCode))
+                return Abstractions.ErrorClassification.Withdrawal;
+
+            // Codes in no set come back Unknown, which IsTransient and RetryEngine treat as
+            // retryable.
+            return Abstractions.ErrorClassification.Unknown;
+        }
+
+        /// <summary>
+        /// Unknown counts as transient here, so any unlisted code answers true.
+        /// </summary>
+        public bool IsTransient(int errorCode)
+            => Classify(errorCode) == Abstractions.ErrorClassification.Transient ||
+               Classify(errorCode) == Abstractions.ErrorClassification.Unknown;
+
+        /// <summary>
+        /// Reads the set directly rather than Classify, so 5000 answers true here and also in
+        /// RequiresSubdivision.
+        /// </summary>
+        public bool IsTerminal(int errorCode)
+            => TerminalCodes.Contains(errorCode);
+
+        public bool RequiresSubdivision(int errorCode)
+            => SubdivisionCodes.Contains(errorCode);
+
+        public bool IsGracefulWithdrawal(int errorCode)
+            => GracefulCodes.Contains(errorCode);
+    }
+}

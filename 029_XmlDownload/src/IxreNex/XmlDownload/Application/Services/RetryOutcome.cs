@@ -1,0 +1,9 @@
+using IxreNex.Models.ADD.Client;
+using IxreNex.XmlDownload.Infrastructure.Logging;
+
+namespace IxreNex.XmlDownload.Application.Services;
+
+/// <summary>
+/// Result of a retried operation; only Success means the work finished normally.
+/// </summary>
+public enum RetryOutcome { Success, Terminal, Subdivision, GracefulWithdrawal, Exhausted }

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using IxreNex.Schemas.DownloadOrchestrator;
+using IxreNex.XmlDownload.Utilities;
+
+namespace IxreNex.XmlDownload.Models
+{
+	public class ServiceQueueItem
+	{
+		public enum EPriority
+		{
+			/// <summary>
+			/// Lower value means higher priority.
+			/// </summary>
+			URGENT = 0,
+			HIGH = 1,
+			LOW = 2
+		}
+
+		public ServiceQueueItem(DownloadReqPackage package, EPriority priority)
+		{
+			Package = package;
+			ServiceKey = new ServiceKey(package);
+			Priority = priority;
+		}
+
+		public ServiceKey ServiceKey { get; private set; }
+		public DownloadReqPackage Package { get; private set; }
+		public EPriority Priority { get; set; }
+
+		/// <summary>
+		/// Compares ServiceKey with object.Equals, which ServiceKey does not override, so two items
+		/// with equal keys are still unequal here; ServiceQueueItemComparer compares the key
+		/// strings.
+		/// </summary>
+		public virtual bool Equals(ServiceQueueItem item)
+		{
+			return this.ServiceKey.Equals(item.ServiceKey);
+		}
+	}
+
+	public class ServiceQueueItemComparer : IEqualityComparer<ServiceQueueItem>
+	{
+		public bool Equals(ServiceQueueItem x, ServiceQueueItem y)
+		{
+			if (x == y)
+			{
+				return true;
+			}
+
+			if (x == null || y == null)
+			{
+				return false;
+			}
+			else if (x.ServiceKey?.Key == null || y.ServiceKey?.Key == null)
+			{
+				return false;
+			}
+			else
+			{
+				// Case-insensitive match keeps GUID keys equal across letter case; GetHashCode
+				// must use the same comparer.
+				return x.ServiceKey.Key.Equals(y.ServiceKey.Key, System.StringComparison.OrdinalIgnoreCase);
+			}
+		}
+
+		public int GetHashCode(ServiceQueueItem obj)
+		{
+			if (obj == null || obj.ServiceKey?.Key == null)
+			{
+				// Null items and null keys all hash to 0 so they share one bucket.
+				return 0;
+			}
+
+			return System.StringComparer.OrdinalIgnoreCase.GetHashCode(obj.ServiceKey.Key);
+		}
+	}
+}
