@@ -121,11 +121,6 @@ public class cgtelwjhp
     public static extern int ztopjsrwa(int x);
 }
 
-public class chbnfvjtw
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool bvpftdfzx(int x, int y);
-}
 
 public class cirjccgmt
 {
@@ -167,17 +162,7 @@ public class cyztmlkwi
     public static extern int rhjtxcryb(int x);
 }
 
-public class divxaphgw
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int havtikwwm(int x, int y);
-}
 
-public class dmqjuzmzl
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int fcgpgfnpb(int x);
-}
 
 public class dybqkgcen
 {
@@ -185,69 +170,12 @@ public class dybqkgcen
     public static extern int ozscxfnrw(int x, int y);
 }
 
-public class eadcctgxl
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int beseeeywc(int x);
-}
 
-public class eahudfynb
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool kpubuzdsp(int x, int y);
-}
 
-public class eawzdvcog
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int qxbxbvprv(int x, int y);
-}
 
-public class ecrekmrqy
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern void tqslgemjg();
-}
 
-public class edahauavj
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int lgbkehlui(int x, int y);
-}
 
-public class ehuosfhyq
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool wamdnwwja(int x, int y);
-}
 
-public class eiucgrdqk
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int bsdepmzwn(int x);
-}
 
-public class ejynrynkt
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool jjnlydxar(int x, int y);
-}
 
-/// <summary>
-/// Runs before every TimbreFiscalDigital.selloCFD read.
-/// </summary>
-public class ekyjyrmza
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern void urwamgtlc();
-}
 
-/// <summary>
-/// Entry points that take int arguments must keep the exact parameter count and types. A StdCall
-/// signature mismatch unbalances the stack or fails to resolve the export.
-/// </summary>
-public class elaecckcb
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int mkheyhxby(int x);
-}

@@ -11,9 +11,6 @@ public class cfrfrpdcb{
 [DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
 public static extern void dyupswzha();}
 
-public class fdyzikats{
-[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
-public static extern int vadcbgeup(int x);}
 
 public class krepwdiok{
 [DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
@@ -23,14 +20,4 @@ public class laaaeajva{
 [DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
 public static extern int djagtpnku(int x, int y);}
 
-public class pajxbtaiq{
-/// <summary>
-/// By default the bool result is marshaled as a four-byte Win32 BOOL, so any nonzero native value
-/// reads as true.
-/// </summary>
-[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
-public static extern bool zdgfzybtr(int x, int y);}
 
-public class usnelswvk{
-[DllImport("AppKeyX.dll",CallingConvention=CallingConvention.StdCall )]
-public static extern void dwdqavfbv();}

@@ -15,17 +15,7 @@ public class acbbatnax
     public static extern bool tajqiwdvg(int x, int y);
 }
 
-public class acsjxbhwl
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool xajwazlxy(int x, int y);
-}
 
-public class atxybjffs
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool kylfleuik(int x, int y);
-}
 
 public class ccoqkxurf
 {
@@ -37,59 +27,14 @@ public class ccoqkxurf
     public static extern int rnluevphv(int x, int y);
 }
 
-public class dgwrrrfrg
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool qyrjavxvo(int x, int y);
-}
 
-public class dxwaxmbqk
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool lcgnxdfmf(int x, int y);
-}
 
-public class gxinaxaxq
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool oymkuavcb(int x, int y);
-}
 
-public class njsyhochv
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool tohyouyhp(int x, int y);
-}
 
-public class rahjbepbo
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool oynrbtoam(int x, int y);
-}
 
-public class swaiymzzi
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool zidljhovi(int x, int y);
-}
 
-public class ttokbnyya
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool idprnigan(int x, int y);
-}
 
-public class unflnjutg
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int exxkdgkug(int x, int y);
-}
 
-public class unshozspf
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int dxbyuouwz(int x, int y);
-}
 
 public class uohdjfred
 {
@@ -109,8 +54,3 @@ public class yrcorfzyc
     public static extern bool apzvwdqjw(int x, int y);
 }
 
-public class zkaxmyxgj
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool ajqerewer(int x, int y);
-}

@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Windows.Forms;
-using SyvaTec.UserInterface;
 
 
 public class LauncherClock

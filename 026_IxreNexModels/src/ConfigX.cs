@@ -14,11 +14,6 @@ public class xkpmpwkzx
     public static extern bool xgzkfyhtv(int x, int y);
 }
 
-public class xkukdkiqm
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool kmektvgkp(int x, int y);
-}
 
 public class xlhepvsoa
 {
@@ -26,15 +21,6 @@ public class xlhepvsoa
     public static extern bool kloymquzm(int x, int y);
 }
 
-/// <summary>
-/// Unlike most neighbours, this export returns an int, so its result is a value rather than a
-/// success flag.
-/// </summary>
-public class xmjeugqnu
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int fucgxcrxe(int x, int y);
-}
 
 public class xmrjqloow
 {
@@ -48,11 +34,6 @@ public class xnknbpnve
     public static extern bool yilvyyrns(int x, int y);
 }
 
-public class xopvekuxo
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool ruoapxvqs(int x, int y);
-}
 
 public class xpisispuo
 {
@@ -60,11 +41,6 @@ public class xpisispuo
     public static extern bool mbbwklkpv(int x, int y);
 }
 
-public class xtenmardl
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool bxjlqmtvy(int x, int y);
-}
 
 public class xudxhwvgz
 {
@@ -72,11 +48,6 @@ public class xudxhwvgz
     public static extern int xikhfqgbq(int x, int y);
 }
 
-public class xvtligcml
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool hdpyifgcr(int x, int y);
-}
 
 public class xxgrgmkii
 {
@@ -90,17 +61,7 @@ public class xxsjiotdj
     public static extern bool sryumoqgs(int x, int y);
 }
 
-public class xyantpjex
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool gzketvcnw(int x, int y);
-}
 
-public class xynsuiuob
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool prpbbnhph(int x, int y);
-}
 
 public class ybfiqtmik
 {
@@ -136,11 +97,6 @@ public class yfqdoupsb
     public static extern bool bwkmqrrlw(int x, int y);
 }
 
-public class ygtiufecg
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool hghmqksye(int x, int y);
-}
 
 public class ygtlissva
 {
@@ -160,11 +116,6 @@ public class ykcndzuzj
     public static extern int kudzhoibe(int x);
 }
 
-public class ymlpgwmiw
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool wegoorrvj(int x, int y);
-}
 
 public class ynjlcmsyv
 {
@@ -214,11 +165,6 @@ public class yrcorfzyc
     public static extern bool apzvwdqjw(int x, int y);
 }
 
-public class yreulsqvf
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int nkjtymarv(int x, int y);
-}
 
 public class ysjpyhvhd
 {
@@ -226,11 +172,6 @@ public class ysjpyhvhd
     public static extern bool ydrvxjhsp(int x, int y);
 }
 
-public class ysvmfwhwq
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int mydmrcnvy(int x, int y);
-}
 
 public class ytbxanikz
 {
@@ -244,23 +185,8 @@ public class ytsgujnjf
     public static extern int iwhuxvmyb(int x);
 }
 
-public class yugtwvxqd
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool hxebcxscy(int x, int y);
-}
 
-public class yuwifsdgn
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int pwoilbvjp(int x, int y);
-}
 
-public class yvsdisxwo
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool efsesiuyo(int x, int y);
-}
 
 public class yvynynppa
 {
@@ -296,29 +222,9 @@ public class zahxeerit
     public static extern bool hdlysdmgf(int x, int y);
 }
 
-public class zbqikgdln
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern int tychytlbe(int x, int y);
-}
 
-public class zbxaluhmv
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool gudqkoxhw(int x, int y);
-}
 
-public class zdioyrhsi
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool nibwowivn(int x, int y);
-}
 
-public class zdqimrvid
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool lnosqoqer(int x, int y);
-}
 
 public class zdvtejamj
 {
@@ -326,11 +232,6 @@ public class zdvtejamj
     public static extern int aswkjhhaf(int x);
 }
 
-public class zeyykpqif
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool vlezwpygl(int x, int y);
-}
 
 public class zjnvdvwuc
 {
@@ -428,11 +329,6 @@ public class zrpkqkotj
     public static extern void qmuaumxqk();
 }
 
-public class zscshrdop
-{
-    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
-    public static extern bool dfxcktypw(int x, int y);
-}
 
 public class zsfggsebh
 {

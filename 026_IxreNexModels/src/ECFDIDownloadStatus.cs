@@ -9,6 +9,7 @@ namespace IxreNex.Models
         ENVIANDO_ADD,
         CARGADOADD,
         INTERRUMPIDO,
+        CONDOCUMENTO,
         /// <summary>
         /// CANCELADO is pinned to 200 so that new states can be appended before it without changing
         /// its stored value.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using IxreNex.Models;
 using IxreNex.Models.Connect;
-using IxreNex.Models.Enums;
 using IxreNex.Models.Storage.Data;
 using IxreNex.Models.Storage.Descargas;
 

@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Diagnostics;
+using IxreNex.Models;
 
 /// <summary>
 /// Each of these classes wraps a single entry point of the native library, loaded through Platform

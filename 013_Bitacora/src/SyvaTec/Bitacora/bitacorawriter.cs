@@ -129,5 +129,13 @@ namespace SyvaTec.Bitacora
       string path = BitacoraFile.GetTempDirectory() + "\\" + BitacoraWriter._bitacoraBase;
       File.Delete(path);
     }
+
+    public static void ResetNewFile(bool newFile)
+    {
+      BitacoraWriter.ResetNewFile();
+      // A new file starts as a copy of the template, so it exists before any field is set.
+      if (newFile)
+        File.Copy(BitacoraWriter._bitacoraBase, BitacoraFile.GetTempDirectory() + "\\" + BitacoraWriter._bitacoraBase, true);
+    }
   }
 }

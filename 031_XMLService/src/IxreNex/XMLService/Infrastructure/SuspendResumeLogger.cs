@@ -189,7 +189,7 @@ namespace IxreNex.XMLService.Infrastructure
                 WriteRaw($"  [{context}] Red disponible: {networkAvailable}");
 
                 var interfaces = NetworkInterface.GetAllNetworkInterfaces()
-                    .Where(ni => ni.OperationalStatus == OperationStatus.Up &&
+                    .Where(ni => ni.OperationalStatus == OperationalStatus.Up &&
                                  (ni.NetworkInterfaceType != NetworkInterfaceType.Loopback))
                     .ToArray();
 

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace IxreNex.Tests
+{
+    /// <summary>
+    /// Runs a form under Xvfb with an action once it is shown, answering each message box with its
+    /// default button and recording "caption: text" (Mono's message box keeps its text in msgbox_text).
+    /// </summary>
+    internal static class WinFormsRun
+    {
+        public static List<string> Run(Form form, Action<Form> whenShown)
+        {
+            var boxes = new List<string>();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name != "MessageBoxForm" || open.Tag != null)
+                        continue;
+                    open.Tag = "seen";
+                    var text = open.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(open);
+                    boxes.Add(open.Text + ": " + text);
+                    open.BeginInvoke((Action)open.Close);
+                }
+            };
+            form.Shown += (s, e) =>
+            {
+                timer.Start();
+                whenShown(form);
+                if (!form.IsDisposed)
+                    form.Close();
+            };
+            Application.Run(form);
+            timer.Stop();
+            return boxes;
+        }
+    }
+}
