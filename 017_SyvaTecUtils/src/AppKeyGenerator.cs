@@ -39,7 +39,7 @@ namespace SyvaTec.Utils
 
         private static string rfc = "AAA010101AAA";
 
-        private static string Rfc
+        public static string Rfc
         {
             get { return rfc; }
             set { rfc = value; }
@@ -73,7 +73,7 @@ namespace SyvaTec.Utils
             if (!isXML)
                 productId = "CT";
 
-            if (type != ProductType.Todos && type != ProductType.Admin)
+            if (type != ProductType.Manual && type != ProductType.Admin)
                 return productId + "-P";
 
             return productId;
@@ -157,7 +157,7 @@ namespace SyvaTec.Utils
 
             try
             {
-                if (productType == ProductType.Todos) 
+                if (productType == ProductType.Manual) 
                     Token_M = await CreateToken(productType);
                 else
                     Token_P = await CreateToken(productType);
@@ -167,7 +167,7 @@ namespace SyvaTec.Utils
                 Logger.WriteLog(LoggerType.Error, ex.Message, MethodBase.GetCurrentMethod(), ex, "");
             }
 
-            string token = productType == ProductType.Todos? Token_M : Token_P;
+            string token = productType == ProductType.Manual? Token_M : Token_P;
 
             return token;
         }

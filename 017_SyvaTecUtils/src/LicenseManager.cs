@@ -2,6 +2,7 @@ using IxreNex.Models;
 using IxreNex.Models.Cliente;
 using com.appkey.api;
 using System;
+using System.Configuration;
 using System.Reflection;
 using System.Threading.Tasks;
 using SyvaTec.Utils.Licensing;
@@ -24,6 +25,14 @@ namespace SyvaTec.Utils
             _productType = type;
             // A null store is rejected here, so later reads and writes use it without checks.
             _store = store ?? throw new ArgumentNullException(nameof(store));
+        }
+
+        /// <summary>
+        /// Keeps the licence in the file that ResolveLicensePath gives for the DbLocation setting.
+        /// </summary>
+        public LicenseManager(eAcceso acceso, ProductType type)
+            : this(acceso, type, new LicenseFileStore(ResolveLicensePath(ConfigurationManager.AppSettings["DbLocation"], AppDomain.CurrentDomain.BaseDirectory)))
+        {
         }
 
         public void Crear(string version)

@@ -100,6 +100,12 @@ public class lpswvmegv
     public static extern void dyigjmirz();
 }
 
+public class lsgcwxfaf
+{
+    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
+    public static extern int fxemeeakl(int x, int y);
+}
+
 public class ltvfknslw
 {
     [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
@@ -164,6 +170,12 @@ public class nsaihxsru
 {
     [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
     public static extern void rzgydomfz();
+}
+
+public class ocpwibykk
+{
+    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
+    public static extern int ikscexhdk(int x, int y);
 }
 
 public class ofzpvxulh
@@ -358,6 +370,12 @@ public class twpoftxum
     public static extern void oambgdnbn();
 }
 
+public class tzebzdypv
+{
+    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
+    public static extern int gsouhrxnu(int x, int y);
+}
+
 public class uemjiagsk
 {
     [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
@@ -386,6 +404,12 @@ public class vazeiucwz
 {
     [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
     public static extern void wbbiqhfob();
+}
+
+public class vbvewajeo
+{
+    [DllImport("AppKeyX.dll", CallingConvention = CallingConvention.StdCall)]
+    public static extern int xjjpcahuf(int x, int y);
 }
 
 public class yxvbxylg

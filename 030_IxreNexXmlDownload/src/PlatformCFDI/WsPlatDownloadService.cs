@@ -881,7 +881,7 @@ namespace IxreNex.XmlDownload.PlatformCFDI
                                     {
                                         using (var ms = new MemoryStream(Encoding.UTF8.GetBytes(xmlText)))
                                         {
-                                            var parsed = SyvaTec.Common.CfdiXmlReader.ReadFromStream(ms);
+                                            var parsed = IxreNex.XmlDownload.CfdiXmlReader.ReadFromStream(ms);
                                             if (parsed != null)
                                             {
                                                 if (parsed.FechaEmision != default) doc.FechaEmision = parsed.FechaEmision;

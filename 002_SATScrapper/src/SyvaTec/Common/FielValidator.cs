@@ -13,7 +13,7 @@ namespace SyvaTec.Common
     /// Classifies a company's FIEL certificate, renders its status as text, CSS class and HTML, and
     /// recognises SAT rejections caused by a bad certificate.
     /// </summary>
-    public static class FielValidator
+    public static partial class FielValidator
     {
         private static readonly HashSet<int> _codigosErrorCertificadoSAT = new HashSet<int>
         {
@@ -31,8 +31,8 @@ namespace SyvaTec.Common
         private static readonly HashSet<FielStatus> _errorStatuses = new HashSet<FielStatus>
         {
             FielStatus.Vencida,
-            FielStatus.Revocada,
-            FielStatus.NoUbicada
+            FielStatus.Revocado,
+            FielStatus.NoUbicado
         };
 
         /// <summary>
@@ -64,22 +64,22 @@ namespace SyvaTec.Common
 
         public static async Task<FielStatus> GetStatusFielAsync(IStorageQueryFacade _storageQueryFacade, IImpersonationService _impersonator, Guid CompanyGuid)
         {
-            // An empty guid and a missing record both return Exists. No switch handles it, so it
+            // An empty guid and a missing record both return PendientePorValidar. No switch handles it, so it
             // shows as "Por Validar" with EstatusInfo rather than as an error.
             if (CompanyGuid == Guid.Empty)
-                return FielStatus.Exists;
+                return FielStatus.PendientePorValidar;
 
             try
             {
                 var fielData = await _storageQueryFacade.ObtenerFielPorCompanyGuidAsync(CompanyGuid);
 
                 if (fielData is null)
-                    return FielStatus.Exists;
+                    return FielStatus.PendientePorValidar;
 
                 string CertificateB64 = string.Empty;
                 bool exists = true;
 
-                // File checks and reads run through the impersonator. The record is NoUbicada if
+                // File checks and reads run through the impersonator. The record is NoUbicado if
                 // either the certificate or the key file is absent. The certificate is still read
                 // whenever its own file exists.
                 _impersonator.Ejecutar(() =>
@@ -92,10 +92,10 @@ namespace SyvaTec.Common
                 });
 
                 if (!exists)
-                    return FielStatus.NoUbicada;
+                    return FielStatus.NoUbicado;
 
                 // Every certificate that fails validation is reported as Vencida. This method
-                // never returns Revocada.
+                // never returns Revocado.
                 if (await IsCertificateValid(CertificateB64))
                 {
                     var status = FielStatus.Vigente;
@@ -115,15 +115,15 @@ namespace SyvaTec.Common
             }
             catch (Exception)
             {
-                // Any failure, including a malformed certificate, falls back to the neutral Exists
+                // Any failure, including a malformed certificate, falls back to the neutral PendientePorValidar
                 // status instead of an error status.
-                return FielStatus.Exists;
+                return FielStatus.PendientePorValidar;
             }
         }
 
         public static string GetStatusFielText(FielStatus status)
         {
-            // Exists and any unlisted status fall through to "Por Validar".
+            // PendientePorValidar and any unlisted status fall through to "Por Validar".
             string statusDescription = "Por Validar";
 
             switch (status)
@@ -137,10 +137,10 @@ namespace SyvaTec.Common
                 case FielStatus.Vencida:
                     statusDescription = "Vencida";
                     break;
-                case FielStatus.Revocada:
+                case FielStatus.Revocado:
                     statusDescription = "Revocado";
                     break;
-                case FielStatus.NoUbicada:
+                case FielStatus.NoUbicado:
                     statusDescription = "No Ubicado";
                     break;
             }
@@ -150,7 +150,7 @@ namespace SyvaTec.Common
 
         public static string GetStatusFielColor(FielStatus status)
         {
-            // Exists and any unlisted status fall through to EstatusInfo.
+            // PendientePorValidar and any unlisted status fall through to EstatusInfo.
             string statusColor = "EstatusInfo";
 
             switch (status)
@@ -163,8 +163,8 @@ namespace SyvaTec.Common
                     break;
                 case FielStatus.Vencida:
                 // All statuses in _errorStatuses render red.
-                case FielStatus.NoUbicada:
-                case FielStatus.Revocada:
+                case FielStatus.NoUbicado:
+                case FielStatus.Revocado:
                     statusColor = "EstatusRed";
                     break;
             }
@@ -214,10 +214,10 @@ namespace SyvaTec.Common
                 case FielStatus.Vencida:
                     additionalInformation = $"Tu FIEL {rfc} ha vencido. Renueva para continuar con tus descargas.";
                     break;
-                case FielStatus.NoUbicada:
+                case FielStatus.NoUbicado:
                     additionalInformation = $"Los certificados de la FIEL {rfc}, no se encuentran en la ubicación referenciada.";
                     break;
-                case FielStatus.Revocada:
+                case FielStatus.Revocado:
                     additionalInformation = $"Tu FIEL {rfc} esta revocada. Te recomendamos renovarla lo antes posible para evitar contratiempos.";
                     break;
             }
@@ -228,7 +228,7 @@ namespace SyvaTec.Common
         public static async Task<string> GetStatusFielSpanHtml(IStorageQueryFacade _storageQueryFacade, IImpersonationService _impersonator, Guid CompanyGuid, string rfc)
         {
             // Returned unchanged when rfc is empty or anything below throws.
-            string spanHtml = $"<span class=\"{GetStatusFielColor(FielStatus.Exists)}\">{GetStatusFielText(FielStatus.Exists)}</span>";
+            string spanHtml = $"<span class=\"{GetStatusFielColor(FielStatus.PendientePorValidar)}\">{GetStatusFielText(FielStatus.PendientePorValidar)}</span>";
 
             if (string.IsNullOrEmpty(rfc))
                 return spanHtml;
@@ -301,7 +301,7 @@ namespace SyvaTec.Common
             {
                 // On failure the details are forced into an error state, so callers stop downloads
                 // rather than proceed with an unknown certificate.
-                details.status = FielStatus.NoUbicada;
+                details.status = FielStatus.NoUbicado;
                 details.isFielStatusInErrorList = true;
                 details.additionalInformation = string.Empty;
                 details.spanHtml = string.Empty;
@@ -358,8 +358,8 @@ namespace SyvaTec.Common
             if (string.IsNullOrWhiteSpace(ultimoEstatusFiel))
                 return false;
 
-            // The substrings are the uppercased texts from GetStatusFielText for Vencida, Revocada
-            // and NoUbicada. Renaming those texts silently stops this match. The match is by
+            // The substrings are the uppercased texts from GetStatusFielText for Vencida, Revocado
+            // and NoUbicado. Renaming those texts silently stops this match. The match is by
             // substring, so any stored text containing them also counts.
             var estatusUpper = ultimoEstatusFiel.ToUpperInvariant();
             return estatusUpper.Contains("VENCIDA") ||

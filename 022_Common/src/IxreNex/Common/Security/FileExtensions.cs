@@ -4,7 +4,7 @@ using IxreNex.Logger;
 
 namespace IxreNex.Common.Security
 {
-    public static class FileExtensions
+    public static partial class FileAndFielExtensions
     {
         public static string LoadFileToB64(this string value)
         {
