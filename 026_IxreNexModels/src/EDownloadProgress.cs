@@ -13,6 +13,10 @@ namespace IxreNex.Models
         ERROR = 90,
         METADATA_ERROR,
         METADATA_SCRAPPING_ERROR,
-        CANCELADO = 200
+        CANCELADO = 200,
+        /// <summary>
+        /// What the storage reads back for a progress text it cannot parse.
+        /// </summary>
+        DownloadId
     }
 }

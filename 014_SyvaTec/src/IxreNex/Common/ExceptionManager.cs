@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using SyvaTec.Utils;
 
 namespace IxreNex.Common
 {

@@ -42,6 +42,20 @@ namespace IxreNex.Common.Logging
         /// INFRA is the only level whose interface call takes a channel but no taxpayer or package.
         /// </summary>
         INFRA = 9,     // [INFRA]   — Evento de infraestructura
+
+        // Niveles de los mensajes libres (Scraping, WsPlat, WsSat); cada nombre que usan los
+        // llamadores tiene su valor, con los alias en mayúsculas o largos apuntando al mismo.
+        Debug = 10,
+        Info = 11,
+        Warn = 12,
+        Success = 13,
+        WSSAT = 14,
+        DEBUG = Debug,
+        INFO = Info,
+        Information = Info,
+        WARN = Warn,
+        Warning = Warn,
+        Error = ERROR,
     }
 
     /// <summary>

@@ -5,10 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using IxreNex.Common.Logging;
-using IxreNex.Configuration.ServiceDependencies;
 using IxreNex.DataStorage.Application.DTOs;
-using IxreNex.DataStorage.CreationScripts;
-using IxreNex.DataStorage.Repositories;
 using IxreNex.Models;
 using IxreNex.Models.ADD;
 using IxreNex.Models.Storage.Data;
@@ -119,7 +116,7 @@ namespace IxreNex.DataStorage.Application
                 // ── CASO 1: DSLID ya vinculado en Storage ────────────
                 if (dslidsYaVinculados.Contains(addDslid))
                 {
-                    resultado.Action = ReconciliationAction.YaVinculada;
+                    resultado.Action = ReconciliationAction.AlreadyLinked;
                     yaVinculadas++;
                     resultados.Add(resultado);
                     continue;
@@ -129,7 +126,7 @@ namespace IxreNex.DataStorage.Application
                 if (!storageSinDslidPorRfc.TryGetValue(addRfc, out var candidatosPorRfc))
                 {
                     // No hay empresa local con este RFC → Nueva
-                    resultado.Action = ReconciliationAction.Nueva;
+                    resultado.Action = ReconciliationAction.CreateNew;
                     nuevas++;
                     resultados.Add(resultado);
                     continue;
@@ -149,7 +146,7 @@ namespace IxreNex.DataStorage.Application
                     // ✅ Match 1:1 en RFC + Nombre → seguro para auto-link
                     var empresa = candidatosPorNombre[0];
 
-                    resultado.Action = ReconciliationAction.ReLinked;
+                    resultado.Action = ReconciliationAction.AutoLinked;
                     resultado.MatchedCompanyGuid = empresa.CompanyGuid;
                     resultado.MatchReason = $"RFC+Nombre 1:1 — '{addCompany.Name}'";
                     autoLinked++;
@@ -164,7 +161,7 @@ namespace IxreNex.DataStorage.Application
                 else if (candidatosPorNombre.Count > 1)
                 {
                     // Múltiples Storage con mismo RFC + mismo Nombre
-                    resultado.Action = ReconciliationAction.PendienteRevisionManual;
+                    resultado.Action = ReconciliationAction.PendingManualLink;
                     resultado.MatchReason = $"RFC+Nombre N:N — {candidatosPorNombre.Count} locales con mismo nombre";
                     resultado.ManualCandidates = BuildCandidates(candidatosPorNombre, addCompany);
                     pendingManual++;
@@ -176,7 +173,7 @@ namespace IxreNex.DataStorage.Application
                 else
                 {
                     // RFC match pero nombre NO coincide → múltiples candidatos
-                    resultado.Action = ReconciliationAction.PendienteRevisionManual;
+                    resultado.Action = ReconciliationAction.PendingManualLink;
                     resultado.MatchReason = $"RFC coincide, Nombre difiere — candidatos: {candidatosPorRfc.Count}";
                     // The candidates here come from the whole RFC bucket, not from the
                     // name-filtered list, which is empty in this branch.
@@ -240,7 +237,7 @@ namespace IxreNex.DataStorage.Application
         {
             // This filter also covers entries that were added and later had their Action changed
             // elsewhere.
-            return _pendingManualLinks.Where(r => r.Action == ReconciliationAction.PendienteRevisionManual).ToList();
+            return _pendingManualLinks.Where(r => r.Action == ReconciliationAction.PendingManualLink).ToList();
         }
 
         // ── Métodos privados de soporte ──────────────────────────────────────
@@ -260,7 +257,7 @@ namespace IxreNex.DataStorage.Application
             empresa.DSLID = newDslid;
             // The company row is written before the ADDList entry. If the second write fails, the
             // company keeps its new DSLID and no registry entry exists. A later reconciliation
-            // then reports it as YaVinculada and does not retry the registry write.
+            // then reports it as AlreadyLinked and does not retry the registry write.
             await _storageFacade.ActualizarEmpresaAsync(empresa, ct);
 
             // 2. Insertar/ACTUALIZAR registro en ADDList para evitar re-descarga

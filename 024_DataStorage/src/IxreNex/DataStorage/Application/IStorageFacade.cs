@@ -121,6 +121,11 @@ namespace IxreNex.DataStorage.Application
         /// unchanged data.
         /// </summary>
         Task ReconciliacionPeriodicaAsync(CancellationToken cancellationToken = default);
+        /// <summary>
+        /// The company whose database holds the request with this downloadGuid, or null when none
+        /// does.
+        /// </summary>
+        Task<Guid?> GetCompanyGuidByDownloadGUIDAsync(Guid downloadGuid, CancellationToken cancellationToken = default);
 
         Task InsertarPackagesBulkAsync(string rfc, Guid companyGuid, IEnumerable<DownloadReqPackage> packages, CancellationToken cancellationToken = default);
         Task<IEnumerable<DownloadReqPackage>> ObtenerTodosPaquetesPorEmpresaAsync(string rfc, Guid companyGuid, CancellationToken cancellationToken = default);
@@ -202,6 +207,10 @@ namespace IxreNex.DataStorage.Application
         /// Adds one to the archive retry count for each listed Id.
         /// </summary>
         Task IncrementarADDRetryCountBatchAsync(string rfc, Guid companyGuid, IEnumerable<int> documentIds, CancellationToken cancellationToken = default);
+        /// <summary>
+        /// Documents ready to be sent to the archive, from every active company.
+        /// </summary>
+        Task<List<DownloadReqDocument>> ObtenerDocumentosParaEnvioADDAsync(CancellationToken cancellationToken = default);
         Task ActualizarUrlDescargaDocumentoAsync(string rfc, Guid companyGuid, int Id, string urlDescarga, CancellationToken cancellationToken = default);
         Task ActualizarScrapWaitLinkDocumentoAsync(string rfc, Guid companyGuid, int Id, bool scrapWaitLink, CancellationToken cancellationToken = default);
         /// <summary>

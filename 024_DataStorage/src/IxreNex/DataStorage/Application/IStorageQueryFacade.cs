@@ -48,6 +48,10 @@ namespace IxreNex.DataStorage.Application
         /// a company has none.
         /// </summary>
         Task<FielRow?> ObtenerFielPorCompanyGuidAsync(Guid companyGuid, CancellationToken cancellationToken = default);
+        /// <summary>
+        /// Companies whose FIEL has not been marked for conversion yet.
+        /// </summary>
+        Task<IEnumerable<CompaniesData>> GetCompaniesWithUnconvertedFiel(CancellationToken cancellationToken = default);
 
         // ----- ADD List -----
         Task<IEnumerable<ADDList>> ObtenerTodasADDListItemAsync(CancellationToken cancellationToken = default);

@@ -51,7 +51,10 @@ namespace IxreNex.DataStorage.Application
                 FechaUltimoEstatusFiel = old.FechaUltimoEstatusFiel,
                 UltimoEstatusFiel = old.UltimoEstatusFiel,
                 AddSchemaVersion = old.AddSchemaVersion,
-                SchemaUpdateAttempts = old.SchemaUpdateAttempts
+                SchemaUpdateAttempts = old.SchemaUpdateAttempts,
+                VotoFielInvalida = old.VotoFielInvalida,
+                DocumentosMigrados = old.DocumentosMigrados,
+                MigracionIntentos = old.MigracionIntentos
             };
         }
 
@@ -93,7 +96,10 @@ namespace IxreNex.DataStorage.Application
                 FechaUltimoEstatusFiel = @new.FechaUltimoEstatusFiel,
                 UltimoEstatusFiel = @new.UltimoEstatusFiel,
                 AddSchemaVersion = @new.AddSchemaVersion,
-                SchemaUpdateAttempts = @new.SchemaUpdateAttempts
+                SchemaUpdateAttempts = @new.SchemaUpdateAttempts,
+                VotoFielInvalida = @new.VotoFielInvalida,
+                DocumentosMigrados = @new.DocumentosMigrados,
+                MigracionIntentos = @new.MigracionIntentos
             };
         }
 
@@ -265,6 +271,46 @@ namespace IxreNex.DataStorage.Application
                 Directorio = old.Directorio ?? string.Empty,
                 Prioridad = old.Prioridad,
                 ReintentarDespuesde = old.ReintentarDespuesde
+            };
+        }
+
+        /// <summary>
+        /// Convierte de un modelo nuevo a un modelo viejo
+        /// </summary>
+        /// <param name="new"></param>
+        public static Models.Storage.Descargas.DownloadRequest ToOldModel(this DownloadRequestEntity @new)
+        {
+            if (@new is null)
+                return null;
+
+            // The three progress texts are parsed back with ParseProgress, and Guid.Empty is read
+            // as "no DSLID", the reverse of ToNewModel.
+            return new Models.Storage.Descargas.DownloadRequest
+            {
+                Id = @new.Id,
+                DownloadGUID = @new.DownloadGUID,
+                GuidCompany = @new.GuidCompany,
+                Rfc = @new.Rfc,
+                DSLID = @new.DSLID == Guid.Empty ? null : @new.DSLID,
+                FechaSolicitud = @new.FechaSolicitud,
+                FechaInicial = @new.FechaInicial,
+                FechaFinal = @new.FechaFinal,
+                EstatusDescarga = @new.EstatusDescarga,
+                Progress = ParseProgress(@new.Progress),
+                Estatus = @new.Estatus,
+                SoloElementosCancelados = @new.SoloElementosCancelados,
+                TotalDocumentos = @new.TotalDocumentos,
+                TotalRecibidos = @new.TotalRecibidos,
+                TotalEmitidos = @new.TotalEmitidos,
+                Error = @new.Error,
+                FechaError = @new.FechaError,
+                IncluyeRecibidos = @new.IncluyeRecibidos,
+                IncluyeEmitidos = @new.IncluyeEmitidos,
+                ProgressRecibidos = ParseProgress(@new.ProgressRecibidos),
+                ProgressEmitidos = ParseProgress(@new.ProgressEmitidos),
+                Directorio = @new.Directorio,
+                Prioridad = @new.Prioridad,
+                ReintentarDespuesde = @new.ReintentarDespuesde
             };
         }
 

@@ -2,17 +2,10 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
-using IxreNex.Common.Utils;
 using IxreNex.DataStorage.Domain.Entites;
-using IxreNex.DataStorage.Domain.Entities;
-using IxreNex.DataStorage.Domain.Enums;
-using IxreNex.DataStorage.Domain.Interfaces;
-using IxreNex.DataStorage.Infrastructure.Context;
-using IxreNex.DataStorage.Infrastructure.Migrations;
 using IxreNex.DataStorage.Infrastructure.Repositories;
 using IxreNex.Models.Storage.Data;
 using IxreNex.Models.Storage.Descargas;
-using IxreNex.Models.Storage.ReturnModels;
 
 namespace IxreNex.DataStorage.Application
 {

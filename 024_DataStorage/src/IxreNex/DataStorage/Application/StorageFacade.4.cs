@@ -7,16 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using IxreNex.DataStorage.Domain;
 using IxreNex.DataStorage.Domain.Entites;
-using IxreNex.DataStorage.Domain.Entities;
-using IxreNex.DataStorage.Domain.Queries;
-using IxreNex.DataStorage.Domain.Queries.Results;
-using IxreNex.Models.Enums;
 using IxreNex.Models.Storage.Data;
-using IxreNex.DataStorage.Domain.Interfaces;
-using static IxreNex.DataStorage.Domain.Entities.ETableUse;
-using IxreNex.Models.Storage.Mappings;
-using IxreNex.DataStorage.Domain.Events;
-using IxreNex.DataStorage.Domain.ValueObjects;
 
 namespace IxreNex.DataStorage.Application
 {

@@ -5,13 +5,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using IxreNex.DataStorage.Domain.Entites;
-using IxreNex.DataStorage.Extensions;
-using IxreNex.DataStorage.Infrastructure.Persistence;
-using IxreNex.DataStorage.Infrastructure.Persistence.Company;
-using IxreNex.DataStorage.Migrations.Providers;
-using IxreNex.DataStorage.Migrations.Roles;
-using IxreNex.Models.Metadata;
-using IxreNex.Models.Storage.Auth;
 using IxreNex.Models.Storage.Descargas;
 
 namespace IxreNex.DataStorage.Application
@@ -92,7 +85,7 @@ namespace IxreNex.DataStorage.Application
         /// received). Returns the three rows mapped back to the older model types. A package slot
         /// is null when that side wasn't requested or its insert threw.
         /// </summary>
-        public async Task<(DownloadRequest? solicitud, DownloadReqPackage? paqueteEmitidos, DownloadReqPackage? paqueteRecibidos)> CrearSolicitudConPaquetesAsync(DownloadRequest request, CancellationToken cancellationToken = default)
+        public async Task<(DownloadRequest? Request, DownloadReqPackage? IssuedPackage, DownloadReqPackage? ReceivedPackage)> CrearSolicitudConPaquetesAsync(DownloadRequest request, CancellationToken cancellationToken = default)
         {
             var sw = Stopwatch.StartNew();
             if (request == null) throw new ArgumentNullException(nameof(request));
@@ -138,7 +131,7 @@ namespace IxreNex.DataStorage.Application
                         GuidCompany = companyGuid,
                         EsEmitidos = true,
                         EsRecibidos = false,
-                        EstatusDescarga = "INICIO",
+                        EstatusDescarga = (int)IxreNex.Models.EDownloadProgress.INICIO,
                         TotalDocumentos = 0,
                         DocumentosCompletados = 0,
                         Prioridad = newSolicitud.Prioridad,
@@ -166,7 +159,7 @@ namespace IxreNex.DataStorage.Application
                         GuidCompany = companyGuid,
                         EsEmitidos = false,
                         EsRecibidos = true,
-                        EstatusDescarga = "INICIO",
+                        EstatusDescarga = (int)IxreNex.Models.EDownloadProgress.INICIO,
                         TotalDocumentos = 0,
                         DocumentosCompletados = 0,
                         Prioridad = newSolicitud.Prioridad,

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using IxreNex.Common.Extensions;
 using IxreNex.DataStorage.Domain;
 using IxreNex.DataStorage.Domain.Entites;
 using IxreNex.Models.Storage.Data;
@@ -22,7 +21,7 @@ namespace IxreNex.DataStorage.Application
         /// <summary>
         /// Inicializa todas las bases de datos maestras necesarias
         /// </summary>
-        public async Task EnsureMasterDatabasesAsync(CancellationToken cancellationToken = default)
+        public async Task EnsureMasterDatabaseAsync(CancellationToken cancellationToken = default)
         {
             // Creates the master databases if needed; this runs under the fixed key MASTER since
             // it is not tied to one company.
@@ -90,9 +89,9 @@ namespace IxreNex.DataStorage.Application
 
         /// <summary>
         /// Deletes the documents linked to one download, scoped by RFC, company and download GUID;
-        /// the trace uses the repository method name, not this method's name.
+        /// the trace uses the repository method name, which this method shares.
         /// </summary>
-        public async Task EliminarDescargasConFacturasPorGuidAsync(string rfc, Guid companyGuid, Guid downloadGuid, CancellationToken cancellationToken = default)
+        public async Task EliminarDocumentosPorDownloadGuidAsync(string rfc, Guid companyGuid, Guid downloadGuid, CancellationToken cancellationToken = default)
         {
             var sw = Stopwatch.StartNew();
             await _downloads.EliminarDocumentosPorDownloadGuidAsync(rfc, companyGuid, downloadGuid, cancellationToken);

@@ -4,14 +4,8 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using IxreNex.DataStorage.Application.Services;
 using IxreNex.DataStorage.Domain.Entites;
-using IxreNex.DataStorage.Domain.Enums;
-using IxreNex.DataStorage.Domain.Services;
 using IxreNex.DataStorage.Facade.DTOs;
-using IxreNex.DataStorage.Infrastructure.Database;
-using IxreNex.DataStorage.Infrastructure.Database.Repositories;
-using IxreNex.DataStorage.Infrastructure.Logging;
 using IxreNex.Models.Storage.Data;
 using IxreNex.Models.Storage.Descargas;
 
@@ -93,7 +87,7 @@ namespace IxreNex.DataStorage.Application
         /// Returns companies as GUID and RFC pairs; only the count is traced, never the list
         /// itself.
         /// </summary>
-        public async Task<List<(Guid Guid, string Rfc)>> ObtenerEmpresasConVotoFielAsync(
+        public async Task<List<(Guid CompanyGuid, string VotoFiel)>> ObtenerEmpresasConVotoFielAsync(
         CancellationToken cancellationToken = default)
         {
             var watch = Stopwatch.StartNew();
@@ -182,6 +176,7 @@ namespace IxreNex.DataStorage.Application
             Guid companyGuid,
             Guid downloadGuid,
             IEnumerable<DownloadReqDocument> documentos,
+            int batchSize = 1000,
             IProgress<BatchProgress>? progress = null,
             CancellationToken cancellationToken = default)
         {

@@ -3,7 +3,6 @@ using System.Threading;
 using IxreNex.DataStorage.Infrastructure.Data;
 using IxreNex.DataStorage.Infrastructure.Repositories;
 using IxreNex.Models.Storage.Data;
-using IxreNex.Models.Storage.Descargas;
 
 namespace IxreNex.DataStorage.Application
 {

@@ -168,6 +168,12 @@ namespace IxreNex.DataStorage.Application
             return MigrationMapper.ToOldModel(entity);
         }
 
+        public async Task<IEnumerable<Models.Storage.Data.CompaniesData>> GetCompaniesWithUnconvertedFiel(CancellationToken cancellationToken = default)
+        {
+            var entities = await _companies.ObtenerEmpresasConFielSinConvertirAsync(cancellationToken);
+            return MigrationMapper.ToOldModel(entities);
+        }
+
         public async Task<IEnumerable<Models.Storage.Data.FielRow>> ObtenerTodasLasFielsAsync(CancellationToken cancellationToken = default)
         {
             var entities = await _fiel.ObtenerTodasAsync(cancellationToken);
@@ -369,7 +375,7 @@ public async Task<Models.Storage.Data.DownloadScrappRequest?> ObtenerUltimoScrap
         /// <summary>
         /// Usa DownloadReqDocument
         /// </summary>
-        public async Task<(IEnumerable<Models.Storage.Descargas.DownloadReqDocument> Documentos, int TotalItems)> ObtenerDocumentosPaginadosAsync(
+        public async Task<(IEnumerable<Models.Storage.Descargas.DownloadReqDocument> Data, int TotalCount)> ObtenerDocumentosPaginadosAsync(
             string rfc, 
             Guid companyGuid,
             Guid downloadGuid, 

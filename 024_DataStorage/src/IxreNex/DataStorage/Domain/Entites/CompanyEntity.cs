@@ -41,6 +41,11 @@ namespace IxreNex.DataStorage.Domain.Entites
         /// Counts attempts at updating AddSchemaVersion. Starts at 0 by default.
         /// </summary>
         public int SchemaUpdateAttempts { get; set; }
+        /// <summary>
+        /// Checkpoint de migración: documentos migrados e intentos hechos.
+        /// </summary>
+        public int DocumentosMigrados { get; set; }
+        public int MigracionIntentos { get; set; }
 
 
 

@@ -29,5 +29,35 @@ namespace IxreNex.DataStorage.Facade.DTOs
         /// Indica si el proceso completó.
         /// </summary>
         public bool Completado { get; set; }
+
+        /// <summary>
+        /// Origen del reporte, por ejemplo "DataStorage".
+        /// </summary>
+        public string Mensaje { get; set; }
+
+        /// <summary>
+        /// Carpeta de los documentos del lote (tipo de descarga).
+        /// </summary>
+        public string Tipo { get; set; }
+
+        /// <summary>
+        /// Total de documentos a insertar.
+        /// </summary>
+        public int Tamaño { get; set; }
+
+        /// <summary>
+        /// Número de lote, desde 1.
+        /// </summary>
+        public int Page { get; set; }
+
+        /// <summary>
+        /// Documentos insertados antes de este lote.
+        /// </summary>
+        public int Insertados { get; set; }
+
+        /// <summary>
+        /// Avance de 0 a 100.
+        /// </summary>
+        public double Progreso { get; set; }
     }
 }

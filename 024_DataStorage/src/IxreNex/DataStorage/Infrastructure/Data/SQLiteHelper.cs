@@ -1,4 +1,7 @@
 using System;
+using System.Data.SQLite;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace IxreNex.DataStorage.Infrastructure.Data
 {
@@ -72,5 +75,74 @@ namespace IxreNex.DataStorage.Infrastructure.Data
         /// A null bool maps to a null int, so a NULL in the column stays NULL.
         /// </summary>
         public static int? ToSqlInt(this bool? value) => value.HasValue ? (value.Value ? 1 : 0) : (int?)null;
+
+        /// <summary>
+        /// Texto vacío se guarda como NULL, igual que Guid.Empty.
+        /// </summary>
+        public static string ToSqlString(this string value)
+            => string.IsNullOrWhiteSpace(value) ? null : value;
+
+        // ─────────────────────────────────────────────
+        // Base única (repositorios que no reciben RFC ni empresa)
+        // ─────────────────────────────────────────────
+
+        /// <summary>
+        /// Cadena de conexión de la base única. Sin ella los métodos de abajo lanzan
+        /// InvalidOperationException; las bases por empresa se abren con SqliteDbFactory.
+        /// </summary>
+        public static string ConnectionString { get; set; }
+
+        /// <summary>
+        /// Una escritura a la vez sobre la base única.
+        /// </summary>
+        private static readonly SemaphoreSlim _writeLock = new SemaphoreSlim(1, 1);
+
+        private static async Task<SQLiteConnection> OpenAsync()
+        {
+            if (string.IsNullOrWhiteSpace(ConnectionString))
+                throw new InvalidOperationException("SQLiteHelper.ConnectionString no está configurada.");
+
+            var conn = new SQLiteConnection(ConnectionString);
+            await conn.OpenAsync();
+            return conn;
+        }
+
+        /// <summary>
+        /// Ejecuta una escritura con la conexión abierta, serializada con las demás escrituras.
+        /// </summary>
+        public static async Task<T> WriteAsync<T>(Func<SQLiteConnection, Task<T>> action)
+        {
+            await _writeLock.WaitAsync();
+            try
+            {
+                using var conn = await OpenAsync();
+                return await action(conn);
+            }
+            finally
+            {
+                _writeLock.Release();
+            }
+        }
+
+        public static Task WriteAsync(Func<SQLiteConnection, Task> action)
+            => WriteAsync(async conn => { await action(conn); return 0; });
+
+        public static Task ExecuteSqlAsync(Func<SQLiteConnection, Task> action)
+            => WriteAsync(action);
+
+        public static Task ExecuteWithConnectionAsync(Func<SQLiteConnection, Task> action)
+            => WriteAsync(action);
+
+        public static Task<T> ExecuteWithConnectionAsync<T>(Func<SQLiteConnection, Task<T>> action)
+            => WriteAsync(action);
+
+        /// <summary>
+        /// Ejecuta una consulta con su propia conexión, sin esperar a las escrituras.
+        /// </summary>
+        public static async Task<T> ExecuteSqlGenericAsync_<T>(Func<SQLiteConnection, Task<T>> action)
+        {
+            using var conn = await OpenAsync();
+            return await action(conn);
+        }
     }
 }

@@ -164,6 +164,29 @@ public sealed partial class SqliteDbFactory
     }
 
     /// <summary>
+    /// Ejecuta sobre la base de la empresa, bajo su lock, una operación que no devuelve valor.
+    /// </summary>
+    public Task ExecuteWithCompanyAsync(string rfc, Guid companyGuid, Func<SQLiteConnection, Task> action, CancellationToken cancellationToken = default)
+    {
+        if (action == null)
+            throw new ArgumentNullException(nameof(action));
+
+        return ExecuteWithCompanyAsync(rfc, companyGuid, async conn =>
+        {
+            await action(conn);
+            return true;
+        }, cancellationToken);
+    }
+
+    /// <summary>
+    /// Conexión sin abrir a la base de una empresa; quien la recibe la abre y la libera.
+    /// </summary>
+    public SQLiteConnection Create(string rfc, Guid companyGuid)
+    {
+        return CreateConnection(GetCompanyDbPath(rfc, companyGuid));
+    }
+
+    /// <summary>
     /// Abre una conexión a la base Master, creándola si no existe.
     /// </summary>
     public async Task<SQLiteConnection> GetMasterConnectionAsync(CancellationToken cancellationToken = default)

@@ -396,6 +396,16 @@ public sealed partial class SqliteDbFactory
                 ReintenarDespuesde TEXT,                        
                 FechaSolicitud TEXT DEFAULT (datetime('now')),  
 
+                -- Columnas que escriben PaquetesRepository (base única) y PaquetesRepository.3
+                NumeroPaquete INTEGER,
+                CreadoEl TEXT,
+                UrlsJson TEXT,
+                TotalDocCompletados INTEGER,
+                IsCFDIDescargado INTEGER DEFAULT 0,
+                IsMetadataDescargada INTEGER DEFAULT 0,
+                CodigoEstatus INTEGER,
+                CodigoEstatusCFDI INTEGER,
+
                 FOREIGN KEY(DownloadGuid) 
                     REFERENCES DownloadRequest(DownloadGUID) 
                     ON DELETE CASCADE                    
@@ -438,6 +448,7 @@ public sealed partial class SqliteDbFactory
                 DSLID TEXT,
                 ScrapLimite INTEGER DEFAULT 0,    
                 FechaScrapLimite TEXT,         
+                TipoComprobante TEXT,               -- Lo filtra DownloadReqDocument.GetByPackageIdPagedAsync
 
                 CONSTRAINT UQ_Doc_Uuid_Package UNIQUE (Uuid, PackageId),
                 
@@ -448,6 +459,59 @@ public sealed partial class SqliteDbFactory
                     REFERENCES DownloadReqPackage(Id)
                     ON DELETE CASCADE ON UPDATE CASCADE
 
+            );
+
+       -- 3b. Documentos recibidos: los documentos que guarda y lee IDownloadReqDocument
+       --     (IxreNex.Common.Constants.QueriesNames); mismas columnas que DownloadReqDocument
+       --     más el semáforo, el tipo de comprobante y los datos leídos del CFDI.
+            CREATE TABLE IF NOT EXISTS DocumentosRecibidos (
+                Id INTEGER PRIMARY KEY AUTOINCREMENT,
+                Uuid TEXT NOT NULL,
+                PackageId INTEGER,
+
+                DownloadGuid TEXT,
+                GuidCompany TEXT,
+                RfcEmisor TEXT,
+                NombreEmisor TEXT,
+                RfcReceptor TEXT,
+                NombreReceptor TEXT,
+                RfcPac TEXT,
+                FechaEmision TEXT,
+                FechaCertificacionSat TEXT,
+                Monto TEXT,
+                EfectoComprobante TEXT,
+                TipoDeComprobante TEXT,
+                Estatus TEXT,
+                FechaCancelacion TEXT,
+                EstadoCancelacion TEXT,
+                EstatusDescarga TEXT,
+                EsEmitidos INTEGER,
+                EsRecibidos INTEGER,
+                Error TEXT,
+                DirectorioArchivo TEXT,
+                Referencia TEXT,
+                Observaciones TEXT,
+                Proceso TEXT,
+                Responsable TEXT,
+                [ADD] INTEGER DEFAULT 0,
+                ADDRetryCount INTEGER DEFAULT 0,
+                UrlDescarga TEXT,
+                ScrapWaitLink INTEGER DEFAULT 0,
+                DSLID TEXT,
+                ScrapLimite INTEGER DEFAULT 0,
+                FechaScrapLimite TEXT,
+                ColorSemaforo TEXT,
+                EstatusSemaforo TEXT,
+                ParsedData TEXT,
+
+                CONSTRAINT UQ_DocRec_Uuid_Package UNIQUE (Uuid, PackageId),
+
+                FOREIGN KEY(DownloadGuid)
+                    REFERENCES DownloadRequest(DownloadGUID)
+                    ON DELETE CASCADE ON UPDATE CASCADE,
+                FOREIGN KEY(PackageId)
+                    REFERENCES DownloadReqPackage(Id)
+                    ON DELETE CASCADE ON UPDATE CASCADE
             );
 
 
@@ -490,6 +554,10 @@ public sealed partial class SqliteDbFactory
 
         -- Índice para filtrado por tipo de documento (EfectoComprobante: Ingreso, Egreso, Traslado, Pago, Nómina)
         CREATE INDEX IF NOT EXISTS IX_Doc_EfectoComprobante ON DownloadReqDocument(EfectoComprobante);
+
+        CREATE INDEX IF NOT EXISTS IX_DocRec_DownloadGuid_FechaEmision ON DocumentosRecibidos(DownloadGuid, FechaEmision);
+        CREATE INDEX IF NOT EXISTS IX_DocRec_Package ON DocumentosRecibidos(PackageId);
+        CREATE INDEX IF NOT EXISTS IX_DocRec_ADD_Estatus ON DocumentosRecibidos([ADD], EstatusDescarga) WHERE [ADD] = 0;
         ",
         cancellationToken);
     }

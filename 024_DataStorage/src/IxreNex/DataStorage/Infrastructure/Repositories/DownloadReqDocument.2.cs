@@ -13,7 +13,7 @@ using IxreNex.DataStorage.Infrastructure.Data;
 
 namespace IxreNex.DataStorage.Infrastructure.Repositories
 {
-    public class DownloadReqDocument : IDownloadReqDocument
+    public partial class DownloadReqDocument : IDownloadReqDocument
     {
         public Task<int> AddAsync(DownloadDocumentEntity downloadDocument, CancellationToken cancellationToken = default)
         {

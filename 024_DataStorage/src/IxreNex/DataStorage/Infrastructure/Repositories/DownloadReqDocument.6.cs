@@ -354,58 +354,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
             return BatchInsertDocumentsAsync(rfc, companyGuid, documents, cancellationToken);
         }
 
-        /// <summary>
-        /// Resuelve el ordenamiento SQL
-        /// </summary>
-        private static string ResolveOrderBy(int sortField, string? sortOrder)
-        {
-            // Unknown sort codes, including 0, fall back to FechaEmision.
-            var fieldName = sortField switch
-            {
-                1 => "RfcEmisor",
-                2 => "RfcReceptor",
-                3 => "UUID",
-                4 => "Monto",
-                5 => "Estatus",
-                6 => "FechaCancelacion",
-                7 => EstatusVisualizadoSql(),
-                8 => "EsEmitidos",
-                9 => "EfectoComprobante",
-                _ => "FechaEmision" // Por defecto fechaEmision
-            };
-
-            // Any order other than "desc" (case-insensitive), including null, sorts ascending.
-            var direction = sortOrder?.ToLowerInvariant() switch
-            {
-                "desc" => "DESC",
-                _ => "ASC"
-            };
-
-            return $"{fieldName} {direction}";
-        }
-
-        private static string ResolveTipoDocumentoCodigo(string? tipoDocumento)
-        {
-            if (string.IsNullOrWhiteSpace(tipoDocumento))
-                return string.Empty;
-
-            // Spanish names map to one-letter codes; any other value is passed through trimmed and
-            // upper-cased, so callers may send the code directly.
-            return tipoDocumento.Trim() switch
-            {
-                "Nómina" or "Nomina" => "N",
-                "Ingreso" => "I",
-                "Egreso" => "E",
-                "Pago" => "P",
-                "Traslado" => "T",
-                _ => tipoDocumento.Trim().ToUpperInvariant()
-            };
-        }
-
         private static string EstatusVisualizadoSql() =>
-            "CASE WHEN FechaCancelacion IS NOT NULL AND LOWER(Estatus) = 'cancelado' THEN 'Cancelado' ELSE 'Vigente' END";
-
-        private static string EstatusVisualizadoCaseSql() =>
             "CASE WHEN FechaCancelacion IS NOT NULL AND LOWER(Estatus) = 'cancelado' THEN 'Cancelado' ELSE 'Vigente' END";
 
         /// <summary>

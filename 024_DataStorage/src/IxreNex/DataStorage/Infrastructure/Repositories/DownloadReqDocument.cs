@@ -13,7 +13,7 @@ using static IxreNex.Common.Constants.QueriesNames;
 
 namespace IxreNex.DataStorage.Infrastructure.Repositories
 {
-    public class DownloadReqDocument : IDownloadReqDocument
+    public partial class DownloadReqDocument : IDownloadReqDocument
     {
         private readonly SqliteDbFactory _dbFactory;
 
@@ -126,7 +126,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
             return rows;
         }
 
-        public async Task<(IEnumerable<DownloadDocumentEntity> Items, int TotalRecords)> ObtenerDocumentosPaginadosAsync(string rfc, Guid companyGuid, Guid downloadGuid, int pageNumber, int pageSize, DateTime? fechaInicio, DateTime? fechaFin, string? tipoDocumento, string? filterText, int sortField, string sortOrder, CancellationToken cancellationToken = default)
+        public async Task<(IEnumerable<DownloadDocumentEntity> Data, int TotalCount)> ObtenerDocumentosPaginadosAsync(string rfc, Guid companyGuid, Guid downloadGuid, int pageNumber, int pageSize, DateTime? fechaInicio, DateTime? fechaFin, string? tipoDocumento, string? filterText, int sortField, string sortOrder, CancellationToken cancellationToken = default)
         {
             using var conn = _dbFactory.Create(rfc, companyGuid);
             await conn.OpenAsync(cancellationToken);
@@ -471,6 +471,8 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
                     EstatusDescarga = (estatusDescarga ?? EstatusDescargaDocumento.Pendiente.ToString()), //valor: valor
                     UrlDescarga = urlDescarga,                          // NULL + valor: valor | valor + NULL: valor
                     Referencia = referencia,                            // NULL + valor: valor | valor + NULL: valor
+                    ColorSemaforo = (string)null,                       // La sentencia los nombra y ningún parámetro los trae:
+                    EstatusSemaforo = (string)null,                     // sin ellos SQLite rechaza el comando; quedan en NULL
                     Responsable = responsable,                          // NULL + valor: valor | valor + NULL: valor
                     Proceso = proceso,                                  // NULL + valor: valor | valor + NULL: valor
                     Observaciones = observaciones,                      // NULL + valor: valor | valor + NULL: valor

@@ -43,7 +43,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
 
             using (var connection = await _dbFactory.GetMasterConnectionAsync(cancellationToken))
             {
-                await connection.ExecuteAsync(sql, new
+                await connection.ExecuteAsync(new CommandDefinition(sql, new
                 {
                     CompanyGuid = SQLiteHelper.ToSqlString(fiel.CompanyGuid),
                     fiel.RFC,
@@ -54,7 +54,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
                     fiel.Password,
                     FechaVencimiento = SQLiteHelper.ToSqlString(fiel.FechaVencimiento),
                     fiel.AskedToConvert
-                }, cancellationToken: cancellationToken);
+                }, cancellationToken: cancellationToken));
             }
             await _dbFactory.EnsureCompanyDatabaseAsync(fiel.RFC, fiel.CompanyGuid, cancellationToken);
 
@@ -122,8 +122,8 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
                     {
                         try
                         {
-                            await connection.ExecuteAsync(sqlBuilder.ToString(), parameters,transaction: transaction,
-                                cancellationToken: cancellationToken);
+                            await connection.ExecuteAsync(new CommandDefinition(sqlBuilder.ToString(), parameters,transaction: transaction,
+                                cancellationToken: cancellationToken));
                             transaction.Commit();
                         }
                         catch
@@ -188,7 +188,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
 
             using (var connection = await _dbFactory.GetMasterConnectionAsync(cancellationToken))
             {
-                await connection.ExecuteAsync(sql, new
+                await connection.ExecuteAsync(new CommandDefinition(sql, new
                 {
                     fiel.RFC,
                     fiel.CertificateName,
@@ -199,7 +199,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
                     fiel.FechaVencimiento,
                     fiel.AskedToConvert,
                     CompanyGuid = SQLiteHelper.ToSqlString(fiel.CompanyGuid)
-                }, cancellationToken: cancellationToken);
+                }, cancellationToken: cancellationToken));
             }
         }
 
@@ -214,10 +214,10 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
 
             using (var connection = await _dbFactory.GetMasterConnectionAsync(cancellationToken))
             {
-                return await connection.QueryFirstOrDefaultAsync<FielEntity>(
+                return await connection.QueryFirstOrDefaultAsync<FielEntity>(new CommandDefinition(
                     sql, 
                     new { companyGuid = SQLiteHelper.ToSqlString(companyGuid) },
-                    cancellationToken: cancellationToken) ?? new FielEntity();
+                    cancellationToken: cancellationToken)) ?? new FielEntity();
             }
         }
 
@@ -230,7 +230,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
 
             using (var connection = await _dbFactory.GetMasterConnectionAsync(cancellationToken))
             {
-                return await connection.QueryAsync<FielEntity>(sql, cancellationToken: cancellationToken);
+                return await connection.QueryAsync<FielEntity>(new CommandDefinition(sql, cancellationToken: cancellationToken));
             }
         }
 
@@ -244,7 +244,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
             const string sql = "DELETE FROM FielRow WHERE CompanyGuid = @companyGuid";
             using (var connection = await _dbFactory.GetMasterConnectionAsync(cancellationToken))
             {
-                await connection.ExecuteAsync(sql, new { companyGuid = SQLiteHelper.ToSqlString(companyGuid) }, cancellationToken: cancellationToken);
+                await connection.ExecuteAsync(new CommandDefinition(sql, new { companyGuid = SQLiteHelper.ToSqlString(companyGuid) }, cancellationToken: cancellationToken));
             }
         }
     }

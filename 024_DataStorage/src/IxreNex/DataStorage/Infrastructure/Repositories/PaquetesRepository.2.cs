@@ -15,7 +15,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
     /// Stores download package requests in DownloadReqPackage and updates single columns of one
     /// package by its Id.
     /// </summary>
-    public class PaquetesRepository : IPaquetesRepository
+    public partial class PaquetesRepository : IPaquetesRepository
     {
         public async Task<int> AddRangeAsync(List<PackageEntity> lista, CancellationToken cancellationToken = default)
         {

@@ -4,10 +4,6 @@ using System.Data.SQLite;
 using System.Threading;
 using System.Threading.Tasks;
 using IxreNex.DataStorage.Domain.Abstractions.Repositories;
-using IxreNex.DataStorage.Domain.Entities.DownloadService;
-using IxreNex.DataStorage.Infrastructure.Connections;
-using IxreNex.Models.Requests.Service.DescargaCFDI;
-using IxreNex.Models.Responses.Service.DescargaCFDI;
 
 namespace IxreNex.DataStorage.Infrastructure.Repositories
 {
@@ -212,8 +208,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
         }
 
         /// <summary>
-        /// Writes to the MetadataRetryCount column, the same column that UpdateMetadataRetryCount
-        /// writes.
+        /// Writes the absolute scraping retry count, kept apart from MetadataRetryCount.
         /// </summary>
         public async Task UpdateMetadataScrappRetryCount(int packageId, int metadataScrappRetryCount, CancellationToken cancellationToken, string rfc, Guid companyGuid)
         {
@@ -229,7 +224,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
             {
                 var sql = @"
             UPDATE DownloadReqPackage 
-            SET MetadataRetryCount = @metadataScrappRetryCount
+            SET MetadataScrappRetryCount = @metadataScrappRetryCount
             WHERE Id = @packageId";
 
                 await conn.ExecuteAsync(new CommandDefinition(sql, new { packageId, metadataScrappRetryCount }, cancellationToken: cancellationToken));

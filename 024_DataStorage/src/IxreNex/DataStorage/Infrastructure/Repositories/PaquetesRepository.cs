@@ -8,12 +8,11 @@ using System.Threading.Tasks;
 using IxreNex.DataStorage.Domain.Abstractions.Repositories;
 using IxreNex.DataStorage.Domain.Entites;
 using IxreNex.DataStorage.Infrastructure.Data;
-using IxreNex.DataStorage.Models;
 
 
 namespace IxreNex.DataStorage.Infrastructure.Repositories
 {
-    public class PaquetesRepository : IPaquetesRepository
+    public partial class PaquetesRepository : IPaquetesRepository
     {
         public async Task<int> guardarPaquetesBatchAsync(
            List<PackageEntity> lista,
