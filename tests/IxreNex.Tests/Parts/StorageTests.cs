@@ -141,6 +141,8 @@ namespace IxreNex.Tests
             // Saving a FIEL also creates the company's own database.
             Assert.True(File.Exists(store.Factory.GetCompanyDbPath("AAA010101AAA", company.CompanyGuid)));
 
+            Assert.Equal(new[] { company.CompanyGuid }, (await store.Query.GetCompaniesWithUnconvertedFiel()).Select(c => c.CompanyGuid));
+
             var fiel = await store.Query.ObtenerFielPorCompanyGuidAsync(company.CompanyGuid);
             fiel.AskedToConvert = 1;
             fiel.KeyName = "nueva.key";
@@ -324,8 +326,10 @@ namespace IxreNex.Tests
                 Document(received, "EEE030303CCC", new DateTime(2024, 3, 10))
             };
 
-            // The repeated document (same Uuid and package) is stored once.
-            await store.Storage.InsertarDocumentosEnBatchesAsync(rfc, guid, request.DownloadGUID, docs.Concat(new[] { docs[0] }));
+            // The repeated document (same Uuid and package) is stored once; the received one goes
+            // through the other bulk insert.
+            await store.Storage.InsertarDocumentosEnBatchesAsync(rfc, guid, request.DownloadGUID, docs.Take(2).Concat(new[] { docs[0] }));
+            await store.Storage.InsertarDocumentsBulkAsync(rfc, guid, new[] { docs[2] });
             var stored = (await store.Query.ObtenerDocumentosPorSolicitudAsync(rfc, guid, request.DownloadGUID)).ToList();
             Assert.Equal(docs.Select(d => d.Uuid), stored.Select(d => d.Uuid));
             Assert.Equal("1500.50", stored[0].Monto);

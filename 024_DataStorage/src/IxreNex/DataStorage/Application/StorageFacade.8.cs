@@ -84,7 +84,7 @@ namespace IxreNex.DataStorage.Application
         }
 
         /// <summary>
-        /// Returns companies as GUID and RFC pairs; only the count is traced, never the list
+        /// Returns companies as GUID and FIEL vote pairs; only the count is traced, never the list
         /// itself.
         /// </summary>
         public async Task<List<(Guid CompanyGuid, string VotoFiel)>> ObtenerEmpresasConVotoFielAsync(

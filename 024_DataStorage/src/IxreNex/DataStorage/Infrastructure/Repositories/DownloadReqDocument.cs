@@ -391,7 +391,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
                 var cmd = new CommandDefinition(_qInsertarDocumentosRecibidos,
                     parameters: documents.Select(doc => new
                     {
-                        doc.Uuid,
+                        Uuid = SQLiteHelper.ToSqlString(doc.Uuid),
                         doc.RfcEmisor,
                         doc.NombreEmisor,
                         doc.RfcReceptor,
@@ -416,7 +416,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
                         doc.Proceso,
                         doc.Responsable,
                         doc.UrlDescarga,
-                        doc.DSLID,
+                        DSLID = SQLiteHelper.ToSqlString(doc.DSLID),
                         doc.FechaScrapLimite,
                         CompanyGuid = companyGuid.ToString(),
                         doc.ScrapWaitLink
