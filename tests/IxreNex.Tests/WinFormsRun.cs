@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 
+// The forms run one at a time: WinForms under Mono has one message loop for them.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace IxreNex.Tests
 {
     /// <summary>

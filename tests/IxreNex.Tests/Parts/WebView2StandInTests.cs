@@ -37,7 +37,12 @@ namespace IxreNex.Tests
                     host.WebView.Source = new Uri("http://localhost/index.html");
                     answer = host.WebView.CoreWebView2.ExecuteScriptAsync("loadingPanel(true, 'Cargando')").Result;
                     host.WebView.CoreWebView2.RaiseWebMessageReceived("{\"Type\":\"jsRuntimeError\",\"Payload\":{}}");
-                    Application.DoEvents();
+                    // The load and the message are delivered through the form's message loop.
+                    for (int i = 0; i < 1000 && (loaded == null || received.Count == 0); i++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(10);
+                    }
                 });
             }
             finally
