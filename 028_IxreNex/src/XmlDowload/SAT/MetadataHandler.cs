@@ -13,7 +13,7 @@ namespace IxreNex.XmlDowload.SAT
         #region Downloads
 
         /// <summary>
-        /// Builds one document per metadata row of a comma-separated listing and creates its
+        /// Builds one document per metadata row of a '~'-separated listing and creates its
         /// year/month folder. Any exception stops processing; the rows parsed so far are still
         /// returned.
         /// </summary>
@@ -31,12 +31,12 @@ namespace IxreNex.XmlDowload.SAT
                 // Row 1, the first data row, sets the expected column count. Rows with a different
                 // count are skipped silently. With fewer than two lines this throws and an empty
                 // list is returned.
-                var metadataValues = linesWithMetada[1].Split(',');
+                var metadataValues = linesWithMetada[1].Split('~');
 
                 // Starts at 1 because line 0 is the header row.
                 for (int i = 1; i < linesWithMetada.Length; i++)
                 {
-                    var metadata = linesWithMetada[i].Split(',');
+                    var metadata = linesWithMetada[i].Split('~');
                     if (metadataValues.Length == metadata.Length)
                     {
                         var downloadRequestDocument = new DownloadReqDocument
@@ -61,13 +61,13 @@ namespace IxreNex.XmlDowload.SAT
                         };
 
                         int estatusCancelacion; // 0 Cancelado, 1 Vigente
-                        // The listing comments this column as 0 for cancelled and 1 for current. A
-                        // cancellation date is read only for cancelled rows with a non-empty date.
-                        if (int.TryParse(metadata[11], out estatusCancelacion))
+                        // Estatus (column 10) is 0 for cancelled and 1 for current; FechaCancelacion
+                        // (column 11) is read only for cancelled rows with a non-empty date.
+                        if (int.TryParse(metadata[10], out estatusCancelacion))
                         {
-                            if (estatusCancelacion == 0 && !string.IsNullOrEmpty(metadata[12]))
+                            if (estatusCancelacion == 0 && !string.IsNullOrEmpty(metadata[11]))
                             {
-                                downloadRequestDocument.FechaCancelacion = DateTime.Parse(metadata[12]);
+                                downloadRequestDocument.FechaCancelacion = DateTime.Parse(metadata[11]);
                             }
                         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -7,8 +8,10 @@ using System.Web;
 using System.Security.Cryptography.X509Certificates;
 using SW.Tools.Services.Sign;
 using IxreNex.Common;
+using IxreNex.Models.Platforma;
 using IxreNex.XmlDownload.PlatformCFDI.Models;
-using IxreNex.XmlDownload.PlatformCFDI.SapWS;
+using IxreNex.XmlDowload.SAT.Model;
+using IxreNex.XmlDowload.SAT.WS;
 
 namespace IxreNex.XmlDownload.PlatformCFDI.Clients
 {
@@ -90,8 +93,8 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Clients
             }
             else
             {
-                throw new IxreNex.Common.CustomException(
-                    codigo: $"{response.CodigoEstatus}",
+                throw new SyvaTec.Utils.CustomException(
+                    code: $"{response.CodigoEstatus}",
                     message: $"Problema al autenticarse en Servicio SAT. {response.CodigoEstatus} - {response.Mensaje}");
             }
         }
@@ -117,8 +120,8 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Clients
 
             if (!response.IsOk())
             {
-                throw new IxreNex.Common.CustomException(
-                    codigo: $"{response.CodigoEstatus}",
+                throw new SyvaTec.Utils.CustomException(
+                    code: $"{response.CodigoEstatus}",
                     message: $"Problema en Solicitud de Descarga a SAT. {response.CodigoEstatus} - {response.Mensaje}");
             }
 
@@ -146,8 +149,8 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Clients
 
             if (!response.IsOk())
             {
-                throw new IxreNex.Common.CustomException(
-                    codigo: $"{response.CodigoEstatus}",
+                throw new SyvaTec.Utils.CustomException(
+                    code: $"{response.CodigoEstatus}",
                     message: $"Problema al Descargar Solicitud de Descarga a SAT. {response.CodigoEstatus} - {response.Mensaje}");
             }
 
@@ -181,6 +184,30 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Clients
 
                 }
             }
+        }
+
+        /// <summary>
+        /// Extrae en memoria todas las entradas del ZIP descargado del SAT, sin escribir a disco:
+        /// una tupla (FileName, Content) por entrada.
+        /// </summary>
+        internal List<(string FileName, string Content)> ExtractCfdiPackages(string base64Zip)
+        {
+            byte[] byteArray = Convert.FromBase64String(base64Zip);
+            var result = new List<(string, string)>();
+
+            using (var memoryStream = new MemoryStream(byteArray))
+            using (var archive = new ZipArchive(memoryStream, ZipArchiveMode.Read))
+            {
+                foreach (ZipArchiveEntry entry in archive.Entries)
+                {
+                    using (var reader = new StreamReader(entry.Open()))
+                    {
+                        result.Add((entry.Name, reader.ReadToEnd()));
+                    }
+                }
+            }
+
+            return result;
         }
 
         private X509Certificate2 ObtenerX509Certificado()

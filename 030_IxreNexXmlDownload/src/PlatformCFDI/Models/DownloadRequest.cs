@@ -1,5 +1,6 @@
 using System;
 using IxreNex.Models;
+using IxreNex.Models.Platforma;
 
 namespace IxreNex.XmlDownload.PlatformCFDI.Models
 {
@@ -25,26 +26,26 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Models
         public Guid? ResourceID { get; set; }
 
         /// <summary>
-        /// Maps one document type onto two settings. Only ClaimAccepted and ClaimDeclined give a
-        /// CLAIM download, and every other value gives CFDI.
+        /// Maps one document type onto two settings. Only Emitidos_Metadata and Recibidos_Metadata
+        /// give a Metadata download, and every other value gives CFDI.
         /// </summary>
         internal void SetTypesFromRequest(DocumentTypeEnum typeRequest)
         {
-            if (typeRequest == DocumentTypeEnum.ClaimAccepted 
-                || typeRequest == DocumentTypeEnum.ClaimDeclined
+            if (typeRequest == DocumentTypeEnum.Emitidos_Metadata 
+                || typeRequest == DocumentTypeEnum.Recibidos_Metadata
             )
             {
-                DownloadType = DownloadTypeEnum.CLAIM;
+                DownloadType = DownloadTypeEnum.Metadata;
             }
             else
             {
                 DownloadType = DownloadTypeEnum.CFDI;
             }
 
-            // Emitted and ClaimAccepted count as issued, and every other value, ClaimDeclined
-            // included, counts as received.
-            if (typeRequest == DocumentTypeEnum.Emitted 
-                || typeRequest == DocumentTypeEnum.ClaimAccepted
+            // Emitidos_Metadata and Emitidos_Cfdi count as issued, and every other value counts as
+            // received.
+            if (typeRequest == DocumentTypeEnum.Emitidos_Metadata 
+                || typeRequest == DocumentTypeEnum.Emitidos_Cfdi
             )
             {
                 Type = RequestTypeEnum.Emitidos;

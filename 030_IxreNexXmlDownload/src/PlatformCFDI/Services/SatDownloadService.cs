@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using IxreNex.Models;
 using IxreNex.XmlDownload.PlatformCFDI.Clients;
@@ -8,6 +9,7 @@ using System.Configuration;
 using System.Net;
 using System.Net.Security;
 using IxreNex.Models.Platforma;
+using IxreNex.XmlDowload.SAT.Model;
 
 namespace IxreNex.XmlDownload.PlatformCFDI.Services
 {
@@ -121,6 +123,29 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Services
             {
                 throw ex;
             }
+        }
+
+        /// <summary>
+        /// The metadata package: one text, the same as GetPackages.
+        /// </summary>
+        public Task<String> GetMetadataPackages(String packageId)
+        {
+            return GetPackages(packageId);
+        }
+
+        /// <summary>
+        /// A CFDI package: one (FileName, Content) per XML file in its zip.
+        /// </summary>
+        public async Task<List<(string FileName, string Content)>> GetCFDIPackages(String packageId)
+        {
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+            ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback((sender, cert, chain, errors) => { return errors == SslPolicyErrors.None; });
+
+            await _satClient.GetSatToken();
+
+            var compressedValue = await _satClient.GetPackage(packageId);
+
+            return _satClient.ExtractCfdiPackages(compressedValue);
         }
 
         public String DecompressString(string compressedValue)

@@ -51,7 +51,7 @@ namespace ComponenteFiscal.Sign.BouncyParty
         /// PFX protegido con la misma contraseña que la llave, con el certificado y su llave bajo un
         /// mismo alias.
         /// </summary>
-        static byte[] GetPFX(byte[] rawcert, byte[] rawKey, string password)
+        internal static byte[] GetPFX(byte[] rawcert, byte[] rawKey, string password)
         {
             Org.BouncyCastle.Crypto.AsymmetricKeyParameter llave = PrivateKeyFactory.DecryptKey(password.ToCharArray(), rawKey);
             X509CertificateEntry certificado = new X509CertificateEntry(new X509CertificateParser().ReadCertificate(rawcert));

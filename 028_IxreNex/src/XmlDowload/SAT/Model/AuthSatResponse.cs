@@ -1,4 +1,5 @@
 using System;
+using IxreNex.XmlDownload.PlatformCFDI.Models;
 
 namespace IxreNex.XmlDowload.SAT.Model
 {
@@ -15,12 +16,12 @@ namespace IxreNex.XmlDowload.SAT.Model
         private String m_Valor, m_Mensaje, m_OriginalResponse;
         
         /// <summary>
-        /// Virtual: true only when CodigoEstatus equals exito. VerifySatResponse overrides this to
-        /// also accept several request states.
+        /// Virtual: true only when CodigoEstatus equals Solicitud_Con_Exito. VerifySatResponse
+        /// overrides this to also accept several request states.
         /// </summary>
         public virtual bool IsOk()
         {
-            return CodigoEstatus == ECodigoMensajesSAT.exito;
+            return CodigoEstatus == ECodigoMensajesSAT.Solicitud_Con_Exito;
         }
         /// <summary>
         /// If never set, CodigoEstatus holds the enum's zero value, so the result of IsOk depends

@@ -1,4 +1,5 @@
 using IxreNex.Models;
+using IxreNex.XmlDownload.PlatformCFDI.Models;
 
 namespace IxreNex.XmlDowload.SAT.Model
 {
@@ -20,8 +21,8 @@ namespace IxreNex.XmlDowload.SAT.Model
     public class VerifySatResponse : RespuestaSAT
     {
         /// <summary>
-        /// True only for Aceptada, EnProceso, Finalizada or Exitosa. Rechazada, Expirada, Error and
-        /// any other state give false.
+        /// True only for Aceptada, EnProceso or Terminada. Rechazada, Vencida, Error and any other
+        /// state give false.
         /// </summary>
         public bool responseReceived
         {
@@ -29,17 +30,16 @@ namespace IxreNex.XmlDowload.SAT.Model
             {
                 return this.CodigoSolicitud == EEstadoSolicitudSAT.Aceptada ||
                     this.CodigoSolicitud == EEstadoSolicitudSAT.EnProceso ||
-                    this.CodigoSolicitud == EEstadoSolicitudSAT.Finalizada ||
-                    this.CodigoSolicitud == EEstadoSolicitudSAT.Exitosa;
+                    this.CodigoSolicitud == EEstadoSolicitudSAT.Terminada;
             }
         }
 
         /// <summary>
-        /// Only Exitosa means the package can be downloaded. Finalizada alone does not.
+        /// Only Terminada means the packages can be downloaded.
         /// </summary>
         public bool IsPackageReady
         {
-            get { return (this.CodigoSolicitud == EEstadoSolicitudSAT.Exitosa); }
+            get { return (this.CodigoSolicitud == EEstadoSolicitudSAT.Terminada); }
         }
         private EEstadoSolicitudSAT m_CodigoSolicitud;
         private ECodigoMensajesSAT m_CodigoMensaje;
@@ -50,30 +50,29 @@ namespace IxreNex.XmlDowload.SAT.Model
         public int NumeroCFDIs { get { return m_NumeroCFDIs; } set { m_NumeroCFDIs = value; } }
 
         /// <summary>
-        /// This is an OR of both codes. A request in one of the four accepted states counts as ok
-        /// even when CodigoEstatus is not exito.
+        /// This is an OR of both codes. A request in one of the three accepted states counts as ok
+        /// even when CodigoEstatus is not Solicitud_Con_Exito.
         /// </summary>
         public override bool IsOk()
         {
-            return this.CodigoEstatus == ECodigoMensajesSAT.exito ||
+            return this.CodigoEstatus == ECodigoMensajesSAT.Solicitud_Con_Exito ||
                 this.CodigoSolicitud == EEstadoSolicitudSAT.Aceptada ||
                 this.CodigoSolicitud == EEstadoSolicitudSAT.EnProceso ||
-                this.CodigoSolicitud == EEstadoSolicitudSAT.Finalizada ||
-                this.CodigoSolicitud == EEstadoSolicitudSAT.Exitosa;
+                this.CodigoSolicitud == EEstadoSolicitudSAT.Terminada;
         }
 
 
         /// <summary>
-        /// This can be true while IsOk is also true. For example, CodigoEstatus exito with
-        /// CodigoMensaje solicitudRechazada satisfies both, so the order in which callers test them
-        /// decides the outcome.
+        /// This can be true while IsOk is also true. For example, CodigoEstatus Solicitud_Con_Exito
+        /// with CodigoMensaje Informacion_No_Encontrada (the request found nothing) satisfies both,
+        /// so the order in which callers test them decides the outcome.
         /// </summary>
         public bool isOkAndRejected()
         {
-            return (this.CodigoEstatus == ECodigoMensajesSAT.exito &&
-                this.CodigoMensaje == ECodigoMensajesSAT.solicitudRechazada) ||
+            return (this.CodigoEstatus == ECodigoMensajesSAT.Solicitud_Con_Exito &&
+                this.CodigoMensaje == ECodigoMensajesSAT.Informacion_No_Encontrada) ||
                 (this.CodigoSolicitud == EEstadoSolicitudSAT.Rechazada ||
-                this.CodigoSolicitud == EEstadoSolicitudSAT.Expirada ||
+                this.CodigoSolicitud == EEstadoSolicitudSAT.Vencida ||
                 this.CodigoSolicitud == EEstadoSolicitudSAT.Error);
         }
 

@@ -3,21 +3,13 @@ using System.Xml;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using IxreNex.XmlDowload.SAT.Model;
+using IxreNex.XmlDownload.PlatformCFDI.Models;
 using IxreNex.Models;
-using IxreNex.Abstractions.Businesses;
 using IxreNex.Models.Platforma;
 using System.Web;
 using IxreNex.Common;
 using static IxreNex.XmlDowload.SAT.CommonSAT;
-using IxreNex.DataStorage;
 using System.IO.Compression;
-using IxreNex.DataStorage.Models;
-using IxreNex.Models.Request.Cfdi;
-using SyvaTec.Common;
-using SW.Tools.RestApiUtils;
-using SW.Tools.RestApiUtils.Models;
-using SW.Tools.Models.Users;
-using SW.Tools;
 
 namespace IxreNex.XmlDowload.SAT.WS {
     /// <summary>
@@ -51,9 +43,8 @@ namespace IxreNex.XmlDowload.SAT.WS {
                 "</Reference>" +
                 "</SignedInfo>";
 
-            // The signature is computed over the SignedInfo string above, while the envelope below
-            // embeds a different SignedInfo (another canonicalization method, URI and transform)
-            // carrying the same digest.
+            // The envelope below embeds this same SignedInfo, so the signature can be checked
+            // against what is sent.
             var signature = Sign(signedInfo, certificate);
 
             var peticion = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" " +
@@ -64,17 +55,7 @@ namespace IxreNex.XmlDowload.SAT.WS {
                 "<des:peticionDescarga IdPaquete=\"" +
                  idPaquete + "\" RfcSolicitante=\"" + rfcSolicitante + "\">" +
                 "<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\">" +
-                "<SignedInfo>" +
-                "<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n-20010315\"/>" +
-                "<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#rsa-sha1\"/>" +
-                "<Reference URI=\"\">" +
-                "<Transforms>" +
-                "<Transform Algorithm=\"http://www.w3.org/2000/09/xmldsig#enveloped-signature\"/>" +
-                "</Transforms>" +
-                "<DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\"/>" +
-                "<DigestValue>" + digest + "</DigestValue>" +
-                "</Reference>" +
-                "</SignedInfo>" +
+                signedInfo +
                 "<SignatureValue>" + signature + "</SignatureValue>" +
                 "<KeyInfo>" +
                 "<X509Data>" +

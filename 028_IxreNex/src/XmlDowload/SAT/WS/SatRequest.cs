@@ -6,6 +6,7 @@ using System.Security.Cryptography.X509Certificates;
 using IxreNex.XmlDowload.SAT.Model;
 using IxreNex.Models;
 using IxreNex.Models.Platforma;
+using IxreNex.XmlDownload.PlatformCFDI.Models;
 using static IxreNex.XmlDowload.SAT.CommonSAT;
 using System.Security.Cryptography;
 
@@ -30,7 +31,7 @@ namespace IxreNex.XmlDowload.SAT.WS
         /// <param name="tipoDocumento">Type of document in the request</param>
         /// <param name="tipoDescarga">Type of download in the request</param>
         /// <param name="documentStatus">Status of the document that is being requested</param>
-        public string Generate(X509Certificate2 certificate, string initialRfc, string fechaInicial = "", string fechaFinal = "", RequestTypeEnum tipoDocumento = RequestTypeEnum.Received, DownloadTypeEnum tipoDescarga = DownloadTypeEnum.Cfdi, CfdiDownloadManagerType documentStatus = CfdiDownloadManagerType.Active) {
+        public string Generate(X509Certificate2 certificate, string initialRfc, string fechaInicial = "", string fechaFinal = "", RequestTypeEnum tipoDocumento = RequestTypeEnum.Recibidos, DownloadTypeEnum tipoDescarga = DownloadTypeEnum.CFDI, CfdiDownloadManagerType documentStatus = CfdiDownloadManagerType.VIGENTES) {
 
             // Every download type other than Metadata is sent as a CFDI request.
             if (tipoDescarga != DownloadTypeEnum.Metadata)
@@ -49,13 +50,13 @@ namespace IxreNex.XmlDowload.SAT.WS
             var rfc = System.Security.SecurityElement.Escape(initialRfc);
             // Only one of the issuer and receiver attributes is filled; the other stays empty,
             // leaving extra spaces in the element, and those spaces are part of the digested text.
-            string emisor = tipoDocumento == RequestTypeEnum.Emitted ? "RfcEmisor=\"" + rfc + "\"" : "";
-            string receptor = tipoDocumento == RequestTypeEnum.Received ? "RfcReceptor=\"" + rfc + "\"" : string.Empty;
-            // Turns the enum name into capitalised form, e.g. "CANCELLED" or "cancelled" both
-            // become "Cancelled".
+            string emisor = tipoDocumento == RequestTypeEnum.Emitidos ? "RfcEmisor=\"" + rfc + "\"" : "";
+            string receptor = tipoDocumento == RequestTypeEnum.Recibidos ? "RfcReceptor=\"" + rfc + "\"" : string.Empty;
+            // Turns the enum name into capitalised form, e.g. TODOS becomes "Todos" and CANCELADO
+            // becomes "Cancelado".
             var estado = char.ToUpper(documentStatus.ToString()[0]) + documentStatus.ToString().Substring(1).ToLower();
             var subfijoSolicitud = tipoDocumento
-                           == RequestTypeEnum.Emitted ? "Emitidos" : "Recibidos";
+                           == RequestTypeEnum.Emitidos ? "Emitidos" : "Recibidos";
 
             // Dates are normalised before they enter the digested element; the output parameters
             // overwrite the inputs.
@@ -64,7 +65,7 @@ namespace IxreNex.XmlDowload.SAT.WS
             //Generate the signature
             var cadena = "<des:solicitud FechaInicial=\"" + fechaInicial + "\" FechaFinal=\"" + fechaFinal + "\" " + receptor + " " + emisor +
              " RfcSolicitante=\"" + rfc + "\" TipoSolicitud=\"Metadata\" EstadoComprobante=\"" + estado + "\" RfcACuentaTerceros=\"\">" +
-             (tipoDocumento == RequestTypeEnum.Received ? "<des:RfcReceptores><des:RfcReceptor/></des:RfcReceptores>" : string.Empty) +
+             (tipoDocumento == RequestTypeEnum.Recibidos ? "<des:RfcReceptores><des:RfcReceptor/></des:RfcReceptores>" : string.Empty) +
              "</des:solicitud>";
 
             // The digest is taken over the raw UTF-8 string with no canonicalisation, so the text
@@ -120,17 +121,17 @@ namespace IxreNex.XmlDowload.SAT.WS
             // present.
             var rfc = System.Security.SecurityElement.Escape(initialRfc);
             var cadampParams = tipoDocumento ==
-                       RequestTypeEnum.Emitted
+                       RequestTypeEnum.Emitidos
                            ? "RfcEmisor=\"" + rfc + "\""
                            : "RfcReceptor=\"" + rfc + "\"";
             string estado;
             // Any status outside the three listed values falls back to "Vigente", the same as
-            // Active.
+            // VIGENTES.
             switch (documentStatus)
             {
-                case CfdiDownloadManagerType.All: estado = "Todos"; break;
-                case CfdiDownloadManagerType.Cancelled: estado = "Cancelado"; break;
-                case CfdiDownloadManagerType.Active: estado = "Vigente"; break;
+                case CfdiDownloadManagerType.TODOS: estado = "Todos"; break;
+                case CfdiDownloadManagerType.CANCELADO: estado = "Cancelado"; break;
+                case CfdiDownloadManagerType.VIGENTES: estado = "Vigente"; break;
                 default: estado = "Vigente"; break;
             }
 
@@ -139,7 +140,7 @@ namespace IxreNex.XmlDowload.SAT.WS
             //Generate the signature
             var cadena = "<des:solicitud FechaInicial=\"" + fechaInicial + "\" FechaFinal=\"" + fechaFinal + "\" " + cadampParams +
              " Id=\"_0\" RfcSolicitante=\"" + rfc + "\" TipoSolicitud=\"CFDI\" EstadoComprobante=\"" + estado + "\" RfcACuentaTerceros=\"\">" +
-             (tipoDocumento == RequestTypeEnum.Received ? "<des:RfcReceptores><des:RfcReceptor/></des:RfcReceptores>" : "") +
+             (tipoDocumento == RequestTypeEnum.Recibidos ? "<des:RfcReceptores><des:RfcReceptor/></des:RfcReceptores>" : "") +
              "</des:solicitud>";
 
             var cadenaByte = System.Text.Encoding.UTF8.GetBytes(cadena);
@@ -168,7 +169,7 @@ namespace IxreNex.XmlDowload.SAT.WS
                 + signedInfo + "<SignatureValue>" + signatureValue + "</SignatureValue>" + keyInfo + "</Signature>" + endOfSoapTag);
 
             var subfijoSolicitud = tipoDocumento
-                                == RequestTypeEnum.Emitted ? "SolicitaDescargaEmitidos" : "SolicitaDescargaRecibidos";
+                                == RequestTypeEnum.Emitidos ? "SolicitaDescargaEmitidos" : "SolicitaDescargaRecibidos";
 
             var peticion = ""
                 + "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" "

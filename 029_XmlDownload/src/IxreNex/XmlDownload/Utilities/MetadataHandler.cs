@@ -17,15 +17,14 @@ namespace IxreNex.XmlDownload.Utilities
             try
             {
                 // Rows are split only on "\r\n", so text with bare "\n" endings stays one row;
-                // fields are split on plain commas with no quoting, so a comma inside a name
-                // shifts the columns.
+                // fields are split on '~', the separator of SAT's metadata listing.
                 var arregloMetaDatos = unprocessedMetadata.Split(new string[] { "\r\n" }, StringSplitOptions.None);
-                var headers = arregloMetaDatos[0].Split(',');
+                var headers = arregloMetaDatos[0].Split('~');
 
                 // Row 0 is the header and is used only for its column count.
                 for (int i = 1; i < arregloMetaDatos.Length; i++)
                 {
-                    var metaData = arregloMetaDatos[i].Split(',');
+                    var metaData = arregloMetaDatos[i].Split('~');
                     // Rows whose column count differs from the header are skipped, which also
                     // drops a trailing empty line after the last "\r\n".
                     if (headers.Length != metaData.Length)
