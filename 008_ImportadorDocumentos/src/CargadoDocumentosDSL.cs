@@ -3,7 +3,7 @@ using DSLCommon.Utilities;
 using Newtonsoft.Json;
 using SaciEntities.Sessions;
 using SaciReferences.FiscalServices;
-using SaciReferences.SessionsServices;
+using IxreNex.ADD.SessionServiceReference;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -12,11 +12,9 @@ using DSLCommon;
 using SaciEntities.Sessions;
 using SaciEntities.Sessions.Etc;
 using System.Net.NetworkInformation;
-using SaciReferences.ProcessServices;
 using ConfigurationManagement;
 using System.Data.SQLite;
 using System.Data;
-using zipNamespace;
 using System.Threading.Tasks;
 namespace Importador_Documentos
 {
@@ -1347,7 +1345,7 @@ namespace Importador_Documentos
             // Only the first row is read.
             vDatosSQL.LeeRegistro();
             vSession = new Session { user = new SaciEntities.Sessions.User(), aplication = new SaciEntities.Sessions.Aplication() };
-            SaciReferences.SecurityService.SecurityServicesClient _Login = new SaciReferences.SecurityService.SecurityServicesClient();
+            IxreNex.ADD.SecurityServiceReference.SecurityServicesClient _Login = new IxreNex.ADD.SecurityServiceReference.SecurityServicesClient();
             vConfiguration = new Config();
 
             // Service credentials come from the client configuration.
@@ -1371,7 +1369,7 @@ namespace Importador_Documentos
                 Guid = vSession.guid,
                 User = vSession.user.name
             };
-            SaciReferences.SessionsServices.SessionServicesClient client = new SaciReferences.SessionsServices.SessionServicesClient();
+            IxreNex.ADD.SessionServiceReference.SessionServicesClient client = new IxreNex.ADD.SessionServiceReference.SessionServicesClient();
             // gSesion is set only after the company data has been stored with the session service
             // under "ObSession".
             client.SetValueObSession(vSession, "ObSession", vObSession);

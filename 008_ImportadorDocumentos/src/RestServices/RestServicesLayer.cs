@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ConfigurationManagement;
-using AddendaRestServices;
 using DSLCommon.Rest;
 using System.Net;
 using Importador_Documentos.RestServices.Entities;
