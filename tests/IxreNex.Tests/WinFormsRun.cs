@@ -37,7 +37,18 @@ namespace IxreNex.Tests
                 if (!form.IsDisposed)
                     form.Close();
             };
-            Application.Run(form);
+            // A program's UI thread has the WinForms context; a test thread has xunit's, which
+            // WinForms leaves in place: set the program's one for the run.
+            var context = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                Application.Run(form);
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+            }
             timer.Stop();
             return boxes;
         }

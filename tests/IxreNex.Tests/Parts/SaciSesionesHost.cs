@@ -52,7 +52,7 @@ namespace IxreNex.Tests
 
         public SaciSesionesHost()
         {
-            host = new ServiceHost(servicio, new Uri("http://localhost:18091/saci/"));
+            host = new ServiceHost(servicio, new Uri("http://localhost:18092/saci/"));
             host.AddServiceEndpoint(typeof(ISeguridad), new BasicHttpBinding(), "security");
             host.AddServiceEndpoint(typeof(ISesiones), new BasicHttpBinding(), "sessions");
             host.Open();
