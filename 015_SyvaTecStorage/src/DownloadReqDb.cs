@@ -97,7 +97,7 @@ namespace SyvaTec.Storage
             {
                 var result = db.GetCollection<DownloadRequest>(_tableName, BsonAutoId.Int32)
                     .FindAll()
-                    .Where(x => x.guidCompany == guidCompany)
+                    .Where(x => x.GuidCompany.ToString() == guidCompany)
                     .OrderByDescending(d =>
                     {
                         DateTime fecha = d.FechaSolicitud;

@@ -58,7 +58,7 @@ namespace SyvaTec.Storage
             using (var db = new LiteDatabase(cstring))
             {
                 var reponseData = db.GetCollection<DownloadReqDocument>(_tableName).FindAll().
-                    Where(x => x.EstatusDescarga == EstatusDescargas.Pendiente || x.ADD == true).Take(count);
+                    Where(x => x.EstatusDescarga == IxreNex.Models.ECFDIDownloadStatus.PENDIENTE || x.ADD == true).Take(count);
                 if (reponseData != null)
                 {
                     response = reponseData.ToList();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using IxreNex.Common;
-using IxreNex.Models.Storage.Datam;
+using IxreNex.Models.Storage.Data;
 
 namespace SyvaTec.Storage
 {
@@ -173,7 +173,7 @@ namespace SyvaTec.Storage
 
                 // ToDictionary throws on a duplicate key, which leaves every cache empty,
                 // including ones already loaded.
-                FielCache = new ConcurrentDictionary<string, FielRow>(datosFiel.ToDictionary(x => x.Id));
+                FielCache = new ConcurrentDictionary<string, FielRow>(datosFiel.ToDictionary(x => x.RFC));
                 CompaniesCache = new ConcurrentDictionary<Guid, CompaniesData>(datosEmpresas.ToDictionary(x => x.CompanyGuid));
                 ScrappingCache = new ConcurrentDictionary<int, DownloadScrappRequest>(datosScrapping.ToDictionary(x => x.Id));
             }

@@ -3,11 +3,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using SyvaTec.Models;
 using IxreNex.DataStorage;
 using IxreNex.Models;
-using IxreNex.Models.Storage.Datam;
-using IxreNex.Models.Storage.Descargasm;
+using IxreNex.Models.Storage.Data;
+using IxreNex.Models.Storage.Descargas;
 
 namespace SyvaTec.Storage
 {
@@ -23,7 +22,7 @@ namespace SyvaTec.Storage
 
         private ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadRequest>> RequestCache = new ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadRequest>>();
         private ConcurrentDictionary<string, ConcurrentDictionary<int, DownloadReqPackage>> PackageCache = new ConcurrentDictionary<string, ConcurrentDictionary<int, DownloadReqPackage>>();
-        private ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadReqDocument>> DocumentCache = new ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadReqDocument>>();
+        private ConcurrentDictionary<string, ConcurrentDictionary<int, DownloadReqDocument>> DocumentCache = new ConcurrentDictionary<string, ConcurrentDictionary<int, DownloadReqDocument>>();
 
         BlockingCollection<Action> taskQueue = new BlockingCollection<Action>();
 
@@ -147,7 +146,7 @@ namespace SyvaTec.Storage
                     //update caches
                     RequestCache.TryAdd(company, new ConcurrentDictionary<Guid, DownloadRequest>(requests.ToDictionary(x => x.DownloadGUID)));
                     PackageCache.TryAdd(company, new ConcurrentDictionary<int, DownloadReqPackage>(packages.ToDictionary(x => x.Id)));
-                    DocumentCache.TryAdd(company, new ConcurrentDictionary<Guid, DownloadReqDocument>(documents.ToDictionary(x => x.Id)));
+                    DocumentCache.TryAdd(company, new ConcurrentDictionary<int, DownloadReqDocument>(documents.ToDictionary(x => x.Id)));
                 }
             }
             catch (Exception ex)
@@ -171,7 +170,7 @@ namespace SyvaTec.Storage
                     //update caches
                     RequestCache.TryAdd(companyGuid, new ConcurrentDictionary<Guid, DownloadRequest>(requests.ToDictionary(x => x.DownloadGUID)));
                     PackageCache.TryAdd(companyGuid, new ConcurrentDictionary<int, DownloadReqPackage>(packages.ToDictionary(x => x.Id)));
-                    DocumentCache.TryAdd(companyGuid, new ConcurrentDictionary<Guid, DownloadReqDocument>(documents.ToDictionary(x => x.Id)));
+                    DocumentCache.TryAdd(companyGuid, new ConcurrentDictionary<int, DownloadReqDocument>(documents.ToDictionary(x => x.Id)));
                 }
             }
             catch (Exception ex)
