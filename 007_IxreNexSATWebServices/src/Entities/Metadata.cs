@@ -1,5 +1,3 @@
-using IxreNex.SATWS.CfdiDownload.Entities;
-
 namespace IxreNex.SATWebServices.Entities
 {
     /// <summary>
