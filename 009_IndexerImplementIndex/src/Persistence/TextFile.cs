@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Indexer.Base;
-using SaciLog;
 
 
 namespace Indexer.Implement.Index.Persistence

@@ -1,7 +1,4 @@
 using System;
-using Indexer.Implement.DataBase;
-using Indexer.Implement.Logic;
-using Indexer.Implement.Logic.Services;
  
 
     namespace Indexer.Implement.Index.Viewer

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Indexer.Implement.DataBase;
-using Indexer.Implement.Logic;
-using Indexer.Implement.Logic.Services;
 
 namespace Indexer.Implement.Index.Viewer
 {

@@ -1,7 +1,5 @@
 using System;
 
-using Indexer.Implement.Logic;
-using Indexer.Implement.Logic.Services;
 
 namespace Indexer.Implement.Index.Viewer
 {
