@@ -77,6 +77,17 @@ namespace IxreNex.ADD
                     AppDomain.Unload(saciDomain);
                 }
             }
+
+            // Sin la configuración COM de SACI en este equipo, la dirección y las credenciales
+            // vienen de la configuración del programa (SaciEndpoint, SaciUser, SaciPassword); como
+            // con COM, SACI cuenta como instalado cuando hay dirección.
+            if (string.IsNullOrEmpty(Endpoint))
+            {
+                Endpoint = System.Configuration.ConfigurationManager.AppSettings["SaciEndpoint"] ?? "";
+                User = System.Configuration.ConfigurationManager.AppSettings["SaciUser"] ?? "";
+                Password = System.Configuration.ConfigurationManager.AppSettings["SaciPassword"] ?? "";
+                IsSaciInstalled = !string.IsNullOrEmpty(Endpoint);
+            }
         }
 
         // Verificar disponibilidad rápida del endpoint

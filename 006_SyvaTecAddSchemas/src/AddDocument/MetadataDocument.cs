@@ -6,6 +6,7 @@ namespace SyvaTec.Add.Schemas.AddDocument
 	public class MetadataDocument
 	{
 		public string guiddocument { get; set; }
+		public string uuid { get; set; }
 		public string referenceapp { get; set; }
 		public string notesapp { get; set; }
 		public string processapp { get; set; }

@@ -140,5 +140,8 @@ namespace IxreNex.ADD.DigitalStorageServiceReference {
         
         /// <remarks/>
         NOMINAS,
+        
+        /// <remarks/>
+        Aduana,
     }
 }

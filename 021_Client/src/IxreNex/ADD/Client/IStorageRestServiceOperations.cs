@@ -33,7 +33,7 @@ namespace IxreNex.ADD.Client
         /// progressCallback and DisableCompanyCallback, and the implementation chooses when to call
         /// them.
         /// </summary>
-        Task<(ActualizaresquemaAction, storageRestServices.ErrorResponse)> Actualizaresquema(string guidEmpresa, bool isUnique, Action<int> progressCallback, Action<string> DisableCompanyCallback);
-        Task<(ValidaesquemaAction, storageRestServices.ErrorResponse)> Validaesquema(string guidEmpresa, Action<string> DisableCompanyCallback);
+        Task<(ActualizaresquemaAction value, storageRestServices.ErrorResponse error)> Actualizaresquema(string guidEmpresa, bool isUnique, Action<int> progressCallback, Action<string> DisableCompanyCallback);
+        Task<(ValidaesquemaAction value, storageRestServices.ErrorResponse error)> Validaesquema(string guidEmpresa, Action<string> DisableCompanyCallback);
     }
 }
