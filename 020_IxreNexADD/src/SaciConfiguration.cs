@@ -140,7 +140,11 @@ namespace IxreNex.ADD
             try
             {
                 // Crear instancia COM en AppDomain aislado para SACI
-                Type comType = Type.GetTypeFromCLSID(new Guid("9E5E5FB2-219D-4ee7-AB27-E4DBED8E123E"));
+                // COM existe sólo en Windows; en otro sistema Mono da un tipo para cualquier CLSID y
+                // crearlo termina el proceso, así que allí SACI cuenta como no registrado.
+                Type comType = Environment.OSVersion.Platform == PlatformID.Win32NT
+                    ? Type.GetTypeFromCLSID(new Guid("9E5E5FB2-219D-4ee7-AB27-E4DBED8E123E"))
+                    : null;
                 
                 if (comType == null)
                 {

@@ -298,6 +298,10 @@ namespace IxreNex.ADD.Client
                 using (Stream stream = request.GetRequestStream())
                     stream.Write(datos, 0, datos.Length);
             }
+            else if (metodo != "GET")
+            {
+                request.ContentLength = 0;
+            }
             using (var response = (HttpWebResponse)request.GetResponse())
             using (var memoria = new MemoryStream())
             {
