@@ -70,11 +70,6 @@ namespace IxreNex.ADD
 
         public string SaciUri => _endpoint;
 
-        /// <summary>
-        /// Tipo de documentos con que se trabaja (emitidos o recibidos).
-        /// </summary>
-        public int DocumentsType { get => _type; set => _type = value; }
-
         #region Sesiones
 
         /// <summary>
@@ -336,7 +331,7 @@ namespace IxreNex.ADD
 
         public bool IsSaciRunning()
         {
-            return new SaciConfiguration().CheckAvailabilityAsync(_endpoint).GetAwaiter().GetResult().isAvailable;
+            return new SaciConfiguration().CheckAvailabilityAsync(_endpoint).GetAwaiter().GetResult().isActive;
         }
 
         #endregion

@@ -91,7 +91,7 @@ namespace IxreNex.ADD
         }
 
         // Verificar disponibilidad rápida del endpoint
-        public async Task<(bool isInstalled, bool isAvailable, string endpoint)> CheckAvailabilityAsync(string endpoint)
+        public async Task<(bool isInstalled, bool isActive, string endpoint)> CheckAvailabilityAsync(string endpoint)
         {
             try
             {

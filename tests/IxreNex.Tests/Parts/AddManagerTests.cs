@@ -51,6 +51,10 @@ namespace IxreNex.Tests
                 Assert.False(manager.ValidateSaciVersion("5.0.0.0"));
             }
             Assert.False(manager.IsSaciRunning());
+            // Sending with the service stopped leaves the document without a guid, for a retry.
+            var lista = new List<SATReceipt> { new SATReceipt { PathDocument = typeof(AddManagerTests).Assembly.Location } };
+            manager.SaveDocumentADD(ref lista, Guid.NewGuid().ToString());
+            Assert.Equal(Guid.Empty, lista[0].GuidDocument);
         }
 
         [Fact]
