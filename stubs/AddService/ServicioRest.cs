@@ -105,6 +105,8 @@ namespace AddService
                         var empresa = _almacen.AgregarEmpresa(rfc.ToUpperInvariant(), (string)alta["CompanyName"], _esquema);
                         return new { success = true, data = DatosEmpresa(empresa) };
                     }
+                case "GET schemas/lastversion":
+                    return new[] { "CFD", "RET" }.Select(t => new { type = t, schemaVersion = _esquema.ToString() }).ToList();
                 case "GET servicios/processes":
                     return _almacen.ValoresMetadato(null, "ProcessApp");
             }

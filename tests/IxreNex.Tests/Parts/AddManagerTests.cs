@@ -134,6 +134,8 @@ namespace IxreNex.Tests
                 var despues = await rest.Validaesquema(empresa, desactivadas.Add);
                 var noRegistrada = await rest.Validaesquema(Guid.NewGuid().ToString(), desactivadas.Add);
 
+                var ultimas = await new AddDataOperations(Endpoint).listSchemaLastVersionAsync();
+                Assert.Equal(new[] { "CFD:2", "RET:2" }, ultimas.Select(u => u.type + ":" + u.schemaVersion));
                 Assert.False(antes.value.isvalid);
                 Assert.Null(actualiza.error);
                 Assert.Equal(100, avance.Last());
