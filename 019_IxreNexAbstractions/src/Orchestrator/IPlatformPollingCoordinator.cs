@@ -52,5 +52,11 @@ namespace IxreNex.Abstractions.Orchestrator
         /// Usado por HubPollingCoordinator para no duplicar polling.
         /// </summary>
         ICollection<string> GetInflightKeys();
+
+        /// <summary>
+        /// Runs the work under a lease on (rfc, key, platform): while one lease is held the same
+        /// key is not worked again; the work is cancelled when the lease time runs out.
+        /// </summary>
+        Task ExecuteWithLeaseAsync(string rfc, string key, PlatformKind platform, Func<CancellationToken, Task> work, int leaseSeconds, int renewSeconds);
     }
 }

@@ -55,5 +55,11 @@ namespace IxreNex.Abstractions.Orchestrator.Workers
         /// para SAT, Scraping para ADD) y lanza el Task en background.
         /// </summary>
         Task ExecuteAsync(ServiceKey key, DownloadRequest request, DownloadReqPackage package, CfdiDownloadParameter cfdiParam, CancellationToken ct);
+
+        /// <summary>
+        /// Takes one package of the buffer (the worker loop's call): delegates it when the
+        /// strategy is enabled and can contribute.
+        /// </summary>
+        Task ProcessPendingAsync(PackageWorkItem item, GlobalParameters parameters);
     }
 }

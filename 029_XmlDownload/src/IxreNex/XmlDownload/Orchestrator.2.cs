@@ -5,56 +5,25 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using SyvaTec.Mediator.Interfaces;
-using SyvaTec.Add.Client;
-using SyvaTec.Add.Client.Model;
 using SyvaTec.Utils;
 using IxreNex.ADD;
 using IxreNex.Common;
-using IxreNex.CustomExceptions;
 using IxreNex.DataStorage;
 using IxreNex.Models;
-using IxreNex.Models.Orchestrator;
 using IxreNex.Models.Platforma;
 using IxreNex.Models.Queue;
 using IxreNex.Models.Queue.Infrastructure.ConcurrentQueues;
-using IxreNex.Playwright.Services;
 using IxreNex.XmlDownload.Entities;
 using IxreNex.Abstractions.Orchestrator;
-using IxreNex.Abstractions.Orchestrator.Queue.ScrapingServiceCommandProvider;
 using IxreNex.Abstractions.Orchestrator.Queue.ServiceDictionaries;
-using IxreNex.Abstractions.Orchestrator.Queue.Factories.SatServices.ScrapingSat;
-using IxreNex.Abstractions.Orchestrator.Queue.Factories.SatServices.WsSat;
-using IxreNex.Abstractions.Orchestrator.Queue.Factories.PlatServices;
-using IxreNex.Abstractions.Orchestrator.Queue.ServiceDictionaries.Factories.ScrapingSatServices;
-using IxreNex.Abstractions.Orchestrator.Queue.ServiceDictionaries.Factories.WsSatServices;
-using IxreNex.Abstractions.Orchestrator.Queue.ServiceDictionaries.Factories.PlataformCfdi;
 using IxreNex.Models.Download;
-using IxreNex.Models.Download.Scraping;
-using IxreNex.Models.Enums;
-using IxreNex.Models.ADD.Metadata;
-using IxreNex.Models.Queue.DTOs;
-using IxreNex.Abstractions.Domain;
-using IxreNex.XmlDownload.Domain.ValueObjects;
-using IxreNex.XmlDownload.Domain.Services;
 using IxreNex.XmlDownload.Infrastructure;
-using IxreNex.XmlDownload.Repositories;
 using IxreNex.XmlDownload.Services;
 using IxreNex.XmlDownload.Workers;
-using IxreNex.XmlDownload.Notifications;
-using IxreNex.XmlDownload.StateMachines;
-using IxreNex.XmlDownload.Events;
-using IxreNex.XmlDownload.Sintesis;
-using IxreNex.XmlDownload.Infrastructure.Requests;
-using IxreNex.Network;
-using IxreNex.Abstractions.Orchestrator.Queue.RateAndLimits;
 using IxreNex.Abstractions.Orchestrator.Workers;
-using IxreNex.XmlDownload.Domain.Aggregates;
 using IxreNex.Models.Storage.Descargas;
-using IxreNex.Abstractions.MonitorDownloads;
-using IxreNex.Models.ADD.Requests;
-using IxreNex.XmlDownload.Validation;
 using System.Text.Json;
+using RfcGroup = IxreNex.Models.Queue.RfcGroup;
 
 namespace IxreNex.XmlDownload
 {
@@ -397,15 +366,6 @@ namespace IxreNex.XmlDownload
         }
 
         /// <summary>
-        /// Marca documentos como "ENVIANDO ADD" después de enviarlos exitosamente
-        /// </summary>
-        private async Task MarcarDocumentosComoEnviandoAddAsync(List<DownloadReqDocument> documents)
-        {
-            var result = await DownloadReqDocument.UpdateDocumentsToSendingAddStatusAsync(documents);
-            Console.WriteLine($"[INFO] Actualizados a 'ENVIANDO ADD': {result.RowsAffected} documentos");
-        }
-
-        /// <summary>
         /// Recupera documentos atorados en estado "ENVIANDO ADD" — los errores no son fatales.
         /// </summary>
         private async Task RecuperarDocumentosEnviandoAddAsync()
@@ -707,17 +667,6 @@ namespace IxreNex.XmlDownload
             }
         }
 
-        // =========================================================================
-        // STOP / TERMINATE SYSTEM
-        // =========================================================================
-        public async Task Stop()
-        {
-            Console.WriteLine("--- 🎯 STOP INITIATED ---");
-
-            // Señalizar cancelación global
-            if (_cts != null && !_cts.IsCancellationRequested)
-                _cts.Cancel();
-        }
         #endregion
 
         #region DISPATCH EAGER REQUESTS
@@ -883,106 +832,6 @@ namespace IxreNex.XmlDownload
         private async void HandleMetadataScrappingError(object sender, XmlProgressEventArgs args)
         {
             this.ReportarEstadoDetallado("SCRAPING ERROR");
-        }
-
-        /// <summary>
-        /// Detiene todos los servicios asociados a un paquete específico
-        /// </summary>
-        private async Task StopActiveServicesForPackageAsync(DownloadReqPackage package)
-        {
-            Console.WriteLine($"[INFO] Deteniendo servicios de paquete {package.PackageId}");
-
-            // The package ID is used as the dictionary key, so this finds a service only when its
-            // key equals the package ID.
-            if (_wsSatDictionary.TryGetValue(package.PackageId, out var wsService))
-            {
-                DeleteMetadataService(wsService);
-            }
-
-            if (_wsPlatDictionary.TryGetValue(package.PackageId, out var wsPlatService))
-            {
-                DeleteCfdiService(wsPlatService);
-            }
-
-            if (_scrapingDictionary.TryGetValue(package.PackageId, out var scrapingService))
-            {
-                DeleteScrapingService(scrapingService);
-            }
-
-            Console.WriteLine($"[INFO] Servicios del paquete {package.PackageId} detenidos y archivos liberados.");
-        }
-
-        /// <summary>
-        /// Notifies the current state of a download.
-        /// </summary>
-        /// <param name="rfc">The RFC of the company.</param>
-        /// <param name="companyGuid">The GUID of the company.</param>
-        /// <param name="downloadGuid">The GUID of the download.</param>
-        /// <param name="package">The package, if any.</param>
-        private async Task RefreshCurrentRequestDetailAsync(string rfc, Guid companyGuid, Guid downloadGuid, DownloadReqPackage package = null)
-        {
-            // Without a package, every package-derived field falls back to null, zero or empty.
-            // The last error comes from the network engine in that case.
-            CurrentRequestDetail RequestDetail = new CurrentRequestDetail
-            {
-                Rfc = rfc,
-                Company_Guid = companyGuid,
-                DownloadGuid = downloadGuid,
-
-                CurrentQueue = package?.CurrentQueueValue ?? null,
-                TokenFiel = package?.TokenFiel?.Tblt_ds_token ?? null,
-                PackageId = package == null ? null : package.PackageId,
-                EnumState = package?.ManagementState?.Id ?? null,
-                State = package?.ManagementState?.Description ?? null,
-                HasErrors = package?.HasErrors ?? null,
-                LastError = package?.LastError ?? (IxreNex.Network.RequestEngine.LastError ?? ""),
-                AlertsSat = package?.Alerts ?? null,
-                RequestsSat = package?.Requests.Requests ?? null,
-                StatusWifi = false,
-                Baterry = false,
-
-                Ram = package?.Requests.Requests.FirstOrDefault().Ram ?? 0,
-                Cpu = package?.Requests.Requests.FirstOrDefault().Cpu ?? 0,
-                Addss = package?.Requests.Requests.FirstOrDefault().Address ?? "",
-                BytesTransferred = package?.Requests.Requests.FirstOrDefault().Transferred ?? 0,
-                DownloadSpeedInBytesPerSecond = package?.Requests.Requests.FirstOrDefault().DownloadSpeedInBytesPerSecond ?? 0,
-                ExecutionTimeInSeconds = package?.Requests.Requests.FirstOrDefault().ExecutionTimeInSeconds ?? 0,
-                // Optional
-                ScraperProgress = null,
-                ScraperMessage = null,
-                IsFallback = package?.IsFallback ?? false,
-                TargetPlatform = "SAT"
-            };
-
-            // Without sockets enabled, nothing is sent and the detail is discarded.
-            if (DownloadConfiguration.UseSockets)
-            {
-                // The connectivity probe targets port 443 with a 1500 ms timeout, and its result
-                // sets the Wi-Fi flag.
-                var status = SyvaTec.Utils.Network.CheckConnection("status.example", 443, 1500);
-                RequestDetail.StatusWifi = status.success;
-
-                // por defecto Sockjet
-                if (DownloadConfiguration.UseSockets && DownLoadSetting.WebHook.IsSockjetActive == true)
-                    SocketServerService.Instance.BroadcastClientsAsync(RequestDetail);
-
-                // webhook prioritario "/api/agent-local/notify-state"
-                if (DownloadConfiguration.UseSockets && DownloadConfiguration.UseWebHookNotify == true)
-                    await AgentRestClient.PostOnlyAsync("/api/agent-local/notify-state", RequestDetail, DownloadConfiguration.DefaultTokenIntegration);
-
-            }
-        }
-
-        /// <summary>
-        /// Notifies the update download for a specific company.
-        /// </summary>
-        /// <param name="rfc">The RFC of the company.</param>
-        /// <param name="companyGuid">The GUID of the company.</param>
-        /// <param name="downloadGuid">The GUID of the download.</param>
-        /// <param name="package">The package, if any.</param>
-        private async Task NotifyUpdateDownloadAsync(string rfc, Guid companyGuid, Guid downloadGuid, DownloadReqPackage package = null)
-        {
-            await RefreshCurrentRequestDetailAsync(rfc, companyGuid, downloadGuid, package);
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace IxreNex.XmlDownload
                     {
                         Directorio = requestConfig.Directory,
                         DownloadGUID = requestGuid,
-                        EstatusDescarga = $"{EDownloadProgress.Process_Accepted}",
+                        EstatusDescarga = $"{EDownloadProgress.INICIO}",
                         FechaSolicitud = DateTime.Now,
                         FechaInicial = requestConfig.FromDate,
                         FechaFinal = requestConfig.ToDate,
@@ -61,7 +61,7 @@ namespace IxreNex.XmlDownload
                     requestConfig.guidCompany
                 );
 
-               Console.WriteLine($"[{requestConfig.Rfc}] Solicitud {requestGuid} Creada con estado {EDownloadProgress.Process_Accepted}. Incremento aplicado.");
+               Console.WriteLine($"[{requestConfig.Rfc}] Solicitud {requestGuid} Creada con estado {EDownloadProgress.INICIO}. Incremento aplicado.");
 
                 return new ProcessParameter
                 {
@@ -109,8 +109,8 @@ namespace IxreNex.XmlDownload
             int.TryParse(request.EstatusDescarga, out estatusActual);
             Console.WriteLine($"[{request.Rfc}] Solicitud {request.DownloadGUID} Detenida");
 
-            await _processManager.TryUpdateRequestStatusAsync(request, EDownloadProgress.Process_Stoped);
-            int targetProgress = (int)EDownloadProgress.Process_Stoped;
+            await _processManager.TryUpdateRequestStatusAsync(request, EDownloadProgress.CANCELADO);
+            int targetProgress = (int)EDownloadProgress.CANCELADO;
             // Pending is decremented only when the evaluator allows it for this transition, so
             // stopping a request twice or stopping one already in a final state does not count it
             // twice.
@@ -141,8 +141,8 @@ namespace IxreNex.XmlDownload
                 var solicitudesActivas = solicitudesPendientes
                     .Where(s =>
                         int.TryParse(s.EstatusDescarga, out var estatus) &&
-                        estatus >= (int)EDownloadProgress.Waiting_For_AEC  &&
-                        estatus < (int)EDownloadProgress.Generation_Aborted )
+                        estatus >= (int)EDownloadProgress.INICIO  &&
+                        estatus < (int)EDownloadProgress.ERROR )
                     .ToList();
 
                 foreach (var solicitud in solicitudesActivas)
@@ -178,7 +178,7 @@ namespace IxreNex.XmlDownload
                     request.Rfc,
                     request.GuidCompany,
                     request.DownloadGUID,
-                    ((int)EDownloadProgress.Generation_Aborted).ToString()
+                    ((int)EDownloadProgress.ERROR).ToString()
                 );
                 _processManager.InvalidateRequestCache(request.DownloadGUID);
                 await _storageFacade.DecrementarPendientesEmpresaAsync(request.GuidCompany);
@@ -213,12 +213,12 @@ namespace IxreNex.XmlDownload
                 request.Rfc,
                 request.GuidCompany,
                 request.DownloadGUID,
-                ((int)EDownloadProgress.Completed_By_Sat).ToString()
+                ((int)EDownloadProgress.COMPLETADO).ToString()
             );
 
             if (RequestTerminalStateEvaluator.DebeDecrementarPendientes(
                     estadoFinalSolicitud,
-                    (int)EDownloadProgress.Complete_Process))
+                    (int)EDownloadProgress.COMPLETADO))
             {
                 await _storageFacade.DecrementarPendientesEmpresaAsync(request.GuidCompany);
             }

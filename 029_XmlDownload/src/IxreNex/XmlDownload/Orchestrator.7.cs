@@ -104,8 +104,8 @@ namespace IxreNex.XmlDownload
                 }, packageList);
                 // DownloadCanceled is raised before CFDIDownloadUpdate, so cancel handlers run
                 // before the general update handlers receive the same arguments.
-                DownloadCanceled?.Invoke(this, downloadEventArgs);
-                CFDIDownloadUpdate?.Invoke(this, downloadEventArgs);
+                OnUpdateMasterAndDetail?.Invoke(this, downloadEventArgs);
+                OnUpdateDownload?.Invoke(this, downloadEventArgs);
             }
             catch (Exception e)
             {
@@ -133,7 +133,7 @@ namespace IxreNex.XmlDownload
                     DownloadReqPackage = package ?? packageList.FirstOrDefault()
                 }, packageList);
 
-                CFDIDownloadUpdate?.Invoke(this, downloadEventArgs);
+                OnUpdateDownload?.Invoke(this, downloadEventArgs);
             }
             catch (Exception e)
             {

@@ -8,14 +8,13 @@ using IxreNex.Models.Queue;
 using IxreNex.Models.Storage.Data;
 using IxreNex.Models.Storage.Descargas;
 using IxreNex.XmlDowload.SAT;
-using IxreNex.XmlDowload.SAT.Models;
-using IxreNex.XmlDowload.SAT.Client;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using RfcGroup = IxreNex.Models.Queue.RfcGroup;
 namespace IxreNex.XmlDownload
 {
     public partial class Orchestrator : IOrchestrator
@@ -40,7 +39,7 @@ namespace IxreNex.XmlDownload
                     DownloadRequest = dr,
                     DownloadReqPackage = package ?? paquetes.FirstOrDefault()
                 };
-                CFDIDownloaded?.Invoke(this, new CFDIDownloadedEventArgs(item, paquetes));
+                OnRefreshDetailIfCurrentRequest?.Invoke(this, new CFDIDownloadedEventArgs(item, paquetes));
             }
             catch (Exception ex) { ExceptionManager.ManageException(ex, "RefreshCurrentRequestDetailAsync"); }
         }
@@ -97,68 +96,6 @@ namespace IxreNex.XmlDownload
 
 
 
-
-        /// <summary>
-        /// Re-validación de FIEL. Itera todas las empresas activas con FIEL y llama
-        /// ValidarCertificados() en paralelo, actualizando el estado en BD y emitiendo el log a stdout.
-        /// </summary>
-        public async Task RevalidarFielAsync(CancellationToken token = default)
-        {
-            try
-            {
-                var empresas = await _storageQueryFacade.ObtenerEmpresasActivasAsync();
-                var conFiel = empresas.Where(e => e.TieneFIEL).ToList();
-
-                if (!conFiel.Any()) return;
-
-                Console.WriteLine($"{DateTime.Now:HH:mm:ss} [FIEL] Revalidando {conFiel.Count} empresas en background...");
-
-                // The user token is obtained once and shared by every parallel validation.
-                var userToken = _impersonator.ObtenerUserToken();
-                using SemaphoreSlim semaphore = new(5);
-
-                var actualizaciones = new ConcurrentBag<(Guid Guid, string Status)>();
-
-                // At most five companies are validated at the same time, and each releases its
-                // slot in finally.
-                await Task.WhenAll(conFiel.Select(async empresa =>
-                {
-                    // Cancellation while waiting throws before the try, so no slot is released for
-                    // a slot never taken.
-                    await semaphore.WaitAsync(token).ConfigureAwait(false);
-                    try
-                    {
-                        using GeneradorUrlSat satFiel = new(_proxy.Current);
-                        satFiel.CrearCadenaAutenticacion(_serviceFactory.PathFileFiel, empresa.GuidCompany.ToString());
-                        await satFiel.AsignarSesionAsync(userToken).ConfigureAwait(false);
-
-                        var (result, dataCert) = satFiel.ValidarCertificados();
-                        // A valid certificate is stored as "SI"; otherwise the certificate's own
-                        // status text is stored.
-                        string status = result ? "SI" : dataCert.Status;
-                        actualizaciones.Add((empresa.GuidCompany, status));
-
-                        Console.WriteLine($"[FIEL] Guid={empresa.GuidCompany} | выдід={status} | Serial={dataCert.NoSerie}");
-                    }
-                    catch (OperationCanceledException) { }
-                    catch (Exception ex)
-                    {
-                        ExceptionManager.ManageException(ex, $"RevalidarFielAsync GUID={empresa.GuidCompany}");
-                    }
-                    finally { semaphore.Release(); }
-                }));
-
-                // A company whose validation failed adds nothing, so its stored status stays as it
-                // was.
-                if (actualizaciones.Any())
-                {
-                    await _storageFacade.ActualizarEstatusFielBulkAsync(actualizaciones.ToList(), token);
-                    Console.WriteLine($"{DateTime.Now:HH:mm:ss} [FIEL] {actualizaciones.Count} estados actualizados en Master.db.");
-                }
-            }
-            catch (OperationCanceledException) { }
-            catch (Exception ex) { ExceptionManager.ManageException(ex, "RevalidarFielAsync"); }
-        }
 
     }
 }

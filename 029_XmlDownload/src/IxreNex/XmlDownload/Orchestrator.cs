@@ -20,7 +20,6 @@ using IxreNex.Models.Storage;
 using IxreNex.Playwrigh;
 using IxreNex.XmlDownload.Application.Services;
 using IxreNex.XmlDownload.Domain.Queue.Services;
-using IxreNex.XmlDownload.Domain.Services;
 using IxreNex.XmlDownload.Entities;
 using IxreNex.XmlDownload.Infrastructure;
 using IxreNex.XmlDownload.PlatformCFDI.Services;

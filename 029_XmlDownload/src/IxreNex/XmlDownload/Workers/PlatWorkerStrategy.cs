@@ -150,6 +150,26 @@ namespace IxreNex.XmlDownload.Workers
             return false;
         }
 
+        /// <summary>
+        /// Puede tomar el paquete mientras no lo esté trabajando ya.
+        /// </summary>
+        public Task<bool> CanContributeAsync(ServiceKey key, DownloadReqPackage package, DownloadRequest request)
+        {
+            return Task.FromResult(!IsAlreadyProcessing(key));
+        }
+
+        /// <summary>
+        /// Toma un paquete del buffer: si la estrategia está habilitada y puede contribuir, lo delega.
+        /// </summary>
+        public async Task ProcessPendingAsync(PackageWorkItem item, GlobalParameters parameters)
+        {
+            if (item?.Package == null || !IsEnabled(parameters))
+                return;
+            if (!await CanContributeAsync(item.Key, item.Package, item.Request))
+                return;
+            await ExecuteAsync(item.Key, item.Request, item.Package, item.CfdiParam, CancellationToken.None);
+        }
+
         public bool IsAlreadyProcessing(ServiceKey key)
         {
             // A null or empty key is reported as not processing. This also keeps the dictionary

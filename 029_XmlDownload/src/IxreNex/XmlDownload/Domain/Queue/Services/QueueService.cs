@@ -17,6 +17,8 @@ using IxreNex.XmlDownload.Queue.Domain.Specifications;
 using IxreNex.XmlDownload.Queue.Domain.Policies;
 using IxreNex.Models.Storage.Data;
 using System.Linq;
+using ServiceQueueItem = IxreNex.Models.Queue.ServiceQueueItem;
+using RfcGroup = IxreNex.Models.Queue.RfcGroup;
 
 namespace IxreNex.XmlDownload.Domain.Queue.Services
 {
@@ -465,6 +467,23 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
                 .ToList();
 
             return groupedByRfc;
+        }
+
+        /// <summary>
+        /// Un paquete se cancela de inmediato cuando ya está en un estado final (completado, con
+        /// error o cancelado) o cuando aún no empezó (pendiente o recién creado).
+        /// </summary>
+        public bool CanCancelPackage(DownloadReqPackage package)
+        {
+            if (package == null)
+                return false;
+            if (string.IsNullOrEmpty(package.EstatusDescarga))
+                return true;
+            if (!int.TryParse(package.EstatusDescarga, out var estatus))
+                return false;
+            return estatus <= (int)IxreNex.Models.ProcessManager.EstadoPaquete.INICIO
+                || estatus == (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO
+                || estatus >= (int)IxreNex.Models.ProcessManager.EstadoPaquete.ERROR;
         }
 
         /// <summary>
