@@ -4,7 +4,7 @@ using IxreNex.Models.Storage.Data;
 namespace IxreNex.ADD
 {
     /// <summary>
-    /// Datos del evento CompanyCreated de IADDManager: la empresa creada en ADD.
+    /// Details of the CompanyCreated event of IADDManager: the company just created in ADD.
     /// </summary>
     public class CompanyCreatedEventArgs : EventArgs
     {
