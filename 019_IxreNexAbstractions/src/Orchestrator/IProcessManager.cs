@@ -157,5 +157,16 @@ namespace IxreNex.Abstractions.Orchestrator
         /// Drops cached state for one download so the next read goes to the database.
         /// </summary>
         void InvalidateRequestCache(Guid downloadGuid);
+
+        // ──────────────────── Request Control ────────────────────
+
+        /// <summary>Stops the packages of a request that are still in progress (cancellation).</summary>
+        Task StopProcessAsync(Guid downloadGuid, Guid companyGuid, CancellationToken ct = default);
+
+        /// <summary>Sets the request's status; a failure is logged, not thrown.</summary>
+        Task<bool> TryUpdateRequestStatusAsync(DownloadRequest request, IxreNex.Models.EDownloadProgress progress, CancellationToken ct = default);
+
+        /// <summary>Tells the subscribers of OnRequestStatusChanged that the request changed.</summary>
+        Task NotifyCancellationToUIAsync(string rfc, Guid companyGuid, Guid downloadGuid);
     }
 }

@@ -91,7 +91,7 @@ namespace IxreNex.Models.Download
         /// <summary>
         /// Queue Item.
         /// </summary>
-        public ServiceQueueItem ServiceQueue { get; set; }
+        public Queue.ServiceQueueItem ServiceQueue { get; set; }
         /// <summary>
         /// Key of the queue.
         /// </summary>

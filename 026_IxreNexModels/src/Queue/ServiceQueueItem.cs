@@ -9,7 +9,7 @@ namespace IxreNex.Models.Queue
     /// </summary>
     public class ServiceQueueItem
     {
-        public ServiceQueueItem(DownloadReqPackage package, EPriority priority)
+        public ServiceQueueItem(DownloadReqPackage package, Enums.EPriority priority)
         {
             Package = package;
             ServiceKey = new ServiceKey(package);
@@ -21,7 +21,7 @@ namespace IxreNex.Models.Queue
         /// <summary>
         /// Priority is settable after construction, while the key and package are fixed.
         /// </summary>
-        public EPriority Priority { get; set; }
+        public Enums.EPriority Priority { get; set; }
 
         /// <summary>
         /// Two items count as equal when their keys match, whatever their priority.

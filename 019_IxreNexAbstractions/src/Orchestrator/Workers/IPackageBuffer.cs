@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace IxreNex.Abstractions.Orchestrator.Workers
 {
@@ -16,6 +17,11 @@ namespace IxreNex.Abstractions.Orchestrator.Workers
 
         /// <summary>Retorna el snapshot actual (lectura sin lock durante iteración).</summary>
         IReadOnlyList<PackageWorkItem> GetSnapshot();
+
+        /// <summary>
+        /// A one-line summary of the buffer's contents for the log.
+        /// </summary>
+        Task<string> GetStatisticsAsync();
 
         /// <summary>Cuántos items hay en el snapshot actual.</summary>
         int Count { get; }

@@ -24,6 +24,7 @@ using IxreNex.Abstractions.Orchestrator.Workers;
 using IxreNex.Models.Storage.Descargas;
 using System.Text.Json;
 using RfcGroup = IxreNex.Models.Queue.RfcGroup;
+using ServiceQueueItem = IxreNex.Models.Queue.ServiceQueueItem;
 
 namespace IxreNex.XmlDownload
 {
@@ -44,13 +45,13 @@ namespace IxreNex.XmlDownload
             DownloadReqPackage package,
             CfdiDownloadParameter cfdiDownloadParameter)
         {
-            string rfc = downloadRequest?.TaxpayerId ?? "";
+            string rfc = downloadRequest?.Rfc ?? "";
 
             // One lease per taxpayer and package ID keeps a single metadata review running for
             // that package at a time. An empty taxpayer ID is passed as "" rather than null.
             await _pollingCoordinator.ExecuteWithLeaseAsync(
                 rfc,
-                package.PackageId,
+                package.Id.ToString(),
                 PlatformKind.SAT,
                 async (ct) => await HandleMetadataRequestAsync(key, downloadRequest, package, cfdiDownloadParameter, ct),
                 960,
@@ -63,11 +64,11 @@ namespace IxreNex.XmlDownload
             DownloadReqPackage package,
             CfdiDownloadParameter cfdiDownloadParameter)
         {
-            string rfc = downloadRequest?.TaxpayerId ?? "";
+            string rfc = downloadRequest?.Rfc ?? "";
 
             await _pollingCoordinator.ExecuteWithLeaseAsync(
                 rfc,
-                package.PackageId,
+                package.Id.ToString(),
                 PlatformKind.PLATFORM,
                 async (ct) => await HandlePlatformPackageAsync(key, downloadRequest, package, cfdiDownloadParameter, ct),
                 960,
@@ -81,10 +82,10 @@ namespace IxreNex.XmlDownload
             CfdiDownloadParameter cfdiDownloadParameter,
             CancellationToken ct = default)
         {
-            string rfc = downloadRequest?.TaxpayerId ?? "";
+            string rfc = downloadRequest?.Rfc ?? "";
             // The first package's ID wins. The second is used only when the first is null, so this
             // key must match the one other callers use for the same pair.
-            string packageKey = package1.PackageId ?? package2.PackageId;
+            string packageKey = (package1 ?? package2)?.Id.ToString();
 
             if (string.IsNullOrWhiteSpace(packageKey))
                 return;
@@ -115,8 +116,8 @@ namespace IxreNex.XmlDownload
             CfdiDownloadParameter cfdiDownloadParameter,
             CancellationToken ct = default)
         {
-            string rfc = downloadRequest?.TaxpayerId ?? "";
-            var packageId = package1.PackageId ?? package2.PackageId;
+            string rfc = downloadRequest?.Rfc ?? "";
+            var packageId = (package1 ?? package2)?.Id.ToString();
 
             Colored.WriteLine($"[DEDUP-SCRAP] SafeScrapingAsync ENTRADA: rfc={rfc}, packageId={packageId}", defaultColor: ConsoleColor.Yellow);
             if (string.IsNullOrWhiteSpace(packageId))
@@ -125,17 +126,13 @@ namespace IxreNex.XmlDownload
                 return;
             }
             
-            // Tracking is looked up as a Metadata download, so a record stored under another
-            // download type does not block scraping here.
-            var alreadyProcessed = await AgentStateLoader.LoadPackageProcessingTrackingAsync(
-                rfc,
-                packageId,
-                DownloadType.Metadata);
-            // Only the exact status "PROCESSED" skips the package. A missing record or any other
-            // status lets scraping proceed.
-            if (alreadyProcessed != null && alreadyProcessed.ptrk_status == "PROCESSED")
+            // The package's metadata state is looked up in the store: a package whose metadata is
+            // already downloaded skips scraping. A missing record lets scraping proceed.
+            var paquete = package1 ?? package2;
+            var alreadyProcessed = await _storageQueryFacade.ObtenerPaquetePorIdAsync(rfc, paquete.GuidCompany, paquete.Id);
+            if (alreadyProcessed != null && alreadyProcessed.MetadataDescargada)
             {
-                Colored.WriteLine($"[DEDUP-SCRAP] Paquete {packageId} YA PROCESADO (ptrk_documents={alreadyProcessed.ptrk_documents})", defaultColor: ConsoleColor.Yellow);
+                Colored.WriteLine($"[DEDUP-SCRAP] Paquete {packageId} YA PROCESADO (documentos={alreadyProcessed.TotalDocumentos})", defaultColor: ConsoleColor.Yellow);
                 return;
             }
             
@@ -270,19 +267,19 @@ namespace IxreNex.XmlDownload
             int lowKeys = _lowQueue.GetActiveKeys().Count;
 
             return new SystemStateSnapshot(
-                urgentQueueCount: urgentCount,
-                highQueueCount: highCount,
-                lowQueueCount: lowCount,
-                urgentQueueKeys: urgentKeys,
-                highQueueKeys: highKeys,
-                lowQueueKeys: lowKeys,
+                urgentQueueSize: urgentCount,
+                highQueueSize: highCount,
+                lowQueueSize: lowCount,
+                urgentActiveKeys: urgentKeys,
+                highActiveKeys: highKeys,
+                lowActiveKeys: lowKeys,
                 bufferCount: _packageBuffer?.GetSnapshot()?.Count ?? 0,
-                wsSatServices: _wsSatDictionary.Count,
-                wsPlatServices: _wsPlatDictionary.Count,
-                scrapingServices: _scrapingDictionary.Count,
-                activePollingTasks: _pollingCoordinator?.ActiveCount ?? 0,
-                allQueueKeys: allQueueKeys.AsReadOnly(),
-                blockingKeyClassifier: ClassifyBlockingKey
+                wsSatDictCount: _wsSatDictionary.Count,
+                wsPlatDictCount: _wsPlatDictionary.Count,
+                scrapingDictCount: _scrapingDictionary.Count,
+                pollingInflightCount: _pollingCoordinator?.ActiveCount ?? 0,
+                allActiveKeys: allQueueKeys.AsReadOnly(),
+                classifyKey: ClassifyBlockingKey
             );
         }
 
@@ -319,93 +316,10 @@ namespace IxreNex.XmlDownload
             return "ORPHAN";
         }
 
-        /// <summary>
-        /// Resuelve docRequest para grupos que no lo traen precargado.
-        /// </summary>
-        private async Task<List<PackageWorkItem>> ResolveWorkItemsAsync(IEnumerable<RfcGroup> groups)
-        {
-            var items = new List<PackageWorkItem>();
-
-            foreach (var g in groups)
-            {
-                // Resolvemos manualmente si no viene precargado
-                IxreNex.Models.Storage.Descargas.DownloadRequest docRequest = null;
-                if (g.DocRequest != null)
-                {
-                    docRequest = g.DocRequest;
-                }
-                else
-                {
-                    // Groups without a preloaded request are loaded by device key. A null result
-                    // is still passed into every work item of that group.
-                    docRequest = await IxreNex.Models.Storage.Descargas.DownloadRequest.LoadAsync(g.DeviceKey);
-                }
-
-                foreach (var p in g.Packages)
-                {
-                    // One work item is made per package, and each keeps its group's urgency flag.
-                    items.Add(new PackageWorkItem(g.Rfc, docRequest, p, isUrgent: g.IsUrgent));
-                }
-            }
-
-            return items;
-        }
         #endregion
 
         #region ADD SEND DOCUMENTS
 
-        /// <summary>
-        /// Envía documentos pendientes de ADD mediante el buffer de paquetes.
-        /// </summary>
-        private async Task<IxreNex.Models.Download.StepResponse> SendDocumentsToADDAsync()
-        {
-            // The buffer decides which documents are collected and sent, and its response is
-            // returned unchanged.
-            var sendResponse = await _packageBuffer.CollectAndSendAsync();
-            return sendResponse;
-        }
-
-        /// <summary>
-        /// Recupera documentos atorados en estado "ENVIANDO ADD" — los errores no son fatales.
-        /// </summary>
-        private async Task RecuperarDocumentosEnviandoAddAsync()
-        {
-            try
-            {
-                // Every document still in "ENVIANDO ADD" is moved to failed, so a later cycle can
-                // resend it instead of leaving it stuck.
-                await DownloadReqDocument.UpdateDocumentsToFailAddStatusAsync();
-                Console.WriteLine("[INFO] Documentos en ENVIANDO ADD → FALLO ADD (recuperados).");
-            }
-            catch (Exception ex)
-            {
-                // No fatal: estos documentos se atenderán en un ciclo posterior.
-                Console.WriteLine($"[WARN] No se pudieron recuperar documentos en ENVIANDO ADD " +
-                    $"(se manejarán en Stage 2): {ex.Message}");
-            }
-        }
-
-        /// <summary>
-        /// Recupera paquetes READY sin ninguna solicitud CFDI asociada.
-        /// </summary>
-        private async Task RecuperarPaquetesSinSolicitudCfdiAsync(CancellationToken ct)
-        {
-            try
-            {
-                // The cancellation check comes after the update, so a cancel during the call still
-                // lets the database change stand. The resulting exception is caught below and only
-                // logged.
-                var updated = await IxreNex.Models.Storage.Descargas.DownloadReqPackage.UpdatePackagesWithoutCfdiRequestToReadyStatusAsync(ct);
-                ct.ThrowIfCancellationRequested();
-
-                if (updated > 0)
-                    Console.WriteLine($"[INFO] Paquetes READY sin solicitud CFDI → READY: {updated} recuperados.");
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine($"[WARN] No se pudieron recuperar paquetes READY sin solicitud CFDI: {ex.Message}");
-            }
-        }
         #endregion
 
         #region WEBHOOK ADD RESPONSE HANDLER
@@ -421,8 +335,7 @@ namespace IxreNex.XmlDownload
             try
             {
                 Console.WriteLine($"[INFO] ADD SYNC COMPLETADO:");
-                Console.WriteLine($"       ✅ Solicitudes: {syncArgs.RequestsSuccess}/{syncArgs.RequestsProcessed}");
-                Console.WriteLine($"       ✅ Documentos: {syncArgs.DocumentsSuccess}/{syncArgs.DocumentsProcessed}");
+                Console.WriteLine($"       ✅ Paquetes: {syncArgs.AffectedPackages.Count}");
             }
             catch (Exception ex)
             {
@@ -477,10 +390,11 @@ namespace IxreNex.XmlDownload
         public async Task StartThread(bool IsInstalled)
         {
             this.IsInstalled = IsInstalled;
+            _cts = new CancellationTokenSource();
             // The periodic loop starts before the database routing, so PeriodicCheck can run while
-            // the queues are still empty.
+            // the queues are still empty. It and the central worker end when Stop cancels _cts.
             var loop = new ControllerLoop(PeriodicCheck);
-            await loop.StartThread();
+            await loop.StartThread(_cts.Token);
 
             // ══════════════════════════════════════════════════════════════
             // ARRANQUE DESDE BD: fuente única de verdad para el estado de colas
@@ -503,7 +417,7 @@ namespace IxreNex.XmlDownload
                 // leaves SAT work to the scraper.
                 if (!IxreNex.Common.CerManager.NeedSatWebService)
                 {
-                    var wsSatStrategy = activeStrategies.OfType<Workers.WsSatWorkerStrategy>().FirstOrDefault();
+                    var wsSatStrategy = activeStrategies.OfType<Workers.SatWorkerStrategy>().FirstOrDefault();
                     if (wsSatStrategy != null)
                     {
                         activeStrategies.Remove(wsSatStrategy);
@@ -511,16 +425,10 @@ namespace IxreNex.XmlDownload
                     }
                 }
 
-                // Filtrar estrategias: Deshabilitar SatPlatform (cfdiservicio.aspx)
-                var platformStrategy = activeStrategies.OfType<Workers.SatPlatformWorkerStrategy>().FirstOrDefault();
-                // SatPlatform is removed whenever it is registered, regardless of configuration.
-                if (platformStrategy != null)
-                {
-                    activeStrategies.Remove(platformStrategy);
-                    Colored.WriteLine(nameof(Orchestrator), $"[{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff}] [ESTRATEGIA] ⚠️ SatPlatform (cfdiservicio.aspx) DESACTIVADA por motivo del usuario.", ConsoleColor.Yellow);
-                }
-
-                // Workers se arrancan después de enrutar desde BD
+                // Workers se arrancan después de enrutar desde BD; el worker central y el envío al
+                // ADD corren a la par.
+                _workerTask = WorkerMethod(_cts.Token);
+                _addDocumentSender.StartLoop(_cts.Token);
                 var workerTasks = activeStrategies.Select(s => SignalWorker(s, _cts.Token)).ToList();
                 // This waits until every worker ends. Cancellation surfaces as
                 // OperationCanceledException and is only logged.
@@ -671,112 +579,6 @@ namespace IxreNex.XmlDownload
 
         #region DISPATCH EAGER REQUESTS
         
-        /// <summary>
-        /// Despacha las solicitudes de descarga de forma inmediata:
-        /// prepara los paquetes de cada solicitud, los consolida en el buffer central
-        /// y los encola cuando el token ya fue establecido.
-        /// </summary>
-        private async Task DispatchEagerRequestsAsync(ProcessParameter response, CfdiDownloadParameter requestConfig)
-        {
-            // Acumuladores: junta todos los paquetes que van hacia el buffer
-            var consolidatedDocRequests = new Dictionary<string, DownloadRequest>();
-            var consolidatedDownloadRequests = new Dictionary<string, DownloadReqPackage>();
-
-            // Metadata downloads are labelled METADATA. Other downloads are labelled ALL when no
-            // document type is set and CFDI otherwise. The label is used only in the log.
-            string serviceType = requestConfig.download_type == IxreNex.Models.Enums.DownloadType.Metadata ? "METADATA" : (requestConfig.document_type == null ? "ALL" : "CFDI");
-            Console.WriteLine($"[DEDUP-ORC] DispatchEager START for {requestConfig.taxpayerid}, type: {serviceType}. Creating new dictionaries...");
-
-            bool hasPackages = response.DocumentRequest != null &&
-                              response.DocumentRequest.Any(x => x.Package != null && x.Package.Any());
-
-            // ── PASO 1: Preparar wrappers de paquetes ──────────────────────
-            if (hasPackages)
-            {
-                foreach (var savedDocRequest in response.DocumentRequest)
-                {
-                    var groups = await DownloadRequestOfPackages.PreparePackageGroupsAsync(savedDocRequest);
-
-                    // A request whose emitted and received groups are both empty or null adds
-                    // nothing, not even its request entry.
-                    if ((groups.EmittedResult?.Count ?? 0) + (groups.ReceivedResult?.Count ?? 0) == 0)
-                        continue;
-
-                    // Acumular en consolidated (para el buffer)
-                    consolidatedDocRequests[savedDocRequest.Rfc] = savedDocRequest;
-                    if (groups.EmittedResult != null)
-                        foreach (var pkg in groups.EmittedResult)
-                            consolidatedDownloadRequests[pkg.PackageId] = pkg;
-                    if (groups.ReceivedResult != null)
-                        foreach (var pkg in groups.ReceivedResult)
-                            consolidatedDownloadRequests[pkg.PackageId] = pkg;
-                }
-            }
-
-            // ── Consolidación SIEMPRE independiente de paquetes ────────
-            {
-                Console.WriteLine($"[DEDUP-ORC] Consolidando request para solicitudes...");
-                // Buscar el request real en response.DocumentRequest o asignarlo por RFC
-                var realDocRequest = response.DocumentRequest
-                    ?.FirstOrDefault(x => x.Rfc == requestConfig.taxpayerid)
-                    ?? await DownloadRequest.AssignBy(requestConfig.taxpayerid);
-                // This entry is always written, so the taxpayer is consolidated even when there
-                // are no packages.
-                consolidatedDocRequests[requestConfig.taxpayerid] = realDocRequest;
-                Console.WriteLine($"[DEDUP-ORC] ✅ Consolidado RFC: {requestConfig.taxpayerid} (realDocRequest={realDocRequest?.Rfc ?? "NULL"})");
-            }
-
-            // ── PASO 2: CONSOLIDAR UNA VEZ al buffer central ───────────────────
-            if (consolidatedDocRequests.Count > 0)
-            {
-                foreach (var kvp in consolidatedDocRequests)
-                    Colored.WriteLine($"[DEDUP-ORCH] RFC consolidado: {kvp.Key}, request.Rfc={kvp.Value?.Rfc ?? "NULL"}");
-
-                // ─── GATE: ¿El token ya fue establecido? ─────
-                // AddPackage SIEMPRE se ejecuta; el GATE solo controla el encolado.
-                var rfc = requestConfig.taxpayerid;
-                
-                // The token state is queried only when an official token is present. Without one,
-                // the gate counts as open.
-                var isTokenEstablished = requestConfig.neddle_official_token?.Tblt_ds_token != null
-                    ? await IxreNex.Common.DownloadState.IsTokenEstablishedAsync(rfc)
-                    : true; // Sin token → scraping siempre permitido
-                
-                // An established token needs no wait. Otherwise the buffer is told to wait up to
-                // the configured notification time.
-                var tokenNotificationWait = isTokenEstablished
-                    ? TimeSpan.Zero
-                    : DownloadConfiguration.MaxTokenNotificationWait;
-                
-                // Packages always go to the buffer. The gate below only controls whether they are
-                // also enqueued.
-                await _packageBuffer.AddPackagesBatchAsync(
-                    consolidatedDocRequests.Values,
-                    consolidatedDownloadRequests.Values,
-                    tokenNotificationWait);
-
-                // ── GATE: Encolar paquetes SI el token ya fue establecido ──────
-                if (isTokenEstablished)
-                {
-                    // Even with the gate open, platform enqueueing happens only when the payment
-                    // precheck flag is on, and always at non-urgent priority.
-                    if (DownloadConfiguration.SifenaPaymentPrecheck)
-                        await _packageBuffer.EncolarPaquetesPlataformaTodosAsync(consolidatedDownloadRequests.Values, isUrgent: false);
-                }
-                else
-                {
-                    // With the gate closed nothing is enqueued here. The packages wait in the
-                    // buffer for the webhook.
-                    Colored.WriteLine($"[DEDUP-ORC] ⌛ GATE CERRADO para {requestConfig.taxpayerid} — Enqueue bloqueado, esperando NombreCompletoContribuyente del webhook", defaultColor: ConsoleColor.DarkYellow);
-                }
-
-                Console.WriteLine($"[DEDUP-ORC] DispatchEager DONE for {requestConfig.taxpayerid}");
-            }
-            else
-            {
-                Colored.WriteLine($"[DEDUP-ORC] No hay datos para consolidar");
-            }
-        }
         #endregion
         
 
@@ -817,7 +619,7 @@ namespace IxreNex.XmlDownload
         /// </summary>
         public async Task<List<DownloadReqDocument>> GetAllDocumentsForADD()
         {
-            return await DownloadReqDocument.GetAllDocumentsForADDAsync();
+            return await _addDocumentSender.GetAllDocumentsForADDAsync();
         }
         #endregion
 

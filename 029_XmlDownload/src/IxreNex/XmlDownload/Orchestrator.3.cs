@@ -99,9 +99,9 @@ namespace IxreNex.XmlDownload
             await _processManager.StopProcessAsync(request.DownloadGUID, requestConfig.guidCompany);
 
             if (response?.PackageEmited != null)
-                _addOperationManager.DetenerOperacion(response.PackageEmited.PaqueteId);
+                _jobCoordinator.CancelPackage(response.PackageEmited.Id, response.PackageEmited.GuidCompany);
             if (response?.PackageReceived != null)
-                _addOperationManager.DetenerOperacion(response.PackageReceived.PaqueteId);
+                _jobCoordinator.CancelPackage(response.PackageReceived.Id, response.PackageReceived.GuidCompany);
             _processManager.InvalidateRequestCache(request.DownloadGUID);
             // The status is read before it is changed to stopped; if it does not parse, 0 is used,
             // so the evaluator decides from the previous state and not from the new one.

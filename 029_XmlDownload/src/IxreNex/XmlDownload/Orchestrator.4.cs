@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using IxreNex.Common;
 using IxreNex.Common.Security;
@@ -12,6 +13,8 @@ using IxreNex.Models.Storage.Descargas;
 using SyvaTec.Utils;
 using IxreNex.Abstractions.Orchestrator;
 using IOrchestrator = IxreNex.Abstractions.Orchestrator.IOrchestrator;
+using ExceptionManager = IxreNex.Common.ExceptionManager;
+using EncryptAndDecrypt = IxreNex.Common.Security.EncryptAndDecrypt;
 
 namespace IxreNex.XmlDownload
 {
@@ -27,7 +30,7 @@ namespace IxreNex.XmlDownload
         {
             try
             {
-                var stReportCompanies = await _addDocumentSender.GetCompaniesExistsInADDAsync(CompanyGuid);
+                var stReportCompanies = (await _addDocumentSender.GetCompaniesExistsInADDAsync()).Where(c => c.CompanyGuid == CompanyGuid).Select(c => c.RFC).ToList();
 
                 return stReportCompanies;
             }
@@ -170,7 +173,7 @@ namespace IxreNex.XmlDownload
                 // The token is refreshed only when empty; a non-empty token is reused as it
                 // stands, without checking whether it is still valid.
                 if (string.IsNullOrWhiteSpace(AppKeyGenerator.Token_M))
-                    AppKeyGenerator.UpdateToken(ProductType.M);
+                    AppKeyGenerator.UpdateToken(ProductType.Manual);
 
                 return new CfdiDownloadParameter
                 {

@@ -23,7 +23,7 @@ namespace IxreNex.XmlDownload
         /// Rebuilds the display state of one download request and raises CFDIDownloaded with it.
         /// Any failure is logged and swallowed, so callers never see an exception from a refresh.
         /// </summary>
-        private async Task RefreshCurrentRequestDetailAsync(string rfc, Guid companyGuid, Guid downloadGuid, DownloadReqPackage? package)
+        private async Task RefreshCurrentRequestDetailAsync(string rfc, Guid companyGuid, Guid downloadGuid, DownloadReqPackage? package = null)
         {
             try
             {
@@ -72,7 +72,7 @@ namespace IxreNex.XmlDownload
 
                             // The download parameter is looked up once per item, even when several
                             // items share a company.
-                            var param = await GetCfdiDownloadParameter(request.GuidCompany);
+                            var param = await GetFielParameters(request.GuidCompany);
 
                             items.Add(new PackageWorkItem
                             {

@@ -194,9 +194,9 @@ namespace IxreNex.XmlDownload
 
             // One channel per priority level, all three handed to the queue service, which fills
             // them.
-            _urgentQueue = new PriorityPackageChannel(QueuePriority.Urgent);
-            _highQueue = new PriorityPackageChannel(QueuePriority.High);
-            _lowQueue = new PriorityPackageChannel(QueuePriority.Low);
+            _urgentQueue = new PriorityPackageChannel(QueuePriority.URGENT);
+            _highQueue = new PriorityPackageChannel(QueuePriority.HIGH);
+            _lowQueue = new PriorityPackageChannel(QueuePriority.LOW);
 
             _queueService = new QueueService(_storageFacade, _storageQueryFacade, _processManager, _impersonator, _parameters, _urgentQueue, _highQueue, _lowQueue);
             _packageBuffer = new PackageBuffer();

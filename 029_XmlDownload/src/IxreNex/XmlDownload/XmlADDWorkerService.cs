@@ -6,8 +6,6 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using SW.Tools;
 using IxreNex.Common;
-using IxreNex.Common.Configuration;
-using IxreNex.Common.Monitor;
 using IxreNex.Models;
 using IxreNex.Models.Download;
 using IxreNex.Models.Storage.Descargas;
@@ -113,11 +111,11 @@ namespace IxreNex.XmlDownload
             try
             {
                 // Because && binds tighter than ||, a document whose status is
-                // CancelacionProcesadaADD is selected even when its ADD flag is false; the status
-                // mapping below then gives such a document ROLLBACK.
+                // CANCELADO is selected even when its ADD flag is false; the status
+                // mapping below then gives such a document DESCARGADO (rolled back).
                 var addDocs = documents.Where(d =>
-                    d.ADD && (int)d.EstatusDescarga == (int)ECFDIDownloadStatus.DescargadoADD ||
-                    (int)d.EstatusDescarga == (int)ECFDIDownloadStatus.CancelacionProcesadaADD).ToList();
+                    d.ADD && (int)d.EstatusDescarga == (int)ECFDIDownloadStatus.CARGADOADD ||
+                    (int)d.EstatusDescarga == (int)ECFDIDownloadStatus.CANCELADO).ToList();
                 // With no qualifying documents, nothing is reported and OnADDSyncCompleted is not
                 // raised.
                 if (!addDocs.Any()) return;
@@ -136,16 +134,16 @@ namespace IxreNex.XmlDownload
 
                     foreach (var pkgGroup in group.GroupBy(d => d.PackageId))
                     {
-                        // CARGADOADD and NO_DISPONIBLE_DECISA_NC need the ADD flag. Any other
-                        // selected document is reported as ROLLBACK.
+                        // CARGADOADD and NO_DISPONIBLE need the ADD flag. Any other selected
+                        // document is rolled back to DESCARGADO.
                         var updates = pkgGroup.ToList().Select(doc => new IxreNex.Models.ProcessManager.DocumentUpdate
                         {
                             DocumentId = doc.Id,
-                            NuevoEstado = doc.ADD && (int)doc.EstatusDescarga == (int)ECFDIDownloadStatus.DescargadoADD
+                            NuevoEstado = doc.ADD && (int)doc.EstatusDescarga == (int)ECFDIDownloadStatus.CARGADOADD
                                 ? IxreNex.Models.ProcessManager.EstadoDocumento.CARGADOADD
-                                : doc.ADD && (int)doc.EstatusDescarga == (int)ECFDIDownloadStatus.CancelacionProcesadaADD
-                                    ? IxreNex.Models.ProcessManager.EstadoDocumento.NO_DISPONIBLE_DECISA_NC
-                                    : IxreNex.Models.ProcessManager.EstadoDocumento.ROLLBACK
+                                : doc.ADD && (int)doc.EstatusDescarga == (int)ECFDIDownloadStatus.CANCELADO
+                                    ? IxreNex.Models.ProcessManager.EstadoDocumento.NO_DISPONIBLE
+                                    : IxreNex.Models.ProcessManager.EstadoDocumento.DESCARGADO
                         }).ToList();
                         // The report for each package is sent before its counts are logged. If it
                         // throws, the outer catch stops all remaining packages and companies, and
@@ -153,8 +151,8 @@ namespace IxreNex.XmlDownload
                         await _processManager.ReportDocumentsBulkAsync(
                             empresa.RFC, group.Key, pkgGroup.Key, updates);
                         int cargadosADD = updates.Count(u => u.NuevoEstado == IxreNex.Models.ProcessManager.EstadoDocumento.CARGADOADD);
-                        int no_disponible = updates.Count(u => u.NuevoEstado == IxreNex.Models.ProcessManager.EstadoDocumento.NO_DISPONIBLE_DECISA_NC);
-                        int rollback = updates.Count(u => u.NuevoEstado == IxreNex.Models.ProcessManager.EstadoDocumento.ROLLBACK);
+                        int no_disponible = updates.Count(u => u.NuevoEstado == IxreNex.Models.ProcessManager.EstadoDocumento.NO_DISPONIBLE);
+                        int rollback = updates.Count(u => u.NuevoEstado == IxreNex.Models.ProcessManager.EstadoDocumento.DESCARGADO);
                         Console.WriteLine($"{DateTime.Now:HH:mm:ss} [ADD] Bulk persistido PackageId={pkgGroup.Key} RFC={empresa.RFC}: " +
                             $"CARGADOADD={cargadosADD} NO_DISPONIBLE={no_disponible} Rollback={rollback}");
 
@@ -198,7 +196,7 @@ namespace IxreNex.XmlDownload
                     // ADD becomes true only when the value of EnumADD.ADDYes equals 1. The same
                     // expression is used in every exit path.
                     document.ADD = (int)EnumADD.ADDYes == 1;
-                    document.EstatusDescarga = ECFDIDownloadStatus.Error;
+                    document.EstatusDescarga = ECFDIDownloadStatus.ERROR;
                     return;
                 }
 
@@ -209,16 +207,16 @@ namespace IxreNex.XmlDownload
                 if (!string.IsNullOrEmpty(directorioDestino) && !System.IO.Directory.Exists(directorioDestino))
                 {
                     document.ADD = (int)EnumADD.ADDYes == 1;
-                    document.EstatusDescarga = ECFDIDownloadStatus.Error;
+                    document.EstatusDescarga = ECFDIDownloadStatus.ERROR;
                     return;
                 }
 
                 // Verificar archivo ya existe (solo para estatus que generarían archivo)
                 if (System.IO.File.Exists(document.DirectorioArchivo) &&
-                    document.EstatusDescarga != ECFDIDownloadStatus.PDFDescargado)
+                    document.EstatusDescarga != ECFDIDownloadStatus.CONDOCUMENTO)
                 {
                     document.ADD = (int)EnumADD.ADDYes == 1;
-                    document.EstatusDescarga = ECFDIDownloadStatus.CargadoADD;
+                    document.EstatusDescarga = ECFDIDownloadStatus.CARGADOADD;
                     return;
                 }
 
@@ -230,7 +228,7 @@ namespace IxreNex.XmlDownload
                 // slot is still released in finally.
                 ExceptionManager.ManageException(ex, $"ProcessDocumentWithSemaphoreAsync UUID:{document.Uuid}");
                 document.ADD = (int)EnumADD.ADDYes == 1;
-                document.EstatusDescarga = ECFDIDownloadStatus.Error;
+                document.EstatusDescarga = ECFDIDownloadStatus.ERROR;
             }
             finally
             {

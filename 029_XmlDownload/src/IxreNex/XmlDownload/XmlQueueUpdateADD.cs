@@ -5,6 +5,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using SyvaTec.Add.Schemas;
+using SyvaTec.Add.Schemas.AddDocument;
+using System.Threading.Tasks;
+using IxreNex.Models;
 
 namespace IxreNex.XmlDownload
 {
@@ -59,6 +62,19 @@ namespace IxreNex.XmlDownload
                         });
                 }
             }
+        }
+
+        /// <summary>
+        /// Sube el archivo del documento al ADD; el documento queda cargado (con su marca de ADD)
+        /// o con error.
+        /// </summary>
+        /// <param name="document">Documento descargado a subir.</param>
+        public async Task AgregaDocADD(DownloadReqDocument document)
+        {
+            var response = await Task.Run(() => _storage.AddDocument(document.DirectorioArchivo));
+            bool cargado = response != null && !string.IsNullOrEmpty(response.guiddocument);
+            document.ADD = cargado;
+            document.EstatusDescarga = cargado ? ECFDIDownloadStatus.CARGADOADD : ECFDIDownloadStatus.ERROR;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using IxreNex.Abstractions.Orchestrator.Workers;
 
 namespace IxreNex.XmlDownload.Infrastructure
@@ -24,6 +25,13 @@ namespace IxreNex.XmlDownload.Infrastructure
         }
 
         public IReadOnlyList<PackageWorkItem> GetSnapshot() => _items;
+
+        public Task<string> GetStatisticsAsync()
+        {
+            var snapshot = _items;
+            var porRfc = snapshot.GroupBy(i => i.Rfc ?? "").Select(g => $"{g.Key}:{g.Count()}");
+            return Task.FromResult($"PackageBuffer: {snapshot.Count} paquetes [{string.Join(", ", porRfc)}]");
+        }
 
         public int Count => _items.Count;
 

@@ -105,15 +105,11 @@ namespace IxreNex.XmlDownload.Infrastructure
 
             using var semaphore = new SemaphoreSlim(_maxConcurrency);
 
-            // Candidates exclude keys the strategy already reports as in flight and packages whose
-            // status is already downloaded, pending or obtained; any other status, including null,
-            // is queued again.
+            // Candidates exclude keys the strategy already reports as in flight and packages already
+            // completed; any other status is queued again.
             var enqueued = items
                 .Where(item => !_strategy.IsAlreadyProcessing(item.Key))
-                .Where(item => item.Package.EstatusDescarga != "DESCARGADO"
-                            && item.Package.EstatusDescarga != "DESCARGADO FILE"
-                            && item.Package.EstatusDescarga != "PENDIENTE"
-                            && item.Package.EstatusDescarga != "DESCARGA OBTENIDA")
+                .Where(item => item.Package.EstatusDescarga != (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO)
                 .ToList();
 
             // ToList starts every task at once; the semaphore then lets at most _maxConcurrency

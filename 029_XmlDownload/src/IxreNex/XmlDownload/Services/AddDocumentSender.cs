@@ -373,7 +373,7 @@ namespace IxreNex.XmlDownload.Services
                     var company = await _storageQueryFacade.ObtenerEmpresaPorGuidAsync(group.Key);
                     if (company == null) continue;
                     // Each tuple carries the document id, the new status name and 0.
-                    var docList = group.Select(d => (d.Id, XmlDownloadEStatus.DESCARGA_XML_PENDIENTE_ENVIO_ADD.ToString(), 0)).ToList();
+                    var docList = group.Select(d => (d.Id, ((int)ECFDIDownloadStatus.ENVIANDO_ADD).ToString(), 0)).ToList();
                     await _storageFacade.ActualizarEstatusDescargaBatchAsync(company.RFC, group.Key, docList);
                 }
             }
@@ -433,7 +433,7 @@ namespace IxreNex.XmlDownload.Services
 
                 var allCompanies = await _storageQueryFacade.ObtenerTodasEmpresasAsync();
                 if (allCompanies.Any() && addCompanies.Count > 0)
-                    companiesExistsInADD = allCompanies.Where(company => addCompanies.Any(c => c.Id.DSLID == company.DSLID)).ToList();
+                    companiesExistsInADD = allCompanies.Where(company => addCompanies.Any(c => string.Equals(c.Id, company.DSLID?.ToString(), StringComparison.OrdinalIgnoreCase))).ToList();
             }
             catch (Exception ex)
             {

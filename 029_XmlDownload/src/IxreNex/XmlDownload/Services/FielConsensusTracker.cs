@@ -128,8 +128,8 @@ namespace IxreNex.XmlDownload.Services
                 {
                     LimpiarVotosInterno(companyGuid);
                     PersistirVotoAsync(companyGuid, null);
-                    LogDecision(companyGuid, rfc, ConsensusResult.Pendiente);
-                    return ConsensusResult.Pendiente;
+                    LogDecision(companyGuid, rfc, ConsensusResult.Pending);
+                    return ConsensusResult.Pending;
                 }
 
                 // PlataformaVoto does not count toward consensus; only WsSat together with
@@ -139,15 +139,15 @@ namespace IxreNex.XmlDownload.Services
                     // Consenso does not clear the record, so further error reports keep returning
                     // Consenso until a success or the TTL removes it.
                     PersistirVotoAsync(companyGuid, SerializeVotes(record));
-                    LogDecision(companyGuid, rfc, ConsensusResult.Consenso);
-                    return ConsensusResult.Consenso;
+                    LogDecision(companyGuid, rfc, ConsensusResult.Terminal);
+                    return ConsensusResult.Terminal;
                 }
 
                 // Persistence is fire-and-forget from inside the lock, so two quick reports may
                 // reach the database in either order.
                 PersistirVotoAsync(companyGuid, SerializeVotes(record));
-                LogDecision(companyGuid, rfc, ConsensusResult.Pendiente);
-                return ConsensusResult.Pendiente;
+                LogDecision(companyGuid, rfc, ConsensusResult.Pending);
+                return ConsensusResult.Pending;
             }
         }
 

@@ -164,7 +164,7 @@ public sealed class PackageJobCoordinator : IPackageJobCoordinator, IDisposable
 
             // This is a partial result, so clones are not cancelled and other channels may keep
             // working on the package.
-            if (paquete.EstatusDescarga != EstatusDescarga.Descargado)
+            if (paquete.EstatusDescarga != (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO)
             {
                 if (args.ServiceQueue != null)
                     _queueService.ReleasePackageKey(args.ServiceQueue, args.ServiceQueue.Priority);

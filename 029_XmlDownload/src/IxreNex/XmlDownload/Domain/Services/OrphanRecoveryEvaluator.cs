@@ -13,7 +13,7 @@ namespace IxreNex.XmlDownload.Domain.Services
         public static IEnumerable<CompaniesData> FiltrarEmpresasParaRecovery(IEnumerable<CompaniesData> empresas)
         {
             return (empresas ?? Enumerable.Empty<CompaniesData>())
-                .Where(e => e != null && e.DSLID != System.Guid.Empty)
+                .Where(e => e != null && e.DSLID.HasValue && e.DSLID.Value != System.Guid.Empty)
                 .ToList();
         }
     }

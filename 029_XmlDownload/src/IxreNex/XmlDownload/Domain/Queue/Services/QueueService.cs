@@ -19,6 +19,7 @@ using IxreNex.Models.Storage.Data;
 using System.Linq;
 using ServiceQueueItem = IxreNex.Models.Queue.ServiceQueueItem;
 using RfcGroup = IxreNex.Models.Queue.RfcGroup;
+using DownloadGroup = IxreNex.Models.Queue.DownloadGroup;
 
 namespace IxreNex.XmlDownload.Domain.Queue.Services
 {
@@ -136,11 +137,11 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
                 // 4. Paquetes atascados: metadata solicitada, sin descargar y sin DownloadRequest activo
                 var stuckPackages = allPackages
                     .Where(p =>
-                        !string.IsNullOrEmpty(p.SATMetadataCodigoSolicitud) &&
+                        p.SATMetadataCodigoSolicitud != 0 &&
                         !p.MetadataDescargada &&
-                        p.EstatusDescarga != $"{IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Descargado}" &&
-                        p.EstatusDescarga != $"{IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Discarded}" &&
-                        p.EstatusDescarga != $"{IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Skip}" &&
+                        p.EstatusDescarga != IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Descargado &&
+                        p.EstatusDescarga != IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Discarded &&
+                        p.EstatusDescarga != IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Skip &&
                         !activeRequestGuids.Contains(p.DownloadGuid) &&
                         currentActiveKeys.Contains($"{p.GuidCompany}-{p.Id}") == false
                     )
@@ -226,16 +227,16 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
 
                 // Each package goes to exactly one queue by its Prioridad. A value outside
                 // URGENTE, Alta and Baja matches none of the three and is never enqueued.
-                AddPackagesToQueue(_urgentQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.URGENTE).ToList());
-                AddPackagesToQueue(_highQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.Alta).ToList());
-                AddPackagesToQueue(_lowQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.Baja).ToList());
+                AddPackagesToQueue(_urgentQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.URGENT).ToList());
+                AddPackagesToQueue(_highQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.HIGH).ToList());
+                AddPackagesToQueue(_lowQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.LOW).ToList());
 
                 // 5. Log del estado final (usar ActiveKeys para saber cuántos están siendo procesados)
                 int activeUrgente = _urgentQueue.GetActiveKeys().Count;
                 int activeAlta = _highQueue.GetActiveKeys().Count;
                 int enBaja = _lowQueue.GetActiveKeys().Count;
                 int enFila = _urgentQueue.Count() + _highQueue.Count() + _lowQueue.Count();
-                Console.WriteLine($"{DateTime.Now:HH:mm:ss} [COLA] +{newPackages.Count} paquetes (Urgente:{newPackages.Where(x => x.Prioridad == (int)EPriority.URGENTE).Count()} Alta:{newPackages.Where(x => x.Prioridad == (int)EPriority.Alta).Count()} Baja:{newPackages.Where(x => x.Prioridad == (int)EPriority.Baja).Count()}) | EnFila:{enFila} ActiveKeys:{activeUrgente + activeAlta + enBaja}");
+                Console.WriteLine($"{DateTime.Now:HH:mm:ss} [COLA] +{newPackages.Count} paquetes (Urgente:{newPackages.Where(x => x.Prioridad == (int)EPriority.URGENT).Count()} Alta:{newPackages.Where(x => x.Prioridad == (int)EPriority.HIGH).Count()} Baja:{newPackages.Where(x => x.Prioridad == (int)EPriority.LOW).Count()}) | EnFila:{enFila} ActiveKeys:{activeUrgente + activeAlta + enBaja}");
             }
             catch (Exception ex)
             {
@@ -353,7 +354,7 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
             {
                 // Urgent items are always leased in full, with no cap. Their count is passed to
                 // the capacity policy, so high and low fill whatever room the policy leaves.
-                acquired.AddRange(LeaseFromQueue(_urgentQueue, _urgentQueue.Count(), EPriority.URGENTE));
+                acquired.AddRange(LeaseFromQueue(_urgentQueue, _urgentQueue.Count(), EPriority.URGENT));
 
                 // MaxHigh and MaxLow come from the global parallel limit, the high-priority
                 // percentage, the urgent leases already taken and the current high and low queue
@@ -366,8 +367,8 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
                     _lowQueue.Count()
                 );
 
-                acquired.AddRange(LeaseFromQueue(_highQueue, distribution.MaxHigh, EPriority.Alta));
-                acquired.AddRange(LeaseFromQueue(_lowQueue, distribution.MaxLow, EPriority.Baja));
+                acquired.AddRange(LeaseFromQueue(_highQueue, distribution.MaxHigh, EPriority.HIGH));
+                acquired.AddRange(LeaseFromQueue(_lowQueue, distribution.MaxLow, EPriority.LOW));
 
                 // With nothing leased, the storage lookups in the grouping step are skipped.
                 if (!acquired.Any())
@@ -477,10 +478,7 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
         {
             if (package == null)
                 return false;
-            if (string.IsNullOrEmpty(package.EstatusDescarga))
-                return true;
-            if (!int.TryParse(package.EstatusDescarga, out var estatus))
-                return false;
+            var estatus = package.EstatusDescarga;
             return estatus <= (int)IxreNex.Models.ProcessManager.EstadoPaquete.INICIO
                 || estatus == (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO
                 || estatus >= (int)IxreNex.Models.ProcessManager.EstadoPaquete.ERROR;
@@ -518,13 +516,13 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
             {
                 switch (priority.Value)
                 {
-                    case EPriority.URGENTE:
+                    case EPriority.URGENT:
                         liberado = _urgentQueue.TryReleaseKey(key);
                         break;
-                    case EPriority.Alta:
+                    case EPriority.HIGH:
                         liberado = _highQueue.TryReleaseKey(key);
                         break;
-                    case EPriority.Baja:
+                    case EPriority.LOW:
                         liberado = _lowQueue.TryReleaseKey(key);
                         break;
                 }

@@ -45,7 +45,7 @@ namespace IxreNex.XmlDownload.Queue.Domain.Specifications
             // Only freshly initialized packages or those whose status ends in the retryable-error
             // suffix qualify; a null status fails.
             bool estadoValido = package.EstatusDescarga == EstadoDescargaConst.INICIALIZADA
-                                || package.EstatusDescarga?.EndsWith(EstadoDescargaConst.ERROR_REINTENTABLE) == true;
+                                || package.EstatusDescarga == EstadoDescargaConst.ERROR_REINTENTABLE;
 
             if (!estadoValido)
             {
