@@ -258,6 +258,10 @@ namespace IxreNex.XmlDownload
             try
             {
                 var rfc = request?.Rfc;
+                // A package cancelled meanwhile keeps its cancellation.
+                var actual = await _storageQueryFacade.ObtenerPaquetePorIdAsync(rfc, package.GuidCompany, package.Id);
+                if (actual != null && actual.EstatusDescarga == (int)IxreNex.Models.ProcessManager.EstadoPaquete.CANCELADO)
+                    return;
                 Colored.WriteLine(nameof(Orchestrator), $"[{rfc}] Paquete {package.Id}: {error}", ConsoleColor.Red);
                 _packageBuffer.RemoveByPackageId(package.GuidCompany, package.Id);
                 await _storageFacade.ActualizarEstatusDescargaPaqueteAsync(rfc, package.GuidCompany, package.Id, (int)IxreNex.Models.ProcessManager.EstadoPaquete.ERROR);

@@ -31,7 +31,7 @@ namespace IxreNex.XmlDownload
                     {
                         Directorio = requestConfig.Directory,
                         DownloadGUID = requestGuid,
-                        EstatusDescarga = $"{EDownloadProgress.INICIO}",
+                        EstatusDescarga = ((int)EDownloadProgress.INICIO).ToString(),
                         FechaSolicitud = DateTime.Now,
                         FechaInicial = requestConfig.FromDate,
                         FechaFinal = requestConfig.ToDate,

@@ -52,7 +52,10 @@ namespace IxreNex.XmlDownload.Services
             bool pendientes = paquetes.Any(p => p.EstatusDescarga != (int)EstadoPaquete.COMPLETADO
                                              && p.EstatusDescarga != (int)EstadoPaquete.ERROR
                                              && p.EstatusDescarga != (int)EstadoPaquete.CANCELADO);
-            if (paquetes.All(p => p.EstatusDescarga == (int)EstadoPaquete.COMPLETADO))
+            // A request the user cancelled stays cancelled.
+            if (actual == (int)EDownloadProgress.CANCELADO)
+                nuevo = actual;
+            else if (paquetes.All(p => p.EstatusDescarga == (int)EstadoPaquete.COMPLETADO))
                 nuevo = (int)EDownloadProgress.COMPLETADO;
             else if (paquetes.All(p => p.EstatusDescarga == (int)EstadoPaquete.CANCELADO))
                 nuevo = (int)EDownloadProgress.CANCELADO;

@@ -124,12 +124,21 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
                 // 3. Filtrar paquetes usando el validador externo
                 var now = DateTime.Now;
 
+                // The spec takes the requests already queued or in process (its contract), which
+                // are the requests of the packages whose keys are active in a queue, not every
+                // non-terminal request: with those, no package of a running request would qualify.
+                var requestGuidsEnCola = new HashSet<Guid>(allPackages
+                    .Where(p => _urgentQueue.ContainsKey(new IxreNex.Models.Download.ServiceKey(p).Key)
+                             || _highQueue.ContainsKey(new IxreNex.Models.Download.ServiceKey(p).Key)
+                             || _lowQueue.ContainsKey(new IxreNex.Models.Download.ServiceKey(p).Key))
+                    .Select(p => p.DownloadGuid));
+
                 // Calcular todos los paquetes elegibles
                 var newPackages = allPackages
                     .Where(p => _packageSpec.IsSatisfiedBy(
                         p,
                         currentActiveKeys,
-                        activeRequestGuids,
+                        requestGuidsEnCola,
                         now
                     ))
                     .ToList();
@@ -361,7 +370,8 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
                 // lengths.
                 var distribution = _capacityPolicy.Calculate(
                     _parameters.ParalelPackagesMaxCount,
-                    _parameters.HighPriorityPercentage,
+                    // The setting is a percentage (70) and the policy takes a fraction (0.7).
+                    _parameters.HighPriorityPercentage / 100m,
                     acquired.Count,
                     _highQueue.Count(),
                     _lowQueue.Count()

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading.Tasks;
+using IxreNex.Infrastructure;
+using IxreNex.Models;
+using IxreNex.Models.Connect;
+using IxreNex.Models.Platforma;
+using IxreNex.XmlDownload;
+using IxreNex.XmlDownload.Application.Services.Downloads;
+using IxreNex.XmlDownload.Services;
+using Xunit;
+
+namespace IxreNex.Tests
+{
+    /// <summary>
+    /// The download orchestrator of 029 created the way the service's start creates it, over the
+    /// SQLite store in a temporary folder, with no download channel reachable.
+    /// </summary>
+    public class OrchestratorTests
+    {
+        private static Orchestrator Create(StorageTestStore store)
+        {
+            var parameters = new GlobalParameters();
+            var processManager = new ProcessManager(store.Storage, store.Query);
+            return new Orchestrator(processManager, store.Storage, store.Query,
+                new CfdiDownloadService(parameters, processManager),
+                new PackageDownloadPipeline(processManager, store.Query),
+                new ImpersonationService(), null, parameters);
+        }
+
+        private static CfdiDownloadParameter Parameter(Models.Storage.Data.CompaniesData company) => new CfdiDownloadParameter
+        {
+            guidCompany = company.CompanyGuid,
+            Rfc = company.RFC,
+            FromDate = new DateTime(2024, 1, 1),
+            ToDate = new DateTime(2024, 1, 31),
+            IncludeEmmited = true,
+            IncludeReceived = true,
+            Directory = "descargas"
+        };
+
+        private static async Task<string> WaitForStatus(Orchestrator orchestrator, string rfc, Guid company, int id, Func<string, bool> done)
+        {
+            string status = null;
+            for (int i = 0; i < 200 && !done(status); i++)
+            {
+                await Task.Delay(100);
+                status = (await orchestrator.GetRequestById(rfc, company, id))?.EstatusDescarga;
+            }
+            return status;
+        }
+
+        [Fact]
+        public async Task Request_IsQueuedReadBackCancelledAndTheOrchestratorStops()
+        {
+            using var store = new StorageTestStore();
+            var company = StorageTestStore.Company("AAA010101AAA");
+            await store.Storage.GuardarEmpresaAsync(company);
+            var orchestrator = Create(store);
+            var updates = new ConcurrentQueue<CFDIDownloadedEventArgs>();
+            orchestrator.OnUpdateDownload += (s, e) => updates.Enqueue(e);
+
+            var running = orchestrator.StartThread(false);
+            var queued = await orchestrator.ProcessDownload(Parameter(company));
+
+            var requests = (await orchestrator.GetAllRequestByCompany(company.RFC, company.CompanyGuid)).ToList();
+            Assert.Equal(queued.Download.DownloadGUID, Assert.Single(requests).DownloadGUID);
+            var request = await orchestrator.GetRequestById(company.RFC, company.CompanyGuid, requests[0].Id);
+            var packages = await orchestrator.GetDownloadPackages(company.RFC, company.CompanyGuid, request.DownloadGUID);
+            Assert.Equal(2, packages.Count);
+
+            await orchestrator.CancelRequest(request);
+            var status = (await orchestrator.GetRequestById(company.RFC, company.CompanyGuid, request.Id)).EstatusDescarga;
+            Assert.Equal(((int)EDownloadProgress.CANCELADO).ToString(), status);
+            Assert.Contains(updates, u => u.Request?.DownloadGUID == request.DownloadGUID);
+
+            await orchestrator.StopProcess();
+            Assert.Same(running, await Task.WhenAny(running, Task.Delay(15000)));
+        }
+
+        [Fact]
+        public async Task Package_WithNoChannelReachable_EndsTheRequestInError()
+        {
+            using var store = new StorageTestStore();
+            var company = StorageTestStore.Company("BBB010101BBB");
+            await store.Storage.GuardarEmpresaAsync(company);
+            var orchestrator = Create(store);
+            var running = orchestrator.StartThread(false);
+
+            var queued = await orchestrator.ProcessDownload(Parameter(company));
+            var status = await WaitForStatus(orchestrator, company.RFC, company.CompanyGuid, queued.Download.Id,
+                s => s == ((int)EDownloadProgress.ERROR).ToString());
+
+            await orchestrator.StopProcess();
+            Assert.Equal(((int)EDownloadProgress.ERROR).ToString(), status);
+            var request = await orchestrator.GetRequestById(company.RFC, company.CompanyGuid, queued.Download.Id);
+            Assert.Contains("no disponible", request.Error);
+        }
+    }
+}
