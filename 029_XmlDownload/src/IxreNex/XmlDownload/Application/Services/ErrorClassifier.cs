@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Abstractions = IxreNex.Abstractions.Orchestrator;
 
 namespace IxreNex.XmlDownload.Application.Services
 {
+    // Inside the namespace, so that it is not hidden by the namespace IxreNex.Abstractions.
+    using Abstractions = IxreNex.Abstractions.Orchestrator;
+
     /// <summary>
     /// Servicio que clasifica códigos de error de SAT en categorías operacionales.
     /// Las decisiones no dependen del mensaje de error — siempre usan el código.
@@ -40,7 +42,7 @@ namespace IxreNex.XmlDownload.Application.Services
 
         /// <summary>
         /// Checks run in a fixed order, so a code in two sets gets the first match. 5000 is in both
-        /// TerminalCodes and SubdivisionCodes, so it comes back Terminal and NeedsSubdivision is
+        /// TerminalCodes and SubdivisionCodes, so it comes back Terminal and Subdivision is
         /// never returned for it.
         /// </summary>
         public Abstractions.ErrorClassification Classify(int errorCode)
@@ -49,13 +51,13 @@ namespace IxreNex.XmlDownload.Application.Services
                 return Abstractions.ErrorClassification.Terminal;
 
             if (SubdivisionCodes.Contains(errorCode))
-                return Abstractions.ErrorClassification.NeedsSubdivision;
+                return Abstractions.ErrorClassification.Subdivision;
 
             if (TransientCodes.Contains(errorCode))
                 return Abstractions.ErrorClassification.Transient;
 
             if (GracefulCodes.Contains(errorCode))
-                return Abstractions.ErrorClassification.Withdrawal;
+                return Abstractions.ErrorClassification.GracefulWithdrawal;
 
             // Codes in no set come back Unknown, which IsTransient and RetryEngine treat as
             // retryable.

@@ -58,8 +58,7 @@ namespace IxreNex.XmlDownload.Application.Services
             // again instead of carrying growth from earlier calls.
             var strategy = new PollingStrategy(
                 _config.BaseRetryDelayMs,
-                _config.MaxRetryDelayMs,
-                factor: 2.0);
+                _config.MaxRetryDelayMs);
 
             T lastResult = default(T);    // Última respuesta SAT recibida
             int totalRetries = 0;
@@ -131,11 +130,11 @@ namespace IxreNex.XmlDownload.Application.Services
 
                         // Not reached for 5000 while the classifier returns Terminal first for
                         // that code.
-                        case ErrorClassification.NeedsSubdivision:
+                        case ErrorClassification.Subdivision:
                             // Subdivisión es responsabilidad del caller.
                             return RetryResult<T>.NeedsSubdivision(lastResult, totalRetries, errorCode.Value);
 
-                        case ErrorClassification.Withdrawal:
+                        case ErrorClassification.GracefulWithdrawal:
                             // No se reintenta — el caller decide cómo manejarlo.
                             return RetryResult<T>.Withdrawal(lastResult, totalRetries, errorCode.Value);
 

@@ -1,5 +1,4 @@
 using IxreNex.Models.ADD.Client;
-using IxreNex.XmlDownload.Infrastructure.Logging;
 
 namespace IxreNex.XmlDownload.Application.Services;
 

@@ -34,7 +34,7 @@ namespace IxreNex.XmlDownload.Application.Services
                 Value = value,
                 Success = true,
                 Attempts = attempts,
-                Outcome = RetryOutcome.Succeeded
+                Outcome = RetryOutcome.Success
             };
         }
 
@@ -57,7 +57,7 @@ namespace IxreNex.XmlDownload.Application.Services
                 Value = value,
                 Success = false,
                 Attempts = attempts,
-                Outcome = RetryOutcome.NeedsSubdivision,
+                Outcome = RetryOutcome.Subdivision,
                 ErrorCode = errorCode
             };
         }
@@ -69,7 +69,7 @@ namespace IxreNex.XmlDownload.Application.Services
                 Value = value,
                 Success = false,
                 Attempts = attempts,
-                Outcome = RetryOutcome.Withdrawal,
+                Outcome = RetryOutcome.GracefulWithdrawal,
                 ErrorCode = errorCode
             };
         }
