@@ -225,7 +225,7 @@ namespace IxreNex.Connect.HubDownload
                     {
                         var allRequests = await _orchestrator.GetAllRequestByCompany(
                             requestConfig.Rfc, requestConfig.guidCompany);
-                        IEnumerable<DownloadReqPackage> allPackages;
+                        List<DownloadReqPackage> allPackages;
                         try
                         {
                             allPackages = await _orchestrator.GetAllPackagesByCompany(
@@ -311,7 +311,7 @@ namespace IxreNex.Connect.HubDownload
                 // E
                 "Procesando",
                 // F
-                $"{EDownloadProgress.Solicitando}",
+                $"{EDownloadProgress.INICIO}",
                 // G
                 true,   // mostrarButtonDownload
                 true    // mostrarButtonCancelar

@@ -37,12 +37,10 @@ namespace IxreNex.Tests
             using (var logger = new StartupLogger())
             {
                 var validator = new StartupValidator(logger);
-                Assert.False(validator.ValidateAll(Path.GetFullPath("test-data")));
-                // Here SQLite's native library is e_sqlite3, not SQLite.Interop.dll, and the Owin
-                // host is not served: both are reported; the data folder and the port pass.
-                Assert.Equal(2, validator.Errors.Count);
-                Assert.Contains("SQLite.Interop.dll no encontrada", validator.Errors[0]);
-                Assert.Contains("Ensamblado faltante: Microsoft.Owin", validator.Errors[1]);
+                // SQLite's native library (e_sqlite3), the assemblies (the Owin host: the SignalR
+                // stand-in), the data folder and the port are all there.
+                Assert.True(validator.ValidateAll(Path.GetFullPath("test-data")));
+                Assert.Empty(validator.Errors);
 
                 var busy = new TcpListener(IPAddress.Loopback, 18080);
                 busy.Start();
@@ -56,7 +54,7 @@ namespace IxreNex.Tests
                 }
                 Assert.Contains(validator.Errors, e => e.StartsWith("DbLocation no está configurado"));
                 Assert.Contains(validator.Errors, e => e.StartsWith("El puerto HTTP 18080 está en uso"));
-                Assert.Equal(4, validator.Errors.Count);
+                Assert.Equal(2, validator.Errors.Count);
             }
         }
 

@@ -322,14 +322,17 @@ namespace IxreNex.XMLService
                 // The native library is looked for in an architecture subfolder named after the
                 // process bitness, "x64" or "x86", and after that in the base folder.
                 var arch = System.Environment.Is64BitProcess ? "x64" : "x86";
-                var nativeDllPath = System.IO.Path.Combine(baseDir, arch, "SQLite.Interop.dll");
+                // The native library of the SQLite package the build uses (System.Data.SQLite 2.0.4
+                // loads e_sqlite3, not SQLite.Interop.dll).
+                var nativeName = System.IO.Path.DirectorySeparatorChar == '\\' ? "e_sqlite3.dll" : "libe_sqlite3.so";
+                var nativeDllPath = System.IO.Path.Combine(baseDir, arch, nativeName);
 
                 if (!System.IO.File.Exists(nativeDllPath))
                 {
-                    var rootDllPath = System.IO.Path.Combine(baseDir, "SQLite.Interop.dll");
+                    var rootDllPath = System.IO.Path.Combine(baseDir, nativeName);
                     if (!System.IO.File.Exists(rootDllPath))
                     {
-                        _errors.Add($"SQLite.Interop.dll no encontrada. Se buscó en: '{nativeDllPath}' y '{rootDllPath}'. " +
+                        _errors.Add($"{nativeName} no encontrada. Se buscó en: '{nativeDllPath}' y '{rootDllPath}'. " +
                             $"Proceso es {arch}. El instalador debe copiar la DLL nativa correspondiente.");
                         return;
                     }
@@ -414,7 +417,8 @@ namespace IxreNex.XMLService
             {
                 "System.Text.Json",
                 "Newtonsoft.Json",
-                "Microsoft.Owin",
+                // The Owin self-host and SignalR server: the stand-in's assembly (stubs/SignalR).
+                "SignalR.Server",
                 "System.Runtime.CompilerServices.Unsafe",
                 "System.Memory",
                 "System.Threading.Tasks.Extensions",
