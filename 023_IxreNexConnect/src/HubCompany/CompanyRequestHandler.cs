@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using SyvaTec.Schemas.Add.SchemaValidator;
 using IxreNex.Abstractions.Connect;
 using IxreNex.Abstractions.Orchestrator;
-using IxreNex.Infrastructure.Orchestrator;
 using IxreNex.ADD;
 using IxreNex.ADD.Client;
 using IxreNex.DataStorage.Application;
@@ -17,7 +15,6 @@ using IxreNex.Models.ADD;
 using IxreNex.Models.Storage;
 using IxreNex.Models.Storage.Data;
 using SyvaTec.Common;
-using Monitoreo.Operational.Error.Services;
 
 namespace IxreNex.Connect.HubCompany
 {
