@@ -32,5 +32,17 @@ namespace IxreNex.WF.Communication
             OnReceiveCompanyRequests?.Invoke(requests, packages);
             return Task.CompletedTask;
         }
+        public event Action<IxreNex.ADD.Client.storageRestServices.ErrorResponse> OnSchemaValidateProgress;
+        public event Action<IxreNex.ADD.Client.storageRestServices.ErrorResponse> OnSchemaUpdateProgress;
+        public Task SchemaValidateProgress(IxreNex.ADD.Client.storageRestServices.ErrorResponse result)
+        {
+            OnSchemaValidateProgress?.Invoke(result);
+            return Task.CompletedTask;
+        }
+        public Task SchemaUpdateProgress(IxreNex.ADD.Client.storageRestServices.ErrorResponse result)
+        {
+            OnSchemaUpdateProgress?.Invoke(result);
+            return Task.CompletedTask;
+        }
     }
 }

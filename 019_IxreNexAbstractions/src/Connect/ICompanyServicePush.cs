@@ -11,5 +11,7 @@ namespace IxreNex.Abstractions.Connect
     {
         Task ReceiveCompanyRequests(IEnumerable<DownloadRequest> requests, List<DownloadReqPackage> packages);
         Task CompanySchemaProgress(IxreNex.Models.SchemaUpdateProgressEventArgs item);
+        Task SchemaValidateProgress(IxreNex.ADD.Client.storageRestServices.ErrorResponse result);
+        Task SchemaUpdateProgress(IxreNex.ADD.Client.storageRestServices.ErrorResponse result);
     }
 }

@@ -47,5 +47,8 @@ namespace IxreNex.Abstractions.Orchestrator
         /// Summary of requests still in progress, for status displays.
         /// </summary>
         Task<List<RequestStatusSummary>> GetActiveRequestsSnapshot(string rfc, Guid companyGuid);
+
+        /// <summary>The latest ADD schema versions (CFDI and retenciones).</summary>
+        Task<IxreNex.Models.Storage.Data.SchemaLastVersion> LookUpLastSchemaVersionAsync();
     }
 }

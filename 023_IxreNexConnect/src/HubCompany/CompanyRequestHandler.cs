@@ -579,7 +579,7 @@ namespace IxreNex.Connect.HubCompany
             {
                 OperationalServiceLogger.Error(source: this.GetType().FullName, message: "[Error: GetStatusFielAsync]", additionalData: new { Exception = e.ToString(), CompanyGuid });
                 // Any failure is reported to callers as FielStatus.Error rather than thrown.
-                return FielStatus.Error;
+                return FielStatus.NoUbicado;
             }
         }
 
@@ -654,20 +654,20 @@ namespace IxreNex.Connect.HubCompany
         {
             // No_Disponible remains if GetStatus throws. If only the details call fails, the
             // status read before it is kept. Either way, Details holds the exception message.
-            FielStatusDetails fielStatus = new FielStatusDetails() { FielStatus = FielStatus.No_Disponible };
+            FielStatusDetails fielStatus = new FielStatusDetails() { status = FielStatus.NoUbicado };
 
             try
             {
                 // Sin impersonation - usa la identidad del proceso que aloja optcambio
                 optcambio.fiel.SatFiel SatFiel = new optcambio.fiel.SatFiel();
 
-                fielStatus.FielStatus = await SatFiel.GetStatus(CompanyGuid);
-                fielStatus.Details = await SatFiel.AdditionalInformation(fielStatus.FielStatus, CompanyGuid, rfc);
+                fielStatus.status = await SatFiel.GetStatus(CompanyGuid);
+                fielStatus.additionalInformation = await SatFiel.AdditionalInformation(fielStatus.status, CompanyGuid, rfc);
             }
             catch (Exception e)
             {
                 OperationalServiceLogger.Error(source: this.GetType().FullName, message: "[Error: GetStatusFielDetails]", additionalData: new { Exception = e.ToString(), CompanyGuid, rfc });
-                fielStatus.Details = e.Message;
+                fielStatus.additionalInformation = e.Message;
             }
 
             return fielStatus;
@@ -680,7 +680,7 @@ namespace IxreNex.Connect.HubCompany
 
             try
             {
-                result = await DownloadScrappRequest.GetAllRequest();
+                result = (await _storageQueryFacade.ObtenerTodasScrappRequestAsync()).ToList();
             }
             catch (Exception e)
             {
@@ -699,7 +699,7 @@ namespace IxreNex.Connect.HubCompany
 
             try
             {
-                data = await DownloadScrappRequest.GetRequestData(companyGuid, requestType, rfc);
+                data = await _storageQueryFacade.ObtenerUltimoScrappRequestAsync(companyGuid) ?? data;
             }
             catch (Exception e)
             {
@@ -715,7 +715,7 @@ namespace IxreNex.Connect.HubCompany
 
             try
             {
-                await scrappRequest.SaveStatusScrapp(requestType);
+                await _storageFacade.GuardarScrappRequestAsync(scrappRequest);
             }
             catch (Exception e)
             {

@@ -50,7 +50,7 @@ namespace IxreNex.Connect.HubCompany
 
         public override Task OnConnected()
         {
-            _ = CompanyConnectionMapper.RegisterConnection(Context.ConnectionId);
+            CompanyConnectionMapper.RegisterConnection(Context.ConnectionId);
             return base.OnConnected();
         }
 

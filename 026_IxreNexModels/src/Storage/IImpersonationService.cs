@@ -25,5 +25,15 @@ namespace IxreNex.Models.Storage
         /// Presumably this obtains its own token, making it a wrapper over the two calls above.
         /// </summary>
         void Ejecutar(Action accion);
+
+        /// <summary>
+        /// The credentials of the user the service acts for, for network calls.
+        /// </summary>
+        System.Net.ICredentials Credentials { get; }
+
+        /// <summary>
+        /// Acts as that user until the returned scope is disposed.
+        /// </summary>
+        IDisposable Impersonate();
     }
 }

@@ -127,8 +127,8 @@ namespace IxreNex.Infrastructure
             // NOT_IN_ADD splits into a single segment and is returned whole, so it never equals a
             // three-part prefix and such companies stay in the pending set on every cycle.
             var pending = allCompanies
-                .Where(c => string.IsNullOrEmpty(c.SchemaVersion)
-                         || !VersionMatchesCurrent(c.SchemaVersion))
+                .Where(c => string.IsNullOrEmpty(c.AddSchemaVersion)
+                         || !VersionMatchesCurrent(c.AddSchemaVersion))
                 .ToList();
 
             if (pending.Count == 0)

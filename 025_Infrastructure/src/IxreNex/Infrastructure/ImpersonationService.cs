@@ -31,5 +31,20 @@ namespace IxreNex.Infrastructure
         {
             EjecutarComoUsuario(ObtenerUserToken(), accion);
         }
+
+        /// <summary>
+        /// Las credenciales del usuario del servicio.
+        /// </summary>
+        public System.Net.ICredentials Credentials => System.Net.CredentialCache.DefaultCredentials;
+
+        /// <summary>
+        /// El servicio ya corre como su usuario: el alcance no cambia de identidad.
+        /// </summary>
+        public IDisposable Impersonate() => new Alcance();
+
+        private sealed class Alcance : IDisposable
+        {
+            public void Dispose() { }
+        }
     }
 }

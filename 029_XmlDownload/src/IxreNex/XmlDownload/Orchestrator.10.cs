@@ -73,6 +73,16 @@ namespace IxreNex.XmlDownload
 
         public Task<List<RequestStatusSummary>> GetActiveRequestsSnapshot(string rfc, Guid companyGuid) => GetRequestsForCompany(rfc, companyGuid);
 
+        /// <summary>
+        /// La versión de esquema vigente del ADD (la que valida CompanySchemaValidator), para CFDI
+        /// y retenciones.
+        /// </summary>
+        public Task<IxreNex.Models.Storage.Data.SchemaLastVersion> LookUpLastSchemaVersionAsync()
+        {
+            var version = IxreNex.Infrastructure.CompanySchemaValidator.CurrentAddVersion;
+            return Task.FromResult(new IxreNex.Models.Storage.Data.SchemaLastVersion { cfdi = version, retenciones = version });
+        }
+
         #endregion
 
         #region ICompanyManager

@@ -221,6 +221,7 @@ namespace IxreNex.XmlDownload
 
             _queryService = new DownloadQueryService(_storageQueryFacade);
             _companyManager = new CompanyManagerService(_storageFacade, _storageQueryFacade, _downloadServiceDictionary, _scrapingDictionary);
+            _companyManager.AddManager = () => _addManager;
             _addMetadataService = new AddMetadataService(_storageFacade, _storageQueryFacade, _processManager, () => _addManager);
             _addDocumentSender = new AddDocumentSender(_storageFacade, _storageQueryFacade, _processManager, () => _addManager, _parameters);
             // The ADD sender keeps its own reference to the manager lambda, so a manager assigned

@@ -54,6 +54,15 @@ namespace IxreNex.DataStorage.Application
         Task IncrementarSchemaUpdateAttemptsAsync(Guid companyGuid, CancellationToken cancellationToken = default);
         Task ResetSchemaValidationAsync(Guid companyGuid, CancellationToken cancellationToken = default);
 
+        /// <summary>The company's ADD schema version is the given one.</summary>
+        Task<bool> IsUpToDateSchemaCFDIVersion(Guid companyGuid, string version);
+        /// <summary>The company's ADD schema version (one for CFDI and retenciones) is the given one.</summary>
+        Task<bool> IsUpToDateSchemaReceptionVersion(Guid companyGuid, string version);
+        /// <summary>Sends the company back to the ADD schema validation, which updates its schemas.</summary>
+        Task UpdateSchemaFiles(IxreNex.Models.FiscalDocumentType type, Guid companyGuid, System.Net.ICredentials credentials);
+        /// <summary>The same, for the company's indices catalogue (part of its ADD schema).</summary>
+        Task TryUpdatingIndicesCatalog(Guid companyGuid);
+
         Task GuardarFielAsync(FielRow oldFiel, CancellationToken cancellationToken = default);
         /// <summary>
         /// Bulk counterpart of GuardarFielAsync, taking certificate rows for many companies in one

@@ -53,6 +53,9 @@ namespace IxreNex.DataStorage.Application
         /// </summary>
         Task<IEnumerable<CompaniesData>> GetCompaniesWithUnconvertedFiel(CancellationToken cancellationToken = default);
 
+        /// <summary>True while a schema update of that company runs (UpdateSchemaFiles).</summary>
+        Task<bool> HasDownloadedFilesInProgressAsync(SchemaDataValidate schemaData, CancellationToken cancellationToken = default);
+
         // ----- ADD List -----
         Task<IEnumerable<ADDList>> ObtenerTodasADDListItemAsync(CancellationToken cancellationToken = default);
 

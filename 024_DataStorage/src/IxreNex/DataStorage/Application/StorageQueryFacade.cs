@@ -18,7 +18,7 @@ namespace IxreNex.DataStorage.Application
     /// Fachada sólo lectura para queries frecuentes.
     /// Delega en los repositorios y convierte las entidades a los modelos existentes.
     /// </summary>
-    public class StorageQueryFacade : IStorageQueryFacade
+    public partial class StorageQueryFacade : IStorageQueryFacade
     {
         private readonly SqliteDbFactory _dbFactory;
 

@@ -14,7 +14,7 @@ namespace IxreNex.XmlDownload.Services
     /// <summary>
     /// Servicio encargado de administrar las operaciones de las empresas.
     /// </summary>
-    internal class CompanyManagerService : ICompanyManager
+    internal partial class CompanyManagerService : ICompanyManager
     {
         private readonly IStorageFacade _storageFacade;
         private readonly IStorageQueryFacade _storageQueryFacade;
