@@ -297,14 +297,14 @@ namespace IxreNex.Connect.HubADD
 
                 // ADDService is replaced only when availability actually changes, and clients are
                 // notified only on those two transitions.
-                if (check.isActive && ServiceLocator.ADDService == null)
+                if (check.isAvailable && ServiceLocator.ADDService == null)
                 {
                     ServiceLocator.ADDService = new ADDManager(check.endpoint);
                     await GlobalHost.ConnectionManager
                         .GetHubContext<HubADDService, IADDServicePush>()
                         .Clients.All.OnSACIStatusChanged(ServiceLocator.IsInstalledSaci, ServiceLocator.IsActivoSaci, check.endpoint, ServiceLocator.ADDService.GetTempDirectory());
                 }
-                else if (!check.isActive && ServiceLocator.ADDService != null)
+                else if (!check.isAvailable && ServiceLocator.ADDService != null)
                 {
                     // Clearing the service here makes the other hub methods take their unavailable
                     // path on later calls.
@@ -315,7 +315,7 @@ namespace IxreNex.Connect.HubADD
                 }
 
                 // IsActive comes from the probe just made, not from the cached IsActivoSaci.
-                return new SaciAvailabilityResult { IsSaciInstalled = ServiceLocator.IsInstalledSaci, IsActive = check.isActive, Endpoint = check.endpoint };
+                return new SaciAvailabilityResult { IsSaciInstalled = ServiceLocator.IsInstalledSaci, IsActive = check.isAvailable, Endpoint = check.endpoint };
             }, nameof(GetSaciAvailabilityAsync));
         }
         /// <summary>
@@ -453,7 +453,7 @@ namespace IxreNex.Connect.HubADD
                                 // 1) Obtén la RFC
                                 var rfc = fiel.RFC;
                                 // 2) Crea la empresa en datastorage
-                                await _handler.CreateCompanyFromFiel(fiel, rfc);
+                                await _handler.CreateCompanyFromFiel(fiel, rfc, null);
                             }
                             catch (Exception ex)
                             {

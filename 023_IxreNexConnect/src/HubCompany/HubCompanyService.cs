@@ -350,6 +350,25 @@ namespace IxreNex.Connect.HubCompany
             return SafeHubCall(() => _handler.DeleteFiel(companyGuid), "DeleteFiel");
         }
 
+        /// <summary>
+        /// The desktop program's names for enabling, disabling a company and deleting a FIEL by
+        /// company (its proxies invoke these).
+        /// </summary>
+        public Task DisableCompany(CompaniesData company)
+        {
+            return SafeHubCall(() => ServiceLocator.CompanyManager.DisableCompany(company), "DisableCompany");
+        }
+
+        public Task EnableCompany(CompaniesData company)
+        {
+            return SafeHubCall(() => ServiceLocator.CompanyManager.EnableCompany(company), "EnableCompany");
+        }
+
+        public Task DeleteFielByRfc(Guid companyGuid)
+        {
+            return DeleteFiel(companyGuid);
+        }
+
         public Task<bool> IsCertificateValid(string certData)
         {
             return SafeHubCall(() => _handler.IsCertificateValid(certData), "IsCertificateValid");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using IxreNex.Models.Connect;
 using IxreNex.Models.Platforma;
+using IxreNex.Models.Storage.Data;
 using IxreNex.Models.Storage.Descargas;
 using IxreNex.XMLService;
 using Microsoft.AspNet.SignalR.Client;
@@ -54,6 +55,48 @@ namespace IxreNex.Tests
 
                 var requests = await hub.Invoke<List<DownloadRequest>>("GetAllRequestByCompany", company.RFC, company.CompanyGuid);
                 Assert.Equal(new DateTime(2024, 2, 1), Assert.Single(requests).FechaInicial);
+            }
+            finally
+            {
+                await host.StopAsync();
+            }
+        }
+
+        [Fact]
+        public async Task HubCompany_CreatesACompanyWithItsFielListsItAndAnswersTheDefaultForAnUnknownOne()
+        {
+            using var store = new StorageTestStore();
+            var host = new XmlServiceHost(store.BasePath, 18102);
+            await host.StartAsync();
+            try
+            {
+                using var connection = new HubConnection("http://localhost:18102/");
+                var hub = connection.CreateHubProxy("HubCompanyService");
+                await connection.Start();
+
+                var company = StorageTestStore.Company("DDD010101DDD", "Empresa por hub");
+                var id = await hub.Invoke<string>("CreateCompany", company, null, false);
+                Assert.Equal(company.CompanyGuid.ToString(), id);
+                await hub.Invoke("SaveFiel", new FielRow
+                {
+                    CompanyGuid = company.CompanyGuid,
+                    RFC = company.RFC,
+                    CertificateName = "fiel.cer",
+                    CertificateFullPath = "/fiel/fiel.cer",
+                    KeyName = "fiel.key",
+                    KeyFullPath = "/fiel/fiel.key",
+                    Password = "cifrada"
+                });
+
+                var fiel = await hub.Invoke<FielRow>("GetFiel", company.CompanyGuid);
+                Assert.Equal("/fiel/fiel.key", fiel.KeyFullPath);
+                var list = JArray.Parse(await hub.Invoke<string>("GetAllCompaniesWithStatus"));
+                var listed = Assert.Single(list);
+                Assert.Equal("DDD010101DDD", (string)listed["RFC"]);
+                Assert.True((bool)listed["TieneFIEL"]);
+
+                var unknown = await hub.Invoke<string>("ToggleCompanyEnable", Guid.NewGuid());
+                Assert.StartsWith("Error en ToggleCompanyEnable", unknown);
             }
             finally
             {

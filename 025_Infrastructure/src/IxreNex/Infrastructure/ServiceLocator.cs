@@ -44,6 +44,11 @@ namespace IxreNex.Infrastructure
             set => _isInstalledSaci = value;
         }
 
+        /// <summary>
+        /// SACI answered at its endpoint the last time it was checked.
+        /// </summary>
+        public static bool IsActivoSaci { get; set; }
+
         private static string _saciEndpoint;
         public static string SaciEndpoint
         {

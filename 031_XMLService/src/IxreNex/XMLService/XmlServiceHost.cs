@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Threading.Tasks;
+using IxreNex.ADD;
 using IxreNex.Connect.HubDownload;
 using IxreNex.DataStorage.Application;
 using IxreNex.DataStorage.Infrastructure.Data;
@@ -64,6 +65,15 @@ namespace IxreNex.XMLService
             _storage = new StorageFacade(_factory);
             var query = new StorageQueryFacade(_factory);
             await _storage.EnsureMasterDatabaseAsync();
+
+            // SACI (the ADD's host) from the setting SaciEndpoint (SaciConfiguration's machine
+            // lookup loads a COM component in another AppDomain, which ends Mono itself here);
+            // with an endpoint, the ADD client the hubs and the orchestrator use.
+            var saciEndpoint = ConfigurationManager.AppSettings["SaciEndpoint"];
+            ServiceLocator.IsInstalledSaci = !string.IsNullOrEmpty(saciEndpoint);
+            ServiceLocator.SaciEndpoint = saciEndpoint;
+            if (ServiceLocator.IsInstalledSaci && ServiceLocator.ADDService == null)
+                ServiceLocator.ADDService = new ADDManager(saciEndpoint);
 
             var parameters = new GlobalParameters();
             var processManager = new ProcessManager(_storage, query);
