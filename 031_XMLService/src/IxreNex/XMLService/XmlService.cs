@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Reflection;
 using System.ServiceProcess;
 using System.Threading;
 using IxreNex.XMLService.Infrastructure;
@@ -46,7 +47,7 @@ namespace IxreNex.XMLService
 
     /// <summary>
     /// La entrada del servicio. Con "--service" corre bajo el administrador de servicios; si no,
-    /// como proceso de consola hasta Ctrl+C (SIGINT).
+    /// como proceso de consola hasta Ctrl+C (SIGINT) o SIGTERM.
     /// </summary>
     public static class Program
     {
@@ -90,10 +91,37 @@ namespace IxreNex.XMLService
 
             using var stop = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            WatchUnixSignals(stop);
             stop.Wait();
 
             host.StopAsync().GetAwaiter().GetResult();
             return 0;
+        }
+
+        /// <summary>
+        /// Under Mono, SIGINT and SIGTERM (a terminal without Ctrl+C handling, kill) also stop the
+        /// service, through Mono.Posix's UnixSignal when the runtime has it.
+        /// </summary>
+        private static void WatchUnixSignals(ManualResetEventSlim stop)
+        {
+            if (Path.DirectorySeparatorChar == '\\')
+                return;
+            Assembly posix;
+            try
+            {
+                posix = Assembly.Load("Mono.Posix, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
+            }
+            catch (IOException)
+            {
+                return;
+            }
+            var signalType = posix.GetType("Mono.Unix.UnixSignal");
+            var signum = posix.GetType("Mono.Unix.Native.Signum");
+            var signals = Array.CreateInstance(signalType, 2);
+            signals.SetValue(Activator.CreateInstance(signalType, Enum.Parse(signum, "SIGINT")), 0);
+            signals.SetValue(Activator.CreateInstance(signalType, Enum.Parse(signum, "SIGTERM")), 1);
+            var waitAny = signalType.GetMethod("WaitAny", new[] { signals.GetType() });
+            new Thread(() => { waitAny.Invoke(null, new object[] { signals }); stop.Set(); }) { IsBackground = true }.Start();
         }
     }
 }

@@ -32,6 +32,7 @@ namespace IxreNex.XMLService
         private DownloadNotificationService _notifications;
         private IDisposable _webApp;
         private Task _orchestratorTask;
+        private static bool _pipelineReady;
 
         public XmlServiceHost(string dbLocation, int port)
         {
@@ -91,6 +92,12 @@ namespace IxreNex.XMLService
             _notifications = new DownloadNotificationService();
             _notifications.Initialize(_orchestrator);
 
+            if (!_pipelineReady)
+            {
+                // The hubs' connection and call diagnostics (once per process).
+                GlobalHost.HubPipeline.AddModule(new IxreNex.Connect.CrashDetectorModule());
+                _pipelineReady = true;
+            }
             _webApp = WebApp.Start(Url, app =>
             {
                 app.UseCors(CorsOptions.AllowAll);
