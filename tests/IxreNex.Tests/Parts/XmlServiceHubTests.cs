@@ -103,5 +103,33 @@ namespace IxreNex.Tests
                 await host.StopAsync();
             }
         }
+
+        [Fact]
+        public async Task HubADD_AnswersSaciAvailabilityAndCreatesACompanyInTheADD()
+        {
+            using var store = new StorageTestStore();
+            var saci = "http://localhost:18103/saci";
+            using var add = new AddService.Servidor(saci, System.IO.Path.Combine(store.BasePath, "add"), AddService.Program.k_Version, 1);
+            add.Start();
+            IxreNex.Infrastructure.ServiceLocator.ADDService = new IxreNex.ADD.ADDManager(saci);
+            var host = new XmlServiceHost(store.BasePath, 18104);
+            await host.StartAsync();
+            try
+            {
+                using var connection = new HubConnection("http://localhost:18104/");
+                var hub = connection.CreateHubProxy("HubADDService");
+                await connection.Start();
+
+                var availability = await hub.Invoke<JObject>("GetSaciAvailabilityAsync");
+                Assert.True((bool)availability["IsActive"]);
+                var created = await hub.Invoke<JObject>("CreateCompanyInADD", StorageTestStore.Company("FFF010101FFF", "EMPRESA ADD"));
+                Assert.NotNull((string)created["addCompanyID"]);
+            }
+            finally
+            {
+                await host.StopAsync();
+                IxreNex.Infrastructure.ServiceLocator.ADDService = null;
+            }
+        }
     }
 }
