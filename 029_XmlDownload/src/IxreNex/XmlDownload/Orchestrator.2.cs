@@ -389,6 +389,9 @@ namespace IxreNex.XmlDownload
         /// <returns></returns>
         public async Task StartThread(bool IsInstalled)
         {
+            // One start at a time: a second call while the orchestrator runs does nothing.
+            if (!_startThreadSemaphore.Wait(0))
+                return;
             this.IsInstalled = IsInstalled;
             _cts = new CancellationTokenSource();
             // The periodic loop starts before the database routing, so PeriodicCheck can run while
@@ -438,6 +441,7 @@ namespace IxreNex.XmlDownload
             {
                 LogSystem.Instance.Logger("WorkerLoop", "Workers canceled.");
             }
+            _startThreadSemaphore.Release();
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -23,7 +22,6 @@ namespace IxreNex.XmlDownload.Services
     {
         private readonly IStorageFacade _storage;
         private readonly IStorageQueryFacade _query;
-        private readonly ConcurrentDictionary<Guid, DownloadRequest> _requestCache = new ConcurrentDictionary<Guid, DownloadRequest>();
 
         public event EventHandler<RequestStatusChangedEventArgs> OnRequestStatusChanged;
 
@@ -241,9 +239,10 @@ namespace IxreNex.XmlDownload.Services
 
         #region Cache
 
-        public void CleanupCache() => _requestCache.Clear();
+        // Every read goes to the store, so there is no cached request to clean up or invalidate.
+        public void CleanupCache() { }
 
-        public void InvalidateRequestCache(Guid downloadGuid) => _requestCache.TryRemove(downloadGuid, out _);
+        public void InvalidateRequestCache(Guid downloadGuid) { }
 
         #endregion
 
