@@ -453,7 +453,7 @@ namespace IxreNex.Connect.HubADD
                                 // 1) Obtén la RFC
                                 var rfc = fiel.RFC;
                                 // 2) Crea la empresa en datastorage
-                                await _handler.CreateCompanyFromFiel(fiel, rfc);
+                                await _handler.CreateCompanyFromFiel(fiel, rfc, null);
                             }
                             catch (Exception ex)
                             {

@@ -20,7 +20,6 @@ using IxreNex.Models.Storage;
 using IxreNex.Playwrigh;
 using IxreNex.XmlDownload.Application.Services;
 using IxreNex.XmlDownload.Domain.Queue.Services;
-using IxreNex.XmlDownload.Domain.Services;
 using IxreNex.XmlDownload.Entities;
 using IxreNex.XmlDownload.Infrastructure;
 using IxreNex.XmlDownload.PlatformCFDI.Services;
@@ -195,9 +194,9 @@ namespace IxreNex.XmlDownload
 
             // One channel per priority level, all three handed to the queue service, which fills
             // them.
-            _urgentQueue = new PriorityPackageChannel(QueuePriority.Urgent);
-            _highQueue = new PriorityPackageChannel(QueuePriority.High);
-            _lowQueue = new PriorityPackageChannel(QueuePriority.Low);
+            _urgentQueue = new PriorityPackageChannel(QueuePriority.URGENT);
+            _highQueue = new PriorityPackageChannel(QueuePriority.HIGH);
+            _lowQueue = new PriorityPackageChannel(QueuePriority.LOW);
 
             _queueService = new QueueService(_storageFacade, _storageQueryFacade, _processManager, _impersonator, _parameters, _urgentQueue, _highQueue, _lowQueue);
             _packageBuffer = new PackageBuffer();
@@ -222,6 +221,7 @@ namespace IxreNex.XmlDownload
 
             _queryService = new DownloadQueryService(_storageQueryFacade);
             _companyManager = new CompanyManagerService(_storageFacade, _storageQueryFacade, _downloadServiceDictionary, _scrapingDictionary);
+            _companyManager.AddManager = () => _addManager;
             _addMetadataService = new AddMetadataService(_storageFacade, _storageQueryFacade, _processManager, () => _addManager);
             _addDocumentSender = new AddDocumentSender(_storageFacade, _storageQueryFacade, _processManager, () => _addManager, _parameters);
             // The ADD sender keeps its own reference to the manager lambda, so a manager assigned

@@ -17,6 +17,9 @@ using IxreNex.XmlDownload.Queue.Domain.Specifications;
 using IxreNex.XmlDownload.Queue.Domain.Policies;
 using IxreNex.Models.Storage.Data;
 using System.Linq;
+using ServiceQueueItem = IxreNex.Models.Queue.ServiceQueueItem;
+using RfcGroup = IxreNex.Models.Queue.RfcGroup;
+using DownloadGroup = IxreNex.Models.Queue.DownloadGroup;
 
 namespace IxreNex.XmlDownload.Domain.Queue.Services
 {
@@ -121,12 +124,21 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
                 // 3. Filtrar paquetes usando el validador externo
                 var now = DateTime.Now;
 
+                // The spec takes the requests already queued or in process (its contract), which
+                // are the requests of the packages whose keys are active in a queue, not every
+                // non-terminal request: with those, no package of a running request would qualify.
+                var requestGuidsEnCola = new HashSet<Guid>(allPackages
+                    .Where(p => _urgentQueue.ContainsKey(new IxreNex.Models.Download.ServiceKey(p).Key)
+                             || _highQueue.ContainsKey(new IxreNex.Models.Download.ServiceKey(p).Key)
+                             || _lowQueue.ContainsKey(new IxreNex.Models.Download.ServiceKey(p).Key))
+                    .Select(p => p.DownloadGuid));
+
                 // Calcular todos los paquetes elegibles
                 var newPackages = allPackages
                     .Where(p => _packageSpec.IsSatisfiedBy(
                         p,
                         currentActiveKeys,
-                        activeRequestGuids,
+                        requestGuidsEnCola,
                         now
                     ))
                     .ToList();
@@ -134,11 +146,11 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
                 // 4. Paquetes atascados: metadata solicitada, sin descargar y sin DownloadRequest activo
                 var stuckPackages = allPackages
                     .Where(p =>
-                        !string.IsNullOrEmpty(p.SATMetadataCodigoSolicitud) &&
+                        p.SATMetadataCodigoSolicitud != 0 &&
                         !p.MetadataDescargada &&
-                        p.EstatusDescarga != $"{IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Descargado}" &&
-                        p.EstatusDescarga != $"{IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Discarded}" &&
-                        p.EstatusDescarga != $"{IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Skip}" &&
+                        p.EstatusDescarga != IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Descargado &&
+                        p.EstatusDescarga != IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Discarded &&
+                        p.EstatusDescarga != IxreNex.Models.Storage.Enumeradores.Paquete.EstatusPaqueteEnSistema.Skip &&
                         !activeRequestGuids.Contains(p.DownloadGuid) &&
                         currentActiveKeys.Contains($"{p.GuidCompany}-{p.Id}") == false
                     )
@@ -224,16 +236,16 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
 
                 // Each package goes to exactly one queue by its Prioridad. A value outside
                 // URGENTE, Alta and Baja matches none of the three and is never enqueued.
-                AddPackagesToQueue(_urgentQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.URGENTE).ToList());
-                AddPackagesToQueue(_highQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.Alta).ToList());
-                AddPackagesToQueue(_lowQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.Baja).ToList());
+                AddPackagesToQueue(_urgentQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.URGENT).ToList());
+                AddPackagesToQueue(_highQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.HIGH).ToList());
+                AddPackagesToQueue(_lowQueue, newPackages.Where(x => x.Prioridad == (int)EPriority.LOW).ToList());
 
                 // 5. Log del estado final (usar ActiveKeys para saber cuántos están siendo procesados)
                 int activeUrgente = _urgentQueue.GetActiveKeys().Count;
                 int activeAlta = _highQueue.GetActiveKeys().Count;
                 int enBaja = _lowQueue.GetActiveKeys().Count;
                 int enFila = _urgentQueue.Count() + _highQueue.Count() + _lowQueue.Count();
-                Console.WriteLine($"{DateTime.Now:HH:mm:ss} [COLA] +{newPackages.Count} paquetes (Urgente:{newPackages.Where(x => x.Prioridad == (int)EPriority.URGENTE).Count()} Alta:{newPackages.Where(x => x.Prioridad == (int)EPriority.Alta).Count()} Baja:{newPackages.Where(x => x.Prioridad == (int)EPriority.Baja).Count()}) | EnFila:{enFila} ActiveKeys:{activeUrgente + activeAlta + enBaja}");
+                Console.WriteLine($"{DateTime.Now:HH:mm:ss} [COLA] +{newPackages.Count} paquetes (Urgente:{newPackages.Where(x => x.Prioridad == (int)EPriority.URGENT).Count()} Alta:{newPackages.Where(x => x.Prioridad == (int)EPriority.HIGH).Count()} Baja:{newPackages.Where(x => x.Prioridad == (int)EPriority.LOW).Count()}) | EnFila:{enFila} ActiveKeys:{activeUrgente + activeAlta + enBaja}");
             }
             catch (Exception ex)
             {
@@ -351,21 +363,22 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
             {
                 // Urgent items are always leased in full, with no cap. Their count is passed to
                 // the capacity policy, so high and low fill whatever room the policy leaves.
-                acquired.AddRange(LeaseFromQueue(_urgentQueue, _urgentQueue.Count(), EPriority.URGENTE));
+                acquired.AddRange(LeaseFromQueue(_urgentQueue, _urgentQueue.Count(), EPriority.URGENT));
 
                 // MaxHigh and MaxLow come from the global parallel limit, the high-priority
                 // percentage, the urgent leases already taken and the current high and low queue
                 // lengths.
                 var distribution = _capacityPolicy.Calculate(
                     _parameters.ParalelPackagesMaxCount,
-                    _parameters.HighPriorityPercentage,
+                    // The setting is a percentage (70) and the policy takes a fraction (0.7).
+                    _parameters.HighPriorityPercentage / 100m,
                     acquired.Count,
                     _highQueue.Count(),
                     _lowQueue.Count()
                 );
 
-                acquired.AddRange(LeaseFromQueue(_highQueue, distribution.MaxHigh, EPriority.Alta));
-                acquired.AddRange(LeaseFromQueue(_lowQueue, distribution.MaxLow, EPriority.Baja));
+                acquired.AddRange(LeaseFromQueue(_highQueue, distribution.MaxHigh, EPriority.HIGH));
+                acquired.AddRange(LeaseFromQueue(_lowQueue, distribution.MaxLow, EPriority.LOW));
 
                 // With nothing leased, the storage lookups in the grouping step are skipped.
                 if (!acquired.Any())
@@ -468,6 +481,20 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
         }
 
         /// <summary>
+        /// Un paquete se cancela de inmediato cuando ya está en un estado final (completado, con
+        /// error o cancelado) o cuando aún no empezó (pendiente o recién creado).
+        /// </summary>
+        public bool CanCancelPackage(DownloadReqPackage package)
+        {
+            if (package == null)
+                return false;
+            var estatus = package.EstatusDescarga;
+            return estatus <= (int)IxreNex.Models.ProcessManager.EstadoPaquete.INICIO
+                || estatus == (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO
+                || estatus >= (int)IxreNex.Models.ProcessManager.EstadoPaquete.ERROR;
+        }
+
+        /// <summary>
         /// Libera la llave de un paquete de la cola activa
         /// </summary>
         public void ReleasePackageKey(ServiceQueueItem item, EPriority priority)
@@ -499,13 +526,13 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
             {
                 switch (priority.Value)
                 {
-                    case EPriority.URGENTE:
+                    case EPriority.URGENT:
                         liberado = _urgentQueue.TryReleaseKey(key);
                         break;
-                    case EPriority.Alta:
+                    case EPriority.HIGH:
                         liberado = _highQueue.TryReleaseKey(key);
                         break;
-                    case EPriority.Baja:
+                    case EPriority.LOW:
                         liberado = _lowQueue.TryReleaseKey(key);
                         break;
                 }
