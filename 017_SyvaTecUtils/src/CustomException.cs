@@ -10,6 +10,10 @@ namespace SyvaTec.Utils
         public string Code { get; set; }
         public string ExtraInfo { get; set; }
 
+        public CustomException(string message) : base(message)
+        {
+        }
+
         public CustomException(string code, string message) : base(message)
         {
             Code = code;

@@ -466,7 +466,7 @@ namespace IxreNex.Schemas.DownloadOrchestrator {
     /// separate progress for received and issued documents. As in DownloadReqPackage, every
     /// property access and the constructor first call into the native library.
     /// </summary>
-    public class DownloadRequest {
+    public partial class DownloadRequest {
         
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private int id;

@@ -1,4 +1,5 @@
 using System;
+using SyvaTec.Common;
 
 namespace SATScrapper.Common
 {

@@ -15,5 +15,13 @@ namespace SATScrapper.Common
 
       file.Close();
     }
+
+    /// <summary>
+    /// Writes a scraping failure's text (SyvaTec.Web.SATScrapService).
+    /// </summary>
+    public static void Log(SyvaTec.Common.ScrappingError error)
+    {
+      Write(error.Error);
+    }
   }
 }

@@ -106,26 +106,6 @@ namespace SyvaTec.Web
             }
         }
 
-        public class CreateAdvanceArgs : EventArgs
-        {
-            public int initial, total;
-
-            public CreateAdvanceArgs(int initial, int total)
-            {
-                this.initial = initial;
-                this.total = total;
-            }
-        }
-        public class AdvanceArgs : EventArgs
-        {
-            public int advance;
-
-            public AdvanceArgs(int advance)
-            {
-                this.advance = advance;
-            }
-        }
-
         public SATRetriever(List<Configuration> config)
         {
             urlsUpload = new List<Document>();

@@ -7,13 +7,9 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using SyvaTec.Common;
-using SyvaTec.Common.Classes;
-using SyvaTec.Core;
-using SyvaTec.Cryptography;
-using SyvaTec.Logic;
-using SyvaTec.ServicesNet;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web
 {
@@ -46,7 +42,7 @@ namespace SyvaTec.Web
         private readonly SemaphoreSlim semaphore;
 
         public IWebApiService _webApiService;
-        protected readonly SatPlaywrigthConf _playwrightConfig;
+        protected readonly SatPlaywrightConf _playwrightConfig;
 
         /// <summary>
         /// Creates the helper services and the shared semaphore. Note that browserContext,
@@ -64,7 +60,7 @@ namespace SyvaTec.Web
 
         #region flujo directo (En desuso)
         // El flujo directo consiste en obtener los registros agenda utilizando la URl de download que considera los 500 registros
-        public async Task<TableResponse> ScrapRecibidosByDatesPaginatedDirect(string searchUrl, DateTime dtDiaActual, SatPlaywrigthConf _playwrightConfig, DownloadRequest request, DownloadReqPackage package, bool linkOnly)
+        public async Task<TableResponse> ScrapRecibidosByDatesPaginatedDirect(string searchUrl, DateTime dtDiaActual, SatPlaywrightConf _playwrightConfig, DownloadRequest request, DownloadReqPackage package, bool linkOnly)
         {
             await semaphore.WaitAsync();
 
@@ -110,7 +106,7 @@ namespace SyvaTec.Web
         /// </summary>
         private async Task<TableResponse> ScrapSearchTable(IPage page, DownloadRequest request, DownloadReqPackage package, bool linkOnly)
         {
-            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig);
+            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig, _webApiService);
 
             // Hace la búsqueda y extraer registros
             var resp = await consultOfDatesHelper.VerifyComprobantesIsOnDateRange(

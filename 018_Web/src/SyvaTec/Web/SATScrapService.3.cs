@@ -6,17 +6,10 @@ using System.Collections.Concurrent;
 using System.Net.Http;
 using System.Threading.Tasks;
 using SyvaTec.Common;
-using SyvaTec.Common.Classes;
-using SyvaTec.Core;
-using SyvaTec.Cryptography;
-using SyvaTec.Logic;
-using SyvaTec.ServicesNet;
 using SyvaTec.Utils;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
 
-using SaciEntities;
-using SaciEntities.Entities;
 
 namespace SyvaTec.Web 
 { 
@@ -27,7 +20,7 @@ namespace SyvaTec.Web
         /// finds as JSON. It returns early if the browser was never opened.
         /// </summary>
         public async Task BuscarFacturasRecibidos(
-            SatPlaywrigthConf _playwrightConfig,
+            SatPlaywrightConf _playwrightConfig,
             DownloadRequest request,
                 DownloadReqPackage package,
             string rutaURL)
@@ -37,7 +30,7 @@ namespace SyvaTec.Web
             var browserContext = playWrigthAccess.ContextBrowser;
             if (playWrigthAccess.browser == null)
             {
-                SyvaTec.Common.Logger.Log(new ScrappingError("Browser no fue abierto"));
+                SATScrapper.Common.Logger.Log(new ScrappingError("Browser no fue abierto"));
                 return;
             }
 

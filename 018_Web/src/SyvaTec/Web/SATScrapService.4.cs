@@ -5,21 +5,13 @@ using System.Collections.Concurrent;
 using System.Net.Http;
 using System.Threading.Tasks;
 using SyvaTec.Common;
-using SyvaTec.Common.Classes;
-using SyvaTec.Core;
-using SyvaTec.Cryptography;
-using SyvaTec.Logic;
-using SyvaTec.ServicesNet;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
 
-using SaciEntities;
-using SaciEntities.Entities;
 using Microsoft.Playwright;
 
 namespace SyvaTec.Web
 {
-    using SyvaTec.Utils.Constants;
 
     public partial class SATScrapService
     {
@@ -30,7 +22,7 @@ namespace SyvaTec.Web
         /// </summary>
         /// <returns></returns>
         public async Task<TableResponse> BuscarFacturasEmitidos(
-            SatPlaywrigthConf _playwrightConfig,
+            SatPlaywrightConf _playwrightConfig,
                 DownloadRequest request,
                 DownloadReqPackage package,
                 DateTime startDate, DateTime endDate,
@@ -52,7 +44,7 @@ namespace SyvaTec.Web
 
             Console.Out.WriteLine("Inicio: " + DateTime.Now);
 
-            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig);
+            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig, _webApiService);
 
             // This uses the page field, so the page must have been opened beforehand.
             var resp = await consultOfDatesHelper.VerifyComprobantesIsOnDateRange(

@@ -7,24 +7,15 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using SyvaTec.Common;
-using SyvaTec.Common.Classes;
-using SyvaTec.Core;
-using SyvaTec.Cryptography;
-using SyvaTec.Logic;
-using SyvaTec.ServicesNet;
 using SyvaTec.Utils;
+using IxreNex.Models.Download;
 using IxreNex.Schemas.DownloadOrchestrator;
 
-using SaciEntities;
-using SaciEntities.Entities;
 
-using SyvaTec.Data;
-using IxreNex.Schemas.Internal;
 
 
 namespace SyvaTec.Web
 {
-    using SyvaTec.Utils.Constants;
 
     public partial class SATScrapService
     {
@@ -39,7 +30,7 @@ namespace SyvaTec.Web
         /// <param name="collection"></param>
         /// <returns></returns>
         public async Task<TableResponse> BuscarFacturasFlujo(
-            SatPlaywrigthConf _playwrightConfig,
+            SatPlaywrightConf _playwrightConfig,
             DateTime startDate,
             DateTime endDate,
             DownloadRequest request,
@@ -49,7 +40,7 @@ namespace SyvaTec.Web
             // Searches the registered period either as mini-batches or over the ranges given in
             // collection. This method always returns null, and returns default when the expedient
             // is not found.
-            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig);
+            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig, _webApiService);
 
             // Realizar búsquedas ramdom
             var dateRangeCollection = this.RandomizeDays(startDate, endDate).ToArray();

@@ -2,7 +2,7 @@ using Microsoft.Playwright;
 using System.Threading.Tasks;
 using System.Web;
 using SyvaTec.Common;
-using SyvaTec.Common.SolicitarDescargaResult;
+using SyvaTec.Utils;
 using System;
 using System.Text.Json.Nodes;
 using System.Text.Json;
@@ -21,7 +21,7 @@ namespace SyvaTec.Web
         {
             try
             {
-                SyvaTec.Common.SatPlaywrigthConf _playwrigthConfig = SyvaTec.Utils.CommonUtils.GetConfig<SyvaTec.Common.SatPlaywrigthConf>();
+                SyvaTec.Common.SatPlaywrightConf _playwrigthConfig = SyvaTec.Utils.CommonUtils.GetConfig<SyvaTec.Common.SatPlaywrightConf>();
                 // The configured base URL is joined to the download path with no separator, so one
                 // of the two must already carry the slash.
                 var urlBase = $"{_playwrigthConfig.UrlBase}{urlDescarga}";
@@ -40,7 +40,7 @@ namespace SyvaTec.Web
         {
             try
             {
-                SyvaTec.Common.SatPlaywrigthConf _playwrigthConfig = SyvaTec.Utils.CommonUtils.GetConfig<SyvaTec.Common.SatPlaywrigthConf>();
+                SyvaTec.Common.SatPlaywrightConf _playwrigthConfig = SyvaTec.Utils.CommonUtils.GetConfig<SyvaTec.Common.SatPlaywrightConf>();
                 var urlBase = $"{_playwrigthConfig.UrlBase}{urlDescarga}";
                 var _dataValidation = await ValidaDescargaPDFPlaywrigth(page, urlBase, filename);
 
@@ -58,7 +58,7 @@ namespace SyvaTec.Web
         {
             try
             {
-                SyvaTec.Common.SatPlaywrigthConf _playwrigthConfig = SyvaTec.Utils.CommonUtils.GetConfig<SyvaTec.Common.SatPlaywrigthConf>();
+                SyvaTec.Common.SatPlaywrightConf _playwrigthConfig = SyvaTec.Utils.CommonUtils.GetConfig<SyvaTec.Common.SatPlaywrightConf>();
 
                 await MoveMouseAsync(page);
 

@@ -3,12 +3,10 @@ using System.Linq.Expressions;
 using System.Web;
 using System.Xml.Serialization;
 using System.Threading.Tasks;
-using Entities.Schemas;
-using Entities;
 using HtmlAgilityPack;
-using DSL;
 using Microsoft.Playwright;
 using IxreNex.Schemas;
+using DownloadOrchestrator = IxreNex.Schemas.DownloadOrchestrator;
 namespace SyvaTec.Web
 {
     public partial class SATScrapService
@@ -19,8 +17,8 @@ namespace SyvaTec.Web
         /// </summary>
         public async Task<bool> LoginPlaywrigth(DownloadOrchestrator.DownloadRequest request)
         {
-            var Cer = _playwrigthConfig.LoginData.Cer;
-            var Key = _playwrigthConfig.LoginData.Key;
+            var Cer = _playwrightConfig.LoginData.Cer;
+            var Key = _playwrightConfig.LoginData.Key;
             bool _ReIntentar = true;
             int _NumeroReintento = 0;
             try
@@ -29,7 +27,7 @@ namespace SyvaTec.Web
                 await RaiseScrappProgress(request);
                 if (page.Url == "about:blank")
                 {
-                    await page.GotoAsync(_playwrigthConfig.UrlBase);
+                    await page.GotoAsync(_playwrightConfig.UrlBase);
                     await page.ReloadAsync(
                         new PageReloadOptions
                         {
@@ -43,7 +41,7 @@ namespace SyvaTec.Web
                 }
                 // Reaching UrlBase is the only success signal; if a previous call left the browser
                 // logged in, the whole FIEL flow is skipped.
-                if (page.Url.Equals(_playwrigthConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
+                if (page.Url.Equals(_playwrightConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
                 {
                     NotificarConexionExitosa(request);
                     return _ReIntentar = false;
@@ -56,7 +54,7 @@ namespace SyvaTec.Web
                     _NumeroReintento += 1;
                     try
                     {
-                        if (page.Url.Equals(_playwrigthConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
+                        if (page.Url.Equals(_playwrightConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
                         {
                             NotificarConexionExitosa(request);
                             return _ReIntentar = false;
@@ -93,7 +91,7 @@ namespace SyvaTec.Web
                         {
                             if (estaDeshabilitado == true)
                             {
-                                if (page.Url.Equals(_playwrigthConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
+                                if (page.Url.Equals(_playwrightConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
                                 {
                                     NotificarConexionExitosa(request);
                                     return _ReIntentar = false;
@@ -179,7 +177,7 @@ namespace SyvaTec.Web
                                 }
                                 // Rellena el campo correspondiente.
                                 var elment = page.Locator("#privateKeyPassword");
-                                await elment.FillAsync(_playwrigthConfig.LoginData.Password);
+                                await elment.FillAsync(_playwrightConfig.LoginData.Password);
                                 // The fixed waits between steps give the page time to validate
                                 // each field before the next action.
                                 await Task.Delay(3000);
@@ -198,7 +196,7 @@ namespace SyvaTec.Web
 
                                 // After submit, a redirect to UrlBase means login succeeded;
                                 // otherwise #divError is checked for a rejection from the portal.
-                                if (page.Url.Equals(_playwrigthConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
+                                if (page.Url.Equals(_playwrightConfig.UrlBase, StringComparison.OrdinalIgnoreCase) == true)
                                 {
                                     NotificarConexionExitosa(request);
                                     return _ReIntentar = false;
@@ -227,7 +225,7 @@ namespace SyvaTec.Web
                                         await Task.Delay(1500);
                                         // Going back to UrlBase and reloading resets the form, so
                                         // the next pass finds #buttonFiel again.
-                                        await page.GotoAsync(_playwrigthConfig.UrlBase);
+                                        await page.GotoAsync(_playwrightConfig.UrlBase);
                                         await page.ReloadAsync(
                                             new PageReloadOptions
                                             {

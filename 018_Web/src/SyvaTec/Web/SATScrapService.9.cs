@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using SyvaTec.Common;
 using IxreNex.Schemas.DownloadOrchestrator;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web
 {
@@ -14,7 +15,7 @@ namespace SyvaTec.Web
     {
         public async Task<(List<DownloadReqDocument>, bool Result)> GetMetadataSolicitud(
         IPage originalPage,
-        SatPlaywrigthConf _playwrightConfig,
+        SatPlaywrightConf _playwrightConfig,
         DateTime StartDate,
         DateTime EndDate,
         DownloadRequest request,
@@ -127,7 +128,7 @@ namespace SyvaTec.Web
 
         public async Task<TableResponse> ScrapSearchTable(
         IPage page,
-        SatPlaywrigthConf config,
+        SatPlaywrightConf config,
         DateTime dtDia,
         IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request,
         DownloadReqPackage package,
@@ -152,7 +153,7 @@ namespace SyvaTec.Web
 
         public async Task<TableResponse> ScrapSearchMonth(
             IPage page, 
-            SatPlaywrigthConf config, 
+            SatPlaywrightConf config, 
             DateTime dtMesIni, 
             DateTime dtMesFin, 
             IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request,

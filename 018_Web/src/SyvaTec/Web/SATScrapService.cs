@@ -8,10 +8,9 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using SyvaTec.Common;
-using SyvaTec.Core;
-using SyvaTec.Logic;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web
 {
@@ -30,6 +29,7 @@ namespace SyvaTec.Web
             /// so it can hold the count even when Metadata is empty.
             /// </summary>
             public int Cantidad { get; set; } = 0;
+            public bool HasMetadata { get; set; }
             public string Error { get; set; } = string.Empty;
 
             /// <summary>
@@ -43,7 +43,7 @@ namespace SyvaTec.Web
         /// Searches issued invoices one range at a time and merges the metadata found.
         /// _playwrightConfig must not be null, because its stage URL is read before anything else.
         /// </summary>
-        public async Task<List<DownloadReqDocument>> ScrapEmitidosByDates(DateTime StartDate, DateTime EndDate, SatPlaywrigthConf _playwrightConfig = null, DownloadRequest request = null,DownloadReqPackage package = null, bool linkOnly = false, bool onlyCancelledItems = false )
+        public async Task<List<DownloadReqDocument>> ScrapEmitidosByDates(DateTime StartDate, DateTime EndDate, SatPlaywrightConf _playwrightConfig = null, DownloadRequest request = null,DownloadReqPackage package = null, bool linkOnly = false, bool onlyCancelledItems = false )
         {
             Console.Out.WriteLine(string.Format("Busqueda desde: {0} por hasta: {1}", StartDate, EndDate));
 
@@ -159,7 +159,7 @@ namespace SyvaTec.Web
         /// </summary>
         private async Task<TableResponse> ScrapDailySearch(
             IPage page, 
-            SatPlaywrigthConf _playwrightConfig,
+            SatPlaywrightConf _playwrightConfig,
                 DateTime dtDiaActual,
                 DownloadRequest request,
                 DownloadReqPackage package,
@@ -175,7 +175,7 @@ namespace SyvaTec.Web
                 await page.GetByRole(AriaRole.Radio).First.WaitForAsync(new LocatorWaitForOptions() { Timeout = 60000 });
             }
 
-            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig);
+            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig, _webApiService);
 
             // Realizar busqueda y extraer registros
             resp = await consultOfDatesHelper.VerifyComprobantesIsOnDateRange(page, dtDiaActual, dtDiaActual, onlyCancelledItems: false, request, package);
@@ -197,7 +197,7 @@ namespace SyvaTec.Web
         /// at the same time as other calls that use that field. It returns null when any step
         /// throws.
         /// </summary>
-        public async Task<TableResponse> ScrapEmitidosByDatesPaginated(string searchUrl, DateTime dtDiaActual, SatPlaywrigthConf _playwrightConfig, DownloadRequest request = null,DownloadReqPackage package = null, bool linkOnly = false )
+        public async Task<TableResponse> ScrapEmitidosByDatesPaginated(string searchUrl, DateTime dtDiaActual, SatPlaywrightConf _playwrightConfig, DownloadRequest request = null,DownloadReqPackage package = null, bool linkOnly = false )
         {
             await semaphore.WaitAsync();
 
@@ -244,7 +244,7 @@ namespace SyvaTec.Web
         /// </summary>
         private async Task<(List<DownloadReqDocument> Metadata, bool isTheCorrectCfdiType)> ProcessDailyScrapEmited(
             IPage page,
-            SatPlaywrigthConf _playwrightConfig,
+            SatPlaywrightConf _playwrightConfig,
             DateTime StartDate,
             DateTime EndDate,
             DownloadRequest request, 
@@ -285,7 +285,7 @@ namespace SyvaTec.Web
             }
 
 
-            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig);
+            var consultOfDatesHelper = new SATScrapServiceHelper(_playwrightConfig, _webApiService);
 
             // The helper re-runs the search over smaller ranges. It works on the same page, so the
             // page must still hold the search form.
@@ -316,7 +316,7 @@ namespace SyvaTec.Web
         public async Task<TableResponse> ScrapEmitidosByWeekPeriod(
             DateTime weekStart,
             DateTime weekEnd,
-            (DateTime StartDate, DateTime EndDate) x, SatPlaywrigthConf _playwrightConfig,DownloadRequest request = null, DownloadReqPackage package = null, bool linkOnly = false, bool onlyCancelled = false)
+            (DateTime StartDate, DateTime EndDate) x, SatPlaywrightConf _playwrightConfig,DownloadRequest request = null, DownloadReqPackage package = null, bool linkOnly = false, bool onlyCancelled = false)
         {
             TableResponse resp = default;
 

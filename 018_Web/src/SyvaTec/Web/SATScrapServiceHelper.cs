@@ -9,19 +9,13 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using SyvaTec.Common;
-using SyvaTec.Common.Classes;
-using SyvaTec.Core;
-using SyvaTec.Cryptography;
-using SyvaTec.Logic;
-using SyvaTec.ServicesNet;
 using SyvaTec.Utils;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
 
-using SaciEntities;
-using SaciEntities.Entities;
 
 using TableResponse = SyvaTec.Web.SATScrapService.TableResponse;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web
 {
@@ -29,12 +23,12 @@ namespace SyvaTec.Web
     {
 
 
-        private readonly SatPlaywrigthConf _playwrightConfig;
+        private readonly SatPlaywrightConf _playwrightConfig;
 
         /// <summary>
         /// All searches made through this helper use the one configuration it is given.
         /// </summary>
-        public SATScrapServiceHelper(SatPlaywrigthConf _playwrightConfig)
+        public SATScrapServiceHelper(SatPlaywrightConf _playwrightConfig)
         {
             this._playwrightConfig = _playwrightConfig;
         }
@@ -53,7 +47,7 @@ namespace SyvaTec.Web
             DownloadReqPackage package
                             )
         {
-            SatPlaywrigthConf _playwrightConfig = this._playwrightConfig;
+            SatPlaywrightConf _playwrightConfig = this._playwrightConfig;
 
             TableResponse resp = new TableResponse();
 
@@ -227,7 +221,7 @@ namespace SyvaTec.Web
             DownloadReqPackage package,
             IxreNex.Schemas.DownloadOrchestrator.DownloadRequest[] downloadQueues = null)
         {
-            SatPlaywrigthConf _playwrightConfig = this._playwrightConfig;
+            SatPlaywrightConf _playwrightConfig = this._playwrightConfig;
 
             TableResponse resp = new TableResponse();
 
@@ -324,6 +318,9 @@ namespace SyvaTec.Web
                         request, minibatchResults.Metadata[0].Metadata.TipoDocumento, minibatchResults.Metadata.ToArray());
 
                     Debug.WriteLine("Agenda " + agendaResults[0].Id.ToString());
+
+                    // Los renglones leídos vuelven también a quien buscó.
+                    resp = minibatchResults;
                 }
 
                 // Solo se manejan páginas con el truco de consulta del RFC del Receptor

@@ -11,9 +11,9 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using SyvaTec.Common;
-using SyvaTec.Logic;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web
 {
@@ -27,7 +27,7 @@ namespace SyvaTec.Web
         public async Task<TableResponse> ScrapRecibidosByDates(
             DateTime startDate,
             DateTime endDate,
-            SatPlaywrigthConf _playwrightConfig,
+            SatPlaywrightConf _playwrightConfig,
             DownloadRequest request,
             DownloadReqPackage package,
             bool linkOnly,

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using SyvaTec.Common;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web
 {

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using SyvaTec.Common;
 using SyvaTec.Utils;
 using IxreNex.Schemas.DownloadOrchestrator;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web
 {
@@ -22,7 +23,7 @@ namespace SyvaTec.Web
             DateTime weekStart,
             DateTime weekEnd,
             (DateTime StartDate, DateTime EndDate) x,
-            SatPlaywrigthConf _playwrightConfig,
+            SatPlaywrightConf _playwrightConfig,
             DownloadRequest request, 
             DownloadReqPackage package,
             bool linkOnly,

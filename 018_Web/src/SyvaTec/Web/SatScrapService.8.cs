@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Security.Cryptography.X509Certificates;
 using IxreNex.Schemas;
 using System.Linq;
+using DownloadReqDocument = IxreNex.Models.Storage.Descargas.DownloadReqDocument;
 
 namespace SyvaTec.Web;
 public partial class SATScrapService
@@ -15,11 +16,11 @@ public partial class SATScrapService
     /// Walks the range one calendar day at a time and returns the collected rows plus a flag that
     /// is true when the last pass that reached a result counted as OK.
     /// </summary>
-    public async Task<(List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>, bool)> RobotScrappingRangeDates(IPage page, SatPlaywrigthConf _playwrightConfig, DateTime StartDate, DateTime EndDate, IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request, IxreNex.Schemas.DownloadOrchestrator.DownloadReqPackage package, bool linkOnly)
+    public async Task<(List<DownloadReqDocument>, bool)> RobotScrappingRangeDates(IPage page, SatPlaywrightConf _playwrightConfig, DateTime StartDate, DateTime EndDate, IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request, IxreNex.Schemas.DownloadOrchestrator.DownloadReqPackage package, bool linkOnly)
     {
         DateTime currentDate = StartDate;
         var tableRespond = new TableResponse();
-        var allResponses = new List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>();
+        var allResponses = new List<DownloadReqDocument>();
         //search if is only to download revoked elements
         bool soloelementosCancelados = request.SoloElementosCancelados ?? false;
 
@@ -49,7 +50,7 @@ public partial class SATScrapService
             else if (tableRespond.Error == "500 registros")
             {
                 //donwload and split the hours
-                (List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>, bool) auxreturn = await ProcessHourlyScrapEmited(page, _playwrightConfig, StartingTime, StartDate, EndDate, request, package, linkOnly);
+                (List<DownloadReqDocument>, bool) auxreturn = await ProcessHourlyScrapEmited(page, _playwrightConfig, StartingTime, StartDate, EndDate, request, package, linkOnly);
                 allResponses.AddRange(auxreturn.Item1);
                 // This overwrites the flag rather than OR-ing it, so a day whose hourly pass found
                 // nothing resets success gained on earlier days.
@@ -60,12 +61,12 @@ public partial class SATScrapService
         return (allResponses, automaticSuccess);
     }
 
-    public async Task<(List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>, bool)> ProcessHourlyScrapEmited(IPage page, SatPlaywrigthConf _playwrightConfig, DateTime datetofind, DateTime StartDate, DateTime EndDate, IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request,
+    public async Task<(List<DownloadReqDocument>, bool)> ProcessHourlyScrapEmited(IPage page, SatPlaywrightConf _playwrightConfig, DateTime datetofind, DateTime StartDate, DateTime EndDate, IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request,
         IxreNex.Schemas.DownloadOrchestrator.DownloadReqPackage package, bool linkOnly)
     {
         bool automaticSuccess = false;
         var tableRespond = new TableResponse();
-        var allResponses = new List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>();
+        var allResponses = new List<DownloadReqDocument>();
         //search if is only to download revoked elements
         bool soloelementosCancelados = request.SoloElementosCancelados ?? false;
 
@@ -97,19 +98,19 @@ public partial class SATScrapService
     /// Ranges of up to 31 days go straight to the weekly search; longer ranges are filtered month
     /// by month and a month that hits the limit falls back to the weekly search.
     /// </summary>
-    public async Task<(List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>, bool)> ProcessMonthlyScrapEmited(IPage page, SatPlaywrigthConf _playwrightConfig, DateTime StartDate, DateTime EndDate, IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request,
+    public async Task<(List<DownloadReqDocument>, bool)> ProcessMonthlyScrapEmited(IPage page, SatPlaywrightConf _playwrightConfig, DateTime StartDate, DateTime EndDate, IxreNex.Schemas.DownloadOrchestrator.DownloadRequest request,
         IxreNex.Schemas.DownloadOrchestrator.DownloadReqPackage package, bool linkOnly)
     {
         bool automaticSuccess = false;
         var tableRespond = new TableResponse();
-        var allResponses = new List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>();
+        var allResponses = new List<DownloadReqDocument>();
         //search if is only to download revoked elements
         bool soloelementosCancelados = request.SoloElementosCancelados ?? false;
 
         int daysDifference = (EndDate - StartDate).Days;
         if (daysDifference <= 31)
         {
-            (List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>, bool) returnweekly = await ProcessWeekScrapEmited(page, _playwrightConfig, StartDate, EndDate, request, package, linkOnly);
+            (List<DownloadReqDocument>, bool) returnweekly = await ProcessWeekScrapEmited(page, _playwrightConfig, StartDate, EndDate, request, package, linkOnly);
             allResponses.AddRange(returnweekly.Item1);
             automaticSuccess = returnweekly.Item2;
         }
@@ -141,7 +142,7 @@ public partial class SATScrapService
                 else if (tableRespond.Error == "500 registros")
                 {
                     //Search weekly
-                    (List<IxreNex.Schemas.DownloadOrchestrator.DownloadReqDocument>, bool) failurereturn = await ProcessWeekScrapEmited(page, _playwrightConfig, monthStart, monthEnd, request, package, linkOnly);
+                    (List<DownloadReqDocument>, bool) failurereturn = await ProcessWeekScrapEmited(page, _playwrightConfig, monthStart, monthEnd, request, package, linkOnly);
                     allResponses.AddRange(failurereturn.Item1);
                     // As in the daily search, this replaces any success set by earlier months.
                     automaticSuccess = failurereturn.Item2;
