@@ -99,7 +99,7 @@ namespace SyvaTec.Web
         {
             if (await currentPage.CountAsync() == 0)
                 return true;
-            var rows = currentPage.Page.Locator("#ctl00_MainContent_PnlResultados tbody tr");
+            var rows = currentPage.Page.Locator("#ctl00_MainContent_PnlResultados > table > tbody > tr");
             return await rows.CountAsync() < numPaginacion;
         }
 
@@ -112,12 +112,12 @@ namespace SyvaTec.Web
         {
             var doc = new HtmlDocument();
             doc.LoadHtml(html);
-            var table = doc.DocumentNode.SelectSingleNode("//div[@id='ctl00_MainContent_PnlResultados']//table");
+            var table = doc.DocumentNode.SelectSingleNode("//div[@id='ctl00_MainContent_PnlResultados']/table");
             if (table == null)
                 return new TableResponse { IsOk = false, Metadata = null };
 
-            var headers = table.SelectNodes(".//thead//th")?.Select(h => HtmlEntity.DeEntitize(h.InnerText).Trim()).ToList() ?? new List<string>();
-            var rows = table.SelectNodes(".//tbody/tr") ?? Enumerable.Empty<HtmlNode>();
+            var headers = table.SelectNodes("./thead/tr/th")?.Select(h => HtmlEntity.DeEntitize(h.InnerText).Trim()).ToList() ?? new List<string>();
+            var rows = table.SelectNodes("./tbody/tr") ?? Enumerable.Empty<HtmlNode>();
             var documents = new List<DownloadReqDocument>();
 
             foreach (var row in rows)

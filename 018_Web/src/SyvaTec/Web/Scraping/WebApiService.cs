@@ -51,7 +51,7 @@ namespace SyvaTec.Web
         /// </summary>
         public async Task<string> ObtenerCantidadRegistrosConsulta(WebApiRequest request)
         {
-            int rows = await request.Page.Locator("#ctl00_MainContent_PnlResultados tbody tr").CountAsync();
+            int rows = await request.Page.Locator("#ctl00_MainContent_PnlResultados > table > tbody > tr").CountAsync();
             return rows == 0 ? "El CFDI que ha consultado no tiene información." : rows.ToString();
         }
 
