@@ -114,16 +114,21 @@ namespace SatPortal
             return HttpUtility.HtmlAttributeEncode(forma[nombre] ?? string.Empty);
         }
 
+        /// <summary>
+        /// The columns of the result table, in the order the program's parsers read them (19
+        /// cells: selection, the CFDI's fields, the cancellation's, and the actions last).
+        /// </summary>
         private static readonly string[] Columnas =
         {
-            "Acciones", "Folio Fiscal", "RFC Emisor", "Nombre o Razón Social del Emisor", "RFC Receptor",
+            "", "Folio Fiscal", "RFC Emisor", "Nombre o Razón Social del Emisor", "RFC Receptor",
             "Nombre o Razón Social del Receptor", "Fecha de Emisión", "Fecha de Certificación", "PAC que Certificó",
-            "Total", "Efecto del Comprobante", "Estado del Comprobante", "Fecha de Cancelación"
+            "Total", "Efecto del Comprobante", "Estado del Comprobante", "", "", "Estatus de cancelación",
+            "Fecha de Solicitud de la Cancelación", "Estatus de Proceso de Cancelación", "Fecha de Cancelación", "Acciones"
         };
 
         /// <summary>
         /// The result table: the first 500 rows (with a notice when there are more), a download
-        /// link per row and the grid's pager; the no-results text when there are none.
+        /// button per row and the grid's pager; the no-results text when there are none.
         /// </summary>
         private static string Resultados(List<Comprobante> resultados)
         {
@@ -142,19 +147,22 @@ namespace SatPortal
             html.Append("</tr></thead><tbody>");
             foreach (var c in resultados.Take(PortalSat.LimiteRegistros))
             {
-                html.Append("<tr><td><a name=\"BtnDescarga\" href=\"RecuperaCfdi.aspx?Datos=").Append(c.Uuid).Append("\">Descargar</a></td>");
+                string fechaCancelacion = c.FechaCancelacion?.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) ?? string.Empty;
+                html.Append("<tr>");
                 foreach (var valor in new[]
                 {
-                    c.Uuid, c.RfcEmisor, c.NombreEmisor, c.RfcReceptor, c.NombreReceptor,
+                    string.Empty, c.Uuid, c.RfcEmisor, c.NombreEmisor, c.RfcReceptor, c.NombreReceptor,
                     c.FechaEmision.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
                     c.FechaCertificacion.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
-                    c.RfcPac, "$" + c.Monto, c.Efecto, c.FechaCancelacion == null ? "Vigente" : "Cancelado",
-                    c.FechaCancelacion?.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) ?? string.Empty
+                    c.RfcPac, "$" + c.Monto, c.Efecto, c.FechaCancelacion == null ? "Vigente" : "Cancelado", string.Empty, string.Empty,
+                    c.FechaCancelacion == null ? string.Empty : "Cancelado sin aceptación", fechaCancelacion,
+                    c.FechaCancelacion == null ? string.Empty : "Proceso de cancelación concluido", fechaCancelacion
                 })
                 {
                     html.Append("<td>").Append(HttpUtility.HtmlEncode(valor)).Append("</td>");
                 }
-                html.Append("</tr>");
+                html.Append("<td><span id=\"BtnDescarga\" onclick=\"return AccionCfdi('RecuperaCfdi.aspx?Datos=").Append(c.Uuid)
+                    .Append("','Recuperacion');\">Descargar</span></td></tr>");
             }
             html.Append("</tbody><tfoot><tr><td colspan=\"").Append(Columnas.Length).Append("\">")
                 .Append("<div id=\"ctl00_MainContent_RadGrid2_ctl00_ctl03_ctl01_PagerMain\"><table><tr><td>")

@@ -41,6 +41,7 @@ namespace SatPortal
         private readonly HttpListener listener = new HttpListener();
         private readonly string carpeta;
         private readonly ConcurrentDictionary<string, string> sesiones = new ConcurrentDictionary<string, string>();
+        private readonly ConcurrentDictionary<string, Comprobante> porUuid = new ConcurrentDictionary<string, Comprobante>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Searches answered so far (start, end, issued or not, rows found), in order.</summary>
         public ConcurrentQueue<string> Busquedas { get; } = new ConcurrentQueue<string>();
@@ -221,9 +222,17 @@ namespace SatPortal
         /// <summary>The CFDI of the UUID, when the session's RFC issued or received it.</summary>
         private void EnviarCfdi(HttpListenerResponse respuesta, string rfc, string uuid)
         {
-            var comprobante = CarpetaCfdi.Buscar(carpeta, rfc, true, DateTime.MinValue, DateTime.MaxValue, "Todos")
-                .Concat(CarpetaCfdi.Buscar(carpeta, rfc, false, DateTime.MinValue, DateTime.MaxValue, "Todos"))
-                .FirstOrDefault(c => string.Equals(c.Uuid, uuid, StringComparison.OrdinalIgnoreCase));
+            Comprobante comprobante;
+            if (!porUuid.TryGetValue(rfc + "|" + uuid, out comprobante))
+            {
+                // The folder is read again when a UUID is not known yet (files written later).
+                foreach (var c in CarpetaCfdi.Buscar(carpeta, rfc, true, DateTime.MinValue, DateTime.MaxValue, "Todos")
+                    .Concat(CarpetaCfdi.Buscar(carpeta, rfc, false, DateTime.MinValue, DateTime.MaxValue, "Todos")))
+                {
+                    porUuid[rfc + "|" + c.Uuid] = c;
+                }
+                porUuid.TryGetValue(rfc + "|" + uuid, out comprobante);
+            }
             if (comprobante == null)
             {
                 respuesta.StatusCode = 404;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using SyvaTec.Common;
 using IxreNex.Schemas.DownloadOrchestrator;
@@ -104,7 +105,18 @@ namespace SyvaTec.Web
         }
 
         /// <summary>
-        /// Reads the results table (div#ctl00_MainContent_PnlResultados) of a portal page by its
+        /// The download path of a row: what its BtnDescarga button hands to
+        /// AccionCfdi('...','Recuperacion'), relative to the portal.
+        /// </summary>
+        private static string UrlDescarga(HtmlNode row)
+        {
+            var onclick = HtmlEntity.DeEntitize(row.SelectSingleNode(".//span[@id='BtnDescarga']")?.GetAttributeValue("onclick", string.Empty) ?? string.Empty);
+            var match = Regex.Match(onclick, @"AccionCfdi\('([^']+)','Recuperacion'\)");
+            return match.Success ? match.Groups[1].Value : string.Empty;
+        }
+
+        /// <summary>
+        /// Reads the results table (table#ctl00_MainContent_tblResult) of a portal page by its
         /// column headers: one document per row, with its download link. Metadata is null when the
         /// page holds no results table.
         /// </summary>
@@ -112,7 +124,7 @@ namespace SyvaTec.Web
         {
             var doc = new HtmlDocument();
             doc.LoadHtml(html);
-            var table = doc.DocumentNode.SelectSingleNode("//div[@id='ctl00_MainContent_PnlResultados']/table");
+            var table = doc.DocumentNode.SelectSingleNode("//table[@id='ctl00_MainContent_tblResult']");
             if (table == null)
                 return new TableResponse { IsOk = false, Metadata = null };
 
@@ -138,6 +150,8 @@ namespace SyvaTec.Web
 
                 Guid.TryParse(Cell("Folio Fiscal"), out var uuid);
                 string fechaCancelacion = Cell("Fecha de Cancelación");
+                if (string.IsNullOrEmpty(Cell("Folio Fiscal")))
+                    continue;
 
                 var document = new DownloadReqDocument
                 {
@@ -155,7 +169,7 @@ namespace SyvaTec.Web
                     FechaCancelacion = string.IsNullOrEmpty(fechaCancelacion) ? (DateTime?)null : Date("Fecha de Cancelación"),
                     EsRecibidos = filter.ComprobantesRecibidos,
                     EsEmitidos = !filter.ComprobantesRecibidos,
-                    UrlDescarga = HtmlEntity.DeEntitize(row.SelectSingleNode(".//a[@name='BtnDescarga']")?.GetAttributeValue("href", string.Empty) ?? string.Empty),
+                    UrlDescarga = UrlDescarga(row),
                 };
                 document.Metadata.TipoDocumento = filter.ComprobantesRecibidos ? "Recibidos" : "Emitidos";
                 documents.Add(document);
