@@ -55,12 +55,13 @@ namespace SatPortal
                 "<a title=\"Facturas Recibidas\" href=\"ConsultaReceptor.aspx\">Consultar facturas recibidas</a>");
         }
 
-        /// <summary>The search of issued invoices by issue date and time, and its results when searched.</summary>
+        /// <summary>The search of issued invoices by folio fiscal or by issue date and time, and its results when searched.</summary>
         public static string Emitidos(NameValueCollection forma, List<Comprobante> resultados)
         {
             return Pagina("Consultar facturas emitidas",
                 "<form method=\"post\" action=\"ConsultaEmisor.aspx\">" +
                 Radios(forma) +
+                "<label>Folio fiscal</label><input type=\"text\" id=\"ctl00_MainContent_TxtUUID\" name=\"Uuid\" value=\"" + Valor(forma, "Uuid") + "\">" +
                 "<label>Fecha inicial</label><input type=\"text\" id=\"ctl00_MainContent_CldFechaInicial2_Calendario_text\" name=\"FechaInicial\" value=\"" + Valor(forma, "FechaInicial") + "\">" +
                 "<label>Fecha final</label><input type=\"text\" id=\"ctl00_MainContent_CldFechaFinal2_Calendario_text\" name=\"FechaFinal\" value=\"" + Valor(forma, "FechaFinal") + "\">" +
                 EstadoComprobante(forma) +
@@ -68,7 +69,7 @@ namespace SatPortal
                 "</form>" + Resultados(resultados));
         }
 
-        /// <summary>The search of received invoices by year, month and day, and its results when searched.</summary>
+        /// <summary>The search of received invoices by folio fiscal or by year, month and day, and its results when searched.</summary>
         public static string Recibidos(NameValueCollection forma, List<Comprobante> resultados)
         {
             var anios = Enumerable.Range(2014, DateTime.Now.Year - 2013).Select(a => a.ToString(CultureInfo.InvariantCulture));

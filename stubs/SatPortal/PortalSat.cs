@@ -3,7 +3,8 @@
 // (#buttonFiel, #fileCertificate, #filePrivateKey, #rfc that the page fills from the certificate,
 // #privateKeyPassword, #submit, #divError), the start page reached on success (the settings'
 // UrlBase, with the [title='Facturas Emitidas'] link), the searches of issued invoices by date and
-// time and of received invoices by day (the ctl00_MainContent_* fields, #DdlAnio), the result table
+// time and of received invoices by day (the ctl00_MainContent_* fields, #DdlAnio), both also by
+// folio fiscal (as 029's SatPortalNavigator asks over HTTP with the session's cookies), the result table
 // (div#ctl00_MainContent_PnlResultados, at most 500 rows, its pager) and the CFDI download of each
 // row (a[name='BtnDescarga']). The CFDI are the XML files of a folder (CarpetaCfdi); the session is
 // a cookie given when the FIEL checks (password opens the key, key matches the certificate, the
@@ -196,6 +197,8 @@ namespace SatPortal
 
         private List<Comprobante> BuscarEmitidos(string rfc, System.Collections.Specialized.NameValueCollection forma)
         {
+            if (forma["TipoBusqueda"] == "folio")
+                return BuscarFolio(rfc, true, forma);
             var inicial = DateTime.ParseExact(forma["FechaInicial"], "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             var final = DateTime.ParseExact(forma["FechaFinal"], "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             var encontrados = CarpetaCfdi.Buscar(carpeta, rfc, true, inicial, final, Estado(forma["Estado"]));
@@ -205,12 +208,24 @@ namespace SatPortal
 
         private List<Comprobante> BuscarRecibidos(string rfc, System.Collections.Specialized.NameValueCollection forma)
         {
+            if (forma["TipoBusqueda"] == "folio")
+                return BuscarFolio(rfc, false, forma);
             var dia = new DateTime(int.Parse(forma["Anio"]), int.Parse(forma["Mes"]), int.Parse(forma["Dia"]));
             var encontrados = CarpetaCfdi.Buscar(carpeta, rfc, false, dia, dia.AddDays(1).AddSeconds(-1), Estado(forma["Estado"]));
             string uuid = (forma["Uuid"] ?? string.Empty).Trim();
             if (uuid.Length > 0)
                 encontrados = encontrados.Where(c => string.Equals(c.Uuid, uuid, StringComparison.OrdinalIgnoreCase)).ToList();
             Busquedas.Enqueue($"recibidos {dia:yyyy-MM-dd} {encontrados.Count}");
+            return encontrados;
+        }
+
+        /// <summary>The search by folio fiscal (UUID), over every date.</summary>
+        private List<Comprobante> BuscarFolio(string rfc, bool emitidos, System.Collections.Specialized.NameValueCollection forma)
+        {
+            string uuid = (forma["Uuid"] ?? string.Empty).Trim();
+            var encontrados = CarpetaCfdi.Buscar(carpeta, rfc, emitidos, DateTime.MinValue, DateTime.MaxValue, Estado(forma["Estado"]))
+                .Where(c => string.Equals(c.Uuid, uuid, StringComparison.OrdinalIgnoreCase)).ToList();
+            Busquedas.Enqueue($"{(emitidos ? "emitidos" : "recibidos")} folio {uuid} {encontrados.Count}");
             return encontrados;
         }
 

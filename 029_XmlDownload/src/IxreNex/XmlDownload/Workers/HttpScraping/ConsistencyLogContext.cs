@@ -1,5 +1,4 @@
 using System;
-using IxreNex.DataStorage.XmlDownload;
 
 namespace IxreNex.XmlDownload.Workers.HttpScraping;
 

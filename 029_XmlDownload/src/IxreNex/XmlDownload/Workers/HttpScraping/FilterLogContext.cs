@@ -1,5 +1,3 @@
-using IxreNex.DataStorage.XmlDownload;
-using IxreNex.DataStorage.XmlDownload.Database;
 
 namespace IxreNex.XmlDownload.Workers.HttpScraping;
 
