@@ -1,7 +1,6 @@
 using Microsoft.AspNet.SignalR.Client;
 using System;
 using IxreNex.Abstractions.Connect;
-using IxreNex.Common.Extensions;
 
 namespace IxreNex.WF.Communication
 {

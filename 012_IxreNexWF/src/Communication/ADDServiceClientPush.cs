@@ -2,7 +2,6 @@ using Microsoft.AspNet.SignalR.Client;
 using System;
 using System.Threading.Tasks;
 using IxreNex.Abstractions.Connect;
-using IxreNex.Common.Extensions;
 
 namespace IxreNex.WF.Communication
 {

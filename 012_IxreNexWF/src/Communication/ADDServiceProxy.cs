@@ -76,7 +76,7 @@ namespace IxreNex.WF.Communication
             }
             catch (Exception ex)
             {
-                Logger.WriteLog(LoggerType.SyvaTec, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
+                Logger.Logger.WriteLog(LoggerType.Error, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
                 return default(T);
             }
         }
@@ -95,7 +95,7 @@ namespace IxreNex.WF.Communication
             }
             catch (Exception ex)
             {
-                Logger.WriteLog(LoggerType.IxreNexCompanyAdd, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
+                Logger.Logger.WriteLog(LoggerType.Error, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
             }
         }
 

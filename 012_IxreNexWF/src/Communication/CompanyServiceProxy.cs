@@ -88,7 +88,7 @@ namespace IxreNex.WF.Communication
             }
             catch (Exception ex)
             {
-                IxreNex.Logger.Logger.WriteLog(LoggerType.ERROR, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
+                IxreNex.Logger.Logger.WriteLog(LoggerType.Error, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
                 return default;
             }
         }
@@ -102,7 +102,7 @@ namespace IxreNex.WF.Communication
             }
             catch (Exception ex)
             {
-                IxreNex.Logger.Logger.WriteLog(LoggerType.ERROR, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
+                IxreNex.Logger.Logger.WriteLog(LoggerType.Error, $"Error en Invoke '{method}': {ex.Message}", MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -171,7 +171,7 @@ namespace IxreNex.WF.Communication
 
         public Task<List<DownloadScrappRequest>> GetAllScrappingRequest()
         {
-            return SafeInvoke<List<DownloadScrappRequest>>(nameof(ICompany.GetAllScrappingRequest));
+            return SafeInvoke<List<DownloadScrappRequest>>(nameof(IScraping.GetAllScrappingRequest));
         }
 
         public Task<CompaniesData> GetCompany(Guid companyGuid)
@@ -195,12 +195,12 @@ namespace IxreNex.WF.Communication
         /// </summary>
         public Task<(bool, string)> GetSaciAvailabilityAsync()
         {
-            return SafeInvoke<(bool, string)>(nameof(ICompany.GetSaciAvailabilityAsync));
+            return SafeInvoke<(bool, string)>(nameof(GetSaciAvailabilityAsync));
         }
 
         public Task<DownloadScrappRequest> GetScrappTodayData(Guid companyGuid, string rfc)
         {
-            return SafeInvoke<DownloadScrappRequest>(nameof(ICompany.GetScrappTodayData), companyGuid, rfc);   
+            return SafeInvoke<DownloadScrappRequest>(nameof(IScraping.GetScrappTodayData), companyGuid, rfc);   
         }
 
         public Task LinkCompanyToADD(CompaniesData company, Guid? addID)
@@ -220,7 +220,7 @@ namespace IxreNex.WF.Communication
 
         public Task SaveScrappRequest(DownloadScrappRequest scrappRequest)
         {
-            return SafeInvoke(nameof(ICompany.SaveScrappRequest), scrappRequest);
+            return SafeInvoke(nameof(IScraping.SaveScrappRequest), scrappRequest);
         }
 
         public Task<SelectedCompany> SelectCompanyByDSLID(Guid dslid)
@@ -263,12 +263,40 @@ namespace IxreNex.WF.Communication
 
         public Task UpdateScrappRequest(DownloadScrappRequest scrappRequest)
         {
-            return SafeInvoke(nameof(ICompany.UpdateScrappRequest), scrappRequest);
+            return SafeInvoke(nameof(IScraping.UpdateScrappRequest), scrappRequest);
         }
 
         public Task<bool> ValidateCompanyUniqueness(string rfc, string name, string currentGuid)
         {
             return SafeInvoke<bool>(nameof(ICompany.ValidateCompanyUniqueness), rfc, name, currentGuid);
+        }
+        #endregion
+
+        #region Llamadas de la ventana sobre los métodos del hub
+        /// <summary>
+        /// Empresas del servicio (GetAllCompanies); con un RFC, sólo las de ese RFC.
+        /// </summary>
+        public async Task<List<CompaniesData>> GetCompanies(string rfc)
+        {
+            List<CompaniesData> companies = await GetAllCompanies() ?? new List<CompaniesData>();
+            return string.IsNullOrEmpty(rfc)
+                ? companies
+                : companies.FindAll(c => string.Equals(c.RFC, rfc, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Desactiva la empresa que no tiene FIEL: la guarda inactiva y sin FIEL (UpdateCompany).
+        /// </summary>
+        public async Task DesactiveCompanyByFielMissing(string companyActionData, Guid companyGuid)
+        {
+            CompaniesData company = await GetCompany(companyGuid);
+            if (company == null)
+            {
+                return;
+            }
+            company.EsActiva = false;
+            company.TieneFIEL = false;
+            await UpdateCompany(company, null);
         }
         #endregion
 
@@ -278,12 +306,12 @@ namespace IxreNex.WF.Communication
         /// </summary>
         public Task<List<CompaniesData>> FindBlockedCompanyByDSLID(Guid dslid, string rfc = "")
         {
-            return SafeInvoke<List<CompaniesData>>(nameof(IFiel.FindBlockedCompanyByDSLID), dslid, rfc);
+            return SafeInvoke<List<CompaniesData>>(nameof(ICompany.FindBlockedCompanyByDSLID), dslid, rfc);
         }
 
         public Task ValidateAndUpdateSchemas(Guid companyGuid)
         {
-            return SafeInvoke(nameof(IFiel.ValidateAndUpdateSchemas), companyGuid);
+            return SafeInvoke(nameof(ICompany.ValidateAndUpdateSchemas), companyGuid);
         }
 
         public Task<FielRow> GetFiel(Guid companyGuid)

@@ -321,7 +321,7 @@ namespace IxreNex.WF.Communication
             {
                 // Atrapar excepción real y loggearla
                 var realException = ex;
-                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.error, $"StartThread fire-and-forget falló: {realException.Message}", System.Reflection.MethodBase.GetCurrentMethod(), realException);
+                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"StartThread fire-and-forget falló: {realException.Message}", System.Reflection.MethodBase.GetCurrentMethod(), realException);
             }
         }
 

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using Microsoft.Web.WebView2.Core;
 using IxreNex.Models.Cliente;
-using IxreNex.Models.Session;
 using IxreNex.Models.Storage.Data;
-using IxreNex.WF.WebView2;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IxreNex.Logger;
@@ -24,7 +22,7 @@ namespace IxreNex.WF.Forms
         {
             string messageJson = e.TryGetWebMessageAsString();
 
-            WebViewMessageEnvelope envelope = JsonConvert.DeserializeObject<WebViewMessageEnvelope>(messageJson);
+            IxreNex.WF.Model.WebViewMessageEnvelope envelope = JsonConvert.DeserializeObject<IxreNex.WF.Model.WebViewMessageEnvelope>(messageJson);
             string type = envelope.Type;
 
             switch (type)
@@ -76,8 +74,8 @@ namespace IxreNex.WF.Forms
                                     {
                                         try
                                         {
-                                            frmCompaniesList frmCompaniesList = new frmCompaniesList();
-                                            await frmCompaniesList.LoadCompaniesListTable(this);
+                                            frmCompaniesList companiesList = new frmCompaniesList();
+                                            await companiesList.LoadCompaniesListTable(this);
                                         }
                                         catch (Exception ex)
                                         {
@@ -92,7 +90,7 @@ namespace IxreNex.WF.Forms
                             });
                             break;
                         case "ManageDownloaderProvider":
-                            await Task.Run(() => ManageDownloadFormShow());
+                            await Task.Run(() => ManageDownloadFormShow(msg.documentType, msg.value));
                             break;
                         case "ManageVisorProvider":
                             {
@@ -180,10 +178,10 @@ namespace IxreNex.WF.Forms
                             }
                             break;
                         case "CompanySelection":
-                            await Task.Run(() => ManageCompanySelectionService(false));
+                            await Task.Run(() => ManageCompanySelectionService(Guid.Parse(msg.documentType), false));
                             break;
                         case "CompanyCreationService":
-                            await Task.Run(() => ManageCompanyCreationService());
+                            await Task.Run(() => ManageCompanyCreationService(msg.documentType));
                             break;
                         case "CompanyCreationModalService":
                             Exception exception = null;

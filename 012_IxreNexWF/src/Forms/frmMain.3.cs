@@ -110,7 +110,7 @@ public partial class frmMain : Form, IDownloadFormHandler
             {
                 // Completed documents for a request are summed over all its packages; a request
                 // with no packages shows zero.
-                int documentosCompletados = packages.Where(p => p.DownloadRequestId == dat.Id).Sum(p => p.DocumentosCompletados);
+                int documentosCompletados = packages.Where(p => p.DownloadGuid == dat.DownloadGUID).Sum(p => p.DocumentosCompletados);
                 TableRowData fila = tableManager.BuildTableRow(dat, documentosCompletados, null, null);
                 filas.Add(fila);
             }
@@ -192,7 +192,7 @@ public partial class frmMain : Form, IDownloadFormHandler
             }
             // The CargadoADD status gets a readable label; every other status is shown by its enum
             // name.
-            string estatus = document.EstatusDescarga == ECFDIDownloadStatus.CargadoADD ? "Cargado al ADD" : Enum.GetName(typeof(ECFDIDownloadStatus), document.EstatusDescarga);
+            string estatus = document.EstatusDescarga == ECFDIDownloadStatus.CARGADOADD ? "Cargado al ADD" : Enum.GetName(typeof(ECFDIDownloadStatus), document.EstatusDescarga);
             string documentoJson = JsonConvert.SerializeObject(document, Formatting.None);
             string script = "evDocumentUpdate(" + documentoJson + ", '" + estatus + "');";
             Form mainForm = GetMainForm();

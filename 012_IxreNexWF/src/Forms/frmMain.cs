@@ -24,7 +24,7 @@ namespace IxreNex.WF.Forms
 
             // Only statuses in the error list or not yet analyzed produce a snackbar; any other
             // status returns before the web view is touched.
-            if (!(fielDetails.isFielStatusInErrorList || fielStatus == FielStatus.NotAnalyzed))
+            if (!(fielDetails.isFielStatusInErrorList || fielStatus == FielStatus.PendientePorValidar))
             {
                 return;
             }
@@ -58,7 +58,7 @@ namespace IxreNex.WF.Forms
 
             // A not-analyzed status is shown with the default style, every other qualifying status
             // as an error; 8000 is passed to showsnackbar as its last argument.
-            string type = (fielStatus == FielStatus.NotAnalyzed) ? "default" : "error";
+            string type = (fielStatus == FielStatus.PendientePorValidar) ? "default" : "error";
 
             // The message is JavaScript-string-encoded because it is placed inside single quotes
             // in the script.

@@ -7,13 +7,11 @@ using Microsoft.AspNet.SignalR.Client;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json.Linq;
 using IxreNex.Common;
-using SyvaTec.Utils;
 using IxreNex.Logger;
 using IxreNex.WF.Communication;
 using IxreNex.WF.Forms;
 using IxreNex.Models.Connect;
 using IxreNex.Models.Platforma;
-using IxreNex.Models.Platforma.Explorer;
 using IxreNex.Models.Storage;
 using IxreNex.Models.Storage.Data;
 using IxreNex.Models.ADD;
@@ -181,8 +179,9 @@ public class CfdiDownloadManager
             invoiceType,
             dateRange,
             "Procesando",
-            string.Format("{0}", EDownloadProgress.PendingToDownload),
-            Global.DownloadOfflineIsEnabled);
+            string.Format("{0}", EDownloadProgress.INICIO),
+            Global.DownloadOfflineIsEnabled,
+            false);
     }
 
     #endregion

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Windows.Forms;
 using IxreNex.Common;
-using IxreNex.ImpersonationService;
 using IxreNex.Logger;
 using IxreNex.Models;
 using IxreNex.Models.Storage.Data;
@@ -71,7 +70,7 @@ namespace IxreNex.WF.Services
                     await _webView.CoreWebView2.ExecuteScriptAsync("loadingPanel(true, 'Cargando Gestor de Empresas')");
 
                     respuesta = await _clientCompanyProxyReq.GetAllCompaniesWithStatus();
-                    if (IsServiceErrorResponse(respuesta, nameof(ServicesProxy.Services.GetAllCompaniesWithStatus)))
+                    if (IsServiceErrorResponse(respuesta, nameof(IxreNex.Abstractions.Company.ICompany.GetAllCompaniesWithStatus)))
                     {
                         throw new Exception(respuesta);
                     }
@@ -120,7 +119,7 @@ namespace IxreNex.WF.Services
 
                     respuesta = await _clientCompanyProxyRequest.GetAllCompaniesWithStatus();
 
-                    if (IsServiceErrorResponse(respuesta, nameof(ServicesProxy.Services.GetAllCompaniesWithStatus)))
+                    if (IsServiceErrorResponse(respuesta, nameof(IxreNex.Abstractions.Company.ICompany.GetAllCompaniesWithStatus)))
                     {
                         throw new Exception(respuesta);
                     }
@@ -385,7 +384,7 @@ namespace IxreNex.WF.Services
 
                     // The service returns the whole updated company list, which replaces the grid.
                     respuesta = await _clientCompanyProxyRequest.ToggleCompanyEnable(guidCompany);
-                    if (IsServiceErrorResponse(respuesta, nameof(ServicesProxy.Services.ToggleCompanyEnable)))
+                    if (IsServiceErrorResponse(respuesta, nameof(IxreNex.Abstractions.Company.ICompany.ToggleCompanyEnable)))
                     {
                         throw new Exception(respuesta);
                     }
@@ -401,7 +400,7 @@ namespace IxreNex.WF.Services
                     {
                         respuesta = await _clientCompanyProxyRequest.GetAllCompaniesWithStatus();
 
-                        if (IsServiceErrorResponse(respuesta, nameof(ServicesProxy.Services.GetAllCompaniesWithStatus)))
+                        if (IsServiceErrorResponse(respuesta, nameof(IxreNex.Abstractions.Company.ICompany.GetAllCompaniesWithStatus)))
                         {
                             throw new Exception(respuesta);
                         }
@@ -510,7 +509,7 @@ namespace IxreNex.WF.Services
                 await _webView.CoreWebView2.ExecuteScriptAsync($"toggleClass('{CompanyGuid}')");
 
                 respuesta = await _clientCompanyProxyRequest.GetAllCompaniesWithStatus();
-                if (IsServiceErrorResponse(respuesta, nameof(ServicesProxy.Services.GetAllCompaniesWithStatus)))
+                if (IsServiceErrorResponse(respuesta, nameof(IxreNex.Abstractions.Company.ICompany.GetAllCompaniesWithStatus)))
                 {
                     throw new Exception(respuesta);
                 }
@@ -524,7 +523,7 @@ namespace IxreNex.WF.Services
                 try
                 {
                     respuesta = await _clientCompanyProxyRequest.GetAllCompaniesWithStatus();
-                    if (IsServiceErrorResponse(respuesta, nameof(ServicesProxy.Services.GetAllCompaniesWithStatus)))
+                    if (IsServiceErrorResponse(respuesta, nameof(IxreNex.Abstractions.Company.ICompany.GetAllCompaniesWithStatus)))
                     {
                         throw new Exception(respuesta);
                     }

@@ -127,7 +127,7 @@ namespace IxreNex.WF.Services
                 await _webView.CoreWebView2.ExecuteScriptAsync("loadingPanel(false)");
                 await _webView.CoreWebView2.ExecuteScriptAsync("cancelCompanyProps()");
                 await _webView.CoreWebView2.ExecuteScriptAsync("showError('No se puede mostrar la configuración de la empresa. Intente nuevamente.')");
-                Logger.Logger.WriteLog(LoggerType.Info, ex.Message, System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
+                Logger.Logger.WriteLog(LoggerType.Informacion, ex.Message, System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
                 throw;
             }
             finally
@@ -388,10 +388,10 @@ namespace IxreNex.WF.Services
                         // The uuid is copied first so the log line can name the company even while
                         // the failure is being handled.
                         string uIDBackup = makeConfigParams.uuid;
-                        LoggerType _loggerType = LoggerType.Info;
+                        LoggerType _loggerType = LoggerType.Informacion;
                         if (Config.ValidatorServices.Util.IsOnlyForRedist)
                         {
-                            _loggerType = LoggerType.OnlyForRedist;
+                            _loggerType = LoggerType.Informacion;
                         }
 
                         Logger.Logger.WriteLog(_loggerType, string.Format("Error.002CatchedFromSaveCompanyProfile_[ERROR_EN_SEGUNDA_PETICION_Configs] - UID[{0}] - Desc[{1}]", uIDBackup, ex.Message), System.Reflection.MethodBase.GetCurrentMethod(), ex, "");

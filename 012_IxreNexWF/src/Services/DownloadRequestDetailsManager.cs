@@ -10,13 +10,10 @@ using Newtonsoft.Json;
 using IxreNex.Models.Storage.Data;
 using IxreNex.WF.Forms;
 using IxreNex.WF.Utils;
-using SyvaTec.ClientResources.Locale;
 using IxreNex.WF.Model;
 using IxreNex.ADD;
 using System.Text.Json;
-using IxreNex.WF.Config;
 using IxreNex.Common;
-using IxreNex.WF.Helpers;
 
 namespace IxreNex.WF.Services
 {
@@ -33,7 +30,7 @@ namespace IxreNex.WF.Services
         internal static (ErrorCategory Category, string UserMessage) ClassifyError(Exception ex)
         {
             if (ex is TimeoutException)
-                return (ErrorCategory.ServerTimeout,
+                return (ErrorCategory.Timeout,
                         "El servidor no respondió a tiempo. Verifique la conexión e intente nuevamente.");
 
             if (ex is InvalidOperationException ioe)
@@ -45,12 +42,12 @@ namespace IxreNex.WF.Services
                 // Matching is by Spanish message text, case-insensitive; if the proxy's wording
                 // changes, these errors fall through to Unknown.
                 if (msg.IndexOf("reconectar", StringComparison.OrdinalIgnoreCase) >= 0)
-                    return (ErrorCategory.PipeDisconnected,
+                    return (ErrorCategory.ConnectionFailed,
                             "No se pudo conectar al servidor. Verifique que el servicio esté ejecutándose.");
 
                 if (msg.IndexOf("no está listo", StringComparison.OrdinalIgnoreCase) >= 0
                     || msg.IndexOf("servicio de descarga", StringComparison.OrdinalIgnoreCase) >= 0)
-                    return (ErrorCategory.ServiceNotReady,
+                    return (ErrorCategory.ServerUnavailable,
                             "El servicio de descarga no está disponible. Reintente en unos segundos.");
             }
 
@@ -122,7 +119,7 @@ namespace IxreNex.WF.Services
                 //En caso de error mostramos un mensaje a través de una alerta
                 await _webView.CoreWebView2.ExecuteScriptAsync("loadingPanel(false)");
 
-                Logger.WriteLog(LoggerType.Error, $"Error al mostrar los documentos descargados: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
+                Logger.Logger.WriteLog(LoggerType.Error, $"Error al mostrar los documentos descargados: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
                 var (category, userMessage) = ClassifyError(ex);
                 // Only the classified message reaches the page; the raw exception text goes to the
                 // log alone.
@@ -159,7 +156,7 @@ namespace IxreNex.WF.Services
             catch (Exception ex)
             {
                 await _webView.CoreWebView2.ExecuteScriptAsync("loadingPanel(false)");
-                Logger.WriteLog(LoggerType.Error, $"Error al cancelar la solicitud: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
+                Logger.Logger.WriteLog(LoggerType.Error, $"Error al cancelar la solicitud: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
 
                 // Close modal if there was an error
                 await _webView.CoreWebView2.ExecuteScriptAsync("closeModalConfirmCancel()");
@@ -192,7 +189,7 @@ namespace IxreNex.WF.Services
             catch (Exception ex)
             {
                 //En caso de error mostramos un mensaje a través de una alerta
-                Logger.WriteLog(LoggerType.Error, $"Error al actualizar la tabla de solicitudes: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
+                Logger.Logger.WriteLog(LoggerType.Error, $"Error al actualizar la tabla de solicitudes: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
                 await _webView.CoreWebView2.ExecuteScriptAsync("showError('No se puede actualizar la tabla de solicitudes. Intente nuevamente.')");
 
                 throw;
@@ -255,7 +252,7 @@ namespace IxreNex.WF.Services
             catch (Exception ex)
             {
                 //En caso de error mostramos un mensaje a través de una alerta
-                Logger.WriteLog(LoggerType.Error, $"Error al mostrar los parámetros extras: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
+                Logger.Logger.WriteLog(LoggerType.Error, $"Error al mostrar los parámetros extras: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex, "");
                 await _webView.CoreWebView2.ExecuteScriptAsync($"showError({JsonConvert.SerializeObject(ex.Message)})");
 
                 // Only ArgumentException propagates; any other failure is shown on the page and

@@ -7,20 +7,16 @@ using System.Threading.Tasks;
 using Microsoft.Web.WebView2.WinForms;
 using System.Windows.Forms;
 using IxreNex.Logger;
-using IxreNex.ADD.ClientDownPackExecution;
 using IxreNex.Models.Storage;
 using IxreNex.WF.Forms;
 using IxreNex.Common;
 using System.Runtime.InteropServices;
 using IxreNex.ADD;
 using IxreNex.Models.Storage.Descargas;
-using IxreNex.Models.WebResponses;
 using SyvaTec.Utils;
 using System.Collections.Concurrent;
 using ClosedXML.Excel;
 using IxreNex.Models.Connect;
-using IxreNex.WF.Forms.Cuentas;
-using IxreNex.Models.Local_DB;
 
 namespace IxreNex.WF.Services
 {

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Microsoft.Web.WebView2.WinForms;
 using IxreNex.Abstractions.Connect;
 using IxreNex.Models.Cliente;
-using IxreNex.Models.Enums;
-using IxreNex.Models.eMenu;
 using IxreNex.Models.Storage;
 using IxreNex.WF.Communication;
 using IxreNex.WF.Services;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using SyvaTec.Utils;
 using IxreNex.Common;
 using IxreNex.Logger;
 using IxreNex.WF.Communication;

@@ -10,7 +10,7 @@ namespace IxreNex.WF.Utils
     public static class HtmlElementExtensions
     {
         public static string GenerateMetadataTable(
-            List<DownloadReqDocument> listDocuments,
+            this List<DownloadReqDocument> listDocuments,
             bool isSelectAll,
             List<string> uuidExceptions
         )

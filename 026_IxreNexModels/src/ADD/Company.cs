@@ -8,7 +8,7 @@ namespace IxreNex.Models.ADD
     /// </summary>
     [Serializable]
     [DataContract]
-    public class Company
+    public partial class Company
     {
         [DataMember]
         public string Id { get; set; }

@@ -3,7 +3,7 @@ namespace IxreNex.Models.Cliente
     /// <summary>
     /// Timing settings for the live connection; every value is in milliseconds except the factor.
     /// </summary>
-    public class SignalRClientConfig
+    public partial class SignalRClientConfig
     {
         public int InvokeTimeoutMs { get; set; }
 

@@ -6,7 +6,7 @@ namespace IxreNex.Models.Platforma
     /// Representa los parametros de descarga de CFDI del SAT
     /// </summary>
     [Serializable]
-    public class CfdiDownloadParameter
+    public partial class CfdiDownloadParameter
     {
         /// <summary>
         /// Obtiene y establece el token (se debe de guardar en un archivo)

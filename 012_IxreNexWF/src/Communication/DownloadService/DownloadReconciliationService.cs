@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using IxreNex.Common;
 using IxreNex.Logger;
-using IxreNex.Logger.Enums;
 using IxreNex.Models.Connect;
 
 namespace IxreNex.WF.Communication.DownloadService

@@ -24,5 +24,18 @@ namespace IxreNex.Common
 
             return monto.Trim();
         }
+
+        /// <summary>
+        /// Convierte el texto a entero; si no es un entero devuelve defaultValue.
+        /// </summary>
+        public static int ToInt(string value, int defaultValue)
+        {
+            if (int.TryParse(value, out int result) == false)
+            {
+                result = defaultValue;
+            }
+
+            return result;
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace IxreNex.Models.Storage.Data
     /// One company's settings and status; Id and CompanyGuid are both identifiers and are kept
     /// separately.
     /// </summary>
-    public class CompaniesData
+    public partial class CompaniesData
     {
         #region "PROPIEDADES"
 

@@ -7,7 +7,7 @@ namespace IxreNex.Models.Storage.Data
     /// Carries the state of one user action on a company: the selected company, a flag, a password
     /// and a no-activity marker.
     /// </summary>
-    public class CompanyActionData
+    public partial class CompanyActionData
     {
         #region "PROPIEDADES"
 

@@ -6,7 +6,7 @@ namespace IxreNex.Models.Storage.Data
     /// Holds one company's e-signature certificate and key file locations; the string members start
     /// as null! so they must be set before use.
     /// </summary>
-    public class FielRow
+    public partial class FielRow
     {
         public Guid CompanyGuid { get; set; }
         public string RFC { get; set; } = null!;

@@ -7,7 +7,7 @@ namespace IxreNex.Models.Storage.Descargas
     /// EstadoVisualizado and EstatusDescargaVisualizado are derived, and both are read-only.
     /// </summary>
     [Serializable]
-    public class DownloadReqDocument
+    public partial class DownloadReqDocument
     {
         private int _id;
 
