@@ -14,7 +14,7 @@ namespace IxreNex.Tests
     /// </summary>
     internal static class WinFormsRun
     {
-        public static List<string> Run(Form form, Action<Form> whenShown)
+        public static List<string> Run(Form form, Action<Form> whenShown, bool closeWhenDone = true)
         {
             var boxes = new List<string>();
             var timer = new Timer { Interval = 50 };
@@ -34,7 +34,7 @@ namespace IxreNex.Tests
             {
                 timer.Start();
                 whenShown(form);
-                if (!form.IsDisposed)
+                if (closeWhenDone && !form.IsDisposed)
                     form.Close();
             };
             // A program's UI thread has the WinForms context; a test thread has xunit's, which
