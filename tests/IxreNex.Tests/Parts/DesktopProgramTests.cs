@@ -1,17 +1,42 @@
 using System;
+using System.Collections.Concurrent;
 using System.Configuration;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using IxreNex.WF.Communication;
 using IxreNex.WF.Forms;
 using IxreNex.WF.Services;
+using Microsoft.AspNet.SignalR;
+using Microsoft.AspNet.SignalR.Client;
+using Microsoft.Owin.Hosting;
 using Newtonsoft.Json;
+using Owin;
 using Xunit;
 
 namespace IxreNex.Tests
 {
+    /// <summary>
+    /// The company hub's methods that the company grid calls, over a list kept here (the
+    /// service's own hub comes with the service).
+    /// </summary>
+    public class DesktopCompanyHub : Hub
+    {
+        public static readonly ConcurrentDictionary<Guid, bool> Favorites = new ConcurrentDictionary<Guid, bool>();
+
+        public bool ToggleCompanyFavoriteStatus(Guid companyGuid) => Favorites[companyGuid] = !Favorites[companyGuid];
+
+        public string GetAllCompaniesWithStatus() =>
+            JsonConvert.SerializeObject(Favorites.Select(c => new { CompanyGuid = c.Key, EsFavorita = c.Value }));
+
+        // As the service answers a failure it caught: the text "Error en" and the method.
+        public string ToggleCompanyEnable(Guid companyGuid) =>
+            Favorites.ContainsKey(companyGuid) ? GetAllCompaniesWithStatus() : "Error en ToggleCompanyEnable: no existe la empresa " + companyGuid;
+    }
+
     /// <summary>
     /// The desktop program's window (IxreNex.WF.Forms.frmMain) under Xvfb with the WebView2
     /// stand-in, with no service listening: the start, and the page messages that need no service.
@@ -28,9 +53,11 @@ namespace IxreNex.Tests
             File.WriteAllText(Path.Combine(dbLocation, "signal.dat"), "{\"Port\":" + port + "}");
         }
 
+        private static StringWriter _output;
+
         private static string Capture(Action run)
         {
-            var output = new StringWriter();
+            var output = _output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(TextWriter.Synchronized(output));
             try
@@ -67,6 +94,34 @@ namespace IxreNex.Tests
         private static void Post(frmMain form, string type, object payload)
         {
             form._webViewManager.WebView.CoreWebView2.RaiseWebMessageReceived(JsonConvert.SerializeObject(new { Type = type, Payload = payload }));
+        }
+
+        private const string HubUrl = "http://localhost:18142";
+
+        /// <summary>
+        /// Runs page messages against the company hub above, through the window's company proxy,
+        /// until the page has been sent the expected script.
+        /// </summary>
+        private static string RunWithCompanyHub(Action<frmMain> post, string lastScript)
+        {
+            return Capture(() =>
+            {
+                using (WebApp.Start(HubUrl, app => app.MapSignalR()))
+                using (var connection = new HubConnection(HubUrl))
+                {
+                    var form = PageHost();
+                    var hub = connection.CreateHubProxy("DesktopCompanyHub");
+                    connection.Start().Wait(10000);
+                    form._clientCompanyProxyRequest = new CompanyServiceProxy(form, connection, hub);
+                    post(form);
+                    for (int i = 0; i < 1000 && !_output.ToString().Contains(lastScript); i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                    form.Dispose();
+                }
+            });
         }
 
         [Fact]
@@ -144,6 +199,36 @@ namespace IxreNex.Tests
             Assert.Contains("[WebView2] script: loadingPanel(true, 'Cargando configuración')", output);
             Assert.Contains("[WebView2] script: loadingPanel(false)", output);
             Assert.DoesNotContain("showCompanyProps", output);
+        }
+
+        [Fact]
+        public void CompanyFavorite_TogglesItOnTheServiceAndRedrawsTheGrid()
+        {
+            var company = Guid.NewGuid();
+            DesktopCompanyHub.Favorites[company] = false;
+
+            var output = RunWithCompanyHub(form => Post(form, "WebViewMessage", new { providerType = "CompanyFavoriteService", documentType = company.ToString() }), "addRowToTable(");
+
+            Assert.True(DesktopCompanyHub.Favorites[company]);
+            Assert.Contains($"[WebView2] script: toggleClass('{company}')", output);
+            Assert.Contains($"[WebView2] script: addRowToTable([{{\"CompanyGuid\":\"{company}\",\"EsFavorita\":true}}", output);
+        }
+
+        /// <summary>
+        /// The service answers the enable toggle with its caught-error text: the page is told the
+        /// company can't be enabled and gets the list again.
+        /// </summary>
+        [Fact]
+        public void CompaniesEnable_ServiceError_ShowsTheErrorAndRedrawsTheGrid()
+        {
+            DesktopCompanyHub.Favorites[Guid.NewGuid()] = false;
+
+            var output = RunWithCompanyHub(form => Post(form, "WebViewMessage", new { providerType = "CompaniesEnable", documentType = Guid.NewGuid().ToString() }), "loadingPanel(false)");
+
+            Assert.Contains("[WebView2] script: loadingPanel(true, 'Habilitando Empresa')", output);
+            Assert.Contains("[WebView2] script: addRowToTable([{\"CompanyGuid\":", output);
+            Assert.Contains("[WebView2] script: showError('No se puede habilitar la Empresa. Intente nuevamente.')", output);
+            Assert.DoesNotContain("Error en ToggleCompanyEnable", output);
         }
     }
 }
