@@ -265,9 +265,9 @@ namespace IxreNex.WF.Services
                     Task loadTableTask = null;
                     Task LoadDowloadRequestTablesTask = null;
 
-                    // Only the "rfc" value of the first entry in the reply data is passed to the
+                    // Only the "RFC" value of the first entry in the reply data is passed to the
                     // page. It is inserted into the call as the token's JSON text.
-                    _webView.CoreWebView2.ExecuteScriptAsync("updateCurrentCompanyRowText(" + new JArray(selectCompanyAndValidate.data)[0]["rfc"] + " )");
+                    _webView.CoreWebView2.ExecuteScriptAsync("updateCurrentCompanyRowText(" + companies[0]["RFC"].ToString(Newtonsoft.Json.Formatting.None) + " )");
 
                     if (eAccesoCurrent == eAcceso.MesAbierto)
                     {

@@ -7,6 +7,11 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using IxreNex.Models;
+using IxreNex.Models.SACI;
+using IxreNex.Models.Storage;
+using IxreNex.Models.Storage.Data;
+using IxreNex.Models.Storage.Descargas;
 using IxreNex.WF.Communication;
 using IxreNex.WF.Forms;
 using IxreNex.WF.Services;
@@ -35,6 +40,30 @@ namespace IxreNex.Tests
         // As the service answers a failure it caught: the text "Error en" and the method.
         public string ToggleCompanyEnable(Guid companyGuid) =>
             Favorites.ContainsKey(companyGuid) ? GetAllCompaniesWithStatus() : "Error en ToggleCompanyEnable: no existe la empresa " + companyGuid;
+
+        public SelectCompanyAndValidate SelectCompanyAndValidate(Guid companyGuid)
+        {
+            var company = new CompaniesData { CompanyGuid = companyGuid, RFC = "AAA010101AAA", Alias = "Empresa", Data = "" };
+            return new SelectCompanyAndValidate
+            {
+                eAcceso = eAcceso.Permitido,
+                data = JsonConvert.SerializeObject(new[] { new { company.CompanyGuid, company.RFC, company.Alias, company.Data } }),
+                currentCompany = new SelectedCompany { HasCompany = true, CompanyData = company }
+            };
+        }
+    }
+
+    /// <summary>The ADD hub's SACI state and the download hub's lists, for a company with no requests yet.</summary>
+    public class DesktopADDHub : Hub
+    {
+        public SaciAvailabilityResult GetSaciAvailabilityAsync() => new SaciAvailabilityResult();
+    }
+
+    public class DesktopDownloadHub : Hub
+    {
+        public DownloadRequest[] GetAllRequestByCompany(string rfc, Guid companyGuid) => new DownloadRequest[0];
+
+        public DownloadReqPackage[] GetAllPackagesByCompany(string rfc, Guid companyGuid) => new DownloadReqPackage[0];
     }
 
     /// <summary>
@@ -111,8 +140,12 @@ namespace IxreNex.Tests
                 {
                     var form = PageHost();
                     var hub = connection.CreateHubProxy("DesktopCompanyHub");
+                    var addHub = connection.CreateHubProxy("DesktopADDHub");
+                    var downloadHub = connection.CreateHubProxy("DesktopDownloadHub");
                     connection.Start().Wait(10000);
                     form._clientCompanyProxyRequest = new CompanyServiceProxy(form, connection, hub);
+                    form._clientADDProxyRequest = new ADDServiceProxy(form, connection, addHub);
+                    form._clientDownloadProxyRequest = new DownloadServiceProxy(form, connection, downloadHub);
                     post(form);
                     for (int i = 0; i < 1000 && !_output.ToString().Contains(lastScript); i++)
                     {
@@ -229,6 +262,30 @@ namespace IxreNex.Tests
             Assert.Contains("[WebView2] script: addRowToTable([{\"CompanyGuid\":", output);
             Assert.Contains("[WebView2] script: showError('No se puede habilitar la Empresa. Intente nuevamente.')", output);
             Assert.DoesNotContain("Error en ToggleCompanyEnable", output);
+        }
+
+        /// <summary>
+        /// Selecting a company the service allows: it becomes the window's current company and the
+        /// page is told which one it is and given its (empty) request table.
+        /// </summary>
+        [Fact]
+        public void CompanySelection_MakesItTheCurrentCompanyAndLoadsItsRequests()
+        {
+            var company = Guid.NewGuid();
+            frmMain window = null;
+
+            var output = RunWithCompanyHub(form =>
+            {
+                window = form;
+                Post(form, "WebViewMessage", new { providerType = "CompanySelection", documentType = company.ToString() });
+            }, "initializeDatatable([])");
+
+            Assert.Equal(company, window.GuidCompanySelected);
+            Assert.Equal("AAA010101AAA", window.CurrentCompany.CompanyData.RFC);
+            Assert.Contains($"[WebView2] script: mostrarEmpresaE('{company}');", output);
+            Assert.Contains("[WebView2] script: updateCurrentCompanyRowText(\"AAA010101AAA\" )", output);
+            Assert.Contains("[WebView2] script: initializeDatatable([])", output);
+            Assert.DoesNotContain("showError", output);
         }
     }
 }
