@@ -57,6 +57,12 @@ namespace IxreNex.Tests
     public class DesktopADDHub : Hub
     {
         public SaciAvailabilityResult GetSaciAvailabilityAsync() => new SaciAvailabilityResult();
+
+        public IxreNex.Models.ADD.Company[] GetAddCompanyList(string rfc) => new[]
+        {
+            new IxreNex.Models.ADD.Company { Id = "2", Name = "Segunda", RFC = "BBB010101BBB" },
+            new IxreNex.Models.ADD.Company { Id = "1", Name = "Primera", RFC = "AAA010101AAA" }
+        };
     }
 
     public class DesktopDownloadHub : Hub
@@ -286,6 +292,47 @@ namespace IxreNex.Tests
             Assert.Contains("[WebView2] script: updateCurrentCompanyRowText(\"AAA010101AAA\" )", output);
             Assert.Contains("[WebView2] script: initializeDatatable([])", output);
             Assert.DoesNotContain("showError", output);
+        }
+
+        /// <summary>
+        /// The company list that the page asks for when it loads: drawn from the service's list
+        /// on the window's thread.
+        /// </summary>
+        [Fact]
+        public void CompaniesListLoad_DrawsTheServiceListInTheGrid()
+        {
+            var company = Guid.NewGuid();
+            DesktopCompanyHub.Favorites[company] = true;
+
+            var output = RunWithCompanyHub(form =>
+            {
+                // The list is drawn through the window's message queue.
+                var handle = form.Handle;
+                Post(form, "WebViewMessage", new { providerType = "CompaniesListLoad" });
+            }, "loadingPanel(false)");
+
+            Assert.Contains("[WebView2] script: loadingPanel(true, 'Cargando Gestor de Empresas')", output);
+            Assert.Contains($"[WebView2] script: addRowToTable(JSON.parse('[{{\\\"CompanyGuid\\\":\\\"", output);
+            Assert.Contains($"{company}\\\",\\\"EsFavorita\\\":true}}", output);
+        }
+
+        /// <summary>
+        /// The new-company form: its checkboxes set and the service's ADD companies, ordered by Id.
+        /// </summary>
+        [Fact]
+        public void CompanyCreationModal_ShowsTheFormWithTheAddCompanies()
+        {
+            var output = RunWithCompanyHub(form =>
+            {
+                typeof(frmMain).GetField("_companyProfileService", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(form, new CompanyProfileService(form));
+                Post(form, "WebViewMessage", new { providerType = "CompanyCreationModalService" });
+            }, "ADDCompanies([");
+
+            Assert.Contains("[WebView2] script: showCompanyProps(\"CompanyModal\")", output);
+            var script = output.Split('\n').Single(l => l.StartsWith("[WebView2] script: ADDCompanies("));
+            Assert.True(script.IndexOf("\"Id\":\"1\",\"Name\":\"Primera\"") < script.IndexOf("\"Id\":\"2\",\"Name\":\"Segunda\""));
+            Assert.EndsWith("], \"true\");", script.TrimEnd());
         }
     }
 }
