@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using Microsoft.AspNet.SignalR.Client;
 using IxreNex.Common;
 
@@ -7,7 +6,7 @@ namespace IxreNex.WF.Communication
 {
     /// <summary>
     /// Sesión con el servicio mientras se registra una descarga: una conexión propia a sus hubs
-    /// (http://localhost:{SignalRPort}/) que se abre con GetProxy y se cierra con Close.
+    /// (ServiceAddress) que se abre con GetProxy y se cierra con Close.
     /// </summary>
     public class AuthenticationServiceProxy
     {
@@ -22,8 +21,7 @@ namespace IxreNex.WF.Communication
 
         public static AuthenticationServiceProxy GetProxy()
         {
-            int port = Conversions.ToInt(ConfigurationManager.AppSettings["SignalRPort"], 0);
-            var connection = new HubConnection($"http://localhost:{port}/");
+            var connection = new HubConnection(ServiceAddress.GetBaseAddress());
             connection.CreateHubProxy("HubDownloadService");
             try
             {

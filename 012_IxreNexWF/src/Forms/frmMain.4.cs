@@ -178,29 +178,11 @@ namespace IxreNex.WF.Forms
 
         #region Servicio y conexión
         /// <summary>
-        /// Puerto de los hubs del servicio, como lo buscan las conexiones de Communication: el de
-        /// {DbLocation}\signal.dat ({"Port":N}, 1025 a 65535) si está, si no SignalRPort.
+        /// Dirección de los hubs del servicio (ServiceAddress).
         /// </summary>
         private SignalRClientConfig GetSignalRConfiguration(bool debug)
         {
-            int port = IxreNex.Common.Conversions.ToInt(ConfigurationManager.AppSettings["SignalRPort"], 0);
-            string dbLocation = ConfigurationManager.AppSettings["DbLocation"] ?? AppDomain.CurrentDomain.BaseDirectory;
-            string signalDataFile = Path.Combine(dbLocation, "signal.dat");
-            try
-            {
-                if (File.Exists(signalDataFile))
-                {
-                    int filePort = (int?)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(signalDataFile))["Port"] ?? 0;
-                    if (filePort > 1024 && filePort < 65536)
-                    {
-                        port = filePort;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine($"Error leyendo configuración de SignalR: {ex.Message}. Usando puerto {port}");
-            }
+            int port = ServiceAddress.GetPort();
             return new SignalRClientConfig
             {
                 Port = port,

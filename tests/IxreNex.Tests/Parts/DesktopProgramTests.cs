@@ -67,7 +67,15 @@ namespace IxreNex.Tests
 
     public class DesktopDownloadHub : Hub
     {
-        public DownloadRequest[] GetAllRequestByCompany(string rfc, Guid companyGuid) => new DownloadRequest[0];
+        public static readonly ConcurrentQueue<DownloadRequest> Requests = new ConcurrentQueue<DownloadRequest>();
+        public static readonly ConcurrentQueue<IxreNex.Models.Platforma.CfdiDownloadParameter> Started = new ConcurrentQueue<IxreNex.Models.Platforma.CfdiDownloadParameter>();
+        public static readonly ConcurrentQueue<string> Cancelled = new ConcurrentQueue<string>();
+
+        public DownloadRequest[] GetAllRequestByCompany(string rfc, Guid companyGuid) => Requests.Where(r => r.GuidCompany == companyGuid).ToArray();
+
+        public void ProcessDownload(IxreNex.Models.Platforma.CfdiDownloadParameter requestConfig) => Started.Enqueue(requestConfig);
+
+        public void CancelDownloadRequest(string rfc, Guid guidCompany, int id) => Cancelled.Enqueue($"{rfc}/{guidCompany}/{id}");
 
         public DownloadReqPackage[] GetAllPackagesByCompany(string rfc, Guid companyGuid) => new DownloadReqPackage[0];
     }
@@ -333,6 +341,90 @@ namespace IxreNex.Tests
             var script = output.Split('\n').Single(l => l.StartsWith("[WebView2] script: ADDCompanies("));
             Assert.True(script.IndexOf("\"Id\":\"1\",\"Name\":\"Primera\"") < script.IndexOf("\"Id\":\"2\",\"Name\":\"Segunda\""));
             Assert.EndsWith("], \"true\");", script.TrimEnd());
+        }
+
+        private static void OpenCompany(frmMain form, Guid company)
+        {
+            form.guidCompany = company;
+            form.CurrentCompany = new CurrentCompany(new SelectedCompany
+            {
+                HasCompany = true,
+                CompanyData = new CompaniesData { CompanyGuid = company, RFC = "AAA010101AAA" }
+            });
+        }
+
+        /// <summary>
+        /// A download asked for from the page: the user is told what was asked for, the row shows
+        /// at once and the request reaches the service with the page's dates and kind.
+        /// </summary>
+        [Fact]
+        public void Download_FromThePage_ReachesTheServiceAndShowsItsRow()
+        {
+            PointAtService(NoServicePort);
+            var company = Guid.NewGuid();
+            var request = "{\"fechaInicial\":\"01/03/2026\",\"fechaFinal\":\"31/03/2026\",\"emitidos\":false,\"recibidos\":true,\"directorio\":\"descargas\"}";
+            string output = null;
+            var boxes = WinFormsRun.Run(new Form(), _ => output = RunWithCompanyHub(form =>
+            {
+                var handle = form.Handle;
+                OpenCompany(form, company);
+                Post(form, "WebViewMessage", new { providerType = "ManageDownloaderProvider", documentType = request, value = "0" });
+            }, "addRowToDataTable("));
+            for (int i = 0; i < 500 && !DesktopDownloadHub.Started.Any(p => p.guidCompany == company); i++)
+                Thread.Sleep(10);
+
+            Assert.Contains("Descarga: Se solicitó la descarga de los comprobantes recibidos del 01/03/2026 al 31/03/2026.", boxes);
+            Assert.Contains("\"Tipo_de_Descarga\":\"Recibidos\",\"Rangos_de_fecha\":\"01/03/2026 - 31/03/2026\",\"Activa\":\"Procesando\"", output);
+            var started = DesktopDownloadHub.Started.Single(p => p.guidCompany == company);
+            Assert.Equal(new DateTime(2026, 3, 1), started.FromDate);
+            Assert.Equal(new DateTime(2026, 3, 31, 23, 59, 59), started.ToDate);
+            Assert.True(started.IncludeReceived);
+            Assert.False(started.IncludeEmmited);
+            Assert.Equal("descargas", started.Directory);
+        }
+
+        /// <summary>
+        /// Refreshing the open company's requests: each comes back as a row of the table.
+        /// </summary>
+        [Fact]
+        public void RefreshRequestList_DrawsTheCompanyRequests()
+        {
+            var company = Guid.NewGuid();
+            DesktopDownloadHub.Requests.Enqueue(new DownloadRequest
+            {
+                Id = 7, GuidCompany = company, DownloadGUID = Guid.NewGuid(), FechaSolicitud = new DateTime(2026, 4, 2, 9, 30, 0),
+                FechaInicial = new DateTime(2026, 3, 1), FechaFinal = new DateTime(2026, 3, 31), IncluyeRecibidos = true,
+                Progress = EDownloadProgress.COMPLETADO, TotalDocumentos = 0
+            });
+
+            var output = RunWithCompanyHub(form =>
+            {
+                OpenCompany(form, company);
+                Post(form, "WebViewMessage", new { providerType = "RefreshRequestListService" });
+            }, "initializeDatatable(");
+
+            Assert.Contains("[WebView2] script: initializeDatatable([{\"ID\":\"00007\",\"Fecha\":\"02/04/2026 09:30\",\"Tipo_de_Descarga\":\"Recibidos\",\"Rangos_de_fecha\":\"01/03/2026 - 31/03/2026\",\"Activa\":\"Descarga completada , sin documentos\"", output);
+        }
+
+        /// <summary>
+        /// Cancelling the request the page shows: the service is asked to cancel it and the
+        /// confirmation closes.
+        /// </summary>
+        [Fact]
+        public void DisableProcess_CancelsTheRequestOnTheService()
+        {
+            var company = Guid.NewGuid();
+
+            var output = RunWithCompanyHub(form =>
+            {
+                OpenCompany(form, company);
+                Post(form, "WebViewMessage", new { providerType = "BaseLoadListService", documentType = "12", hasMetadata = false });
+                Post(form, "WebViewMessage", new { providerType = "DisableProcess", documentType = "12" });
+            }, "closeModalConfirmCancel()");
+
+            Assert.Contains("[WebView2] script: initializeDatatableDetails([], '12', 0, 100);", output);
+            Assert.Contains("[WebView2] script: loadingPanel(true, 'Cancelando solicitud')", output);
+            Assert.Contains($"AAA010101AAA/{company}/12", DesktopDownloadHub.Cancelled);
         }
     }
 }
