@@ -77,6 +77,11 @@ namespace IxreNex.Tests
 
         public void CancelDownloadRequest(string rfc, Guid guidCompany, int id) => Cancelled.Enqueue($"{rfc}/{guidCompany}/{id}");
 
+        public static readonly ConcurrentDictionary<Guid, IxreNex.Models.Download.DownloadDetail> Details = new ConcurrentDictionary<Guid, IxreNex.Models.Download.DownloadDetail>();
+
+        public IxreNex.Models.Download.DownloadDetail GetDownloadDetails(Guid guidCompany, Guid downloadGUID, int pageNumber, int pageSize, DateTime? fechaInicio,
+            DateTime? fechaFin, string tipoDocumento, string filterText, int sortField, string sortOrder) => Details[downloadGUID];
+
         public DownloadReqPackage[] GetAllPackagesByCompany(string rfc, Guid companyGuid) => new DownloadReqPackage[0];
     }
 
@@ -425,6 +430,52 @@ namespace IxreNex.Tests
             Assert.Contains("[WebView2] script: initializeDatatableDetails([], '12', 0, 100);", output);
             Assert.Contains("[WebView2] script: loadingPanel(true, 'Cancelando solicitud')", output);
             Assert.Contains($"AAA010101AAA/{company}/12", DesktopDownloadHub.Cancelled);
+        }
+
+        /// <summary>
+        /// Exporting the request's documents but one the user unticked: the workbook holds the
+        /// others and the page is told where it is.
+        /// </summary>
+        [Fact]
+        public void Export_WritesTheSelectedDocumentsToAWorkbook()
+        {
+            var company = Guid.NewGuid();
+            var download = Guid.NewGuid();
+            Guid kept = Guid.NewGuid(), unticked = Guid.NewGuid();
+            DesktopDownloadHub.Requests.Enqueue(new DownloadRequest { Id = 9, GuidCompany = company, DownloadGUID = download });
+            DesktopDownloadHub.Details[download] = new IxreNex.Models.Download.DownloadDetail
+            {
+                Records = new System.Collections.Generic.List<DownloadReqDocument>
+                {
+                    new DownloadReqDocument { Uuid = kept, RfcEmisor = "EMI010101AAA", Monto = "$1,234.50", FechaEmision = new DateTime(2026, 3, 5) },
+                    new DownloadReqDocument { Uuid = unticked, RfcEmisor = "OTR010101AAA", Monto = "10" }
+                }
+            };
+
+            var output = RunWithCompanyHub(form =>
+            {
+                OpenCompany(form, company);
+                Post(form, "Export", new { Id = "9", isSelectAll = true, uuidExceptions = new[] { unticked.ToString() } });
+            }, "exportSelected(");
+
+            var script = output.Split('\n').Single(l => l.StartsWith("[WebView2] script: exportSelected("));
+            Assert.StartsWith("[WebView2] script: exportSelected(true, \"", script);
+            var file = script.Substring(script.IndexOf('"') + 1, script.LastIndexOf('"') - script.IndexOf('"') - 1).Replace("\\\\", "\\");
+            try
+            {
+                using (var workbook = new ClosedXML.Excel.XLWorkbook(file))
+                {
+                    var sheet = workbook.Worksheet("Comprobantes");
+                    Assert.Equal("UUID", sheet.Cell(1, 1).GetString());
+                    Assert.Equal(kept.ToString().ToUpperInvariant(), sheet.Cell(2, 1).GetString());
+                    Assert.Equal(1234.50m, sheet.Cell(2, 5).GetValue<decimal>());
+                    Assert.True(sheet.Cell(3, 1).IsEmpty());
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
