@@ -13,6 +13,7 @@ using IxreNex.Models.Storage;
 using IxreNex.Models.Storage.Data;
 using IxreNex.Models.Storage.Descargas;
 using IxreNex.WF.Communication;
+using IxreNex.WF.Communication.DownloadService;
 using IxreNex.WF.Forms;
 using IxreNex.WF.Services;
 using Microsoft.AspNet.SignalR;
@@ -161,6 +162,8 @@ namespace IxreNex.Tests
                     var hub = connection.CreateHubProxy("DesktopCompanyHub");
                     var addHub = connection.CreateHubProxy("DesktopADDHub");
                     var downloadHub = connection.CreateHubProxy("DesktopDownloadHub");
+                    // As the window listens to the download hub's pushes.
+                    DownloadServiceBinding.RegisterDownloadPushHandlers(downloadHub, new DownloadServiceClientPush(form));
                     connection.Start().Wait(10000);
                     form._clientCompanyProxyRequest = new CompanyServiceProxy(form, connection, hub);
                     form._clientADDProxyRequest = new ADDServiceProxy(form, connection, addHub);
@@ -476,6 +479,40 @@ namespace IxreNex.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        /// <summary>
+        /// The service pushes a request's progress: the open company's row is updated on the page,
+        /// another company's is not.
+        /// </summary>
+        [Fact]
+        public void UpdateDownloadPush_UpdatesTheOpenCompanysRowOnly()
+        {
+            var company = Guid.NewGuid();
+            DownloadRequest Request(int id, Guid guidCompany) => new DownloadRequest
+            {
+                Id = id, GuidCompany = guidCompany, DownloadGUID = Guid.NewGuid(), IncluyeEmitidos = true,
+                Progress = EDownloadProgress.CFDI, TotalDocumentos = 10
+            };
+            var other = Request(4, Guid.NewGuid());
+            var own = Request(5, company);
+
+            var output = RunWithCompanyHub(form =>
+            {
+                var handle = form.Handle;
+                OpenCompany(form, company);
+                var clients = GlobalHost.ConnectionManager.GetHubContext<DesktopDownloadHub>().Clients.All;
+                clients.UpdateDownload(new CFDIDownloadedEventArgs { EventArgs = new ScrappProgressEventArgs { Request = other } });
+                clients.UpdateDownload(new CFDIDownloadedEventArgs
+                {
+                    EventArgs = new ScrappProgressEventArgs { Request = own },
+                    Packages = new System.Collections.Generic.List<DownloadReqPackage> { new DownloadReqPackage { DownloadGuid = own.DownloadGUID, DocumentosCompletados = 3 } }
+                });
+            }, "evUpdateDownloadRecord(");
+
+            Assert.Contains("[WebView2] script: evUpdateDownloadRecord({\"ID\":\"00005\"", output);
+            Assert.Contains("\"Activa\":\"Solicitud procesada 3 / 10\",\"Progreso\":\"INICIO\",\"Tiene_Metadata\":true,\"Cancel\":true", output);
+            Assert.DoesNotContain("00004", output);
         }
     }
 }
