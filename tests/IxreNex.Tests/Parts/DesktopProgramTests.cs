@@ -151,7 +151,7 @@ namespace IxreNex.Tests
         /// Runs page messages against the company hub above, through the window's company proxy,
         /// until the page has been sent the expected script.
         /// </summary>
-        private static string RunWithCompanyHub(Action<frmMain> post, string lastScript)
+        private static string RunWithCompanyHub(Action<frmMain> post, string lastScript, Func<bool> done = null)
         {
             return Capture(() =>
             {
@@ -169,7 +169,7 @@ namespace IxreNex.Tests
                     form._clientADDProxyRequest = new ADDServiceProxy(form, connection, addHub);
                     form._clientDownloadProxyRequest = new DownloadServiceProxy(form, connection, downloadHub);
                     post(form);
-                    for (int i = 0; i < 1000 && !_output.ToString().Contains(lastScript); i++)
+                    for (int i = 0; i < 1000 && !(done?.Invoke() ?? _output.ToString().Contains(lastScript)); i++)
                     {
                         Application.DoEvents();
                         Thread.Sleep(10);
@@ -513,6 +513,25 @@ namespace IxreNex.Tests
             Assert.Contains("[WebView2] script: evUpdateDownloadRecord({\"ID\":\"00005\"", output);
             Assert.Contains("\"Activa\":\"Solicitud procesada 3 / 10\",\"Progreso\":\"INICIO\",\"Tiene_Metadata\":true,\"Cancel\":true", output);
             Assert.DoesNotContain("00004", output);
+        }
+
+        /// <summary>
+        /// The viewer with SACI down and no viewer program set: the user is warned, the start
+        /// fails and is reported in a message that closes itself.
+        /// </summary>
+        [Fact]
+        public void Visor_WithoutSaciOrViewer_WarnsAndReportsTheFailedStart()
+        {
+            string failure = null;
+            var boxes = WinFormsRun.Run(new Form(), _ => RunWithCompanyHub(form =>
+            {
+                var handle = form.Handle;
+                OpenCompany(form, Guid.NewGuid());
+                Post(form, "WebViewMessage", new { providerType = "ManageVisorProvider" });
+            }, null, () => (failure = Application.OpenForms.OfType<NonBlockingMessageBox>().FirstOrDefault()?.Text) != null));
+
+            Assert.Contains("SISTEMA SIN SACI: Se perderán explorar los comprobantes fiscales de las dos últimas semanas ya que no se encontró un Fiscal en Línea funcionando", boxes);
+            Assert.Equal("Release102", failure);
         }
     }
 }
