@@ -42,6 +42,18 @@ namespace IxreNex.Tests
         public string ToggleCompanyEnable(Guid companyGuid) =>
             Favorites.ContainsKey(companyGuid) ? GetAllCompaniesWithStatus() : "Error en ToggleCompanyEnable: no existe la empresa " + companyGuid;
 
+        /// <summary>
+        /// Deactivates a company asked for with its password: refused (with the service's error)
+        /// when no password comes, else removed from the list and the list returned.
+        /// </summary>
+        public ToggleCompanyDelete ToggleCompanyDelete(Guid guidCompany, CompanyActionData companyActionData)
+        {
+            if (string.IsNullOrEmpty(companyActionData.password))
+                return new ToggleCompanyDelete { isOK = false, error = "Capture la contraseña para desactivar la empresa." };
+            Favorites.TryRemove(guidCompany, out _);
+            return new ToggleCompanyDelete { isOK = true, data = GetAllCompaniesWithStatus() };
+        }
+
         public SelectCompanyAndValidate SelectCompanyAndValidate(Guid companyGuid)
         {
             var company = new CompaniesData { CompanyGuid = companyGuid, RFC = "AAA010101AAA", Alias = "Empresa", Data = "" };
@@ -532,6 +544,41 @@ namespace IxreNex.Tests
 
             Assert.Contains("SISTEMA SIN SACI: Se perderán explorar los comprobantes fiscales de las dos últimas semanas ya que no se encontró un Fiscal en Línea funcionando", boxes);
             Assert.Equal("Release102", failure);
+        }
+
+        [Fact]
+        public void CompaniesDelete_RemovesTheCompanyAndRedrawsTheGrid()
+        {
+            var company = Guid.NewGuid();
+            DesktopCompanyHub.Favorites[company] = false;
+
+            var output = RunWithCompanyHub(form => Post(form, "WebViewMessage", new
+            {
+                providerType = "CompaniesDelete", documentType = company.ToString(), value = JsonConvert.SerializeObject(new { password = "secreta" })
+            }), "Empresa desactivada");
+
+            Assert.False(DesktopCompanyHub.Favorites.ContainsKey(company));
+            Assert.Contains("[WebView2] script: addRowToTable([", output);
+            Assert.Contains("[WebView2] script: showsnackbar(\"Empresa desactivada\", \"success\", 6000);", output);
+        }
+
+        /// <summary>
+        /// The deactivation with the password left empty: the service's refusal is shown and the
+        /// company stays.
+        /// </summary>
+        [Fact]
+        public void CompaniesDelete_WithoutPassword_ShowsTheServiceRefusal()
+        {
+            var company = Guid.NewGuid();
+            DesktopCompanyHub.Favorites[company] = false;
+
+            var output = RunWithCompanyHub(form => Post(form, "WebViewMessage", new
+            {
+                providerType = "CompaniesDelete", documentType = company.ToString(), value = JsonConvert.SerializeObject(new { password = "" })
+            }), "showsnackbar(");
+
+            Assert.True(DesktopCompanyHub.Favorites.ContainsKey(company));
+            Assert.Contains("[WebView2] script: showsnackbar(\"Capture la contraseña para desactivar la empresa.\", \"error\", 6000);", output);
         }
     }
 }
