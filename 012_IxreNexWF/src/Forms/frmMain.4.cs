@@ -43,6 +43,8 @@ namespace IxreNex.WF.Forms
         // Vigencia (segundos) del estado de SACI en caché: activo / inactivo.
         private const int COOLDOWN = 60;
         private const int RETRY_INTERVAL = 15;
+        // Cada cuánto corre el ciclo del proceso automático de la empresa abierta.
+        private static readonly TimeSpan INTERVALO_PROCESO_AUTOMATICO = TimeSpan.FromMinutes(5);
 
         private readonly bool _DEBUG;
 
@@ -420,7 +422,8 @@ namespace IxreNex.WF.Forms
         }
 
         /// <summary>
-        /// Revisa la FIEL de la empresa abierta y la disponibilidad de SACI.
+        /// La validación de la FIEL contra el ADD depende de que SACI esté activo: actualiza ese
+        /// estado (la FIEL misma la revisa FielValidatorOpenCompany).
         /// </summary>
         public async Task FielValidationAsync()
         {
@@ -448,19 +451,58 @@ namespace IxreNex.WF.Forms
             _reconciliationService?.Start(company.RFC, company.CompanyGuid);
         }
 
-        public Task verificarEstadoProcesoAutomaticoAsync()
+        /// <summary>
+        /// Estado del proceso automático de la empresa abierta en el servicio: si tiene una
+        /// solicitud en proceso, la tabla de solicitudes se vuelve a cargar.
+        /// </summary>
+        public async Task verificarEstadoProcesoAutomaticoAsync()
         {
-            return Task.CompletedTask;
+            CompaniesData company = CurrentCompany?.CompanyData;
+            if (company == null || _clientDownloadProxyRequest == null)
+            {
+                return;
+            }
+            List<CompanyDownloadRequestStatus> status = await _clientDownloadProxyRequest.GetOverallRequestStatus();
+            CompanyDownloadRequestStatus companyStatus = status?.FirstOrDefault(s => s.CompanyGuid == company.CompanyGuid);
+            if (!string.IsNullOrEmpty(companyStatus?.lastRequestOnProcess))
+            {
+                await LoadDowloadRequestTablesAsync(_clientDownloadProxyRequest);
+            }
         }
 
-        public Task obtenerSiguienteTareaAsync()
+        /// <summary>
+        /// Pide al servicio que atienda la siguiente tarea pendiente (su revisión periódica).
+        /// </summary>
+        public async Task obtenerSiguienteTareaAsync()
         {
-            return Task.CompletedTask;
+            if (_clientDownloadProxyRequest != null)
+            {
+                await _clientDownloadProxyRequest.PeriodicCheck();
+            }
         }
 
-        public Task TimerProcessAutomatic()
+        /// <summary>
+        /// Ciclo del proceso automático: mientras la misma empresa siga abierta y tenga la descarga
+        /// automática, cada INTERVALO_PROCESO_AUTOMATICO pide la siguiente tarea y revisa su estado.
+        /// </summary>
+        public async Task TimerProcessAutomatic()
         {
-            return Task.CompletedTask;
+            Guid companyGuid = CurrentCompany?.CompanyData?.CompanyGuid ?? Guid.Empty;
+            while (companyGuid != Guid.Empty && !IsDisposed
+                   && CurrentCompany?.CompanyData?.CompanyGuid == companyGuid
+                   && CurrentCompany.CompanyData.EsDescargaAutomatica)
+            {
+                await Task.Delay(INTERVALO_PROCESO_AUTOMATICO);
+                try
+                {
+                    await obtenerSiguienteTareaAsync();
+                    await verificarEstadoProcesoAutomaticoAsync();
+                }
+                catch (Exception ex)
+                {
+                    ApplicationLogger.LogException("Error en el ciclo del proceso automático", ex);
+                }
+            }
         }
 
         public async Task LoadDowloadRequestTablesAsync(DownloadServiceProxy proxy)
