@@ -88,6 +88,8 @@ namespace IxreNex.Tests
 
         public void ProcessDownload(IxreNex.Models.Platforma.CfdiDownloadParameter requestConfig) => Started.Enqueue(requestConfig);
 
+        public IxreNex.Models.Connect.CompanyDownloadRequestStatus[] GetOverallRequestStatus() => new IxreNex.Models.Connect.CompanyDownloadRequestStatus[0];
+
         public void CancelDownloadRequest(string rfc, Guid guidCompany, int id) => Cancelled.Enqueue($"{rfc}/{guidCompany}/{id}");
 
         public static readonly ConcurrentDictionary<Guid, IxreNex.Models.Download.DownloadDetail> Details = new ConcurrentDictionary<Guid, IxreNex.Models.Download.DownloadDetail>();
