@@ -285,11 +285,13 @@ namespace IxreNex.WF.Communication
         }
 
         /// <summary>
-        /// Desactiva la empresa que no tiene FIEL: la guarda inactiva y sin FIEL (UpdateCompany).
+        /// Desactiva la empresa que no tiene FIEL: la de la acción (JSON de CompanyActionData), o la
+        /// del servicio si no viene, se guarda inactiva y sin FIEL (UpdateCompany).
         /// </summary>
         public async Task DesactiveCompanyByFielMissing(string companyActionData, Guid companyGuid)
         {
-            CompaniesData company = await GetCompany(companyGuid);
+            CompaniesData company = Newtonsoft.Json.JsonConvert.DeserializeObject<CompanyActionData>(companyActionData)?.currentCompany?.CompanyData
+                                    ?? await GetCompany(companyGuid);
             if (company == null)
             {
                 return;
