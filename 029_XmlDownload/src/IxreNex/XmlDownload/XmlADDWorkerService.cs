@@ -212,8 +212,9 @@ namespace IxreNex.XmlDownload
                 }
 
                 // Verificar archivo ya existe (solo para estatus que generarían archivo)
+                // (the file of a downloaded document, XML or acuse PDF, is DESCARGADO here)
                 if (System.IO.File.Exists(document.DirectorioArchivo) &&
-                    document.EstatusDescarga != ECFDIDownloadStatus.CONDOCUMENTO)
+                    document.EstatusDescarga != ECFDIDownloadStatus.DESCARGADO)
                 {
                     document.ADD = (int)EnumADD.ADDYes == 1;
                     document.EstatusDescarga = ECFDIDownloadStatus.CARGADOADD;

@@ -65,14 +65,23 @@ namespace IxreNex.XmlDownload
         }
 
         /// <summary>
-        /// Sube el archivo del documento al ADD; el documento queda cargado (con su marca de ADD)
-        /// o con error.
+        /// Sube el archivo del documento al ADD (el XML como CFDI, el acuse PDF como otro documento)
+        /// con sus metadatos; el documento queda cargado (con su marca de ADD) o con error.
         /// </summary>
         /// <param name="document">Documento descargado a subir.</param>
         public async Task AgregaDocADD(DownloadReqDocument document)
         {
-            var response = await Task.Run(() => _storage.AddDocument(document.DirectorioArchivo));
+            bool esXml = document.DirectorioArchivo.Trim().EndsWith(".xml", StringComparison.OrdinalIgnoreCase);
+            var response = await Task.Run(() => esXml ? _storage.AddDocument(document.DirectorioArchivo) : _storage.AddOtherDocument(document.DirectorioArchivo));
             bool cargado = response != null && !string.IsNullOrEmpty(response.guiddocument);
+            if (cargado)
+                await Task.Run(() => _storage.UpdateMetadataDocument(response.guiddocument, new MetadataDocument
+                {
+                    referenceapp = document.Referencia,
+                    notesapp = document.Observaciones,
+                    processapp = document.Proceso,
+                    userresponsibleapp = document.Responsable
+                }));
             document.ADD = cargado;
             document.EstatusDescarga = cargado ? ECFDIDownloadStatus.CARGADOADD : ECFDIDownloadStatus.ERROR;
         }

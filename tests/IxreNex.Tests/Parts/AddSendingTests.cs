@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using IxreNex.ADD;
+using IxreNex.ADD.Client;
+using IxreNex.Infrastructure;
+using IxreNex.Models;
+using IxreNex.Models.Storage.Data;
+using IxreNex.Models.Storage.Descargas;
+using IxreNex.XmlDownload;
+using IxreNex.XMLService;
+using Microsoft.AspNet.SignalR.Client;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace IxreNex.Tests
+{
+    /// <summary>
+    /// The service (store, orchestrator, hubs) with the ADD behind stubs/AddService on ports of its
+    /// own: the ADD companies through HubADDService and the orchestrator's sending of stored
+    /// documents to the ADD.
+    /// </summary>
+    public class AddSendingTests
+    {
+        private static string Cfdi(string carpeta, Guid uuid)
+        {
+            string ruta = Path.Combine(carpeta, uuid + ".xml");
+            File.WriteAllText(ruta, "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\">" +
+                "<cfdi:Complemento><tfd:TimbreFiscalDigital UUID=\"" + uuid + "\"/></cfdi:Complemento></cfdi:Comprobante>");
+            return ruta;
+        }
+
+        /// <summary>A downloaded document of the company, its file in the store's folder.</summary>
+        private static async Task<DownloadReqDocument> Descargado(StorageTestStore store, CompaniesData company, string referencia)
+        {
+            var (request, issued, _) = await store.Storage.CrearSolicitudConPaquetesAsync(new DownloadRequest
+            {
+                Rfc = company.RFC, GuidCompany = company.CompanyGuid, DSLID = company.DSLID,
+                FechaInicial = new DateTime(2024, 1, 1), FechaFinal = new DateTime(2024, 1, 31),
+                IncluyeEmitidos = true, Directorio = store.BasePath
+            });
+            var uuid = Guid.NewGuid();
+            await store.Storage.InsertarDocumentosEnBatchesAsync(company.RFC, company.CompanyGuid, request.DownloadGUID, new[]
+            {
+                new DownloadReqDocument
+                {
+                    Uuid = uuid, DownloadGuid = request.DownloadGUID, PackageId = issued.Id, GuidCompany = company.CompanyGuid,
+                    DSLID = company.DSLID, RfcEmisor = company.RFC, RfcReceptor = "XAXX010101000", FechaEmision = new DateTime(2024, 1, 10),
+                    EstatusDescarga = ECFDIDownloadStatus.DESCARGADO, DirectorioArchivo = Cfdi(store.BasePath, uuid), EsEmitidos = true,
+                    Referencia = referencia, Responsable = "Ana", Proceso = "Ventas", Observaciones = "enviado por el orquestador"
+                }
+            });
+            return (await store.Query.ObtenerDocumentosPorSolicitudAsync(company.RFC, company.CompanyGuid, request.DownloadGUID)).Single();
+        }
+
+        private static async Task<DownloadReqDocument> Leer(StorageTestStore store, CompaniesData company, DownloadReqDocument doc)
+            => (await store.Query.ObtenerDocumentosPorSolicitudAsync(company.RFC, company.CompanyGuid, doc.DownloadGuid)).Single();
+
+        [Fact]
+        public async Task HubADD_ListsMigratesAndCreatesCompanies_AndTheOrchestratorSendsTheStoredDocuments()
+        {
+            using var store = new StorageTestStore();
+            const string saci = "http://localhost:18220/saci";
+            using var add = new AddService.Servidor(saci, Path.Combine(store.BasePath, "add"), AddService.Program.k_Version, 1);
+            add.Start();
+            var enAdd = await new ADDManager(saci).CreateCompanyInADD(new CompaniesData { RFC = "ADD010101AAA", Nombre = "EMPRESA EN ADD" });
+            ServiceLocator.ADDService = new ADDManager(saci);
+            var host = new XmlServiceHost(store.BasePath, 18221);
+            await host.StartAsync();
+            try
+            {
+                using var connection = new HubConnection("http://localhost:18221/");
+                var hub = connection.CreateHubProxy("HubADDService");
+                await connection.Start();
+
+                // On connecting, the ADD's company missing here is created here (the migration).
+                CompaniesData local = null;
+                for (int i = 0; i < 100 && local == null; i++, await Task.Delay(100))
+                    local = await store.Query.ObtenerEmpresaPorDSLIDAsync(enAdd.addCompanyID.Value);
+                Assert.Equal("ADD010101AAA", local?.RFC);
+
+                var creada = await hub.Invoke<JObject>("CreateCompanyInADD", StorageTestStore.Company("NVA020202BBB", "EMPRESA NUEVA"));
+                var empresas = await hub.Invoke<JArray>("GetCompanies");
+                Assert.Equal(new[] { "ADD010101AAA", "NVA020202BBB" }, empresas.Select(e => (string)e["RFC"]).OrderBy(r => r));
+                Assert.Contains(empresas, e => (string)e["Id"] == (string)creada["addCompanyID"]);
+
+                var doc = await Descargado(store, local, "F-100");
+                var envio = await ((Orchestrator)ServiceLocator.Orchestrator).SendDocumentsToADD();
+                Assert.True(envio.Success, envio.Message);
+
+                var enviado = new storageRestServices(local.DSLID.ToString(), saci + "/storageRestServices").GetDocumentGUID(doc.Uuid.ToString()).Docs.Single();
+                Assert.Equal(new[] { "F-100", "Ana", "Ventas", "enviado por el orquestador" },
+                    new[] { enviado.referenceapp, enviado.userresponsibleapp, enviado.processapp, enviado.notesapp });
+                Assert.True((await Leer(store, local, doc)).ADD);
+                Assert.Empty(await store.Storage.ObtenerDocumentosParaEnvioADDAsync());
+            }
+            finally
+            {
+                await host.StopAsync();
+                ServiceLocator.ADDService = null;
+            }
+        }
+
+        [Fact]
+        public async Task SaciStopped_AvailabilityIsFalse_AndTheDocumentsWaitForTheNextSending()
+        {
+            using var store = new StorageTestStore();
+            const string saci = "http://localhost:18222/saci";
+            var datos = Path.Combine(store.BasePath, "add");
+            Guid dslid;
+            using (var add = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 1))
+            {
+                add.Start();
+                dslid = (await new ADDManager(saci).CreateCompanyInADD(new CompaniesData { RFC = "SND010101AAA", Nombre = "EMPRESA" })).addCompanyID.Value;
+            }
+            var company = StorageTestStore.Company("SND010101AAA");
+            company.DSLID = dslid;
+            await store.Storage.GuardarEmpresaAsync(company);
+            var doc = await Descargado(store, company, "F-200");
+            ServiceLocator.ADDService = new ADDManager(saci);
+            var host = new XmlServiceHost(store.BasePath, 18223);
+            await host.StartAsync();
+            try
+            {
+                using var connection = new HubConnection("http://localhost:18223/");
+                var hub = connection.CreateHubProxy("HubADDService");
+                await connection.Start();
+                var orchestrator = (Orchestrator)ServiceLocator.Orchestrator;
+
+                Assert.False((bool)(await hub.Invoke<JObject>("GetSaciAvailabilityAsync"))["IsActive"]);
+                await orchestrator.SendDocumentsToADD();
+                var guardado = await Leer(store, company, doc);
+                Assert.False(guardado.ADD);
+                Assert.Equal(new[] { doc.Id }, (await store.Storage.ObtenerDocumentosParaEnvioADDAsync()).Select(d => d.Id));
+
+                using (var add = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 1))
+                {
+                    add.Start();
+                    await orchestrator.SendDocumentsToADD();
+                    Assert.True((await Leer(store, company, doc)).ADD);
+                    Assert.True(new storageRestServices(dslid.ToString(), saci + "/storageRestServices").GetDocumentGUID(doc.Uuid.ToString()).IsOk);
+                }
+            }
+            finally
+            {
+                await host.StopAsync();
+                ServiceLocator.ADDService = null;
+            }
+        }
+    }
+}
