@@ -148,5 +148,42 @@ namespace IxreNex.Tests
                 ServiceLocator.ADDService = null;
             }
         }
+
+        [Fact]
+        public async Task ADocumentTheADDRefuses_IsSentAgainByTheNextSending()
+        {
+            using var store = new StorageTestStore();
+            const string saci = "http://localhost:18224/saci";
+            using var add = new AddService.Servidor(saci, Path.Combine(store.BasePath, "add"), AddService.Program.k_Version, 1);
+            add.Start();
+            var manager = new ADDManager(saci);
+            var company = StorageTestStore.Company("RTR010101AAA");
+            company.DSLID = (await manager.CreateCompanyInADD(company)).addCompanyID;
+            await store.Storage.GuardarEmpresaAsync(company);
+            var doc = await Descargado(store, company, "F-300");
+            var cfdi = File.ReadAllText(doc.DirectorioArchivo);
+            File.WriteAllText(doc.DirectorioArchivo, "<sin timbre/>");
+            var parameters = new Models.Connect.GlobalParameters();
+            var processManager = new XmlDownload.Services.ProcessManager(store.Storage, store.Query);
+            var orchestrator = new Orchestrator(processManager, store.Storage, store.Query,
+                new XmlDownload.Application.Services.Downloads.CfdiDownloadService(parameters, processManager),
+                new XmlDownload.Services.PackageDownloadPipeline(processManager, store.Query),
+                new ImpersonationService(), manager, parameters);
+            var running = orchestrator.StartThread(true);
+            try
+            {
+                await orchestrator.SendDocumentsToADD();
+                Assert.False((await Leer(store, company, doc)).ADD);
+
+                File.WriteAllText(doc.DirectorioArchivo, cfdi);
+                await orchestrator.SendDocumentsToADD();
+                Assert.True((await Leer(store, company, doc)).ADD);
+            }
+            finally
+            {
+                await orchestrator.StopProcess();
+                await Task.WhenAny(running, Task.Delay(15000));
+            }
+        }
     }
 }

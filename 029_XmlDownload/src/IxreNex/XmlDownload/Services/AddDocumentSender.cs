@@ -149,6 +149,9 @@ namespace IxreNex.XmlDownload.Services
             Interlocked.Exchange(ref _runningStartedTicks, DateTime.UtcNow.Ticks);
             try
             {
+                // No other send is alive here: documents a failed send left "sending" go back to
+                // the queue for this one.
+                await RecuperarDocumentosEnviandoAddAsync();
                 return await SendDocumentsToADDCoreAsync();
             }
             finally
