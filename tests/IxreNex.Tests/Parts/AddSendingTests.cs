@@ -72,6 +72,7 @@ namespace IxreNex.Tests
             {
                 using var connection = new HubConnection("http://localhost:18221/");
                 var hub = connection.CreateHubProxy("HubADDService");
+                var descargas = connection.CreateHubProxy("HubDownloadService");
                 await connection.Start();
 
                 // On connecting, the ADD's company missing here is created here (the migration).
@@ -94,6 +95,14 @@ namespace IxreNex.Tests
                     new[] { enviado.referenceapp, enviado.userresponsibleapp, enviado.processapp, enviado.notesapp });
                 Assert.True((await Leer(store, local, doc)).ADD);
                 Assert.Empty(await store.Storage.ObtenerDocumentosParaEnvioADDAsync());
+
+                // The metadata changed from the desktop reaches the document in the ADD.
+                await descargas.Invoke("ModificaMetadataMasivo", local.DSLID, new[] { doc.Uuid },
+                    new DownloadReqDocument { Referencia = "F-101", Responsable = "Luis", Proceso = "Compras", Observaciones = "corregido" });
+                for (int i = 0; i < 50 && enviado.userresponsibleapp != "Luis"; i++, await Task.Delay(100))
+                    enviado = new storageRestServices(local.DSLID.ToString(), saci + "/storageRestServices").GetDocumentGUID(doc.Uuid.ToString()).Docs.Single();
+                Assert.Equal(new[] { "F-101", "corregido" }, new[] { enviado.referenceapp, enviado.notesapp });
+                Assert.Equal(new[] { "Luis" }, await descargas.Invoke<string[]>("GetListResp", local.DSLID));
             }
             finally
             {
