@@ -115,9 +115,19 @@ namespace IxreNex.ADD
                 InitSession();
 
             CompanyRepository.Initialize(_endpoint);
-            return CompanyRepository.Instance.getCompanies(_session.guid, HS)
-                .Select(x => new Company { Id = x.guidIndex, Name = x.aliasIndex, RFC = x.RFC })
-                .ToList();
+            try
+            {
+                return CompanyRepository.Instance.getCompanies(_session.guid, HS)
+                    .Select(x => new Company { Id = x.guidIndex, Name = x.aliasIndex, RFC = x.RFC })
+                    .ToList();
+            }
+            catch
+            {
+                // Una sesión que SACI ya no tiene (SACI se reinició) no se reutiliza: la siguiente
+                // llamada abre otra.
+                _session = null;
+                throw;
+            }
         }
 
         public Company GetCompanyInfo(string guidCompany)

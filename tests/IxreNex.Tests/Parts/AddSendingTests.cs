@@ -117,17 +117,12 @@ namespace IxreNex.Tests
             using var store = new StorageTestStore();
             const string saci = "http://localhost:18222/saci";
             var datos = Path.Combine(store.BasePath, "add");
-            Guid dslid;
-            using (var add = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 1))
-            {
-                add.Start();
-                dslid = (await new ADDManager(saci).CreateCompanyInADD(new CompaniesData { RFC = "SND010101AAA", Nombre = "EMPRESA" })).addCompanyID.Value;
-            }
-            var company = StorageTestStore.Company("SND010101AAA");
-            company.DSLID = dslid;
-            await store.Storage.GuardarEmpresaAsync(company);
-            var doc = await Descargado(store, company, "F-200");
+            var add = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 1);
+            add.Start();
             ServiceLocator.ADDService = new ADDManager(saci);
+            var company = StorageTestStore.Company("SND010101AAA");
+            company.DSLID = (await ServiceLocator.ADDService.CreateCompanyInADD(company)).addCompanyID;
+            await store.Storage.GuardarEmpresaAsync(company);
             var host = new XmlServiceHost(store.BasePath, 18223);
             await host.StartAsync();
             try
@@ -136,24 +131,26 @@ namespace IxreNex.Tests
                 var hub = connection.CreateHubProxy("HubADDService");
                 await connection.Start();
                 var orchestrator = (Orchestrator)ServiceLocator.Orchestrator;
+                await orchestrator.SendDocumentsToADD();
+                add.Dispose();
 
                 Assert.False((bool)(await hub.Invoke<JObject>("GetSaciAvailabilityAsync"))["IsActive"]);
+                var doc = await Descargado(store, company, "F-200");
                 await orchestrator.SendDocumentsToADD();
-                var guardado = await Leer(store, company, doc);
-                Assert.False(guardado.ADD);
+                Assert.False((await Leer(store, company, doc)).ADD);
                 Assert.Equal(new[] { doc.Id }, (await store.Storage.ObtenerDocumentosParaEnvioADDAsync()).Select(d => d.Id));
 
-                using (var add = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 1))
-                {
-                    add.Start();
-                    await orchestrator.SendDocumentsToADD();
-                    Assert.True((await Leer(store, company, doc)).ADD);
-                    Assert.True(new storageRestServices(dslid.ToString(), saci + "/storageRestServices").GetDocumentGUID(doc.Uuid.ToString()).IsOk);
-                }
+                // SACI back (its sessions gone with the restart): the next sending delivers it.
+                add = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 1);
+                add.Start();
+                await orchestrator.SendDocumentsToADD();
+                Assert.True((await Leer(store, company, doc)).ADD);
+                Assert.True(new storageRestServices(company.DSLID.ToString(), saci + "/storageRestServices").GetDocumentGUID(doc.Uuid.ToString()).IsOk);
             }
             finally
             {
                 await host.StopAsync();
+                add.Dispose();
                 ServiceLocator.ADDService = null;
             }
         }
