@@ -18,8 +18,8 @@ namespace IxreNex.Tests
 {
     /// <summary>
     /// The service (store, orchestrator, hubs) with the ADD behind stubs/AddService on ports of its
-    /// own: the ADD companies through HubADDService and the orchestrator's sending of stored
-    /// documents to the ADD.
+    /// own: the ADD companies through HubADDService, the orchestrator's sending of stored documents
+    /// to the ADD and a company's ADD schema through HubCompanyService.
     /// </summary>
     public class AddSendingTests
     {
@@ -189,6 +189,44 @@ namespace IxreNex.Tests
             {
                 await orchestrator.StopProcess();
                 await Task.WhenAny(running, Task.Delay(15000));
+            }
+        }
+
+        [Fact]
+        public async Task HubCompany_UpdatesTheADDSchemaOfACompanyBehindTheService()
+        {
+            using var store = new StorageTestStore();
+            const string saci = "http://localhost:18225/saci";
+            var datos = Path.Combine(store.BasePath, "add");
+            var company = StorageTestStore.Company("ESQ010101AAA");
+            using (var add = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 1))
+            {
+                add.Start();
+                company.DSLID = (await new ADDManager(saci).CreateCompanyInADD(company)).addCompanyID;
+            }
+            await store.Storage.GuardarEmpresaAsync(company);
+            using var nuevo = new AddService.Servidor(saci, datos, AddService.Program.k_Version, 2);
+            nuevo.Start();
+            ServiceLocator.ADDService = new ADDManager(saci);
+            var host = new XmlServiceHost(store.BasePath, 18226);
+            await host.StartAsync();
+            try
+            {
+                using var connection = new HubConnection("http://localhost:18226/");
+                var hub = connection.CreateHubProxy("HubCompanyService");
+                await connection.Start();
+                var rest = new storageRestServices(saci + "/storageRestServices");
+                Assert.False((await rest.Validaesquema(company.DSLID.ToString(), g => { })).value.isvalid);
+
+                await hub.Invoke("ValidateAndUpdateSchemas", company.CompanyGuid);
+
+                Assert.True((await rest.Validaesquema(company.DSLID.ToString(), g => { })).value.isvalid);
+                Assert.Equal(AddService.Program.k_Version, (await store.Query.ObtenerEmpresaPorGuidAsync(company.CompanyGuid)).AddSchemaVersion);
+            }
+            finally
+            {
+                await host.StopAsync();
+                ServiceLocator.ADDService = null;
             }
         }
     }

@@ -89,6 +89,8 @@ namespace IxreNex.XMLService
             ServiceLocator.ImpersonationService = impersonation;
             ServiceLocator.Orchestrator = _orchestrator;
 
+            IniciarValidadorEsquemas(saciEndpoint, query);
+
             _notifications = new DownloadNotificationService();
             _notifications.Initialize(_orchestrator);
 
@@ -106,6 +108,26 @@ namespace IxreNex.XMLService
             Console.WriteLine($"[{DateTime.Now:HH:mm:ss}] [XMLService] Hubs en {Url}signalr (almacén: {_dbLocation})");
 
             _orchestratorTask = _orchestrator.StartThread(ServiceLocator.IsInstalledSaci);
+        }
+
+        /// <summary>
+        /// El validador de esquemas de las empresas en el ADD (hubs de empresas): SACI, el almacén,
+        /// el orquestador y la versión del ADD, que da SACI si responde al arrancar.
+        /// </summary>
+        private void IniciarValidadorEsquemas(string saciEndpoint, IStorageQueryFacade query)
+        {
+            CompanySchemaValidator.Initialize(ServiceLocator.ADDService?.SaciUri ?? saciEndpoint);
+            CompanySchemaValidator.SetStorageFacade(_storage);
+            CompanySchemaValidator.SetStorageQueryFacade(query);
+            CompanySchemaValidator.SetOrchestrator(_orchestrator);
+            try
+            {
+                CompanySchemaValidator.SetCurrentAddVersion(ServiceLocator.ADDService?.GetSaciVersion());
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine($"[{DateTime.Now:HH:mm:ss}] [XMLService] Versión del ADD no disponible: {ex.Message}");
+            }
         }
 
         public async Task StopAsync()
