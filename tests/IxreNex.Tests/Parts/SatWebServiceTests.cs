@@ -22,10 +22,10 @@ namespace IxreNex.Tests
     public class SatWebServiceTests
     {
         private const string Rfc = "EPR010101AB1";
-        private const string UuidEmitido1 = "6F1C2E2A-93B1-4C8E-9A8F-0123456789AB";
-        private const string UuidEmitido2 = "7A2D3F3B-04C2-4D9F-8B90-123456789ABC";
-        private const string UuidRecibido = "8B3E4A4C-15D3-4EA0-9CA1-23456789ABCD";
-        private const string UuidFueraDeRango = "9C4F5B5D-26E4-4FB1-8DB2-3456789ABCDE";
+        internal const string UuidEmitido1 = "6F1C2E2A-93B1-4C8E-9A8F-0123456789AB";
+        internal const string UuidEmitido2 = "7A2D3F3B-04C2-4D9F-8B90-123456789ABC";
+        internal const string UuidRecibido = "8B3E4A4C-15D3-4EA0-9CA1-23456789ABCD";
+        internal const string UuidFueraDeRango = "9C4F5B5D-26E4-4FB1-8DB2-3456789ABCDE";
 
         private static readonly DateTimeOffset Inicio = new DateTimeOffset(2024, 3, 1, 0, 0, 0, TimeSpan.Zero);
         private static readonly DateTimeOffset Fin = new DateTimeOffset(2024, 3, 31, 0, 0, 0, TimeSpan.Zero);
@@ -119,7 +119,7 @@ namespace IxreNex.Tests
             }
         }
 
-        private static ServicioSat Iniciar(string carpeta)
+        internal static ServicioSat Iniciar(string carpeta)
         {
             var sat = new ServicioSat(ServicioSat.ClavesDirecciones.Select(clave => ConfigurationManager.AppSettings[clave]), carpeta);
             sat.Start();
@@ -135,7 +135,7 @@ namespace IxreNex.Tests
         /// Four stamped CFDI 4.0: two issued by the company in March 2024, one received by it, one
         /// issued by it a year earlier.
         /// </summary>
-        private sealed class CarpetaDePrueba : IDisposable
+        internal sealed class CarpetaDePrueba : IDisposable
         {
             public string Ruta { get; } = Path.Combine(Path.GetTempPath(), "sat-cfdi-" + Guid.NewGuid().ToString("N"));
 

@@ -7,6 +7,7 @@ using IxreNex.XmlDowload.SAT;
 using IxreNex.XmlDowload.SAT.Model;
 using IxreNex.XmlDownload;
 using IxreNex.XmlDownload.PlatformCFDI;
+using IxreNex.XmlDownload.PlatformCFDI.Services;
 using IxreNex.XmlDownload.Utilities;
 using SyvaTec.Storage;
 using System;
@@ -21,7 +22,7 @@ using IxreNex.Common;
 
 namespace IxreNex.XmlDownload
 {
-    class XmlMetadataDownloadService
+    partial class XmlMetadataDownloadService : IxreNex.Abstractions.Orchestrator.Queue.ServiceDictionaries.IWsSatDownloadService
     {
         internal delegate void ProcessUpdateHandler(object sender, XmlProgressEventArgs args);
         /// <summary>
@@ -31,16 +32,16 @@ namespace IxreNex.XmlDownload
         internal delegate void ErrorHandler(object sender, XmlProgressEventArgs args);
         internal delegate void ServiceDoneHandler(object sender, XmlProgressEventArgs args);
 
-        internal event IxreNex.Abstractions.Orchestrator.ProcessStartedHandler? OnProcessStarted;
+        public event EventHandler<XmlProgressEventArgs>? OnProcessStarted;
         internal event ProcessUpdateHandler? OnProcessUpdate;
         internal event MetadataExtractedHandler? OnMetadataExtracted;
         internal event IxreNex.Abstractions.Orchestrator.CFDIDownloadedHandler? OnCFDIDownloaded;
         internal event ServiceDoneHandler? OnDone;
-        internal event ErrorHandler? OnError;
+        public event EventHandler<XmlProgressEventArgs>? OnError;
         /// <summary>
         /// This value is passed to Thread.Sleep, so it is in milliseconds.
         /// </summary>
-        internal int WaitRequestTime { set; get; }
+        public int WaitRequestTime { set; get; }
         public XmlMetadataDownloadService(ServiceKey key, DownloadRequest _download, CfdiDownloadParameter cfdiDownloadParameter, IxreNex.Models.Connect.GlobalParameters parameters)
         {
             metadataWorker = new BackgroundWorker();
@@ -74,14 +75,14 @@ namespace IxreNex.XmlDownload
             var response = new StepResponse();
             if (package != null)
             {
-                RaiseProcessStartedEvent(EDownloadProgress.Iniciado, package);
+                RaiseProcessStartedEvent(EDownloadProgress.INICIO, package);
                 // lastUpdate is refreshed at each step and marks the time of the most recent
                 // activity.
                 lastUpdate = DateTime.Now;
 
                 // Ejecutar ambas solicitudes en paralelo
                 var metadataTask = ExecuteRequestSafeAsync(new SatDownloadService(_cfdiDownloadParameter), package, DownloadTypeEnum.Metadata);
-                var cfdiTask = ExecuteRequestSafeAsync(new SatDownloadService(_cfdiDownloadParameter), package, DownloadTypeEnum.Cfdi);
+                var cfdiTask = ExecuteRequestSafeAsync(new SatDownloadService(_cfdiDownloadParameter), package, DownloadTypeEnum.CFDI);
 
                 // Esperar a que ambas terminen
                 await Task.WhenAll(metadataTask, cfdiTask);
@@ -93,7 +94,7 @@ namespace IxreNex.XmlDownload
                 // Guardar RequestIds si tuvieron éxito
                 if (metadataResult.Success)
                 {
-                    package.DocumentId = metadataResult.RequestId; // metadata
+                    package.SATMetadataRequestId = metadataResult.RequestId; // metadata
                 }
                 if (cfdiResult.Success)
                 {
@@ -110,13 +111,13 @@ namespace IxreNex.XmlDownload
                     // Iniciar workers solo para los que tuvieron éxito y se tienen habilitados
                     if (metadataResult.Success && !package.MetadataDescargada && package.SATMetadataCodigoSolicitud != 5004 && _parameters.SATCaptureMetadataResponse)
                     {
-                        package.DocumentId = metadataResult.RequestId;
+                        package.SATMetadataRequestId = metadataResult.RequestId;
                         StartDownloadWorker(package, DownloadTypeEnum.Metadata);
                     }
                     if (cfdiResult.Success && !package.CFDIDescargada && package.SATMetadataCodigoSolicitud != 5005 && _parameters.SATCaptureCfdiResponse)
                     {
                         package.SATCfdiDocumentId = cfdiResult.RequestId;
-                        StartDownloadWorker(package, DownloadTypeEnum.Cfdi);
+                        StartDownloadWorker(package, DownloadTypeEnum.CFDI);
                     }
                 }
                 else
@@ -160,21 +161,21 @@ namespace IxreNex.XmlDownload
             try
             {
                 var requestType = downloadType == DownloadTypeEnum.Metadata
-                    ? (package.EsEmitidos ? DocumentTypeEnum.MetadataEmitidos : DocumentTypeEnum.MetadataRecibidos)
-                    : (package.EsEmitidos ? DocumentTypeEnum.CfdiEmitidos : DocumentTypeEnum.CfdiRecibidos);
+                    ? (package.EsEmitidos ? DocumentTypeEnum.Emitidos_Metadata : DocumentTypeEnum.Recibidos_Metadata)
+                    : (package.EsEmitidos ? DocumentTypeEnum.Emitidos_Cfdi : DocumentTypeEnum.Recibidos_Cfdi);
 
                 // If a request id is already stored for this type, it is reused and no new request
                 // is sent. Calling ProcessDownload again on the same package therefore does not
                 // resubmit.
-                string documentId = downloadType == DownloadTypeEnum.Metadata ? package.DocumentId : package.SATCfdiDocumentId;
+                string documentId = downloadType == DownloadTypeEnum.Metadata ? package.SATMetadataRequestId : package.SATCfdiDocumentId;
                 if (!string.IsNullOrEmpty(documentId))
                     return documentId;
 
                 var cfdiDownloadManagerType = downloadType == DownloadTypeEnum.Metadata
-                    ? CfdiDownloadManagerType.Metadata
+                    ? CfdiDownloadManagerType.TODOS
                     : (_downloadRequest.SoloElementosCancelados == true
-                        ? CfdiDownloadManagerType.CfdiCancelados
-                        : CfdiDownloadManagerType.CfdiNoCancelados);
+                        ? CfdiDownloadManagerType.CANCELADO
+                        : CfdiDownloadManagerType.VIGENTES);
 
                 var requestConfig = new CfdiRequestConfig
                 {
@@ -202,6 +203,7 @@ namespace IxreNex.XmlDownload
             {
                 WorkerSupportsCancellation = true
             };
+            lock (_downloadWorkers) _downloadWorkers.Add(bw);
             bw.DoWork += new DoWorkEventHandler(CheckDownloadWorker_DoWork);
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(RunWorkerCompleted);
             bw.RunWorkerAsync(new MetadataWorkerParameter
@@ -239,7 +241,7 @@ namespace IxreNex.XmlDownload
             var parameter = e.Result as MetadataWorkerParameter;
             if (parameter != null)
             {
-                var estatus = parameter.DownloadType == DownloadTypeEnum.Cfdi ? EDownloadProgress.DescargadoCFDI : EDownloadProgress.DescargadoMetadata;
+                var estatus = parameter.DownloadType == DownloadTypeEnum.CFDI ? EDownloadProgress.CFDI : EDownloadProgress.METADATA;
                 RaiseDoneEvent(estatus);
             }
         }
@@ -277,7 +279,7 @@ namespace IxreNex.XmlDownload
                 do
                 {
                     lastUpdate = DateTime.Now;
-                    string documentId = requestConfig.DownloadType == DownloadTypeEnum.Metadata ? requestConfig.Package.DocumentId : requestConfig.Package.SATCfdiDocumentId;
+                    string documentId = requestConfig.DownloadType == DownloadTypeEnum.Metadata ? requestConfig.Package.SATMetadataRequestId : requestConfig.Package.SATCfdiDocumentId;
                     var checkResponse = cfdiService.GetRequestStatus(documentId);
                     // This blocks the worker thread. A failure surfaces as an AggregateException
                     // and is handled by the catch below.
@@ -286,22 +288,23 @@ namespace IxreNex.XmlDownload
 
                     if (requestConfig.DownloadType == DownloadTypeEnum.Metadata)
                     {
-                        // The latest code is persisted on every poll, not only on the final one.
-                        requestConfig.Package.SATMetadataCodigoSolicitud = (int)satResponse.CodigoSolicitud;
-                        XmlRepositoryManager.Instance.UpdatePackage_SATMetadataCodigoSolicitud(requestConfig.Package);
+                        // The latest code is persisted on every poll, not only on the final one: SAT's
+                        // CodigoEstadoSolicitud (5000, 5004, 5005, ...), which 028's reply names CodigoMensaje.
+                        requestConfig.Package.SATMetadataCodigoSolicitud = (int)satResponse.CodigoMensaje;
+                        UpdatePackage_SATMetadataCodigoSolicitud(requestConfig.Package);
                     }
                     else
                     {
-                        requestConfig.Package.SATCfdiCodigoSolicitud = (int)satResponse.CodigoSolicitud;
-                        XmlRepositoryManager.Instance.UpdatePackage_SATCfdiCodigoSolicitud(requestConfig.Package);
+                        requestConfig.Package.SATCfdiCodigoSolicitud = (int)satResponse.CodigoMensaje;
+                        UpdatePackage_SATCfdiCodigoSolicitud(requestConfig.Package);
                         // Detectar si NO hay CFDIs
-                        if (satResponse.CodigoSolicitud == 5011 && satResponse.NumeroCFDIs == 0)
+                        if ((int)satResponse.CodigoMensaje == 5011 && satResponse.NumeroCFDIs == 0)
                         {
-                            requestConfig.Package.EstatusDescarga = EDownloadStatus.Terminada;
+                            requestConfig.Package.EstatusDescarga = (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO;
                             requestConfig.Package.TotalDocumentos = 0;
 
                             RaiseMetadataExtractedEvent(
-                                EDownloadProgress.NoCFDIsEncontrados,
+                                EDownloadProgress.COMPLETADO,
                                 requestConfig.Package,
                                 false,
                                 null
@@ -364,8 +367,8 @@ namespace IxreNex.XmlDownload
                     // Valid request ID // Download it.
                     if (requestConfig.DownloadType == DownloadTypeEnum.Metadata)
                     {
-                        requestConfig.Package.PackageId = satResponse.Valor;
-                        Console.WriteLine($"{DateTime.Now:HH:mm:ss} [WSSAT] RFC:{requestConfig.Download.Rfc} - {requestConfig.DownloadType} {requestConfig.Package.PackageId} exitosa");
+                        requestConfig.Package.SATMetadataPackageId = satResponse.Valor;
+                        Console.WriteLine($"{DateTime.Now:HH:mm:ss} [WSSAT] RFC:{requestConfig.Download.Rfc} - {requestConfig.DownloadType} {requestConfig.Package.SATMetadataPackageId} exitosa");
                         DownloadMetadata(requestConfig);
                     }
                     else
@@ -382,9 +385,9 @@ namespace IxreNex.XmlDownload
                     // Any other non-OK answer ends with no event.
                     if (satResponse.isOkAndRejected())
                     {
-                        requestConfig.Package.EstatusDescarga = EDownloadStatus.Terminada;
+                        requestConfig.Package.EstatusDescarga = (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO;
                         requestConfig.Package.TotalDocumentos = 0;
-                        RaiseMetadataExtractedEvent(EDownloadProgress.NoCFDIsEncontrados, requestConfig.Package, false);
+                        RaiseMetadataExtractedEvent(EDownloadProgress.COMPLETADO, requestConfig.Package, false);
                     }
                 }
             }
@@ -406,7 +409,7 @@ namespace IxreNex.XmlDownload
                 lastUpdate = DateTime.Now;
                 SatDownloadService cfdiService = new SatDownloadService(_cfdiDownloadParameter);
 
-                var response = cfdiService.GetMetadataPackages(requestConfig.Package.PackageId);
+                var response = cfdiService.GetMetadataPackages(requestConfig.Package.SATMetadataPackageId);
                 response.Wait();
                 string result = response.Result;
                 lastUpdate = DateTime.Now;
@@ -415,11 +418,11 @@ namespace IxreNex.XmlDownload
                 if (!String.IsNullOrEmpty(result))
                 {
                     var _newMetadataDocuments = MetadataHandler.ProcessMetada(result, requestConfig.Package, requestConfig.Download);
-                    Console.WriteLine($"{DateTime.Now:HH:mm:ss} [WSSAT] RFC:{requestConfig.Download.Rfc} - {requestConfig.DownloadType} {requestConfig.Package.PackageId}  encontrado {_newMetadataDocuments.Count}");
+                    Console.WriteLine($"{DateTime.Now:HH:mm:ss} [WSSAT] RFC:{requestConfig.Download.Rfc} - {requestConfig.DownloadType} {requestConfig.Package.SATMetadataPackageId}  encontrado {_newMetadataDocuments.Count}");
                     lastUpdate = DateTime.Now;
-                    requestConfig.Package.EstatusDescarga = EDownloadStatus.Terminada;
+                    requestConfig.Package.EstatusDescarga = (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO;
 
-                    RaiseMetadataExtractedEvent(EDownloadProgress.DescargadoMetadata, requestConfig.Package, false, _newMetadataDocuments);
+                    RaiseMetadataExtractedEvent(EDownloadProgress.METADATA, requestConfig.Package, false, _newMetadataDocuments);
                 }
                 else
                 {
@@ -458,7 +461,7 @@ namespace IxreNex.XmlDownload
 
                     Console.WriteLine($"{DateTime.Now:HH:mm:ss} [WSSAT] RFC:{requestConfig.Download.Rfc} - {requestConfig.DownloadType} {requestConfig.Package.SATCfdiPackageId}  encontrados {files.Count}");
                     // Obtener todos los documentos vinculados al paquete existente
-                    var allDocuments = XmlRepositoryManager.Instance.GetAllDocumentsByPackageId(requestConfig.Package.GuidCompany, requestConfig.Package.Id);
+                    var allDocuments = GetAllDocumentsByPackageId(requestConfig.Package.GuidCompany, requestConfig.Package.Id);
 
                     var safeEmpresa = requestConfig.Download.Directorio?.Trim();
                     if (string.IsNullOrWhiteSpace(safeEmpresa))
@@ -492,14 +495,14 @@ namespace IxreNex.XmlDownload
                 if (_newCfdiDocuments.Count > 0)
                 {
                     lastUpdate = DateTime.Now;
-                    requestConfig.Package.EstatusDescarga = EDownloadStatus.Completada;
-                    RaiseMetadataExtractedEvent(EDownloadProgress.DescargadoCFDI, requestConfig.Package, false, _newCfdiDocuments);
+                    requestConfig.Package.EstatusDescarga = (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO;
+                    RaiseMetadataExtractedEvent(EDownloadProgress.CFDI, requestConfig.Package, false, _newCfdiDocuments);
                 }
                 // The package is marked as CFDI-downloaded even when no documents were new. The
                 // status set here replaces Completada.
                 requestConfig.Package.CFDIDescargada = true;
-                requestConfig.Package.EstatusDescarga = EDownloadStatus.DescargadaCFDI;
-                XmlRepositoryManager.Instance.UpdatePackage_CFDIDescargada(requestConfig.Package);
+                requestConfig.Package.EstatusDescarga = (int)IxreNex.Models.ProcessManager.EstadoPaquete.COMPLETADO;
+                UpdatePackage_CFDIDescargada(requestConfig.Package);
             }
             catch (Exception ex)
             {
@@ -584,17 +587,17 @@ namespace IxreNex.XmlDownload
                         currentDocument.EstadoCancelacion = metadata.EstadoCancelacion;
                         // Only a status still at EmptyGuid becomes Descargado. A document already
                         // holding another status keeps it.
-                        currentDocument.EstatusDescarga = currentDocument.EstatusDescarga == ECFDIDownloadStatus.EmptyGuid ? ECFDIDownloadStatus.Descargado : currentDocument.EstatusDescarga;
+                        currentDocument.EstatusDescarga = currentDocument.EstatusDescarga == ECFDIDownloadStatus.PENDIENTE ? ECFDIDownloadStatus.DESCARGADO : currentDocument.EstatusDescarga;
                         currentDocument.EsEmitidos = requestConfig.Package.EsEmitidos;
                         currentDocument.EsRecibidos = requestConfig.Package.EsRecibidos;
                         currentDocument.DownloadGuid = requestConfig.Package.DownloadGuid;
                         currentDocument.PackageId = requestConfig.Package.Id;
                         currentDocument.GuidCompany = requestConfig.Package.GuidCompany;
-                        currentDocument.Directorio = fullPath;
+                        currentDocument.DirectorioArchivo = fullPath;
 
                         if (existingDocument == null)
                         {
-                            currentDocument.Id = Guid.NewGuid();
+                            // The store gives the new row its id.
                             // ProcessSingleXml runs up to four at a time under Parallel.ForEach,
                             // and List<T> is not thread-safe, so adds to the shared list are
                             // serialized here.
@@ -611,7 +614,7 @@ namespace IxreNex.XmlDownload
                                 // Existing documents are reported one at a time here. New ones are
                                 // reported together through the list once all packages are
                                 // processed. IOException from handlers is ignored.
-                                RaiseCfdiExtractedEvent(EDownloadProgress.DescargadoCFDI, requestConfig.Package, currentDocument);
+                                RaiseCfdiExtractedEvent(EDownloadProgress.CFDI, requestConfig.Package, currentDocument);
                             }
                             catch (IOException) { }
                         }
@@ -685,7 +688,7 @@ namespace IxreNex.XmlDownload
             if (this.OnProcessUpdate != null)
             {
                 // Multicasting.
-                this.OnProcessUpdate(this, new XmlProgressEventArgs(EDownloadProgress.EnProceso, package, _downloadRequest));
+                this.OnProcessUpdate(this, new XmlProgressEventArgs(EDownloadProgress.INICIO, package, _downloadRequest));
             }
         }
 
@@ -703,7 +706,7 @@ namespace IxreNex.XmlDownload
             if (this.OnCFDIDownloaded != null)
             {
                 // Multicasting.
-                this.OnCFDIDownloaded(this, new XmlQueueProgressEventArgs(_downloadRequest, package, metadata, EDownloadProgress.QueuePosition));
+                this.OnCFDIDownloaded(this, new XmlQueueProgressEventArgs(_downloadRequest, package, metadata, EDownloadProgress.CFDI));
             }
         }
 
@@ -719,7 +722,7 @@ namespace IxreNex.XmlDownload
         {
             if (OnError != null)
             {
-                OnError(this, new XmlProgressEventArgs(EDownloadProgress.PackageError, package, _downloadRequest, message));
+                OnError(this, new XmlProgressEventArgs(EDownloadProgress.ERROR, package, _downloadRequest, message));
             }
         }
 

@@ -76,7 +76,8 @@ namespace IxreNex.XMLService
             if (ServiceLocator.IsInstalledSaci && ServiceLocator.ADDService == null)
                 ServiceLocator.ADDService = new ADDManager(saciEndpoint);
 
-            var parameters = new GlobalParameters();
+            // The engine's parameters: their defaults, with the GlobalParameters.{name} settings.
+            var parameters = SyvaTec.Utils.CommonUtils.GetConfig<GlobalParameters>();
             var processManager = new ProcessManager(_storage, query);
             var impersonation = new ImpersonationService();
             _orchestrator = new Orchestrator(processManager, _storage, query,
@@ -84,6 +85,7 @@ namespace IxreNex.XMLService
                 new PackageDownloadPipeline(processManager, query),
                 impersonation, ServiceLocator.ADDService, parameters);
 
+            _orchestrator.WsSatServiceFactory = _orchestrator.CrearServicioWsSat;
             ServiceLocator.StorageFacade = _storage;
             ServiceLocator.StorageQueryFacade = query;
             ServiceLocator.ImpersonationService = impersonation;

@@ -34,8 +34,6 @@ namespace IxreNex.XmlDownload.Utilities
                     {
                         Uuid = Guid.Parse(metaData[0])
                         ,
-                        Id = Guid.NewGuid()
-                        ,
                         RfcEmisor = metaData[1]
                         ,
                         NombreEmisor = metaData[2]
@@ -54,7 +52,7 @@ namespace IxreNex.XmlDownload.Utilities
                         ,
                         EfectoComprobante = metaData[9]
                         ,
-                        EstatusDescarga = ECFDIDownloadStatus.Enlistado
+                        EstatusDescarga = ECFDIDownloadStatus.PENDIENTE
                         ,
                         EsEmitidos = package.EsEmitidos
                         ,
@@ -64,7 +62,7 @@ namespace IxreNex.XmlDownload.Utilities
                         ,
                         PackageId = package.Id
                         ,
-                        GuidCompany = downloadRequest.guidCompany
+                        GuidCompany = downloadRequest.GuidCompany
                         ,
                         DSLID = downloadRequest.DSLID
                     };
