@@ -35,14 +35,14 @@ namespace IxreNex.Tests
             public StorageTestStore Store;
         }
 
-        private static async Task<Corrida> DescargarAsync(StorageTestStore store, TestFiel fiel, string password, int anio, string descargas)
+        private static async Task<Corrida> DescargarAsync(StorageTestStore store, TestFiel fiel, string password, int anio, string descargas, string keyPath = null)
         {
             var company = StorageTestStore.Company(Rfc);
             await store.Storage.GuardarEmpresaAsync(company);
             await store.Storage.GuardarFielAsync(new FielRow
             {
                 CompanyGuid = company.CompanyGuid, RFC = Rfc, CertificateName = "fiel.cer", KeyName = "fiel.key",
-                CertificateFullPath = fiel.CerPath, KeyFullPath = fiel.KeyPath, Password = EncryptAndDecrypt.Encrypt(password)
+                CertificateFullPath = fiel.CerPath, KeyFullPath = keyPath ?? fiel.KeyPath, Password = EncryptAndDecrypt.Encrypt(password)
             });
             var parameters = CommonUtils.GetConfig<GlobalParameters>();
             var processManager = new ProcessManager(store.Storage, store.Query);
@@ -121,6 +121,24 @@ namespace IxreNex.Tests
 
                 Assert.Equal(((int)EDownloadProgress.ERROR).ToString(), corrida.Request.EstatusDescarga);
                 Assert.False(string.IsNullOrEmpty(corrida.Request.Error));
+                Assert.Empty(sat.Solicitudes);
+            }
+        }
+
+        [Fact]
+        public async Task AKeyOfAnotherCertificate_IsRefusedBySatAndEndsTheRequestInError()
+        {
+            using (var fiel = TestFiel.Vigente(Rfc))
+            using (var otra = TestFiel.Vigente(Rfc))
+            using (var carpeta = new CarpetaDePrueba())
+            using (var sat = Iniciar(carpeta.Ruta))
+            using (var store = new StorageTestStore())
+            {
+                var corrida = await DescargarAsync(store, fiel, fiel.Password, 2024, Path.Combine(store.BasePath, "descargas"), otra.KeyPath);
+
+                // Both requests fail at authentication (the sello does not match the certificate).
+                Assert.Equal(((int)EDownloadProgress.ERROR).ToString(), corrida.Request.EstatusDescarga);
+                Assert.Equal("Metadata y CFDI fallaron", corrida.Request.Error);
                 Assert.Empty(sat.Solicitudes);
             }
         }
