@@ -67,14 +67,16 @@ namespace Microsoft.Web.WebView2.WinForms
                 ClientRectangle, ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
         }
 
-        // A navigation "completes" after the navigating call has returned, on the caller's
-        // (UI) thread when it has one, as a browser's does. The page is not there to fail.
+        // A navigation "completes" after the navigating call has returned, on the control's
+        // (UI) thread, else the caller's context, as a browser's does. The page is not there to fail.
         private void OnNavigated(Uri uri)
         {
             var args = new CoreWebView2NavigationCompletedEventArgs(true, CoreWebView2WebErrorStatus.Unknown);
             SendOrPostCallback raise = _ => NavigationCompleted?.Invoke(this, args);
             var context = SynchronizationContext.Current;
-            if (context != null)
+            if (IsHandleCreated)
+                BeginInvoke(raise, (object)null);
+            else if (context != null)
                 context.Post(raise, null);
             else
                 ThreadPool.QueueUserWorkItem(_ => raise(null));

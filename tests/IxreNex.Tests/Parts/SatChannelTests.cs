@@ -62,10 +62,11 @@ namespace IxreNex.Tests
             {
                 await Task.Delay(100);
                 corrida.Request = await orchestrator.GetRequestById(Rfc, company.CompanyGuid, queued.Download.Id);
-                if (corrida.Request.EstatusDescarga == "3" || corrida.Request.EstatusDescarga == "90")
+                corrida.Packages = (await orchestrator.GetDownloadPackages(Rfc, company.CompanyGuid, queued.Download.DownloadGUID)).OrderBy(p => !p.EsEmitidos).ToArray();
+                // The worker marks a package's CFDI downloaded just after its last document completes the request.
+                if (corrida.Request.EstatusDescarga == "90" || (corrida.Request.EstatusDescarga == "3" && corrida.Packages.All(p => p.CFDIDescargada)))
                     break;
             }
-            corrida.Packages = (await orchestrator.GetDownloadPackages(Rfc, company.CompanyGuid, queued.Download.DownloadGUID)).OrderBy(p => !p.EsEmitidos).ToArray();
             await orchestrator.StopProcess();
             await Task.WhenAny(running, Task.Delay(15000));
             return corrida;
