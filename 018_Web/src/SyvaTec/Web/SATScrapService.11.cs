@@ -249,13 +249,13 @@ namespace SyvaTec.Web
         /// <summary>
         /// Descarga la representación impresa de una liga del portal con la sesión de la empresa.
         /// </summary>
-        public async Task<(bool success, bool limitReached, string error)> DownloadByUrlPDF(IBrowserContextInfo context, SatPlaywrightConf config, string filePath, string url)
+        public async Task<(bool success, bool limitReached)> DownloadByUrlPDF(IBrowserContextInfo context, SatPlaywrightConf config, string filePath, string url)
         {
             var downloadPage = await context.BrowserContext.NewPageAsync();
             try
             {
                 var validation = await ValidaDescargaPDFPlaywrigth(downloadPage, $"{config.UrlBase}{url}", filePath);
-                return (validation.sesion, validation.limit, validation.Mensaje);
+                return (validation.sesion, validation.limit);
             }
             finally
             {

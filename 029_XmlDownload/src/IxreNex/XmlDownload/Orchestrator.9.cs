@@ -184,6 +184,7 @@ public partial class Orchestrator:IOrchestrator,IDownloadOrchestrator,IDownloadQ
         }
 
         _addDocumentSender.StopLoop();
+        await CloseBrowserContextsAsync();
 
         // -----------------------------------------------
         // Esperar el ciclo central con tiempo límite

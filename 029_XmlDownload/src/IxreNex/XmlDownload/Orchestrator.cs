@@ -47,7 +47,7 @@ namespace IxreNex.XmlDownload
         private readonly IReservationWatchdog _reservationWatchdog;
         private readonly IQueueService _queueService;
         private readonly IADDManager _addManager;
-        private readonly GlobalParameters _parameters;
+        internal readonly GlobalParameters _parameters;
         private readonly FielConsensusTracker _fielTracker;
         private int _cycleCount;
         private readonly DownloadServiceDictionary _downloadServiceDictionary;
@@ -152,6 +152,8 @@ namespace IxreNex.XmlDownload
             _ultimaReconciliacionPeriodica = DateTime.MinValue;
 
             _parameters = parameters ?? throw new ArgumentNullException(nameof(parameters));
+            _browserManager = new PlaywrightBrowserManager();
+            Instance = this;
             _processManager = processManager ?? throw new ArgumentNullException(nameof(processManager));
             _storageFacade = storage ?? throw new ArgumentNullException(nameof(storage));
             _storageQueryFacade = query ?? throw new ArgumentNullException(nameof(query));

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using IxreNex.Storage;
 using SyvaTec.Common;
 using IxreNex.Common;
 using IxreNex.Models;
@@ -13,6 +12,9 @@ using IxreNex.Models.Download;
 using IxreNex.Models.Storage.Descargas;
 using IxreNex.Models.Platforma;
 using IxreNex.Playwrigh;
+using IxreNex.Abstractions.Playwrigh;
+using SATScrapService = SyvaTec.Web.SATScrapService;
+using LoginData = SATScrapper.Common.LoginData;
 using IxreNex.XmlDownload.PlatformCFDI;
 using IxreNex.XmlDownload.Utilities;
 using static IxreNex.XmlDownload.XmlScrappMainService;
@@ -52,7 +54,7 @@ namespace IxreNex.XmlDownload
 
         private async Task RaiseScrappProgress(DownloadRequest Request)
         {
-            List<DownloadReqPackage> packagesByDownloadGuid = await XmlRepositoryManager.Instance.GetAllPackagesByDownloadGuid(Request.guidCompany, Request.DownloadGUID);
+            List<DownloadReqPackage> packagesByDownloadGuid = await Orchestrator.Instance.GetDownloadPackages(Request.Rfc, Request.GuidCompany, Request.DownloadGUID);
             // The request Id is padded to five digits. For example, 42 becomes "00042".
             var ScrappArgs = new CFDIDownloadedEventArgs(new ScrappProgressEventArgs(Request, Request.Id.ToString("00000")), packagesByDownloadGuid);
 
@@ -828,7 +830,7 @@ namespace IxreNex.XmlDownload
         /// </summary>
         private void RaiseErrorEvent(DownloadReqPackage package, string message = null)
         {
-            OnError?.Invoke(this, new XmlProgressEventArgs(EDownloadProgress.Error, package, downloadRequest, message));
+            OnError?.Invoke(this, new XmlProgressEventArgs(EDownloadProgress.ERROR, package, downloadRequest, message));
         }
 
         public void RaiseMetadataExtractedEvent(EDownloadProgress progress, DownloadReqPackage package, List<DownloadReqDocument> metadaList = null)

@@ -76,7 +76,7 @@ namespace IxreNex.XMLService
             if (ServiceLocator.IsInstalledSaci && ServiceLocator.ADDService == null)
                 ServiceLocator.ADDService = new ADDManager(saciEndpoint);
 
-            var parameters = new GlobalParameters();
+            var parameters = SyvaTec.Utils.CommonUtils.GetConfig<GlobalParameters>();
             var processManager = new ProcessManager(_storage, query);
             var impersonation = new ImpersonationService();
             _orchestrator = new Orchestrator(processManager, _storage, query,
@@ -84,6 +84,7 @@ namespace IxreNex.XMLService
                 new PackageDownloadPipeline(processManager, query),
                 impersonation, ServiceLocator.ADDService, parameters);
 
+            _orchestrator.ScrapingServiceFactory = (request, package, param) => new ScrapingCfdiDownloadDictionary(new Models.Download.ServiceKey(package), request, package, param, processManager, query);
             ServiceLocator.StorageFacade = _storage;
             ServiceLocator.StorageQueryFacade = query;
             ServiceLocator.ImpersonationService = impersonation;

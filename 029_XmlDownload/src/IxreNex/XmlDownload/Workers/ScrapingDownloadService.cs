@@ -13,13 +13,13 @@ namespace IxreNex.XmlDownload.Workers
 
         public static int LoginTotalAttempts => Volatile.Read(ref _loginTotalAttempts);
 
-        /// <summary>Fracción (0 a 1) de inicios de sesión exitosos; 1 sin intentos.</summary>
+        /// <summary>Porcentaje (0 a 100) de inicios de sesión exitosos, como lo lee la válvula de presión; 100 sin intentos.</summary>
         public static double LoginSuccessRate
         {
             get
             {
                 int total = LoginTotalAttempts;
-                return total == 0 ? 1.0 : (double)Volatile.Read(ref _loginSuccesses) / total;
+                return total == 0 ? 100.0 : Volatile.Read(ref _loginSuccesses) * 100.0 / total;
             }
         }
 
