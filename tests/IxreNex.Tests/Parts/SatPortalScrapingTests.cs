@@ -22,8 +22,8 @@ namespace IxreNex.Tests
     /// </summary>
     public class SatPortalScrapingTests
     {
-        private const string Rfc = "EPR010101AB1";
-        private static readonly DateTime DiaLleno = new DateTime(2024, 3, 4);
+        internal const string Rfc = "EPR010101AB1";
+        internal static readonly DateTime DiaLleno = new DateTime(2024, 3, 4);
 
         [Fact]
         public async Task Scraper_LogsInSearchesSplittingTheFullDayAndDownloadsEachCfdi()
@@ -130,7 +130,7 @@ namespace IxreNex.Tests
         /// The portal's CFDI: 501 issued on 4 March (one at :30 of every hour, then more), 3 issued
         /// and 1 received on 5 March, 1 issued on 6 March.
         /// </summary>
-        private sealed class CarpetaPortal : IDisposable
+        internal sealed class CarpetaPortal : IDisposable
         {
             public string Ruta { get; } = Path.Combine(Path.GetTempPath(), "sat-portal-" + Guid.NewGuid().ToString("N"));
             public List<string> Emitidos { get; } = new List<string>();

@@ -18,6 +18,9 @@ namespace SyvaTec.Common
             var html = await page.ContentAsync();
             var tabla = SyvaTec.Web.SATScrapServiceHelper.ExtractTableFromHtml(html, etapaUrlpublishes,
                 new DownloadTypeFilter { ComprobantesRecibidos = (etapa ?? string.Empty).ToLower().Contains("recibidos") });
+            // A page with no results table has no rows (Metadata null).
+            if (tabla.Metadata == null)
+                return new List<DownloadReqDocument>();
 
             foreach (var doc in tabla.Metadata)
             {

@@ -61,7 +61,11 @@ namespace IxreNex.XmlDownload
                     playwrightConfig.etapa = "recibidos";
                     playwrightConfig.etapaUrlpublishes = playwrightConfig.UrlRecibidos;
                     for (var dia = desde; dia <= hasta; dia = dia.AddDays(1))
-                        documents.AddRange((await scrapService.ScrapSearchTable(page, playwrightConfig, dia, request, schemaPackage, false)).Metadata);
+                    {
+                        var dias = await scrapService.ScrapSearchTable(page, playwrightConfig, dia, request, schemaPackage, false);
+                        if (dias.Metadata != null)
+                            documents.AddRange(dias.Metadata);
+                    }
                 }
                 else
                 {
