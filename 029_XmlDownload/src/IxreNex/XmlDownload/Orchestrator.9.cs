@@ -56,7 +56,7 @@ public partial class Orchestrator:IOrchestrator,IDownloadOrchestrator,IDownloadQ
     /// async void event handler. Every exception is caught here, because an unhandled one would
     /// escape to the synchronization context and could crash the process.
     /// </summary>
-    private async void IncreaseTotalCount(object? sender, XmlIncreaseCountEventArgs args)
+    internal async void IncreaseTotalCount(object? sender, XmlIncreaseCountEventArgs args)
     {
         try
         {

@@ -72,6 +72,8 @@ namespace IxreNex.XmlDownload
                     EmitedCFDIFolderPath = parameters.EmitedCFDIFolderPath,
                     ReceivedCFDIFolderPath = parameters.ReceivedCFDIFolderPath
                 };
+                // Each CFDI downloaded counts in the company's scraping requests of the day.
+                _mainService.OnCFDIDownloaded += orchestrator.IncreaseTotalCount;
 
                 var (documents, error) = await _mainService.ReadMetadataAsync(context, package);
                 if (error != null)
