@@ -184,7 +184,9 @@ public partial class Orchestrator:IOrchestrator,IDownloadOrchestrator,IDownloadQ
         }
 
         _addDocumentSender.StopLoop();
-        await CloseBrowserContextsAsync();
+        // Al detener se cierra el navegador del scraping con sus contextos (como al terminar los scrapings).
+        if (_browserManager is not null)
+            await _browserManager.ClosePlaywrightContexts();
 
         // -----------------------------------------------
         // Esperar el ciclo central con tiempo límite

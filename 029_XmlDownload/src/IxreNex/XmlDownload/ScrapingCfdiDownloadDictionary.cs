@@ -104,6 +104,8 @@ namespace IxreNex.XmlDownload
                         await _processManager.UpdateDocumentFindInLocalOrADD(rfc, request.GuidCompany, document.Id, archivo, document.UrlDescarga, false, false);
                 }
                 await _processManager.SyncPackageFullAsync(rfc, request.GuidCompany, package.Id);
+                var total = (await _query.ObtenerDocumentosPorSolicitudAsync(rfc, request.GuidCompany, request.DownloadGUID)).Count();
+                await _processManager.UpdateRequestTotalDocumentsAsync(rfc, request.GuidCompany, request.DownloadGUID, total);
                 await _processManager.UpdateRequestStatusAsync(rfc, request.GuidCompany, request.DownloadGUID);
                 if (!respuesta.Success)
                     return Fallo(package, request, respuesta.Message);
