@@ -25,6 +25,7 @@ namespace IxreNex.Tests
     public class SatPortalChannelTests
     {
         private const int Port = 18240;
+        private const int PuertoPortal = 18241;
         private static readonly string Rfc = SatPortalScrapingTests.Rfc;
         private static readonly DateTime Dia = SatPortalScrapingTests.DiaLleno;
 
@@ -82,8 +83,8 @@ namespace IxreNex.Tests
 
         /// <summary>
         /// Runs the service (IxreNex.XMLService.exe, its own process) on a store with the company
-        /// and its FIEL, with the tests' settings but the SAT web services off and the scraping
-        /// worker on; queues 4-5 March (issued and received) through its hub and waits for the
+        /// and its FIEL, with the tests' settings but its own ports, the SAT web services off and
+        /// the scraping worker on; queues 4-5 March (issued and received) through its hub and waits for the
         /// request to end; then stops the service with SIGTERM.
         /// </summary>
         private static async Task<(Models.Storage.Descargas.DownloadRequest, StorageTestStore)> Descargar(TestFiel fiel, string password, string carpetaPortal, bool conPortal)
@@ -105,6 +106,8 @@ namespace IxreNex.Tests
             var xml = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
             var ajustes = xml.Root.Element("appSettings");
             ajustes.Elements("add").Where(e => (string)e.Attribute("key") == "SaciEndpoint").Remove();
+            foreach (var add in ajustes.Elements("add").Where(e => ((string)e.Attribute("key")).Contains("Url") || ((string)e.Attribute("key")).Contains("Scrap")))
+                add.SetAttributeValue("value", ((string)add.Attribute("value")).Replace(new Uri(ConfigurationManager.AppSettings["SatPlaywrightConf.UrlBase"]).Authority, "localhost:" + PuertoPortal));
             foreach (var (clave, valor) in new[] { ("DbLocation", store.BasePath), ("SignalRPort", Port.ToString()), ("WsSatEnabled", "false"), ("GlobalParameters.ScrapingCaptureResponse", "true") })
             {
                 ajustes.Elements("add").Where(e => (string)e.Attribute("key") == clave).Remove();
@@ -112,7 +115,7 @@ namespace IxreNex.Tests
             }
             xml.Save(configuracion);
 
-            var portal = conPortal ? new PortalSat(ConfigurationManager.AppSettings["SatPlaywrightConf.UrlBase"], carpetaPortal) : null;
+            var portal = conPortal ? new PortalSat($"http://localhost:{PuertoPortal}/", carpetaPortal) : null;
             portal?.Start();
             var inicio = new ProcessStartInfo("mono", "IxreNex.XMLService.exe") { WorkingDirectory = bin, UseShellExecute = false, RedirectStandardOutput = true };
             inicio.EnvironmentVariables["MONO_IOMAP"] = "all";
