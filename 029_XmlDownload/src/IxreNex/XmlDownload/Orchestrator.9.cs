@@ -56,7 +56,7 @@ public partial class Orchestrator:IOrchestrator,IDownloadOrchestrator,IDownloadQ
     /// async void event handler. Every exception is caught here, because an unhandled one would
     /// escape to the synchronization context and could crash the process.
     /// </summary>
-    private async void IncreaseTotalCount(object? sender, XmlIncreaseCountEventArgs args)
+    internal async void IncreaseTotalCount(object? sender, XmlIncreaseCountEventArgs args)
     {
         try
         {
@@ -184,6 +184,9 @@ public partial class Orchestrator:IOrchestrator,IDownloadOrchestrator,IDownloadQ
         }
 
         _addDocumentSender.StopLoop();
+        // Al detener se cierra el navegador del scraping con sus contextos (como al terminar los scrapings).
+        if (_browserManager is not null)
+            await _browserManager.ClosePlaywrightContexts();
 
         // -----------------------------------------------
         // Esperar el ciclo central con tiempo límite

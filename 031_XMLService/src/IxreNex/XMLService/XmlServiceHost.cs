@@ -86,6 +86,7 @@ namespace IxreNex.XMLService
                 impersonation, ServiceLocator.ADDService, parameters);
 
             _orchestrator.WsSatServiceFactory = _orchestrator.CrearServicioWsSat;
+            _orchestrator.ScrapingServiceFactory = (request, package, param) => new ScrapingCfdiDownloadDictionary(new Models.Download.ServiceKey(package), request, package, param, processManager, query);
             ServiceLocator.StorageFacade = _storage;
             ServiceLocator.StorageQueryFacade = query;
             ServiceLocator.ImpersonationService = impersonation;
