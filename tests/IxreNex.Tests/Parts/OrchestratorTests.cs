@@ -61,7 +61,8 @@ namespace IxreNex.Tests
             var updates = new ConcurrentQueue<CFDIDownloadedEventArgs>();
             orchestrator.OnUpdateDownload += (s, e) => updates.Enqueue(e);
 
-            var running = orchestrator.StartThread(false);
+            // Queued before the loops start: with no channel reachable a running worker would end
+            // the packages in error before the cancel comes.
             var queued = await orchestrator.ProcessDownload(Parameter(company));
 
             var requests = (await orchestrator.GetAllRequestByCompany(company.RFC, company.CompanyGuid)).ToList();
@@ -75,6 +76,7 @@ namespace IxreNex.Tests
             Assert.Equal(((int)EDownloadProgress.CANCELADO).ToString(), status);
             Assert.Contains(updates, u => u.Request?.DownloadGUID == request.DownloadGUID);
 
+            var running = orchestrator.StartThread(false);
             await orchestrator.StopProcess();
             Assert.Same(running, await Task.WhenAny(running, Task.Delay(15000)));
         }
