@@ -10,7 +10,7 @@ namespace SyvaTec.Utils
         private const int KEY_SIZE = 32;
         private const int IV_SIZE = 16;
 
-        private static byte[] Encrypt(byte[] clearData, byte[] key)
+        internal static byte[] Encrypt(byte[] clearData, byte[] key)
         {
             Cypher = new AesCryptoServiceProvider { Mode = CipherMode.CBC, Padding = PaddingMode.PKCS7 };
             using (ICryptoTransform encryptor = Cypher.CreateEncryptor(Slice(key, 0, KEY_SIZE), Slice(key, KEY_SIZE, IV_SIZE)))
@@ -22,7 +22,7 @@ namespace SyvaTec.Utils
         /// <summary>
         /// Throws CryptographicException when the data was not encrypted with this key.
         /// </summary>
-        private static byte[] Decrypt(byte[] encryptedData, byte[] key)
+        internal static byte[] Decrypt(byte[] encryptedData, byte[] key)
         {
             Cypher = new AesCryptoServiceProvider { Mode = CipherMode.CBC, Padding = PaddingMode.PKCS7 };
             using (ICryptoTransform decryptor = Cypher.CreateDecryptor(Slice(key, 0, KEY_SIZE), Slice(key, KEY_SIZE, IV_SIZE)))

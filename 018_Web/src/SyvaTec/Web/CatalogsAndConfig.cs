@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using SyvaTec.Common;
+using SATScrapper.Common;
 using System.Reflection;
 
 namespace SyvaTec.Web

@@ -70,7 +70,7 @@ namespace SyvaTec.Web
             bytesClearData = Encoding.UTF8.GetBytes(plainText);
             bytesKey = Encoding.UTF8.GetBytes(DEFAULT_ENCRYPTION_KEY);
             bytesKey = SHA512.Create().ComputeHash(bytesKey);
-            bytesEncrypted = Encrypt(bytesClearData, bytesKey);
+            bytesEncrypted = SyvaTec.Utils.EncryptAndDecrypt.Encrypt(bytesClearData, bytesKey);
             return Convert.ToBase64String(bytesEncrypted);
         }
 
@@ -85,7 +85,7 @@ namespace SyvaTec.Web
             bytesClearData = Convert.FromBase64String(encryptedText);
             bytesKey = Encoding.UTF8.GetBytes(DEFAULT_ENCRYPTION_KEY);
             bytesKey = SHA512.Create().ComputeHash(bytesKey);
-            bytesDecrypted = Decrypt(bytesClearData, bytesKey);
+            bytesDecrypted = SyvaTec.Utils.EncryptAndDecrypt.Decrypt(bytesClearData, bytesKey);
             return Encoding.UTF8.GetString(bytesDecrypted);
         }
     }
