@@ -65,7 +65,7 @@ namespace SATScrapper.Common.ConfigSACI
         private bool HasADDAssociations()
         {
             var hasAssociations = false;
-            var companies = SyvaTec.Storage.DataRepoManager.Instance.GetAllCompanies().FindAll(x => x.EsActiva);
+            var companies = SyvaTec.Storage.DataRepoManager.Instance.GetAllCompanies().Result.FindAll(x => x.EsActiva);
             if (companies != null && companies.Count > 0)
                 hasAssociations = companies.Where(_ => _.EsActiva).Any();
 
