@@ -1,5 +1,3 @@
-using XmlDowload.Models;
-
 namespace IxreNex.XmlDownload
 {
     /// <summary>

@@ -17,9 +17,9 @@ namespace IxreNex.XmlDownload
             // Matching is exact and case-sensitive, so "completado" does not match.
             switch (Status)
             {
-                case "Completado": return EDownloadStatus.Completado;
-                case "Descargando": return EDownloadStatus.Descargando;
-                case "Cancelado": return EDownloadStatus.Cancelado;
+                case "Completado": return EDownloadStatus.COMPLETADO;
+                case "Descargando": return EDownloadStatus.DESCARGANDO;
+                case "Cancelado": return EDownloadStatus.CANCELADO;
                 // Any other text, including null or empty, throws instead of falling back to a
                 // default status.
                 default: throw new ArgumentException("Invalid status value");

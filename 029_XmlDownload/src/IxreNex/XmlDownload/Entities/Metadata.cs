@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using ADD.CFDI.Models;
 
 namespace IxreNex.XmlDownload.Entities;
 
