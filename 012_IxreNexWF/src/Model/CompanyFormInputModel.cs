@@ -5,7 +5,7 @@ namespace IxreNex.WF.Model
     /// <summary>
     /// Clase para el traspaso de datos de la forma al backend
     /// </summary>
-    public class CompanyFormInputModel
+    public partial class CompanyFormInputModel
     {
         #region Private Fields
         /// <summary>

@@ -214,9 +214,10 @@ namespace IxreNex.WF.Services
                             FielUploadType = (int)IxreNex.Common.Enums.FielUploadTypeEnumeration.Default
                         };
 
-                        // DSLID falls back to the current tick count when the page sends an
-                        // all-zero cuid. ExportGuid falls back to ezpGuidExport. ImportGuid falls
-                        // back to the export value chosen by the same rule.
+                        // DSLID falls back to the current tick count (as the digits of a Guid)
+                        // when the page sends an all-zero cuid. ExportGuid falls back to
+                        // ezpGuidExport. ImportGuid falls back to the export value chosen by the
+                        // same rule.
                         var finalCompany = new IxreNex.Models.Storage.Data.CompaniesData()
                         {
                             CompanyGuid = Guid.Parse("00000000-0000-0000-0000-000000000000"),
@@ -239,9 +240,9 @@ namespace IxreNex.WF.Services
                             UsoRuta = false,
                             EsDescargaAutomatica = formData.isAutomatic,
                             TieneFIEL = true,
-                            DSLID = formData.cuid == "00000000-0000-0000-0000-000000000000"
-                                    ? Convert.ToString(DateTime.Now.Ticks)
-                                    : formData.cuid,
+                            DSLID = Guid.Parse(formData.cuid == "00000000-0000-0000-0000-000000000000"
+                                    ? DateTime.Now.Ticks.ToString("D32")
+                                    : formData.cuid),
                             ExportGuid = formData.exportGuid == "00000000-0000-0000-0000-000000000000"
                                     ? formData.ezpGuidExport
                                     : formData.exportGuid,
@@ -261,9 +262,9 @@ namespace IxreNex.WF.Services
                         // The company is registered as new when the certificate Base64 the page
                         // holds differs from the file just read, or when no stored company has
                         // this DSLID. Otherwise the existing record is updated.
-                        if (!string.Equals(formData.cerb64, cerb64) || request2.Count(x => x.DSLID == formData.cuid) <= 0)
+                        if (!string.Equals(formData.cerb64, cerb64) || request2.Count(x => x.DSLID == Guid.Parse(formData.cuid)) <= 0)
                         {
-                            var currentCompanyToUpdate = request2.Where(x => x.DSLID == formData.cuid);
+                            var currentCompanyToUpdate = request2.Where(x => x.DSLID == Guid.Parse(formData.cuid));
                             if (currentCompanyToUpdate.Count() > 0)
                             {
                                 var companyChosen = currentCompanyToUpdate.FirstOrDefault();
@@ -274,7 +275,7 @@ namespace IxreNex.WF.Services
                             // zeros, the page's cuid is kept instead of the tick-based fallback.
                             if (existCompanyToUpdate != Guid.Parse("00000000-0000-0000-0000-000000000000")
                                 && formData.cuid != "00000000-0000-0000-0000-000000000000")
-                                finalCompany.DSLID = formData.cuid;
+                                finalCompany.DSLID = Guid.Parse(formData.cuid);
 
                             finalCompany.ParentGuid = CompanyGuid;
                             // Only the exact string "true" counts; any other value, including
@@ -285,7 +286,7 @@ namespace IxreNex.WF.Services
                         else
                         {
                             finalCompany.TieneFIEL = true;
-                            finalCompany.DSLID = formData.cuid;
+                            finalCompany.DSLID = Guid.Parse(formData.cuid);
                             await UpdateCompanyProfile(finalCompany, finalFiel);
                         }
                     }

@@ -16,6 +16,7 @@ using IxreNex.WF.Communication;
 using IxreNex.WF.Communication.DownloadService;
 using IxreNex.WF.Forms;
 using IxreNex.WF.Services;
+using IxreNex.XMLService;
 using Microsoft.AspNet.SignalR;
 using Microsoft.AspNet.SignalR.Client;
 using Microsoft.Owin.Hosting;
@@ -193,6 +194,28 @@ namespace IxreNex.Tests
             });
         }
 
+        /// <summary>
+        /// The program starts IxreNex.XMLService.exe from its folder (here the tests') when nothing
+        /// listens: the ones it started, children of this process, are stopped.
+        /// </summary>
+        private static void StopStartedServices()
+        {
+            var self = System.Diagnostics.Process.GetCurrentProcess().Id.ToString();
+            foreach (var proc in Directory.GetDirectories("/proc"))
+            {
+                try
+                {
+                    var stat = File.ReadAllText(Path.Combine(proc, "stat"));
+                    if (stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] == self
+                        && File.ReadAllText(Path.Combine(proc, "cmdline")).Contains("IxreNex.XMLService.exe"))
+                        System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(proc))).Kill();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
         [Fact]
         public void Start_WithoutService_RetriesThenTellsTheUserAndEnds()
         {
@@ -209,6 +232,7 @@ namespace IxreNex.Tests
                 }
             });
 
+            StopStartedServices();
             Assert.True(opened);
             Assert.Contains("[WebView2] ready: stand-in, no page is rendered under Mono", output);
             Assert.Contains("Conectando con el servidor (intento 3/3)...", output);
@@ -546,6 +570,103 @@ namespace IxreNex.Tests
 
             Assert.Contains("SISTEMA SIN SACI: Se perderán explorar los comprobantes fiscales de las dos últimas semanas ya que no se encontró un Fiscal en Línea funcionando", boxes);
             Assert.Equal("Release102", failure);
+        }
+
+        /// <summary>
+        /// The window against the service's own host (store and hubs on a temporary folder): the
+        /// company jobs raised from the page, the scripts sent back and the service's store after each.
+        /// </summary>
+        [Fact]
+        public void CompanyJobs_AgainstTheService_ChangeItsStore()
+        {
+            using var store = new StorageTestStore();
+            using var fiel = TestFiel.Vigente("EEE010101EEE");
+            var host = new XmlServiceHost(store.BasePath, 18260);
+            // Off this thread: after a window was made here, its awaits would wait for this thread.
+            Task.Run(host.StartAsync).GetAwaiter().GetResult();
+            CompaniesData Stored() => Task.Run(() => store.Query.ObtenerTodasEmpresasAsync()).GetAwaiter().GetResult().SingleOrDefault();
+            try
+            {
+                Capture(() =>
+                {
+                    using var connection = new HubConnection("http://localhost:18260/");
+                    var form = PageHost();
+                    var handle = form.Handle;
+                    var company = connection.CreateHubProxy("HubCompanyService");
+                    var add = connection.CreateHubProxy("HubADDService");
+                    var download = connection.CreateHubProxy("HubDownloadService");
+                    connection.Start().Wait(10000);
+                    form._clientCompanyProxyRequest = new CompanyServiceProxy(form, connection, company);
+                    form._clientADDProxyRequest = new ADDServiceProxy(form, connection, add);
+                    form._clientDownloadProxyRequest = new DownloadServiceProxy(form, connection, download);
+                    typeof(frmMain).GetField("_companyProfileService", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(form, new CompanyProfileService(form));
+
+                    // Each page message, until the page has been sent the given script.
+                    string Output() { lock (Console.Out) return _output.ToString(); }
+                    string Step(string type, object payload, params string[] last)
+                    {
+                        var from = Output().Length;
+                        Post(form, type, payload);
+                        for (int i = 0; i < 2000 && !last.All(Output().Substring(from).Contains); i++)
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(10);
+                        }
+                        return Output().Substring(from);
+                    }
+                    string Save(string cer) => Step("WebViewMessage", new
+                    {
+                        providerType = "CompanyCreationService",
+                        documentType = JsonConvert.SerializeObject(new
+                        {
+                            cer, key = fiel.KeyPath, password = fiel.Password, rfc = "EEE010101EEE", razonsocial = "", nombre = "Empresa por la ventana",
+                            isAutomatic = true, isCompanyEmited = true, isCompanyReceived = false, pathDownload = "descargas",
+                            cuid = Guid.Empty.ToString(), exportGuid = Guid.Empty.ToString(), importGuid = Guid.Empty.ToString(), isNewAdd = "false"
+                        })
+                    }, "loadingPanel(false)");
+
+                    // Without the .cer the company is not registered.
+                    var output = Save("");
+                    Assert.Contains("[WebView2] script: loadingPanel(true, 'Validando datos.')", output);
+                    Assert.Null(Stored());
+
+                    output = Save(fiel.CerPath);
+                    Assert.Contains("[WebView2] script: makeConfigs({\"uuid\":\"string\",\"razonsocial\":\"EMPRESA POR LA VENTANA\"", output);
+                    var created = Stored();
+                    Assert.Equal("EEE010101EEE", created.RFC);
+                    Assert.True(created.TieneFIEL && created.EsDescargaAutomatica && created.IncluyeEmitidos && !created.IncluyeRecibidos);
+                    Assert.Equal(fiel.KeyPath, Task.Run(() => store.Query.ObtenerFielPorCompanyGuidAsync(created.CompanyGuid)).GetAwaiter().GetResult().KeyFullPath);
+                    var guid = created.CompanyGuid.ToString();
+
+                    output = Step("WebViewMessage", new { providerType = "CompaniesListLoad" }, "loadingPanel(false)");
+                    Assert.Contains("EEE010101EEE", output.Split('\n').Single(l => l.StartsWith("[WebView2] script: addRowToTable(")));
+
+                    output = Step("WebViewMessage", new { providerType = "CompanyFavoriteService", documentType = guid }, "addRowToTable(");
+                    Assert.Contains($"[WebView2] script: toggleClass('{guid}')", output);
+                    Assert.True(Stored().EsFavorita);
+
+                    output = Step("WebViewMessage", new { providerType = "CompanySelection", documentType = guid }, "updateCurrentCompanyRowText(", "initializeDatatable(");
+                    Assert.Contains($"[WebView2] script: mostrarEmpresaE('{guid}');", output);
+                    Assert.Contains("[WebView2] script: updateCurrentCompanyRowText(\"EEE010101EEE\" )", output);
+                    // Allowed (it has its FIEL): it stays the current company.
+                    Assert.Equal("EEE010101EEE", form.CurrentCompany.CompanyData.RFC);
+
+                    output = Step("WebViewMessage", new { providerType = "CompaniesDelete", documentType = guid, value = "{\"password\":\"x\"}" }, "Empresa desactivada");
+                    Assert.Contains("[WebView2] script: disableControls()", output);
+                    Assert.Contains("[WebView2] script: addRowToTable([{", output);
+                    Assert.False(Stored().EsActiva);
+
+                    output = Step("WebViewMessage", new { providerType = "CompaniesEnable", documentType = guid }, "addRowToTable(");
+                    Assert.Contains("[WebView2] script: addRowToTable([{", output);
+                    Assert.True(Stored().EsActiva);
+                    form.Dispose();
+                });
+            }
+            finally
+            {
+                Task.Run(host.StopAsync).GetAwaiter().GetResult();
+            }
         }
 
         [Fact]

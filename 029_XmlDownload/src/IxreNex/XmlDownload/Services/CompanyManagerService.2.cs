@@ -55,6 +55,8 @@ namespace IxreNex.XmlDownload.Services
                 if (response?.addCompanyID != null)
                     company.DSLID = response.addCompanyID;
             }
+            // Una empresa dada de alta queda activa, como al crearla en la ventana.
+            company.EsActiva = true;
             company.TieneFIEL = fiel != null;
             await _storageFacade.GuardarEmpresaAsync(company);
             if (fiel != null)
@@ -97,7 +99,8 @@ namespace IxreNex.XmlDownload.Services
             var company = await GetCompanyAsync(companyGuid) ?? throw new InvalidOperationException($"Empresa {companyGuid} no encontrada.");
             if (company.EsActiva) await DisableCompany(company);
             else await EnableCompany(company);
-            return company.EsActiva.ToString().ToLowerInvariant();
+            // La ventana redibuja la tabla con la lista completa.
+            return await GetAllCompaniesWithStatusAsync();
         }
 
         /// <summary>
@@ -125,7 +128,7 @@ namespace IxreNex.XmlDownload.Services
                     await onRestored(company);
             }
             result.isOK = true;
-            result.data = company.CompanyGuid.ToString();
+            result.data = await GetAllCompaniesWithStatusAsync();
             return result;
         }
 
@@ -169,7 +172,17 @@ namespace IxreNex.XmlDownload.Services
         public async Task<SelectCompanyAndValidate> SelectCompanyAndValidateAsync(Guid companyGuid)
         {
             var selected = await SelectCompanyByGuidAsync(companyGuid);
-            return new SelectCompanyAndValidate { companiesData = selected.CompanyData, selectedCompany = selected };
+            var company = selected.CompanyData;
+            return new SelectCompanyAndValidate
+            {
+                companiesData = company,
+                selectedCompany = selected,
+                // Sin FIEL se niega el acceso; con el mes de recepción en curso, el mes está abierto.
+                eAcceso = company == null || !company.TieneFIEL ? IxreNex.Models.eAcceso.Denegado
+                    : company.MesRecepcion == DateTime.Now.Month ? IxreNex.Models.eAcceso.MesAbierto : IxreNex.Models.eAcceso.Permitido,
+                // La lista que la ventana lee: la empresa seleccionada ({CompanyGuid, RFC, Alias, Data}).
+                data = JsonConvert.SerializeObject(company == null ? new object[0] : new[] { new { company.CompanyGuid, company.RFC, company.Alias, company.Data } })
+            };
         }
 
         public Task<bool> ValidateCompanyUniquenessAsync(string rfc, string name) => _storageQueryFacade.ValidateCompanyUniquenessAsync(rfc, name);
@@ -232,6 +245,11 @@ namespace IxreNex.XmlDownload.Services
         {
             fiel.CompanyGuid = company.CompanyGuid;
             fiel.RFC = company.RFC;
+            // Los nombres de los archivos salen de sus rutas, como al dar de alta la FIEL en la ventana.
+            if (string.IsNullOrEmpty(fiel.CertificateName))
+                fiel.CertificateName = System.IO.Path.GetFileName(fiel.CertificateFullPath);
+            if (string.IsNullOrEmpty(fiel.KeyName))
+                fiel.KeyName = System.IO.Path.GetFileName(fiel.KeyFullPath);
             return fiel;
         }
     }
