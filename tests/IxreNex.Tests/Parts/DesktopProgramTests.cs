@@ -225,8 +225,9 @@ namespace IxreNex.Tests
             var output = Capture(() =>
             {
                 var window = new frmMain(new string[0]);
-                // The program ends itself once its retries are spent (about 30 s); past 90 s the test closes it.
-                using (new System.Threading.Timer(_ => window.BeginInvoke((Action)window.Close), null, 90000, Timeout.Infinite))
+                // The program ends itself once its retries are spent, the service it starts from its
+                // folder included (about 110 s); past 150 s the test closes it.
+                using (new System.Threading.Timer(_ => window.BeginInvoke((Action)window.Close), null, 150000, Timeout.Infinite))
                 {
                     boxes = WinFormsRun.Run(window, form => opened = form.Visible, closeWhenDone: false);
                 }
@@ -236,6 +237,7 @@ namespace IxreNex.Tests
             Assert.True(opened);
             Assert.Contains("[WebView2] ready: stand-in, no page is rendered under Mono", output);
             Assert.Contains("Conectando con el servidor (intento 3/3)...", output);
+            Assert.Contains("Reintentando conexión (3/3)...", output);
             Assert.Contains("No fue posible conectarse al servidor. contacte al administrador.", output);
             Assert.Contains("Error de Conexión: Error al conectar con el servidor: No se pudo conectar  después de 3 intentos.", boxes);
         }
