@@ -20,7 +20,11 @@ namespace IxreNex.WF.Forms
     {
         private async void WebView_WebMessageReceived(object? sender, CoreWebView2WebMessageReceivedEventArgs e)
         {
-            string messageJson = e.TryGetWebMessageAsString();
+            await RouteWebMessageAsync(e.TryGetWebMessageAsString());
+        }
+
+        internal async Task RouteWebMessageAsync(string messageJson)
+        {
 
             IxreNex.WF.Model.WebViewMessageEnvelope envelope = JsonConvert.DeserializeObject<IxreNex.WF.Model.WebViewMessageEnvelope>(messageJson);
             string type = envelope.Type;
@@ -31,8 +35,7 @@ namespace IxreNex.WF.Forms
                 case "Export":
                     try
                     {
-                        CfdiSearchFilters filters = ((JToken)envelope.Payload).ToObject<CfdiSearchFilters>();
-                        await Exportar(filters);
+                        await _router.RouteAsync(messageJson);
                     }
                     catch (Exception ex)
                     {
@@ -348,6 +351,7 @@ namespace IxreNex.WF.Forms
 
                     break;
                 default:
+                    await _router.RouteAsync(messageJson);
                     break;
             }
         }

@@ -63,6 +63,7 @@ namespace IxreNex.WF.Forms
         private DateTime _saciStatusCacheTime;
         private readonly SemaphoreSlim _saciCheckSemaphore = new SemaphoreSlim(1, 1);
         private CompanyProfileService _companyProfileService;
+        private readonly WebViewMessageRouter _router;
         private DownloadReconciliationService _reconciliationService;
         private ADDServiceClientPush _ADDClientPush;
         private DownloadServiceClientPush _DownloadClientPush;
@@ -102,6 +103,7 @@ namespace IxreNex.WF.Forms
             _DEBUG = true;
 #endif
             InitializeComponent();
+            _router = new WebViewMessageRouter(this);
             Load += frmMain_Load;
         }
 

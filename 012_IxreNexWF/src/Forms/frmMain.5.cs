@@ -110,21 +110,6 @@ namespace IxreNex.WF.Forms
         }
 
         /// <summary>
-        /// Exporta a Excel los comprobantes que la página tiene seleccionados.
-        /// </summary>
-        private async Task Exportar(CfdiSearchFilters filters)
-        {
-            Guid downloadGuid = Guid.Empty;
-            if (int.TryParse(filters?.Id, out int requestId))
-            {
-                IEnumerable<DownloadRequest> requests = await _clientDownloadProxyRequest.GetAllRequestByCompany(CurrentCompany?.CompanyData?.RFC, guidCompany);
-                downloadGuid = requests?.FirstOrDefault(r => r.Id == requestId)?.DownloadGUID ?? Guid.Empty;
-            }
-            var (success, filePath) = await new ToExcel().ExportToExcelAsync(this, guidCompany, downloadGuid, filters);
-            await ExportSelectedCompleted(success, filePath);
-        }
-
-        /// <summary>
         /// Búsqueda completa: se piden al SAT también los comprobantes cancelados.
         /// </summary>
         public bool UseComprehensiveSearch()

@@ -7,7 +7,6 @@ using IxreNex.Common;
 using IxreNex.Models.Download;
 using IxreNex.Models.Cliente;
 using IxreNex.Models.Storage.Descargas;
-using IxreNex.UI.Modals.Data;
 
 namespace IxreNex.WF.Services
 {

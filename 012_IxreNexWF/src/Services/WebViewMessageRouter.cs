@@ -7,6 +7,7 @@ using IxreNex.Logger;
 using IxreNex.ADD;
 using IxreNex.Models.Cliente;
 using IxreNex.WF.Model;
+using WebViewMessageEnvelope = IxreNex.WF.Model.WebViewMessageEnvelope;
 
 namespace IxreNex.WF.Services
 {
@@ -176,6 +177,16 @@ namespace IxreNex.WF.Services
             var webViewMessage = ((JToken)envelope.Payload).ToObject<WebViewMessage>();
             Logger.Logger.WriteLog(LoggerType.Error, webViewMessage.value, System.Reflection.MethodBase.GetCurrentMethod(),
                 new Exception(webViewMessage.value));
+        }
+
+        /// <summary>
+        /// Los mensajes "WebViewMessage" (providerType) los atiende el formulario principal.
+        /// </summary>
+        private Task HandleWebViewMessageAsync(WebViewMessageEnvelope envelope)
+        {
+            return _context.MainForm is Forms.frmMain form
+                ? form.RouteWebMessageAsync(JsonConvert.SerializeObject(envelope))
+                : Task.CompletedTask;
         }
 
         private string GetVisorUrl()

@@ -86,6 +86,8 @@ namespace IxreNex.Tests
 
         public DownloadRequest[] GetAllRequestByCompany(string rfc, Guid companyGuid) => Requests.Where(r => r.GuidCompany == companyGuid).ToArray();
 
+        public DownloadRequest GetRequestById(string rfc, Guid companyGuid, int id) => Requests.FirstOrDefault(r => r.GuidCompany == companyGuid && r.Id == id);
+
         public void ProcessDownload(IxreNex.Models.Platforma.CfdiDownloadParameter requestConfig) => Started.Enqueue(requestConfig);
 
         public IxreNex.Models.Connect.CompanyDownloadRequestStatus[] GetOverallRequestStatus() => new IxreNex.Models.Connect.CompanyDownloadRequestStatus[0];
@@ -104,7 +106,7 @@ namespace IxreNex.Tests
     /// The desktop program's window (IxreNex.WF.Forms.frmMain) under Xvfb with the WebView2
     /// stand-in, with no service listening: the start, and the page messages that need no service.
     /// </summary>
-    public class DesktopProgramTests
+    public partial class DesktopProgramTests
     {
         // Nothing listens here: the port of the service as the program reads it ({DbLocation}\signal.dat).
         private const int NoServicePort = 18141;
@@ -476,8 +478,9 @@ namespace IxreNex.Tests
             }, "exportSelected(");
 
             var script = output.Split('\n').Single(l => l.StartsWith("[WebView2] script: exportSelected("));
-            Assert.StartsWith("[WebView2] script: exportSelected(true, \"", script);
-            var file = script.Substring(script.IndexOf('"') + 1, script.LastIndexOf('"') - script.IndexOf('"') - 1).Replace("\\\\", "\\");
+            var result = Newtonsoft.Json.Linq.JObject.Parse(script.Substring(34, script.LastIndexOf(')') - 34));
+            Assert.True((bool)result["success"]);
+            var file = (string)result["message"];
             try
             {
                 using (var workbook = new ClosedXML.Excel.XLWorkbook(file))
