@@ -73,7 +73,8 @@ namespace IxreNex.WF.Services
 
             string estatus;
             bool terminada = true;
-            switch (request.Progress)
+            // El servicio guarda el estado de la solicitud en EstatusDescarga (el número de EDownloadProgress).
+            switch (int.TryParse(request.EstatusDescarga, out int estado) ? (EDownloadProgress)estado : request.Progress)
             {
                 case EDownloadProgress.COMPLETADO:
                     estatus = request.TotalDocumentos == 0

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxreNex.Models.Storage;
+using IxreNex.Models.Storage.Data;
+using IxreNex.Models.Storage.Descargas;
+using IxreNex.WF.Communication;
+using IxreNex.WF.Communication.DownloadService;
+using IxreNex.WF.Forms;
+using IxreNex.XMLService;
+using Microsoft.AspNet.SignalR.Client;
+using SatWebService;
+using SyvaTec.Utils;
+using Xunit;
+
+namespace IxreNex.Tests
+{
+    public partial class DesktopProgramTests
+    {
+        private const int ServicePort = 18281;
+
+        private static void Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// The download jobs against the service itself (its host, the SAT stand-in serving the
+        /// CFDI folder of SatWebServiceTests, a company with its FIEL stored): the download the
+        /// page asks for runs to its end and comes back as pushes, the request list and the
+        /// request's documents are drawn, and cancelling the request changes its status there.
+        /// </summary>
+        [Fact]
+        public void DownloadJobs_AgainstTheService_StartFollowListAndCancel()
+        {
+            const string rfc = "EPR010101AB1";
+            PointAtService(ServicePort);
+            // The SAT stand-in on a port of this test's own: the settings the service reads point at it.
+            var settings = ConfigurationManager.AppSettings;
+            typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(settings, false);
+            foreach (var clave in ServicioSat.ClavesDirecciones)
+                settings[clave] = settings[clave].Replace(":18091/", ":18282/");
+            using (var fiel = TestFiel.Vigente(rfc))
+            using (var carpeta = new SatWebServiceTests.CarpetaDePrueba())
+            using (var sat = SatWebServiceTests.Iniciar(carpeta.Ruta))
+            using (var store = new StorageTestStore())
+            {
+                var company = StorageTestStore.Company(rfc);
+                store.Storage.GuardarEmpresaAsync(company).Wait();
+                store.Storage.GuardarFielAsync(new FielRow
+                {
+                    CompanyGuid = company.CompanyGuid, RFC = rfc, CertificateName = "fiel.cer", KeyName = "fiel.key",
+                    CertificateFullPath = fiel.CerPath, KeyFullPath = fiel.KeyPath, Password = EncryptAndDecrypt.Encrypt(fiel.Password)
+                }).Wait();
+                var host = new XmlServiceHost(store.BasePath, ServicePort);
+                host.StartAsync().Wait();
+                string output = null;
+                try
+                {
+                    var request = "{\"fechaInicial\":\"01/03/2024\",\"fechaFinal\":\"31/03/2024\",\"emitidos\":true,\"recibidos\":true,\"directorio\":\"" + store.BasePath + "/descargas\"}";
+                    WinFormsRun.Run(new Form(), _ => output = Capture(() =>
+                    {
+                        using (var connection = new HubConnection(host.Url))
+                        {
+                            var form = PageHost();
+                            var handle = form.Handle;
+                            var downloadHub = connection.CreateHubProxy("HubDownloadService");
+                            DownloadServiceBinding.RegisterDownloadPushHandlers(downloadHub, new DownloadServiceClientPush(form));
+                            var companyHub = connection.CreateHubProxy("HubCompanyService");
+                            form._clientCompanyProxyRequest = new CompanyServiceProxy(form, connection, companyHub);
+                            form._clientDownloadProxyRequest = new DownloadServiceProxy(form, connection, downloadHub);
+                            connection.Start().Wait(10000);
+                            // The company open on the service for this connection (its pushes come to it).
+                            companyHub.Invoke<SelectedCompany>("SelectCompanyByGuid", company.CompanyGuid).Wait(10000);
+                            form.guidCompany = company.CompanyGuid;
+                            form.CurrentCompany = new CurrentCompany(new SelectedCompany { HasCompany = true, CompanyData = company });
+
+                            Post(form, "WebViewMessage", new { providerType = "ManageDownloaderProvider", documentType = request, value = "0" });
+                            Pump(() => _output.ToString().Contains("evUpdateDownloadRecord({\"ID\":\"00001\"") && _output.ToString().Contains("\"Activa\":\"Descarga completada"));
+                            Post(form, "WebViewMessage", new { providerType = "RefreshRequestListService" });
+                            Pump(() => _output.ToString().Contains("script: initializeDatatable("));
+                            Post(form, "WebViewMessage", new { providerType = "BaseLoadListService", documentType = "1", hasMetadata = true });
+                            Pump(() => _output.ToString().Contains("script: initializeDatatableDetails("));
+                            Post(form, "WebViewMessage", new { providerType = "DisableProcess", documentType = "1" });
+                            Pump(() => _output.ToString().Contains("\"Activa\":\"Interrumpido\""));
+                            form.Dispose();
+                        }
+                    }));
+
+                    Assert.Contains("script: addRowToDataTable({\"ID\":\"-----", output);
+                    Assert.Contains("\"Rangos_de_fecha\":\"01/03/2024 - 31/03/2024\",\"Activa\":\"Descarga completada", output);
+                    Assert.Contains("script: initializeDatatable([{\"ID\":\"00001\"", output);
+                    var details = output.Split('\n').First(l => l.StartsWith("[WebView2] script: initializeDatatableDetails("));
+                    Assert.All(new[] { SatWebServiceTests.UuidEmitido1, SatWebServiceTests.UuidEmitido2, SatWebServiceTests.UuidRecibido },
+                        uuid => Assert.Contains(uuid.ToLower(), details));
+                    using (var connection = new HubConnection(host.Url))
+                    {
+                        var hub = connection.CreateHubProxy("HubDownloadService");
+                        connection.Start().Wait(10000);
+                        var cancelled = hub.Invoke<DownloadRequest>("GetRequestById", rfc, company.CompanyGuid, 1).Result;
+                        Assert.Equal(((int)IxreNex.Models.EDownloadProgress.CANCELADO).ToString(), cancelled.EstatusDescarga);
+                    }
+                }
+                finally
+                {
+                    host.StopAsync().Wait();
+                    foreach (var clave in ServicioSat.ClavesDirecciones)
+                        settings[clave] = settings[clave].Replace(":18282/", ":18091/");
+                }
+            }
+        }
+    }
+}
