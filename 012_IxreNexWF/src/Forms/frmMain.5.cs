@@ -74,7 +74,14 @@ namespace IxreNex.WF.Forms
             {
                 return;
             }
-            await new DownloadRequestDetailsManager(this).LoadRequestDetailsAsync(guidCompany, filtros.Id, filtros);
+            try
+            {
+                await new DownloadRequestDetailsManager(this).LoadRequestDetailsAsync(guidCompany, filtros.Id, filtros);
+            }
+            catch (Exception ex)
+            {
+                ExceptionManager.ManageException(ex, $"{MethodBase.GetCurrentMethod()}Error interno: {ex.Message}");
+            }
         }
 
         public void OnFielValidatorErrorAsync(HashSet<FielErrorDownloadAutomatic> errors)

@@ -23,6 +23,13 @@ namespace IxreNex.Tests
     {
         private const int ServicePort = 18281;
 
+        // What the run has written so far (Console.Out is the synchronized writer while it runs).
+        private static string Text()
+        {
+            lock (Console.Out)
+                return _output.ToString();
+        }
+
         private static void Pump(Func<bool> done)
         {
             for (int i = 0; i < 3000 && !done(); i++)
@@ -65,7 +72,8 @@ namespace IxreNex.Tests
                 string output = null;
                 try
                 {
-                    var request = "{\"fechaInicial\":\"01/03/2024\",\"fechaFinal\":\"31/03/2024\",\"emitidos\":true,\"recibidos\":true,\"directorio\":\"" + store.BasePath + "/descargas\"}";
+                    var descargas = store.BasePath + "/descargas";
+                    var request = "{\"fechaInicial\":\"01/03/2024\",\"fechaFinal\":\"31/03/2024\",\"emitidos\":true,\"recibidos\":true,\"directorio\":\"" + descargas + "\"}";
                     WinFormsRun.Run(new Form(), _ => output = Capture(() =>
                     {
                         using (var connection = new HubConnection(host.Url))
@@ -84,13 +92,15 @@ namespace IxreNex.Tests
                             form.CurrentCompany = new CurrentCompany(new SelectedCompany { HasCompany = true, CompanyData = company });
 
                             Post(form, "WebViewMessage", new { providerType = "ManageDownloaderProvider", documentType = request, value = "0" });
-                            Pump(() => _output.ToString().Contains("evUpdateDownloadRecord({\"ID\":\"00001\"") && _output.ToString().Contains("\"Activa\":\"Descarga completada"));
+                            // Until the service says the request is complete and both packages' CFDI are in its folder.
+                            Pump(() => Text().Contains("\"Activa\":\"Descarga completada") && System.IO.Directory.Exists(descargas)
+                                && System.IO.Directory.GetFiles(descargas, "*.xml", System.IO.SearchOption.AllDirectories).Length == 3);
                             Post(form, "WebViewMessage", new { providerType = "RefreshRequestListService" });
-                            Pump(() => _output.ToString().Contains("script: initializeDatatable("));
+                            Pump(() => Text().Contains("script: initializeDatatable("));
                             Post(form, "WebViewMessage", new { providerType = "BaseLoadListService", documentType = "1", hasMetadata = true });
-                            Pump(() => _output.ToString().Contains("script: initializeDatatableDetails("));
+                            Pump(() => Text().Contains("script: initializeDatatableDetails("));
                             Post(form, "WebViewMessage", new { providerType = "DisableProcess", documentType = "1" });
-                            Pump(() => _output.ToString().Contains("\"Activa\":\"Interrumpido\""));
+                            Pump(() => Text().Contains("\"Activa\":\"Interrumpido\""));
                             form.Dispose();
                         }
                     }));
@@ -111,7 +121,7 @@ namespace IxreNex.Tests
                 }
                 finally
                 {
-                    host.StopAsync().Wait();
+                    host.StopAsync().Wait(20000);
                     foreach (var clave in ServicioSat.ClavesDirecciones)
                         settings[clave] = settings[clave].Replace(":18282/", ":18091/");
                 }
