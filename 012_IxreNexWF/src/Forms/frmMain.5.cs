@@ -74,7 +74,14 @@ namespace IxreNex.WF.Forms
             {
                 return;
             }
-            await new DownloadRequestDetailsManager(this).LoadRequestDetailsAsync(guidCompany, filtros.Id, filtros);
+            try
+            {
+                await new DownloadRequestDetailsManager(this).LoadRequestDetailsAsync(guidCompany, filtros.Id, filtros);
+            }
+            catch (Exception ex)
+            {
+                ExceptionManager.ManageException(ex, $"{MethodBase.GetCurrentMethod()}Error interno: {ex.Message}");
+            }
         }
 
         public void OnFielValidatorErrorAsync(HashSet<FielErrorDownloadAutomatic> errors)
@@ -107,21 +114,6 @@ namespace IxreNex.WF.Forms
                     ExceptionManager.ManageException(ex, $"{MethodBase.GetCurrentMethod()}Error interno: {ex.Message}");
                 }
             }));
-        }
-
-        /// <summary>
-        /// Exporta a Excel los comprobantes que la página tiene seleccionados.
-        /// </summary>
-        private async Task Exportar(CfdiSearchFilters filters)
-        {
-            Guid downloadGuid = Guid.Empty;
-            if (int.TryParse(filters?.Id, out int requestId))
-            {
-                IEnumerable<DownloadRequest> requests = await _clientDownloadProxyRequest.GetAllRequestByCompany(CurrentCompany?.CompanyData?.RFC, guidCompany);
-                downloadGuid = requests?.FirstOrDefault(r => r.Id == requestId)?.DownloadGUID ?? Guid.Empty;
-            }
-            var (success, filePath) = await new ToExcel().ExportToExcelAsync(this, guidCompany, downloadGuid, filters);
-            await ExportSelectedCompleted(success, filePath);
         }
 
         /// <summary>
