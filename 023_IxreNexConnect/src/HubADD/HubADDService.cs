@@ -294,6 +294,7 @@ namespace IxreNex.Connect.HubADD
                     return new SaciAvailabilityResult { IsSaciInstalled = ServiceLocator.IsInstalledSaci, IsActive = ServiceLocator.IsActivoSaci };
 
                 var check = await Task.Run(() => new SaciConfiguration().CheckAvailabilityAsync(endpoint));
+                ServiceLocator.IsActivoSaci = check.isActive;
 
                 // ADDService is replaced only when availability actually changes, and clients are
                 // notified only on those two transitions.
@@ -314,7 +315,6 @@ namespace IxreNex.Connect.HubADD
                         .Clients.All.OnSACIStatusChanged(ServiceLocator.IsInstalledSaci, ServiceLocator.IsActivoSaci, check.endpoint, string.Empty);
                 }
 
-                // IsActive comes from the probe just made, not from the cached IsActivoSaci.
                 return new SaciAvailabilityResult { IsSaciInstalled = ServiceLocator.IsInstalledSaci, IsActive = check.isActive, Endpoint = check.endpoint };
             }, nameof(GetSaciAvailabilityAsync));
         }

@@ -38,6 +38,7 @@ namespace IxreNex.Tests
         private static async Task<Corrida> DescargarAsync(StorageTestStore store, TestFiel fiel, string password, int anio, string descargas, string keyPath = null)
         {
             var company = StorageTestStore.Company(Rfc);
+            company.DSLID = Guid.NewGuid();
             await store.Storage.GuardarEmpresaAsync(company);
             await store.Storage.GuardarFielAsync(new FielRow
             {
@@ -87,6 +88,8 @@ namespace IxreNex.Tests
                 var corrida = await DescargarAsync(store, fiel, fiel.Password, 2024, descargas);
 
                 Assert.Equal(((int)EDownloadProgress.COMPLETADO).ToString(), corrida.Request.EstatusDescarga);
+                // The request's totals follow its packages: 2 issued and 1 received, all downloaded.
+                Assert.Equal(new[] { 3, 2, 1 }, new[] { corrida.Request.TotalDocumentos, corrida.Request.TotalEmitidos, corrida.Request.TotalRecibidos });
                 // Metadata and CFDI, issued and received: four requests, each verified and its package downloaded.
                 Assert.Equal(4, sat.Solicitudes.Count);
                 Assert.Equal(2, sat.Solicitudes.Values.Count(s => s.Tipo == "Metadata"));
@@ -96,6 +99,11 @@ namespace IxreNex.Tests
                 var emitidos = Documentos(corrida, corrida.Packages[0]);
                 Assert.Equal(new[] { UuidEmitido1, UuidEmitido2 }, emitidos.Select(d => d.Uuid.ToString().ToUpper()));
                 Assert.All(emitidos, d => Assert.Equal(ECFDIDownloadStatus.DESCARGADO, d.EstatusDescarga));
+                // Whichever of the metadata and the CFDI is stored first, the document has the request's DSLID
+                // (the ADD sends only such documents) and SAT's status (1, current).
+                Assert.NotNull(corrida.Request.DSLID);
+                Assert.All(emitidos, d => Assert.Equal(corrida.Request.DSLID, d.DSLID));
+                Assert.All(emitidos, d => Assert.Equal("1", d.Estatus));
                 Assert.Equal(Path.Combine(descargas, "Emitidos", UuidEmitido1.ToLower() + ".xml"), emitidos[0].DirectorioArchivo);
                 // The comprobante as the package holds it, from its opening to its closing tag.
                 string xml = File.ReadAllText(Path.Combine(carpeta.Ruta, "emitido1.xml"));

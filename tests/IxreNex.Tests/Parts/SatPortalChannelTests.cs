@@ -43,7 +43,8 @@ namespace IxreNex.Tests
                     Assert.Equal(carpeta.Emitidos.OrderBy(u => u), documentos.Where(d => d.EsEmitidos).Select(d => d.Uuid.ToString().ToUpperInvariant()).OrderBy(u => u));
                     Assert.Equal(carpeta.Recibido, documentos.Single(d => d.EsRecibidos).Uuid.ToString().ToUpperInvariant());
                     Assert.All(documentos, d => Assert.Equal(ECFDIDownloadStatus.DESCARGADO, d.EstatusDescarga));
-                    Assert.True((await store.Query.ObtenerUltimoScrappRequestAsync(request.GuidCompany)).TotalSolicitudes > 0);
+                    // Each download counts once in the day's scraping requests, also two at a time.
+                    Assert.Equal(documentos.Count, (await store.Query.ObtenerUltimoScrappRequestAsync(request.GuidCompany)).TotalSolicitudes);
                     Assert.Equal(504, Directory.GetFiles(Path.Combine(request.Directorio, "Emitidos")).Length);
                     Assert.Equal(File.ReadAllText(Path.Combine(carpeta.Ruta, "recibido.xml")),
                         File.ReadAllText(Path.Combine(request.Directorio, "Recibidos", carpeta.Recibido.ToLowerInvariant() + ".xml")));

@@ -40,20 +40,20 @@ namespace IxreNex.Tests
                     Assert.Equal("Conectado al portal del SAT", request.Estatus);
 
                     // Issued, 4 and 5 March: the 4th has 501 (over the portal's 500), so it is
-                    // searched again hour by hour.
+                    // searched again hour by hour, from each hour's first second (24 are stamped on the hour).
                     await scraper.Page.GotoAsync(await webApi.NavegarEmitidos(conf.etapaUrlpublishes));
                     var (filas, ok) = await scraper.RobotScrappingRangeDates(scraper.Page, conf, DiaLleno, DiaLleno.AddDays(1), request, package, false);
 
                     Assert.True(ok);
                     Assert.Contains("emitidos 2024-03-04 00:00:00 2024-03-04 23:59:59 501", portal.Busquedas);
-                    Assert.Contains("emitidos 2024-03-04 23:00:01 2024-03-04 23:59:59 20", portal.Busquedas);
+                    Assert.Contains("emitidos 2024-03-04 23:00:00 2024-03-04 23:59:59 20", portal.Busquedas);
                     Assert.Equal(carpeta.Emitidos.OrderBy(u => u), filas.Select(f => f.Uuid.ToString().ToUpperInvariant()).OrderBy(u => u));
                     var stored = (DownloadReqDocument[])await webApi.GetExpedientById(request.Id);
                     Assert.Equal(504, stored.Length);
 
                     var fila = filas.Single(f => f.Uuid == Guid.Parse(carpeta.Emitidos[0]));
                     Assert.Equal("CLI020202CD2", fila.RfcReceptor);
-                    Assert.Equal(new DateTime(2024, 3, 4, 0, 30, 0), fila.FechaEmision);
+                    Assert.Equal(new DateTime(2024, 3, 4, 0, 0, 0), fila.FechaEmision);
                     Assert.Equal("100.00", fila.Monto);
                     Assert.Equal("Vigente", fila.Estatus);
                     Assert.True(fila.EsEmitidos);
@@ -140,7 +140,7 @@ namespace IxreNex.Tests
             {
                 Directory.CreateDirectory(Ruta);
                 for (int i = 0; i < 501; i++)
-                    Emitidos.Add(Escribir("emitido" + i + ".xml", Rfc, "CLI020202CD2", DiaLleno.AddHours(i % 24).AddMinutes(30).AddSeconds(i / 24)));
+                    Emitidos.Add(Escribir("emitido" + i + ".xml", Rfc, "CLI020202CD2", DiaLleno.AddHours(i % 24).AddMinutes(i < 24 ? 0 : 30).AddSeconds(i / 24)));
                 for (int i = 0; i < 3; i++)
                     Emitidos.Add(Escribir("siguiente" + i + ".xml", Rfc, "CLI020202CD2", DiaLleno.AddDays(1).AddHours(9 + i)));
                 Escribir("recibido.xml", "PRO030303EF3", Rfc, DiaLleno.AddDays(1).AddHours(12), Recibido);

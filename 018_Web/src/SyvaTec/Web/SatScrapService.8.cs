@@ -75,9 +75,7 @@ public partial class SATScrapService
         // collected.
         for (int hour = 0; hour < 24; hour++)
         {
-            // Each hour starts at second 1, so a document stamped exactly on the hour (e.g.
-            // 10:00:00) matches none of the 24 windows.
-            var currentstart = new DateTime(datetofind.Year, datetofind.Month, datetofind.Day, hour, 0, 1);
+            var currentstart = new DateTime(datetofind.Year, datetofind.Month, datetofind.Day, hour, 0, 0);
             var currentend = new DateTime(datetofind.Year, datetofind.Month, datetofind.Day, hour, 59, 59);
 
             await FilterEmited(page, _playwrightConfig, currentstart, currentend, soloelementosCancelados);

@@ -410,9 +410,7 @@ namespace IxreNex.XmlDownload
 
             try
             {
-                // The statistics call is not awaited, so this logs the task object rather than its
-                // result.
-                Colored.WriteLine(nameof(Orchestrator), $"[INFO] {_packageBuffer.GetStatisticsAsync()}", ConsoleColor.Green);
+                Colored.WriteLine(nameof(Orchestrator), $"[INFO] {await _packageBuffer.GetStatisticsAsync()}", ConsoleColor.Green);
 
                 // Filtrar estrategias: Si no hay credenciales FIEL, el SAT solo puede atenderse con el Scraper
                 var activeStrategies = _workerStrategies.ToList();

@@ -46,39 +46,50 @@ namespace IxreNex.XmlDownload
         /// </summary>
         private async Task<int> ValidarPaquetesPermitidosAsync(string rfc, Guid companyGuid, bool limitReached)
         {
-            var data = await _storageQueryFacade.ObtenerUltimoScrappRequestAsync(companyGuid);
-
-            // Null means no request has been recorded for the company yet; a new record is created
-            // rather than updated.
-            if (data is null)
+            // Downloads run at the same time: each read, increment and write of the count runs alone.
+            await _scrappCountLock.WaitAsync();
+            try
             {
-                data = new DownloadScrappRequest();
-                data.Fecha = DateTime.Now.Date;
-                data.UltimaSolicitud = DateTime.Now;
-                data.TotalSolicitudes = 1;
-                data.Rfc = rfc;
-                data.CompanyGuid = companyGuid;
-                await _storageFacade.GuardarScrappRequestAsync(data);
+                var data = await _storageQueryFacade.ObtenerUltimoScrappRequestAsync(companyGuid);
+
+                // Null means no request has been recorded for the company yet; a new record is created
+                // rather than updated.
+                if (data is null)
+                {
+                    data = new DownloadScrappRequest();
+                    data.Fecha = DateTime.Now.Date;
+                    data.UltimaSolicitud = DateTime.Now;
+                    data.TotalSolicitudes = 1;
+                    data.Rfc = rfc;
+                    data.CompanyGuid = companyGuid;
+                    await _storageFacade.GuardarScrappRequestAsync(data);
+                }
+                else
+                {
+                    // The existing record is incremented without checking its Fecha, so the count
+                    // carries over whatever date the stored record holds.
+                    data.TotalSolicitudes += 1;
+
+                    // When the caller reports the limit as reached, the count is forced to
+                    // SATMaxRequest. For example, with a limit of 10 and a stored count of 4, the
+                    // result is 10, not 5.
+                    if (limitReached)
+                        data.TotalSolicitudes = this._parameters.SATMaxRequest;
+
+                    data.UltimaSolicitud = DateTime.Now;
+
+                    await _storageFacade.ActualizarScrappRequestAsync(data);
+                }
+
+                return data.TotalSolicitudes;
             }
-            else
+            finally
             {
-                // The existing record is incremented without checking its Fecha, so the count
-                // carries over whatever date the stored record holds.
-                data.TotalSolicitudes += 1;
-
-                // When the caller reports the limit as reached, the count is forced to
-                // SATMaxRequest. For example, with a limit of 10 and a stored count of 4, the
-                // result is 10, not 5.
-                if (limitReached)
-                    data.TotalSolicitudes = this._parameters.SATMaxRequest;
-
-                data.UltimaSolicitud = DateTime.Now;
-
-                await _storageFacade.ActualizarScrappRequestAsync(data);
+                _scrappCountLock.Release();
             }
-
-            return data.TotalSolicitudes;
         }
+
+        private readonly System.Threading.SemaphoreSlim _scrappCountLock = new System.Threading.SemaphoreSlim(1, 1);
 
         /// <summary>
         /// Any failure is passed to ExceptionManager and not rethrown, so callers never see an

@@ -593,6 +593,7 @@ namespace IxreNex.XmlDownload
                         currentDocument.DownloadGuid = requestConfig.Package.DownloadGuid;
                         currentDocument.PackageId = requestConfig.Package.Id;
                         currentDocument.GuidCompany = requestConfig.Package.GuidCompany;
+                        currentDocument.DSLID = requestConfig.Download.DSLID;
                         currentDocument.DirectorioArchivo = fullPath;
 
                         if (existingDocument == null)

@@ -80,7 +80,8 @@ namespace IxreNex.Common.Constants
             {{BUSQUEDA_FILTRO}}";
 
         /// <summary>
-        /// Un documento por juego de parámetros; el que repite Uuid y PackageId se ignora. El tipo
+        /// Un documento por juego de parámetros; el que repite Uuid y PackageId solo da su Estatus
+        /// al guardado que no lo tiene (el CFDI guardado antes que su metadata). El tipo
         /// de comprobante se guarda también en TipoDeComprobante, que es la columna del filtro por
         /// tipo del listado paginado.
         /// </summary>
@@ -101,7 +102,8 @@ namespace IxreNex.Common.Constants
                 @EstatusDescarga, @EsEmitidos, @EsRecibidos, @Error, @DirectorioArchivo,
                 @Referencia, @Observaciones, @Proceso, @Responsable,
                 @UrlDescarga, @DSLID, @FechaScrapLimite, @ScrapWaitLink
-            )";
+            )
+            ON CONFLICT (Uuid, PackageId) DO UPDATE SET Estatus = COALESCE(DocumentosRecibidos.Estatus, excluded.Estatus)";
 
         public const string _qActualizarDocumentoRespaldo = @"
             UPDATE DocumentosRecibidos

@@ -13,7 +13,7 @@ namespace IxreNex.XmlDownload.Services
 {
     /// <summary>
     /// Lo que pasa cuando un canal entrega un paquete: se guardan sus documentos, se marca su
-    /// avance, se recalcula el paquete y su solicitud, y se avisa para refrescar el detalle.
+    /// avance, se recalcula el paquete y su solicitud (estado y totales), y se avisa para refrescar el detalle.
     /// </summary>
     public class PackageDownloadPipeline : IPackageDownloadPipeline
     {
@@ -71,8 +71,9 @@ namespace IxreNex.XmlDownload.Services
         private async Task TerminarAsync(DownloadReqPackage package, DownloadRequest request, CancellationToken ct)
         {
             var actualizado = await _processManager.SyncPackageFullAsync(request.Rfc, package.GuidCompany, package.Id, ct);
-            await _processManager.UpdateRequestStatusAsync(request.Rfc, package.GuidCompany, package.DownloadGuid, ct);
             var paquetes = (await _query.ObtenerPaquetesPorSolicitudAsync(request.Rfc, package.GuidCompany, package.DownloadGuid, ct)).ToList();
+            await _processManager.UpdateRequestTotalDocumentsAsync(request.Rfc, package.GuidCompany, package.DownloadGuid, paquetes.Sum(p => p.TotalDocumentos), ct);
+            await _processManager.UpdateRequestStatusAsync(request.Rfc, package.GuidCompany, package.DownloadGuid, ct);
             var solicitud = await _query.ObtenerSolicitudPorGuidAsync(request.Rfc, package.GuidCompany, package.DownloadGuid, ct) ?? request;
             OnRefreshDetailIfCurrentRequest?.Invoke(this, new CFDIDownloadedEventArgs(solicitud, actualizado ?? package, paquetes, null));
         }

@@ -76,9 +76,16 @@ namespace IxreNex.XmlDownload.Services
             await UpdateRequestStatusAsync(rfc, companyGuid, downloadGuid, ct);
         }
 
+        /// <summary>
+        /// El total de la solicitud, y sus emitidos y recibidos: los documentos resueltos de sus
+        /// paquetes de cada lado.
+        /// </summary>
         public async Task UpdateRequestTotalDocumentsAsync(string rfc, Guid companyGuid, Guid downloadGuid, int total, CancellationToken ct = default)
         {
-            await _storage.ActualizarTotalDocumentosSolicitudAsync(rfc, companyGuid, downloadGuid, total, ct);
+            var paquetes = (await _query.ObtenerPaquetesPorSolicitudAsync(rfc, companyGuid, downloadGuid, ct)).ToList();
+            await _storage.ActualizarCamposSolicitudAsync(rfc, companyGuid, downloadGuid, totalDocumentos: total,
+                totalEmitidos: paquetes.Where(p => p.EsEmitidos).Sum(p => p.DocumentosCompletados),
+                totalRecibidos: paquetes.Where(p => p.EsRecibidos).Sum(p => p.DocumentosCompletados), cancellationToken: ct);
             RaiseChanged(rfc, companyGuid, downloadGuid);
         }
 

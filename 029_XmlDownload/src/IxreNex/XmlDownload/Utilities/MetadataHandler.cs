@@ -52,6 +52,8 @@ namespace IxreNex.XmlDownload.Utilities
                         ,
                         EfectoComprobante = metaData[9]
                         ,
+                        Estatus = metaData[10]
+                        ,
                         EstatusDescarga = ECFDIDownloadStatus.PENDIENTE
                         ,
                         EsEmitidos = package.EsEmitidos
