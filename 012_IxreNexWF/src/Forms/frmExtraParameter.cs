@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using IxreNex.Models.Cliente;
 using IxreNex.Models.SACI;
+using IxreNex.Models.Storage.Data;
 using IxreNex.Models.Storage.Descargas;
+using IxreNex.WF.Communication;
 using IxreNex.WF.Model;
 using IxreNex.WF.Services;
 
@@ -21,6 +24,8 @@ namespace IxreNex.WF.Forms
         public List<DownloadReqDocument> _selectedDocumentRequest = new List<DownloadReqDocument>();
         public CfdiSearchFilters cfdiSearchFilters;
         public Guid currentGuidId;
+        public CompaniesData _companyData;
+        public DownloadServiceProxy _downloadProxy;
 
         private readonly CurrentCompany _company;
         private readonly List<string> _skippedUuids = new List<string>();
@@ -34,7 +39,7 @@ namespace IxreNex.WF.Forms
         private readonly TextBox txtReferencia = new TextBox();
         private readonly TextBox txtObservaciones = new TextBox();
         private readonly TextBox txtProceso = new TextBox();
-        private readonly TextBox txtResponsable = new TextBox();
+        private readonly ComboBox txtResponsable = new ComboBox();
 
         public frmExtraParameter()
         {
@@ -60,15 +65,22 @@ namespace IxreNex.WF.Forms
         {
             CfdiSearchFilters filtros = frm.filtros ?? new CfdiSearchFilters();
             filtros.isSelectAll = uuids?.isSelectAll ?? false;
+            filtros.Id = documentType;
+            // The page's unticked documents; none when it sends no list.
+            var seleccion = uuids ?? new UuidSelectionResult();
+            seleccion.uuids ??= new List<string>();
             var manager = new DownloadRequestDetailsManager(frm);
-            await manager.ShowExtraParamsDialog(frm.guidCompany, uuids ?? new UuidSelectionResult(), filtros, saciStatus?.IsActive ?? false);
+            await manager.ShowExtraParamsDialog(frm.guidCompany, seleccion, filtros, saciStatus?.IsActive ?? false);
         }
 
-        protected override void OnShown(EventArgs e)
+        protected override async void OnShown(EventArgs e)
         {
             base.OnShown(e);
             lblResumen.Text = $"{_company?.CompanyData?.RFC}: {_selectedDocumentRequest.Count} comprobante(s) de la solicitud {_selectedDownloadRequest?.Id}; {_skippedUuids.Count} sin seleccionar."
                 + (_saciRunning ? string.Empty : " SACI no está disponible.");
+            // The responsible people the ADD knows for the company (its DSLID).
+            if (_downloadProxy != null && _companyData?.DSLID is Guid dslid)
+                txtResponsable.Items.AddRange((await _downloadProxy.GetListResp(dslid) ?? new List<string>()).ToArray());
         }
 
         private void Aceptar(object sender, EventArgs e)
@@ -80,6 +92,12 @@ namespace IxreNex.WF.Forms
                 document.Proceso = txtProceso.Text;
                 document.Responsable = txtResponsable.Text;
             }
+            // Stored with the documents by the service, and written to their documents in the ADD.
+            var datos = new DownloadReqDocument { GuidCompany = currentGuidId, Referencia = txtReferencia.Text, Observaciones = txtObservaciones.Text,
+                Proceso = txtProceso.Text, Responsable = txtResponsable.Text };
+            _downloadProxy?.UpdateAddMetadata(_selectedDocumentRequest, datos);
+            if (_companyData?.DSLID is Guid dslid)
+                _downloadProxy?.ModificaMetadataMasivo(dslid, _selectedDocumentRequest.Select(d => d.Uuid).ToList(), datos);
             DialogResult = DialogResult.OK;
             Close();
         }
@@ -98,7 +116,7 @@ namespace IxreNex.WF.Forms
             Controls.Add(lblResumen);
 
             int y = 56;
-            foreach (var (label, box) in new[] { ("Referencia", txtReferencia), ("Observaciones", txtObservaciones), ("Proceso", txtProceso), ("Responsable", txtResponsable) })
+            foreach (var (label, box) in new (string, Control)[] { ("Referencia", txtReferencia), ("Observaciones", txtObservaciones), ("Proceso", txtProceso), ("Responsable", txtResponsable) })
             {
                 Controls.Add(new Label { Text = label, Location = new Point(12, y + 3), Size = new Size(100, 20) });
                 box.Location = new Point(120, y);

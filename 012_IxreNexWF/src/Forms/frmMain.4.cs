@@ -74,7 +74,7 @@ namespace IxreNex.WF.Forms
         public DownloadBrowserClient _browserClient;
         public Guid g_CurrentDataBaseADBD = Guid.Empty;
 
-        public CfdiSearchFilters filtros;
+        public CfdiSearchFilters filtros = new CfdiSearchFilters();
         public Guid guidCompany = Guid.Empty;
         public Guid? DSLID { get; set; }
         public Guid GuidCompanySelected = Guid.Empty;

@@ -200,24 +200,17 @@ namespace IxreNex.WF.Services
         {
             try
             {
-                var data = DownloadRequestTableManager.Download_Requests;
-
                 var company = await _mainForm._clientDownloadProxyRequest.GetCompanyData(_mainForm.CurrentCompany.CompanyData.RFC, guidCompany);
-                // Company existence is checked before the request table so a missing company is
-                // reported first.
+                // Company existence is checked before the request so a missing company is reported
+                // first.
                 if (company == null)
                     throw new Exception("La empresa no existe, no se han enviado sus datos de conexión o no fue cargada correctamente.");
 
-                if (data == null)
-                    throw new Exception("No se pudo obtener la parametrización de la solicitud.");
-
-                // Takes the request GUID from the first value of the first column of the cached
-                // request table; an empty table throws here and is reported through the catch
-                // below.
-                Guid guidRequest = new Guid(data.Columns[0].Values[0].ToString());
-                var download = await _mainForm._clientDownloadProxyRequest.GetDownloadRequest(guidCompany, guidRequest);
+                // The request the page's message names (Filtros.Id).
+                var download = await _mainForm._clientDownloadProxyRequest.GetRequestById(_mainForm.CurrentCompany.CompanyData.RFC, guidCompany, int.Parse(Filtros.Id));
                 if (download == null)
                     throw new Exception("La descarga no existe, no se han enviado sus datos de conexión o no fue cargada correctamente.");
+                Guid guidRequest = download.DownloadGUID;
 
                 var documents = await _mainForm._clientDownloadProxyRequest.GetDownloadRequestDocuments(
                     _mainForm.CurrentCompany.CompanyData.RFC,
@@ -246,6 +239,8 @@ namespace IxreNex.WF.Services
                 frm_extra_parameters._selectedDocumentRequest = selectedDocs;
                 frm_extra_parameters.cfdiSearchFilters = Filtros;
                 frm_extra_parameters.currentGuidId = guidCompany;
+                frm_extra_parameters._companyData = company;
+                frm_extra_parameters._downloadProxy = _mainForm._clientDownloadProxyRequest;
                 // Modal: the task does not finish until the user closes the parameters dialog.
                 frm_extra_parameters.ShowDialog();
             }

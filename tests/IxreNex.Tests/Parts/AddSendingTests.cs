@@ -32,7 +32,7 @@ namespace IxreNex.Tests
         }
 
         /// <summary>A downloaded document of the company, its file in the store's folder.</summary>
-        private static async Task<DownloadReqDocument> Descargado(StorageTestStore store, CompaniesData company, string referencia)
+        internal static async Task<DownloadReqDocument> Descargado(StorageTestStore store, CompaniesData company, string referencia)
         {
             var (request, issued, _) = await store.Storage.CrearSolicitudConPaquetesAsync(new DownloadRequest
             {

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using IxreNex.Models.Storage;
 using IxreNex.Models.Storage.Data;
@@ -11,6 +12,10 @@ using IxreNex.Models.Storage.Descargas;
 using IxreNex.WF.Communication;
 using IxreNex.WF.Communication.DownloadService;
 using IxreNex.WF.Forms;
+using IxreNex.ADD;
+using IxreNex.ADD.Client;
+using IxreNex.Infrastructure;
+using IxreNex.XmlDownload;
 using IxreNex.XMLService;
 using Microsoft.AspNet.SignalR.Client;
 using SatWebService;
@@ -124,6 +129,76 @@ namespace IxreNex.Tests
                     host.StopAsync().Wait(20000);
                     foreach (var clave in ServicioSat.ClavesDirecciones)
                         settings[clave] = settings[clave].Replace(":18282/", ":18091/");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The extra parameters of a request's documents, asked for by the page with the ADD
+        /// behind the service: the dialog's values are stored with the document and reach its
+        /// metadata in the ADD.
+        /// </summary>
+        [Fact]
+        public void ExtraParameters_FromThePage_AreStoredAndReachTheDocumentInTheADD()
+        {
+            using (var store = new StorageTestStore())
+            {
+                const string saci = "http://localhost:18283/saci";
+                using (var add = new AddService.Servidor(saci, System.IO.Path.Combine(store.BasePath, "add"), AddService.Program.k_Version, 1))
+                {
+                    add.Start();
+                    ServiceLocator.ADDService = new ADDManager(saci);
+                    var company = StorageTestStore.Company("EXT010101AAA");
+                    company.DSLID = Task.Run(() => ServiceLocator.ADDService.CreateCompanyInADD(company)).Result.addCompanyID;
+                    store.Storage.GuardarEmpresaAsync(company).Wait();
+                    var host = new XmlServiceHost(store.BasePath, 18284);
+                    Task.Run(host.StartAsync).GetAwaiter().GetResult();
+                    try
+                    {
+                        var doc = Task.Run(() => AddSendingTests.Descargado(store, company, "F-1")).Result;
+                        Task.Run(() => ((Orchestrator)ServiceLocator.Orchestrator).SendDocumentsToADD()).Wait();
+                        var request = Task.Run(() => store.Query.ObtenerSolicitudPorGuidAsync(company.RFC, company.CompanyGuid, doc.DownloadGuid)).Result;
+                        var rest = new storageRestServices(company.DSLID.ToString(), saci + "/storageRestServices");
+                        Capture(() =>
+                        {
+                            using (var connection = new HubConnection(host.Url))
+                            {
+                                var form = PageHost();
+                                var handle = form.Handle;
+                                form._clientCompanyProxyRequest = new CompanyServiceProxy(form, connection, connection.CreateHubProxy("HubCompanyService"));
+                                form._clientDownloadProxyRequest = new DownloadServiceProxy(form, connection, connection.CreateHubProxy("HubDownloadService"));
+                                form._clientADDProxyRequest = new ADDServiceProxy(form, connection, connection.CreateHubProxy("HubADDService"));
+                                connection.Start().Wait(10000);
+                                form.guidCompany = company.CompanyGuid;
+                                form.CurrentCompany = new CurrentCompany(new SelectedCompany { HasCompany = true, CompanyData = company });
+                                // The user fills the dialog once it is shown and accepts it.
+                                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                                timer.Tick += (s, e) =>
+                                {
+                                    var dialog = Application.OpenForms.OfType<frmExtraParameter>().FirstOrDefault(f => f.Visible);
+                                    if (dialog == null) return;
+                                    timer.Stop();
+                                    var boxes = dialog.Controls.OfType<Control>().Where(c => c is TextBox || c is ComboBox).ToArray();
+                                    for (int i = 0; i < boxes.Length; i++)
+                                        boxes[i].Text = new[] { "F-2", "corregido", "Compras", "Luis" }[i];
+                                    dialog.AcceptButton.PerformClick();
+                                };
+                                timer.Start();
+                                Post(form, "WebViewMessage", new { providerType = "ExtraParameterHandler", documentType = request.Id.ToString() });
+                                Pump(() => rest.GetDocumentGUID(doc.Uuid.ToString()).Docs.Single().referenceapp == "F-2");
+                                form.Dispose();
+                            }
+                        });
+                        var enAdd = rest.GetDocumentGUID(doc.Uuid.ToString()).Docs.Single();
+                        Assert.Equal(new[] { "F-2", "corregido", "Compras", "Luis" }, new[] { enAdd.referenceapp, enAdd.notesapp, enAdd.processapp, enAdd.userresponsibleapp });
+                        var stored = Task.Run(() => store.Query.ObtenerDocumentosPorSolicitudAsync(company.RFC, company.CompanyGuid, doc.DownloadGuid)).Result.Single();
+                        Assert.Equal(new[] { "F-2", "corregido", "Compras", "Luis" }, new[] { stored.Referencia, stored.Observaciones, stored.Proceso, stored.Responsable });
+                    }
+                    finally
+                    {
+                        Task.Run(host.StopAsync).GetAwaiter().GetResult();
+                        ServiceLocator.ADDService = null;
+                    }
                 }
             }
         }

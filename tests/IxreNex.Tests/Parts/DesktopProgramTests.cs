@@ -43,14 +43,9 @@ namespace IxreNex.Tests
         public string ToggleCompanyEnable(Guid companyGuid) =>
             Favorites.ContainsKey(companyGuid) ? GetAllCompaniesWithStatus() : "Error en ToggleCompanyEnable: no existe la empresa " + companyGuid;
 
-        /// <summary>
-        /// Deactivates a company asked for with its password: refused (with the service's error)
-        /// when no password comes, else removed from the list and the list returned.
-        /// </summary>
+        /// <summary>Deactivates a company: removed from the list and the list returned.</summary>
         public ToggleCompanyDelete ToggleCompanyDelete(Guid guidCompany, CompanyActionData companyActionData)
         {
-            if (string.IsNullOrEmpty(companyActionData.password))
-                return new ToggleCompanyDelete { isOK = false, error = "Capture la contraseña para desactivar la empresa." };
             Favorites.TryRemove(guidCompany, out _);
             return new ToggleCompanyDelete { isOK = true, data = GetAllCompaniesWithStatus() };
         }
@@ -468,11 +463,10 @@ namespace IxreNex.Tests
             var output = RunWithCompanyHub(form =>
             {
                 OpenCompany(form, company);
-                Post(form, "WebViewMessage", new { providerType = "BaseLoadListService", documentType = "12", hasMetadata = false });
+                // Straight from the list, no request's documents opened before.
                 Post(form, "WebViewMessage", new { providerType = "DisableProcess", documentType = "12" });
             }, "closeModalConfirmCancel()");
 
-            Assert.Contains("[WebView2] script: initializeDatatableDetails([], '12', 0, 100);", output);
             Assert.Contains("[WebView2] script: loadingPanel(true, 'Cancelando solicitud')", output);
             Assert.Contains($"AAA010101AAA/{company}/12", DesktopDownloadHub.Cancelled);
         }
@@ -636,8 +630,14 @@ namespace IxreNex.Tests
                     Assert.Contains("[WebView2] script: loadingPanel(true, 'Validando datos.')", output);
                     Assert.Null(Stored());
 
+                    // The error log (under Mono in the working folder's C:), where the second makeConfigs' failure goes.
+                    var errorLog = Path.Combine("C:", "DescargasSyvaTec", "Bitacoras servicios", $"Orchestrator_log_{DateTime.Now:yyyyMMdd}.txt");
+                    var logged = File.Exists(errorLog) ? File.ReadAllText(errorLog).Length : 0;
                     output = Save(fiel.CerPath);
                     Assert.Contains("[WebView2] script: makeConfigs({\"uuid\":\"string\",\"razonsocial\":\"EMPRESA POR LA VENTANA\"", output);
+                    for (int i = 0; i < 50 && !(File.Exists(errorLog) && File.ReadAllText(errorLog).Substring(logged).Contains("Error al guardar la empresa")); i++)
+                        Thread.Sleep(100);
+                    Assert.Contains("Error al guardar la empresa", File.ReadAllText(errorLog).Substring(logged));
                     var created = Stored();
                     Assert.Equal("EEE010101EEE", created.RFC);
                     Assert.True(created.TieneFIEL && created.EsDescargaAutomatica && created.IncluyeEmitidos && !created.IncluyeRecibidos);
@@ -657,7 +657,12 @@ namespace IxreNex.Tests
                     // Allowed (it has its FIEL): it stays the current company.
                     Assert.Equal("EEE010101EEE", form.CurrentCompany.CompanyData.RFC);
 
-                    output = Step("WebViewMessage", new { providerType = "CompaniesDelete", documentType = guid, value = "{\"password\":\"x\"}" }, "Empresa desactivada");
+                    // Without its FIEL's password the service refuses.
+                    output = Step("WebViewMessage", new { providerType = "CompaniesDelete", documentType = guid, value = "{\"password\":\"\"}" }, "showsnackbar(");
+                    Assert.Contains("[WebView2] script: showsnackbar(\"La contraseña de la FIEL es incorrecta.\", \"error\", 6000);", output);
+                    Assert.True(Stored().EsActiva);
+
+                    output = Step("WebViewMessage", new { providerType = "CompaniesDelete", documentType = guid, value = JsonConvert.SerializeObject(new { password = fiel.Password }) }, "Empresa desactivada");
                     Assert.Contains("[WebView2] script: disableControls()", output);
                     Assert.Contains("[WebView2] script: addRowToTable([{", output);
                     Assert.False(Stored().EsActiva);
@@ -688,25 +693,6 @@ namespace IxreNex.Tests
             Assert.False(DesktopCompanyHub.Favorites.ContainsKey(company));
             Assert.Contains("[WebView2] script: addRowToTable([", output);
             Assert.Contains("[WebView2] script: showsnackbar(\"Empresa desactivada\", \"success\", 6000);", output);
-        }
-
-        /// <summary>
-        /// The deactivation with the password left empty: the service's refusal is shown and the
-        /// company stays.
-        /// </summary>
-        [Fact]
-        public void CompaniesDelete_WithoutPassword_ShowsTheServiceRefusal()
-        {
-            var company = Guid.NewGuid();
-            DesktopCompanyHub.Favorites[company] = false;
-
-            var output = RunWithCompanyHub(form => Post(form, "WebViewMessage", new
-            {
-                providerType = "CompaniesDelete", documentType = company.ToString(), value = JsonConvert.SerializeObject(new { password = "" })
-            }), "showsnackbar(");
-
-            Assert.True(DesktopCompanyHub.Favorites.ContainsKey(company));
-            Assert.Contains("[WebView2] script: showsnackbar(\"Capture la contraseña para desactivar la empresa.\", \"error\", 6000);", output);
         }
     }
 }

@@ -19,7 +19,8 @@ namespace IxreNex.Common
         #region Private Fields
 
         private readonly static ConcurrentQueue<string> _logQueue = new ConcurrentQueue<string>();
-        private readonly static string _logPath = "C:\\DescargasSyvaTec\\Bitacoras servicios";
+        // In the system's separators: under Mono, a folder C: beside the working folder's files.
+        private readonly static string _logPath = "C:\\DescargasSyvaTec\\Bitacoras servicios".Replace('\\', Path.DirectorySeparatorChar);
         private static readonly object _logInitLock = new object();
         private static bool _logWorkerStarted = false;
         private static string _ultimoDiaProcesado = "";

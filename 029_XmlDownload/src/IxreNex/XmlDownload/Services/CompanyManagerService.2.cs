@@ -118,6 +118,13 @@ namespace IxreNex.XmlDownload.Services
             }
             if (company.EsActiva)
             {
+                // As the company hub's handler does: a company with FIEL is deactivated with its password only.
+                var fiel = company.TieneFIEL ? await _storageQueryFacade.ObtenerFielPorCompanyGuidAsync(companyGuid) : null;
+                if (fiel != null && companyActionData?.password != IxreNex.Common.Security.EncryptAndDecrypt.Decrypt(fiel.Password))
+                {
+                    result.error = "La contraseña de la FIEL es incorrecta.";
+                    return result;
+                }
                 await DisableCompany(company);
                 result.disableControl = true;
             }
