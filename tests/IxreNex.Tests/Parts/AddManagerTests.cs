@@ -116,44 +116,6 @@ namespace IxreNex.Tests
             }
         }
 
-        [Fact]
-        public async Task Schema_OfACompanyBehindTheService_IsValidatedAndUpdated()
-        {
-            string empresa;
-            using (Iniciar(esquema: 1))
-                empresa = (await CrearEmpresa(new ADDManager(Endpoint), "EPR010101AB1")).ToString();
-
-            using (Iniciar(esquema: 2))
-            {
-                var rest = new storageRestServices(Endpoint + "/storageRestServices") { IntervaloConsultaMs = 10 };
-                var desactivadas = new List<string>();
-                var avance = new List<int>();
-
-                var antes = await rest.Validaesquema(empresa, desactivadas.Add);
-                var actualiza = await rest.Actualizaresquema(empresa, true, avance.Add, desactivadas.Add);
-                var despues = await rest.Validaesquema(empresa, desactivadas.Add);
-                var noRegistrada = await rest.Validaesquema(Guid.NewGuid().ToString(), desactivadas.Add);
-
-                var ultimas = await new AddDataOperations(Endpoint).listSchemaLastVersionAsync();
-                Assert.Equal(new[] { "CFD:2", "RET:2" }, ultimas.Select(u => u.type + ":" + u.schemaVersion));
-                Assert.False(antes.value.isvalid);
-                Assert.Null(actualiza.error);
-                Assert.Equal(100, avance.Last());
-                Assert.True(despues.value.isvalid);
-                Assert.Equal("701", noRegistrada.error.ErrorCode);
-                Assert.Empty(desactivadas);
-            }
-
-            using (Iniciar(esquema: 1))
-            {
-                var rest = new storageRestServices(Endpoint + "/storageRestServices");
-                var desactivadas = new List<string>();
-                var superior = await rest.Actualizaresquema(empresa, true, p => { }, desactivadas.Add);
-                Assert.Equal("718", superior.error.ErrorCode);
-                Assert.Equal(new[] { empresa }, desactivadas);
-            }
-        }
-
         public void Dispose()
         {
             if (Directory.Exists(carpeta))

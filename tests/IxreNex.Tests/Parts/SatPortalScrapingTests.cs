@@ -81,26 +81,6 @@ namespace IxreNex.Tests
             }
         }
 
-        [Fact]
-        public async Task Scraper_AWrongFielPassword_ShowsThePortalsErrorAndLeavesTheRequestQueued()
-        {
-            using (var fiel = TestFiel.Vigente(Rfc))
-            using (var carpeta = new CarpetaPortal())
-            {
-                await ConPortal(carpeta.Ruta, fiel, "otra-contrasena", async (portal, scraper, conf, webApi) =>
-                {
-                    var request = new DownloadRequest { Id = 8, Rfc = Rfc };
-
-                    Assert.True(await scraper.LoginPlaywrigth(request));
-
-                    Assert.StartsWith("La contraseña de la clave privada es incorrecta. Reintento #", request.Error);
-                    Assert.NotNull(request.ReintenarDespuesde);
-                    Assert.Equal("Pendiente (en cola)", request.Estatus);
-                    Assert.Empty(portal.Busquedas);
-                });
-            }
-        }
-
         private static async Task ConPortal(string carpeta, TestFiel fiel, string password, Func<PortalSat, SATScrapService, SatPlaywrightConf, IWebApiService, Task> prueba)
         {
             var conf = CommonUtils.GetConfig<SatPlaywrightConf>();

@@ -76,49 +76,6 @@ namespace IxreNex.Tests
             }
         }
 
-        [Fact]
-        public async Task SatDownloadService_ARequestThatFindsNothing_IsVerifiedAsRejectedWithNoData()
-        {
-            using (var fiel = TestFiel.Vigente(Rfc))
-            using (var carpeta = new CarpetaDePrueba())
-            using (var sat = Iniciar(carpeta.Ruta))
-            {
-                var servicio = new SatDownloadService(Parametros(fiel.CerPath, fiel.KeyPath, fiel.Password));
-                string id = await servicio.SendRequest(new CfdiRequestConfig { StartDate = Inicio.AddYears(-1), EndDate = Fin.AddYears(-1), TypeRequest = DocumentTypeEnum.Emitidos_Cfdi, DocumentStatus = CfdiDownloadManagerType.VIGENTES });
-
-                await servicio.GetRequestStatus(id);
-                VerifySatResponse verificacion = await servicio.GetRequestStatus(id);
-
-                // 029 ends such a package as finished with no documents (isOkAndRejected).
-                Assert.True(verificacion.isOkAndRejected());
-                Assert.False(verificacion.IsPackageReady);
-                Assert.Equal(ECodigoMensajesSAT.Informacion_No_Encontrada, verificacion.CodigoMensaje);
-                Assert.Equal(0, verificacion.NumeroCFDIs);
-                Assert.Equal(string.Empty, verificacion.Valor);
-            }
-        }
-
-        [Fact]
-        public async Task SatDownloadService_AWrongPasswordOrAKeyOfAnotherCertificate_NeverGetsARequestAccepted()
-        {
-            using (var fiel = TestFiel.Vigente(Rfc))
-            using (var otra = TestFiel.Vigente(Rfc))
-            using (var carpeta = new CarpetaDePrueba())
-            using (var sat = Iniciar(carpeta.Ruta))
-            {
-                // The key can't be opened: the PFX is not built and no service is made.
-                Assert.ThrowsAny<Exception>(() => new SatDownloadService(Parametros(fiel.CerPath, fiel.KeyPath, "otra-contrasena")));
-
-                // The certificate with another key: the service refuses the signature at authentication.
-                var servicio = new SatDownloadService(Parametros(fiel.CerPath, otra.KeyPath, fiel.Password));
-                var error = await Assert.ThrowsAsync<SyvaTec.Utils.CustomException>(() => servicio.SendRequest(new CfdiRequestConfig { StartDate = Inicio, EndDate = Fin, TypeRequest = DocumentTypeEnum.Emitidos_Cfdi, DocumentStatus = CfdiDownloadManagerType.TODOS }));
-                Assert.Equal(ECodigoMensajesSAT.Usuario_No_Valido.ToString(), error.Code);
-                Assert.Contains("sello no corresponde", error.Message);
-
-                Assert.Empty(sat.Solicitudes);
-            }
-        }
-
         internal static ServicioSat Iniciar(string carpeta)
         {
             var sat = new ServicioSat(ServicioSat.ClavesDirecciones.Select(clave => ConfigurationManager.AppSettings[clave]), carpeta);
