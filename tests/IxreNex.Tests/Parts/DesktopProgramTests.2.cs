@@ -111,7 +111,7 @@ namespace IxreNex.Tests
                     }));
 
                     Assert.Contains("script: addRowToDataTable({\"ID\":\"-----", output);
-                    Assert.Contains("\"Rangos_de_fecha\":\"01/03/2024 - 31/03/2024\",\"Activa\":\"Descarga completada", output);
+                    Assert.Contains("\"Rangos_de_fecha\":\"01/03/2024 - 31/03/2024\",\"Activa\":\"Descarga completada  3 / 3\"", output);
                     Assert.Contains("script: initializeDatatable([{\"ID\":\"00001\"", output);
                     var details = output.Split('\n').First(l => l.StartsWith("[WebView2] script: initializeDatatableDetails("));
                     Assert.All(new[] { SatWebServiceTests.UuidEmitido1, SatWebServiceTests.UuidEmitido2, SatWebServiceTests.UuidRecibido },
