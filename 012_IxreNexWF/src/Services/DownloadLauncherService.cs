@@ -7,7 +7,6 @@ using IxreNex.Models;
 using IxreNex.Models.Connect;
 using IxreNex.Models.Platforma;
 using IxreNex.Models.Storage.Data;
-using IxreNex.UI.Modals.Data;
 
 namespace IxreNex.WF.Services
 {
@@ -73,14 +72,14 @@ namespace IxreNex.WF.Services
             string rango = $"{config.FromDate:dd/MM/yyyy} - {config.ToDate:dd/MM/yyyy}";
 
             var row = new TableRowData(
-                id: $"-----{counter}",
-                fechaSolicitud: DateTime.Now.ToString("dd/MM/yyyy HH:mm"),
-                tipo: tipoDescargas,
-                rango: rango,
-                status: "Procesando",
-                porcentaje: $"{EDownloadProgress.Creation}",
-                notificacionUser: false,
-                fileExists: false
+                iD: $"-----{counter}",
+                fecha: DateTime.Now.ToString("dd/MM/yyyy HH:mm"),
+                tipo_de_Descarga: tipoDescargas,
+                rangos_de_fecha: rango,
+                activa: "Procesando",
+                progreso: $"{EDownloadProgress.INICIO}",
+                cancel: false,
+                tiene_metadata: false
             );
             return row;
         }
