@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using IxreNex.Schemas;
-using IxreNex.WF.Decorator;
 using IxreNex.WF.Entities;
-using IxreNex.WF.Framework;
 using IxreNex.WF.Interfaces;
 using IxreNex.XmlDownload.PlatformCFDI.Models;
 
