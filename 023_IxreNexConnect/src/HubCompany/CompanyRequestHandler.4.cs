@@ -15,9 +15,7 @@ namespace IxreNex.Connect.HubCompany
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using IxreNex.Common.Responses;
     using static IxreNex.Common.ExceptionManager;
-    using IxreNex.ADD.Client.storageRestServices;
     using System.IO;
 
     public partial class CompanyRequestHandler
@@ -116,7 +114,7 @@ namespace IxreNex.Connect.HubCompany
                             // session start and are not awaited, so the schema update is never
                             // held back by a slow client.
                             _ = Task.WhenAll(connectionIds.Select(id =>
-                                _hubContext.Clients.Client(id).SchemaUpdateProgress(progressEvent)));
+                                _hubContext.Clients.Client(id).CompanySchemaProgress(progressEvent)));
                         },
                         message =>
                         {
@@ -131,7 +129,7 @@ namespace IxreNex.Connect.HubCompany
                             // Enviar mensaje a todas las sesiones
                             var connectionIds = CompanyConnectionMapper.GetConnectionsForCompany(companyGuid);
                             _ = Task.WhenAll(connectionIds.Select(id =>
-                                _hubContext.Clients.Client(id).SchemaUpdateProgress(progressEvent)));
+                                _hubContext.Clients.Client(id).CompanySchemaProgress(progressEvent)));
                         });
 
                     // Only a missing Item1 with a present Item2 is kept. Each later company that
@@ -163,7 +161,7 @@ namespace IxreNex.Connect.HubCompany
                     var connectionIds = CompanyConnectionMapper.GetConnectionsForCompany(companyGuid);
                     // Unlike the callbacks, this send is awaited before the next company starts.
                     await Task.WhenAll(connectionIds.Select(id =>
-                        _hubContext.Clients.Client(id).SchemaUpdateProgress(progressEvent)));
+                        _hubContext.Clients.Client(id).CompanySchemaProgress(progressEvent)));
                 }
             }
 
@@ -182,7 +180,7 @@ namespace IxreNex.Connect.HubCompany
             {
                 var connectionIds = CompanyConnectionMapper.GetConnectionsForCompany(company.CompanyGuid);
                 await Task.WhenAll(connectionIds.Select(id =>
-                    _hubContext.Clients.Client(id).SchemaUpdateProgress(finalEvent)));
+                    _hubContext.Clients.Client(id).CompanySchemaProgress(finalEvent)));
             }
         }
     }

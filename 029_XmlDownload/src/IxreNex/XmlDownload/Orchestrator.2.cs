@@ -537,7 +537,7 @@ namespace IxreNex.XmlDownload
                     catch (Exception ex)
                     {
                         // Log de error, pero el bucle DEBE continuar para no morir
-                        LogSystem.Instance.Logger(nameof(WorkerMethod), $"Error en iteración de WorkerMethod: {ex.Message}", Models.Enums.LogType.Error);
+                        LogSystem.Instance.Logger(nameof(WorkerMethod), $"Error en iteración de WorkerMethod: {ex.Message}", IxreNex.Models.Enums.LogType.Error);
                     }
             }
 

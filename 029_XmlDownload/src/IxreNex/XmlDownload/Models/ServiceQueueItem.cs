@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using IxreNex.Schemas.DownloadOrchestrator;
-using IxreNex.XmlDownload.Utilities;
+using IxreNex.Models.Download;
 
 namespace IxreNex.XmlDownload.Models
 {
@@ -19,7 +19,7 @@ namespace IxreNex.XmlDownload.Models
 		public ServiceQueueItem(DownloadReqPackage package, EPriority priority)
 		{
 			Package = package;
-			ServiceKey = new ServiceKey(package);
+			ServiceKey = new ServiceKey(package.GuidCompany.ToString(), package.Id);
 			Priority = priority;
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using IxreNex.Models;
-using IxreNex.XmlDownload.Application.ApplicationManagers.Queues;
 using IxreNex.XmlDownload.Utilities;
 
 namespace IxreNex.XmlDownload.Application.Services.Metadata
