@@ -95,6 +95,8 @@ namespace IxreNex.Tests
                     new[] { enviado.referenceapp, enviado.userresponsibleapp, enviado.processapp, enviado.notesapp });
                 Assert.True((await Leer(store, local, doc)).ADD);
                 Assert.Empty(await store.Storage.ObtenerDocumentosParaEnvioADDAsync());
+                // The document sent stays counted as downloaded in its package (the list's "1 / 1").
+                Assert.Equal(1, (await store.Query.ObtenerPaquetePorIdAsync(local.RFC, local.CompanyGuid, doc.PackageId)).DocumentosCompletados);
 
                 // The metadata changed from the desktop reaches the document in the ADD.
                 await descargas.Invoke("ModificaMetadataMasivo", local.DSLID, new[] { doc.Uuid },

@@ -315,7 +315,10 @@ namespace IxreNex.Tests
         {
             DesktopCompanyHub.Favorites[Guid.NewGuid()] = false;
 
-            var output = RunWithCompanyHub(form => Post(form, "WebViewMessage", new { providerType = "CompaniesEnable", documentType = Guid.NewGuid().ToString() }), "loadingPanel(false)");
+            // The handler redraws the grid, then shows the error: waiting for the error, not for a
+            // "loadingPanel(false)" that an earlier test's handler may still write.
+            var output = RunWithCompanyHub(form => Post(form, "WebViewMessage", new { providerType = "CompaniesEnable", documentType = Guid.NewGuid().ToString() }),
+                "showError('No se puede habilitar la Empresa. Intente nuevamente.')");
 
             Assert.Contains("[WebView2] script: loadingPanel(true, 'Habilitando Empresa')", output);
             Assert.Contains("[WebView2] script: addRowToTable([{\"CompanyGuid\":", output);

@@ -35,7 +35,7 @@ namespace IxreNex.Tests
             public StorageTestStore Store;
         }
 
-        private static async Task<Corrida> DescargarAsync(StorageTestStore store, TestFiel fiel, string password, int anio, string descargas, string keyPath = null)
+        private static async Task<Corrida> DescargarAsync(StorageTestStore store, TestFiel fiel, string password, int anio, string descargas, string keyPath = null, Func<Orchestrator, DownloadRequest, Task> mientras = null)
         {
             var company = StorageTestStore.Company(Rfc);
             company.DSLID = Guid.NewGuid();
@@ -46,6 +46,10 @@ namespace IxreNex.Tests
                 CertificateFullPath = fiel.CerPath, KeyFullPath = keyPath ?? fiel.KeyPath, Password = EncryptAndDecrypt.Encrypt(password)
             });
             var parameters = CommonUtils.GetConfig<GlobalParameters>();
+            // The worker's cycle, short enough that a package left in its buffer runs again while
+            // the test waits.
+            if (mientras != null)
+                parameters.QueueWaitTime = 2000;
             var processManager = new ProcessManager(store.Storage, store.Query);
             var orchestrator = new Orchestrator(processManager, store.Storage, store.Query,
                 new CfdiDownloadService(parameters, processManager), new PackageDownloadPipeline(processManager, store.Query),
@@ -59,13 +63,15 @@ namespace IxreNex.Tests
                 IncludeEmmited = true, IncludeReceived = true, Directory = descargas
             });
             var corrida = new Corrida { Store = store };
+            if (mientras != null)
+                await mientras(orchestrator, queued.Download);
             for (int i = 0; i < 300; i++)
             {
                 await Task.Delay(100);
                 corrida.Request = await orchestrator.GetRequestById(Rfc, company.CompanyGuid, queued.Download.Id);
                 corrida.Packages = (await orchestrator.GetDownloadPackages(Rfc, company.CompanyGuid, queued.Download.DownloadGUID)).OrderBy(p => !p.EsEmitidos).ToArray();
                 // The worker marks a package's CFDI downloaded just after its last document completes the request.
-                if (corrida.Request.EstatusDescarga == "90" || (corrida.Request.EstatusDescarga == "3" && corrida.Packages.All(p => p.CFDIDescargada)))
+                if (corrida.Request.EstatusDescarga == "90" || corrida.Request.EstatusDescarga == "200" || (corrida.Request.EstatusDescarga == "3" && corrida.Packages.All(p => p.CFDIDescargada)))
                     break;
             }
             await orchestrator.StopProcess();
@@ -90,6 +96,7 @@ namespace IxreNex.Tests
                 Assert.Equal(((int)EDownloadProgress.COMPLETADO).ToString(), corrida.Request.EstatusDescarga);
                 // The request's totals follow its packages: 2 issued and 1 received, all downloaded.
                 Assert.Equal(new[] { 3, 2, 1 }, new[] { corrida.Request.TotalDocumentos, corrida.Request.TotalEmitidos, corrida.Request.TotalRecibidos });
+                Assert.Equal(new[] { EDownloadProgress.COMPLETADO, EDownloadProgress.COMPLETADO }, new[] { corrida.Request.ProgressEmitidos, corrida.Request.ProgressRecibidos });
                 // Metadata and CFDI, issued and received: four requests, each verified and its package downloaded.
                 Assert.Equal(4, sat.Solicitudes.Count);
                 Assert.Equal(2, sat.Solicitudes.Values.Count(s => s.Tipo == "Metadata"));
@@ -167,7 +174,32 @@ namespace IxreNex.Tests
                 Assert.Equal("Máximo número de intentos de solicitud sin respuesta alcanzados", corrida.Request.Error);
                 Assert.Equal(4, sat.Solicitudes.Count);
                 Assert.All(corrida.Packages, p => Assert.Equal(5004, p.SATMetadataCodigoSolicitud));
+                Assert.Equal(new[] { EDownloadProgress.ERROR, EDownloadProgress.ERROR }, new[] { corrida.Request.ProgressEmitidos, corrida.Request.ProgressRecibidos });
                 Assert.All(corrida.Packages, p => Assert.Empty(Documentos(corrida, p)));
+            }
+        }
+    
+
+        [Fact]
+        public async Task ARequestCancelledAsItIsQueued_StoresAndDownloadsNothing()
+        {
+            using (var fiel = TestFiel.Vigente(Rfc))
+            using (var carpeta = new CarpetaDePrueba())
+            using (var sat = Iniciar(carpeta.Ruta))
+            using (var store = new StorageTestStore())
+            {
+                string descargas = Path.Combine(store.BasePath, "descargas");
+                // Cancelled as the desktop's list cancels it, right after it is queued, while its
+                // packages wait in the worker's buffer and SAT prepares them.
+                var corrida = await DescargarAsync(store, fiel, fiel.Password, 2024, descargas, mientras: async (orchestrator, request) =>
+                {
+                    await orchestrator.CancelDownloadRequest(Rfc, request.GuidCompany, request.Id);
+                    await Task.Delay(6000);
+                });
+
+                Assert.Equal(((int)EDownloadProgress.CANCELADO).ToString(), corrida.Request.EstatusDescarga);
+                Assert.All(corrida.Packages, p => Assert.Empty(Documentos(corrida, p)));
+                Assert.False(Directory.Exists(descargas));
             }
         }
     }

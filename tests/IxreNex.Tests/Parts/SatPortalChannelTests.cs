@@ -30,12 +30,13 @@ namespace IxreNex.Tests
         private static readonly DateTime Dia = SatPortalScrapingTests.DiaLleno;
 
         [Fact]
-        public async Task Service_ScrapesARangeOverThePortalsCapIntoTheStoreAndTheCompanysFolder()
+        public async Task Service_ScrapesARangeOverThePortalsCapIntoTheStoreAndTheCompanysFolder_AlsoAfterAStop()
         {
             using (var fiel = TestFiel.Vigente(Rfc))
             using (var carpeta = new Carpeta())
             {
-                var (request, store) = await Descargar(fiel, fiel.Password, carpeta.Ruta, true);
+                // Stopped after 45 files and started again on the same store: the package goes on.
+                var (request, store) = await Descargar(fiel, fiel.Password, carpeta.Ruta, true, 45);
                 using (store)
                 {
                     Assert.Equal(((int)EDownloadProgress.COMPLETADO).ToString(), request.EstatusDescarga);
@@ -86,9 +87,10 @@ namespace IxreNex.Tests
         /// Runs the service (IxreNex.XMLService.exe, its own process) on a store with the company
         /// and its FIEL, with the tests' settings but its own ports, the SAT web services off and
         /// the scraping worker on; queues 4-5 March (issued and received) through its hub and waits for the
-        /// request to end; then stops the service with SIGTERM.
+        /// request to end; then stops the service with SIGTERM. With interrumpirTras, the service is
+        /// stopped once that many issued CFDI are in the folder, and started again.
         /// </summary>
-        private static async Task<(Models.Storage.Descargas.DownloadRequest, StorageTestStore)> Descargar(TestFiel fiel, string password, string carpetaPortal, bool conPortal)
+        private static async Task<(Models.Storage.Descargas.DownloadRequest, StorageTestStore)> Descargar(TestFiel fiel, string password, string carpetaPortal, bool conPortal, int interrumpirTras = 0)
         {
             var store = new StorageTestStore();
             var company = StorageTestStore.Company(Rfc);
@@ -120,10 +122,21 @@ namespace IxreNex.Tests
             portal?.Start();
             var inicio = new ProcessStartInfo("mono", "IxreNex.XMLService.exe") { WorkingDirectory = bin, UseShellExecute = false, RedirectStandardOutput = true };
             inicio.EnvironmentVariables["MONO_IOMAP"] = "all";
-            var servicio = Process.Start(inicio);
             var salida = new StringBuilder();
-            servicio.OutputDataReceived += (s, e) => { lock (salida) salida.AppendLine(e.Data); };
-            servicio.BeginOutputReadLine();
+            Process Iniciar()
+            {
+                var proceso = Process.Start(inicio);
+                proceso.OutputDataReceived += (s, e) => { lock (salida) salida.AppendLine(e.Data); };
+                proceso.BeginOutputReadLine();
+                return proceso;
+            }
+            void Detener(Process proceso)
+            {
+                Process.Start("kill", "-TERM " + proceso.Id).WaitForExit();
+                if (!proceso.WaitForExit(30000))
+                    proceso.Kill();
+            }
+            var servicio = Iniciar();
             try
             {
                 var connection = new HubConnection($"http://localhost:{Port}/");
@@ -147,6 +160,15 @@ namespace IxreNex.Tests
                     });
                 }
 
+                string emitidos = Path.Combine(store.BasePath, "descargas", "Emitidos");
+                for (int i = 0; interrumpirTras > 0 && i < 1800 && !(Directory.Exists(emitidos) && Directory.GetFiles(emitidos).Length >= interrumpirTras); i++)
+                    await Task.Delay(100);
+                if (interrumpirTras > 0)
+                {
+                    Detener(servicio);
+                    servicio = Iniciar();
+                }
+
                 Models.Storage.Descargas.DownloadRequest request = null;
                 for (int i = 0; i < 1800 && !new[] { "3", "90" }.Contains(request?.EstatusDescarga); i++)
                 {
@@ -157,9 +179,7 @@ namespace IxreNex.Tests
             }
             finally
             {
-                Process.Start("kill", "-TERM " + servicio.Id).WaitForExit();
-                if (!servicio.WaitForExit(30000))
-                    servicio.Kill();
+                Detener(servicio);
                 File.WriteAllText(configuracion, original);
                 portal?.Dispose();
                 Console.WriteLine(salida);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using IxreNex.Abstractions.Orchestrator;
 using IxreNex.Models.Cliente;
@@ -43,8 +44,10 @@ namespace IxreNex.XmlDownload
         {
             if (request == null)
                 return;
+            // The request's packages go with it, so that their work under way is cancelled too.
+            var paquetes = (await _storageQueryFacade.ObtenerPaquetesPorSolicitudAsync(request.Rfc, request.GuidCompany, request.DownloadGUID)).ToList();
             await CancelRequestCompleteAsync(
-                new ProcessParameter { Download = request },
+                new ProcessParameter { Download = request, PackageEmited = paquetes.Find(p => p.EsEmitidos), PackageReceived = paquetes.Find(p => p.EsRecibidos) },
                 new CfdiDownloadParameter { guidCompany = request.GuidCompany, Rfc = request.Rfc });
         }
 

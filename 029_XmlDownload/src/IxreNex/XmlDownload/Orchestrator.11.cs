@@ -207,9 +207,17 @@ namespace IxreNex.XmlDownload
         {
             string error = null;
             bool cancelado = false;
+            // The package's cancellation (a request cancelled, or another channel that completed
+            // it) stops its work under way; a package already cancelled leaves the buffer unrun.
+            var cancelacion = _jobCoordinator.GetPackageToken(package.Id, package.GuidCompany);
             if (crear == null)
             {
                 error = $"Canal de {canal} no disponible";
+            }
+            else if (cancelacion.IsCancellationRequested)
+            {
+                _packageBuffer.RemoveByPackageId(package.GuidCompany, package.Id);
+                cancelado = true;
             }
             else
             {
@@ -217,6 +225,7 @@ namespace IxreNex.XmlDownload
                 try
                 {
                     using (ct.Register(stop))
+                    using (cancelacion.Register(stop))
                     {
                         var step = await run();
                         if (step != null && !step.Success)

@@ -91,18 +91,18 @@ namespace IxreNex.XmlDownload
                 }
                 if (documents.Any())
                     await _processManager.SaveDocumentsAsync(rfc, request.GuidCompany, request.DownloadGUID, documents);
-                await _processManager.MarkMetadataDownloadedAsync(rfc, request.GuidCompany, package.Id);
 
-                // The stored rows (with their ids), downloaded through the portal session.
+                // The stored rows (with their ids), downloaded through the portal session; the files
+                // already on disk (a package resumed after a stop) count as downloaded and are not
+                // downloaded again.
                 var metadata = (await _query.ObtenerDocumentosPorPaqueteAsync(rfc, request.GuidCompany, package.Id)).ToList();
+                await MarcarArchivosEnDiscoAsync(request, metadata);
                 var respuesta = await _mainService.ProcessPackageMetadata(context, package, metadata, scrappTotalRequest);
-                foreach (var document in metadata.Where(d => d.ScrapWaitLink))
-                {
-                    string carpeta = Path.Combine(request.Directorio.Trim(), (document.EsEmitidos ? _mainService.EmitedCFDIFolderPath : _mainService.ReceivedCFDIFolderPath).Trim());
-                    string archivo = Path.Combine(carpeta, $"{document.Uuid}.xml");
-                    if (File.Exists(archivo))
-                        await _processManager.UpdateDocumentFindInLocalOrADD(rfc, request.GuidCompany, document.Id, archivo, document.UrlDescarga, false, false);
-                }
+                await MarcarArchivosEnDiscoAsync(request, metadata);
+                // Only a package whose CFDI were all tried has its metadata marked downloaded: an
+                // interrupted one is taken up again.
+                if (respuesta.Success)
+                    await _processManager.MarkMetadataDownloadedAsync(rfc, request.GuidCompany, package.Id);
                 await _processManager.SyncPackageFullAsync(rfc, request.GuidCompany, package.Id);
                 var total = (await _query.ObtenerDocumentosPorSolicitudAsync(rfc, request.GuidCompany, request.DownloadGUID)).Count();
                 await _processManager.UpdateRequestTotalDocumentsAsync(rfc, request.GuidCompany, request.DownloadGUID, total);
@@ -114,6 +114,20 @@ namespace IxreNex.XmlDownload
             finally
             {
                 IsRunning = false;
+            }
+        }
+
+        private async Task MarcarArchivosEnDiscoAsync(DownloadRequest request, System.Collections.Generic.List<DownloadReqDocument> metadata)
+        {
+            foreach (var document in metadata.Where(d => d.ScrapWaitLink))
+            {
+                string carpeta = Path.Combine(request.Directorio.Trim(), (document.EsEmitidos ? _mainService.EmitedCFDIFolderPath : _mainService.ReceivedCFDIFolderPath).Trim());
+                string archivo = Path.Combine(carpeta, $"{document.Uuid}.xml");
+                if (File.Exists(archivo))
+                {
+                    await _processManager.UpdateDocumentFindInLocalOrADD(request.Rfc, request.GuidCompany, document.Id, archivo, document.UrlDescarga, false, false);
+                    document.ScrapWaitLink = false;
+                }
             }
         }
 

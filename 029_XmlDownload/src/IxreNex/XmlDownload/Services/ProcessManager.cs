@@ -158,13 +158,19 @@ namespace IxreNex.XmlDownload.Services
             if (paquete == null) return null;
             var documentos = (await _query.ObtenerDocumentosPorPaqueteAsync(rfc, companyGuid, packageId, ct)).ToList();
             int total = documentos.Count;
-            int completados = documentos.Count(d => d.EstatusDescarga != ECFDIDownloadStatus.PENDIENTE
-                                                  && d.EstatusDescarga != ECFDIDownloadStatus.ENVIANDO_ADD);
+            int completados = documentos.Count(d => d.EstatusDescarga != ECFDIDownloadStatus.PENDIENTE);
             int estatus = paquete.EstatusDescarga;
             if (paquete.MetadataDescargada && completados == total
                 && estatus != (int)EstadoPaquete.ERROR && estatus != (int)EstadoPaquete.CANCELADO)
                 estatus = (int)EstadoPaquete.COMPLETADO;
             await _storage.SincronizarEstadoPaqueteAsync(rfc, companyGuid, packageId, estatus, total, completados, paquete.MetadataDescargada, ct);
+            // El avance del lado del paquete (emitidos o recibidos) sigue su paso.
+            var paso = estatus == (int)EstadoPaquete.COMPLETADO ? EDownloadProgress.COMPLETADO
+                : estatus == (int)EstadoPaquete.ERROR ? EDownloadProgress.ERROR
+                : paquete.CFDIDescargada || completados > 0 ? EDownloadProgress.CFDI
+                : paquete.MetadataDescargada ? EDownloadProgress.METADATA : EDownloadProgress.INICIO;
+            await UpdateRequestProgressAsync(rfc, companyGuid, paquete.DownloadGuid,
+                paquete.EsEmitidos ? paso.ToString() : null, paquete.EsRecibidos ? paso.ToString() : null, ct);
             return await _query.ObtenerPaquetePorIdAsync(rfc, companyGuid, packageId, ct);
         }
 
