@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -117,7 +118,7 @@ namespace IxreNex.XmlDownload
             }
         }
 
-        private async Task MarcarArchivosEnDiscoAsync(DownloadRequest request, System.Collections.Generic.List<DownloadReqDocument> metadata)
+        private async Task MarcarArchivosEnDiscoAsync(DownloadRequest request, List<DownloadReqDocument> metadata)
         {
             foreach (var document in metadata.Where(d => d.ScrapWaitLink))
             {

@@ -237,8 +237,9 @@ namespace IxreNex.XmlDownload
         private void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // The done event is raised only when the worker produced a parameter. CheckDownload
-            // returns one on every path.
-            var parameter = e.Result as MetadataWorkerParameter;
+            // returns one on every path; a cancelled worker (its service stopped) has no result to
+            // read, and raises nothing.
+            var parameter = e.Cancelled ? null : e.Result as MetadataWorkerParameter;
             if (parameter != null)
             {
                 var estatus = parameter.DownloadType == DownloadTypeEnum.CFDI ? EDownloadProgress.CFDI : EDownloadProgress.METADATA;
