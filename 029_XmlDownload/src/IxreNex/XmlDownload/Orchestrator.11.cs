@@ -274,6 +274,8 @@ namespace IxreNex.XmlDownload
                 Colored.WriteLine(nameof(Orchestrator), $"[{rfc}] Paquete {package.Id}: {error}", ConsoleColor.Red);
                 _packageBuffer.RemoveByPackageId(package.GuidCompany, package.Id);
                 await _storageFacade.ActualizarEstatusDescargaPaqueteAsync(rfc, package.GuidCompany, package.Id, (int)IxreNex.Models.ProcessManager.EstadoPaquete.ERROR);
+                // Its side shows the error before the request's status is worked out from it.
+                await _processManager.SyncPackageFullAsync(rfc, package.GuidCompany, package.Id);
                 await _processManager.UpdateRequestErrorAsync(rfc, package.GuidCompany, package.DownloadGuid, error, DateTime.Now);
             }
             catch (Exception ex)
