@@ -4,6 +4,7 @@ using ComponenteFiscal.TalneRa;
 using ComponenteFiscal.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -348,22 +349,22 @@ namespace ComponenteFiscal.Stamping
         }
 
         /// <summary>
-        /// Parses with the current culture, so "1,5" and "1.5" can read differently depending on
-        /// the host locale. On failure it returns false with 0.
+        /// Parses with the invariant culture, so "1.5" reads the same whatever the host locale.
+        /// On failure it returns false with 0.
         /// </summary>
         bool getDecimalValue(string value, out decimal tempValue)
         {
             tempValue = 0;
             try
             {
-                tempValue = decimal.Parse(value);
+                tempValue = decimal.Parse(value, CultureInfo.InvariantCulture);
                 return true;
             }
             catch { }
             return false;
         }
         /// <summary>
-        /// Culture-dependent like getDecimalValue; on failure it returns false with
+        /// Culture-dependent; on failure it returns false with
         /// default(DateTime).
         /// </summary>
         bool getDateTimeValue(string value, out DateTime tempValue)
