@@ -7,9 +7,9 @@ namespace SATScrapper.Common
   /// </summary>
   public class FIELLoginData : LoginData
   {
-    public string Cer { get; set; }
+    public new string Cer { get => base.Cer; set => base.Cer = value; }
 
-    public string Key { get; set; }
+    public new string Key { get => base.Key; set => base.Key = value; }
 
     public string CerB64 { get; set; }
 
