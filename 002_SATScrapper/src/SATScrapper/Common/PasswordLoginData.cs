@@ -6,7 +6,7 @@ namespace SATScrapper.Common
   /// </summary>
   public class PasswordLoginData : LoginData
   {
-    public string RFC { get; set; }
+    public new string RFC { get => base.RFC; set => base.RFC = value; }
 
     public PasswordLoginData(string rfc, string password)
     {
