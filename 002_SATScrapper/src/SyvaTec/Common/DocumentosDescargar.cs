@@ -14,16 +14,16 @@ namespace SyvaTec.Common
     }
     public class FIELLoginData : LoginData
     {
-        public string Cer { get; set; }
-        public string Key { get; set; }
+        public new string Cer { get { return base.Cer; } set { base.Cer = value; } }
+        public new string Key { get { return base.Key; } set { base.Key = value; } }
         public string CerB64 { get; set; }
         public string KeyB64 { get; set; }
         public bool processSelenium { get; set; }
 
         /// <summary>
         /// These assignments go to the Cer and Key declared here. They hide the LoginData members
-        /// of the same name, so code holding this object as LoginData reads the base properties,
-        /// which this constructor leaves unset.
+        /// of the same name and store into them, so code holding this object as LoginData reads
+        /// the same values.
         /// </summary>
         public FIELLoginData(string cer, string key, string password)
         {
@@ -108,11 +108,11 @@ namespace SyvaTec.Common
     }
     public class PasswordLoginData : LoginData
     {
-        public string RFC { get; set; }
+        public new string RFC { get { return base.RFC; } set { base.RFC = value; } }
 
         /// <summary>
-        /// RFC here hides LoginData.RFC, so only a reference typed as PasswordLoginData sees the
-        /// value set below.
+        /// RFC here hides LoginData.RFC and stores into it, so a reference typed as either class
+        /// sees the value set below.
         /// </summary>
         public PasswordLoginData(string rfc, string password)
         {
