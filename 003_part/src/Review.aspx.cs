@@ -15,7 +15,11 @@ public partial class Classifier : System.Web.UI.Page
     /// <summary>
     /// Obtiene o establece el Guid de la compañia a consultar
     /// </summary>
-    public static string GuidCompany { get; set; }
+    public static string GuidCompany
+    {
+        get { return HttpContext.Current.Session["GuidCompany"] as string; }
+        set { HttpContext.Current.Session["GuidCompany"] = value; }
+    }
 
     /// <summary>
     /// Establece si se puede consultar documentos
@@ -162,7 +166,7 @@ public partial class Classifier : System.Web.UI.Page
         return new IxreNex.ADD.Entities.SATReceiptResponse()
         {
             SATReceipts = new List<string[]>(),
-            Message = result.Message.ToString()
+            Message = result != null ? result.Message.ToString() : string.Empty
         };
     }
 
@@ -220,6 +224,7 @@ public partial class Classifier : System.Web.UI.Page
             catch (Exception x)
             {
                 IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.ERROR, "A ocurrido un error al cargar al ADD, por favor intente de nuevo mas tarde o contacte a soporte técnico.", System.Reflection.MethodBase.GetCurrentMethod(), x);
+                throw new Exception("A ocurrido un error al cargar al ADD, por favor intente de nuevo mas tarde o contacte a soporte técnico.");
             }
         }
         else
