@@ -22,7 +22,7 @@ namespace IxreNex.Tests
                 var lines = File.ReadAllText(file).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                 Assert.Equal(2, lines.Length);
                 Assert.Matches(@"^Error-\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d: primero$", lines[0]);
-                Assert.Matches(@"^Warning-.*: segundo$", lines[1]);
+                Assert.Matches(@"^Warning-.*: segundo x$", lines[1]);
             }
             finally
             {

@@ -61,15 +61,24 @@ namespace IxreNex.Logger
             // Reset here so exception text from an earlier call does not carry over.
             detailMessages = new StringBuilder();
 
+            // Collected before the entry is built, so the exception text is written with it.
+            try
+            {
+                getExceptionDetails(ex);
+            }
+            catch
+            { }
+
             // Each entry starts with a newline, so entries never share a line even when the file
             // already ends without one. The "s" format gives a sortable local time, for example
             // 2024-03-05T14:07:09.
-            string messageToLog = string.Format("{0}{1}-{2}: {4}",
+            string messageToLog = string.Format("{0}{1}-{2}: {4}{5}",
                                                 Environment.NewLine,
                                                 loggerType.ToString(),
                                                 DateTime.Now.ToString("s"),
                                                 method != null ? method.Name : "",
-                                                message);
+                                                message,
+                                                detailMessages.Length > 0 ? " " + detailMessages.ToString() : "");
             try
             {
                 // Logs sit in a Logs folder beside the entry executable, not beside this library.
@@ -115,15 +124,7 @@ namespace IxreNex.Logger
                     
                 }
             }
-            // Runs after the entry has been written, so the collected exception text does not
-            // appear in the file.
-            try
-            {
-                getExceptionDetails(ex);
-           
-            }
-            catch
-            { }
+
 
         }
 
