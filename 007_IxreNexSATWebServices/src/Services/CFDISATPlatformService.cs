@@ -188,7 +188,7 @@ namespace IxreNex.SATWebServices.Services
         }
 
         /// <summary>
-        /// Same steps as SendDownloadRequest, but with DownloadFileAsync and no progress callback;
+        /// Same steps as SendDownloadRequest, but with no progress callback;
         /// the method itself runs synchronously.
         /// </summary>
         public List<Metadata> SendDownloadRequestAsync(CfdiDownloadDto request)
@@ -232,7 +232,7 @@ namespace IxreNex.SATWebServices.Services
 
                     var fileDownloader = new FileDownloader();
 
-                    fileDownloader.DownloadFileAsync(url, extension, tag, tempPathRandom);
+                    fileDownloader.DownloadFile(url, extension, tag, tempPathRandom, _ => { });
 
                     numbertag++;
                 }
