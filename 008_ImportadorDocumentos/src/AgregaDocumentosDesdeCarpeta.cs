@@ -122,10 +122,17 @@ namespace Importador_Documentos
                                 continue;
                             }
                         }
+                        else
+                        {
+                            String aux3 = "\r\nEl archivo " + Arch[i].Name + " no contiene la versión del comprobante";
+                            AdministracionArchivos.EscribirBitácora(Globales.gRutaBitacora, aux3);
+                            Cuenta++;
+                            aWorkerDesdeCarpeta.ReportProgress(Cuenta);
+                            continue;
+                        }
 
-                        // If neither version attribute is present, Serie, Folio and Fecha keep the
-                        // values from the previous file, or their initial values for the first
-                        // file, and a row is still inserted. Single quotes are doubled so the
+                        // If neither version attribute is present, the file is logged and skipped
+                        // and no row is inserted. Single quotes are doubled so the
                         // values fit inside SQL string literals.
                         mSQL.EjecutaNonQuery("INSERT INTO admSecudoc (ciddocaldi, cserie, cfolio, cfecha, cxml) VALUES ('0','" + Serie.Replace("'", "''") + "','" + Folio.Replace("'", "''") + "','" + Fecha.ToString("yyyyMMdd HH:mm:ss") + "','" + XmlDoc.OuterXml.Replace("'","''") + "');");
 
