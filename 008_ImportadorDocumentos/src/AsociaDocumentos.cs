@@ -584,6 +584,18 @@ namespace Importador_Documentos
             {
                 Globales.gError = "Error en el proceso de asociación";
                 AdministracionArchivos.EscribirBitácora(Globales.gRutaBitacora, error.ToString());
+                if (vConexionSONControlDatos != null && vConexionSONControlDatos.ExisteConexion())
+                {
+                    try
+                    {
+                        vConexionSONControlDatos.CancelaQuery();
+                        vConexionSONControlDatos.EjecutaNonQuery("Update Counters set Next = " + vIdAutoIncremental.ToString() + " where Name = 'Id_AsocCFDI';");
+                    }
+                    catch (Exception errorContador)
+                    {
+                        AdministracionArchivos.EscribirBitácora(Globales.gRutaBitacora, errorContador.ToString());
+                    }
+                }
                 aWorkerAsocia.CancelAsync();
             }
         }
