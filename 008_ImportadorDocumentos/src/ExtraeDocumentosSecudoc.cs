@@ -84,9 +84,13 @@ namespace Importador_Documentos
                         try
                         {
                             // getAttributes swallows its own parse errors and returns an empty
-                            // dictionary. With no version key, the record is still inserted using
-                            // the serie, folio and date left over from the previous record.
+                            // dictionary. With no version key, the record is logged as damaged
+                            // and skipped.
                             attrs = getAttributes( nvoXML, "Comprobante", attrs32, attrs33 );
+                            if ( !attrs.ContainsKey("version") && !attrs.ContainsKey("Version") )
+                            {
+                                throw new FormatException();
+                            }
                         }
                         catch
                         {
