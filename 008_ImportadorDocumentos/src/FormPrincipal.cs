@@ -396,6 +396,7 @@ namespace Importador_Documentos
             Globales.gRegistroActualRecibidos = 0;
             Globales.gTotalRegistrosRecibidos = 0;
             Globales.gDateProcces = DateTime.Now;
+            vCargoEmitidos = false;
         }
 
         /// <summary>
@@ -1231,7 +1232,10 @@ namespace Importador_Documentos
                 // Only in the received phase is gError checked before going on to write the
                 // documents not found.
                 if (Globales.gError != "")
+                {
                     this.Muestra_Mensaje(Globales.gError, k_Mensaje_Error);
+                    this.Cierra_Barra_Avance();
+                }
                 else
                 {
                     AdministracionArchivos.EscribirBitácora(Globales.gRutaBitacora, "\r\nFecha y hora de fin del proceso de asociación de documentos recibidos: " + DateTime.Now.ToString() + "\r\n");
