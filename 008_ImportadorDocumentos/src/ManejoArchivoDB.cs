@@ -151,6 +151,12 @@ namespace Importador_Documentos
                 // Only the id is parameterised. The table name must not come from input.
                 query = "SELECT * FROM " + aNombreTabla + " WHERE ID > @id"; //Se concatena la cadena para la concatenación
 
+                //Se cierra el lector anterior para poder reutilizar el comando
+                if (vSQLiteDataReader != null)
+                {
+                    vSQLiteDataReader.Close();
+                }
+
                 //Se asigna la consulta al comando SQL
                 vSQLiteCommand.CommandText = query;
                 vSQLiteCommand.Parameters.Clear();
