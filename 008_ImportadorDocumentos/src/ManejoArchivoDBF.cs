@@ -162,8 +162,8 @@ namespace Importador_Documentos
             {
                 vOdbcCommand = new OdbcCommand(aStrQuery, vOdbcConnection);
                 vOdbcDataReader = vOdbcCommand.ExecuteReader();
-                // Shows a dialog on every call, so this blocks when it runs on a worker thread.
-                MessageBox.Show(vOdbcDataReader.HasRows.ToString());
+                // Writes the row state to the debug output on every call.
+                System.Diagnostics.Debug.WriteLine(vOdbcDataReader.HasRows.ToString());
                 return "";
             }
             catch (Exception)
