@@ -90,7 +90,7 @@ namespace Importador_Documentos
                     query += "and F." + folio + " = S.cfolio and (F.cfechaemi + F.choraemi) = S.cfecha where " + condicion + ";";
                     query += "Select F.ciddoctodsl, S.cxml from ";
                     query += "admFoliosDigitales F inner join admSecudoc S on F." + serie + " " + k_Collate_SQL + " = S.cserie " + k_Collate_SQL + " ";
-                    query += "and F." + folio + " = S.cfolio and (F.cfechaemi + F.choraemi) = S.cfecha where " + condicion + ";";
+                    query += "and F." + folio + " = S.cfolio and (F.cfechaemi + F.choraemi) = S.cfecha where " + condicion + " order by F.ciddoctodsl;";
                 }
 
                 SQL.EjecutaQuery(query); //Se ejecuta el query
