@@ -35,7 +35,8 @@ namespace Importador_Documentos
         //***************************************************************************
         private void filladmSecudocTmp( String aRutaSecudoc)
         {
-            // Any exception here is swallowed, so a failed load leaves the temp table partly
+            // Any exception here is stored in Globales.gError and the progress form is closed; a
+            // failed load still leaves the temp table partly
             // filled or absent and TotalActual stays 0.
             try
             {
@@ -224,6 +225,12 @@ namespace Importador_Documentos
                                 continue;
                             }
                         }
+                        else
+                        {
+                            errorNumberItems++;
+                            Globales.forBarraAvance.Avanza();
+                            continue;
+                        }
 
                         // Values are built into the SQL text, so single quotes are doubled by
                         // escapeSql before concatenation.
@@ -261,7 +268,8 @@ namespace Importador_Documentos
             }
             catch (Exception ex)
             {
-                
+                Globales.gError = ex.Message;
+                Globales.forBarraAvance.Close();
             }
                
         }
