@@ -35,9 +35,9 @@ namespace Indexer.Implement.Index.CloudProviders
             containerCreateIfNotExists(indexName);
             // Blob names have no real folders; the "docs\" prefix is just part of the name.
             CloudBlockBlob blockBlob = blobClient.GetContainerReference(indexName).GetBlockBlobReference(DOCUMENTS_DIRECTORY_NAME + "\\" + fileName);
-            // ASCII encoding turns every non-ASCII character into '?', so accented text is altered
+            // UTF-8 encoding keeps accented and other non-ASCII characters intact
             // on upload.
-            MemoryStream stream = new MemoryStream(Encoding.ASCII.GetBytes(body));
+            MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(body));
 
             blockBlob.UploadFromStream(stream);
         }
