@@ -59,6 +59,7 @@ namespace Indexer.Implement.Index
         /// is null and hasTransactionalWriter returns false.
         /// </summary>
         [XmlIgnore]
+        [field: NonSerialized]
         public IndexWriter transactionalWriter { get; set; }
 
         public bool hasTransactionalWriter()
