@@ -664,6 +664,10 @@ namespace Indexer.Implement.Index
                     File.Delete(Path.Combine(this.locationPath, filePath));
                     aBool = true;
                 }
+                else if (deleleFile && bdelete)
+                {
+                    aBool = true;
+                }
             }
             catch (Exception e)
             {
@@ -904,13 +908,17 @@ namespace Indexer.Implement.Index
             // dictionary.
             TermEnum termEnum = reader.Terms(oTerm);
             int i = 0;
-            while (termEnum.Next())
+            while (termEnum.Term != null)
             {
                 String term = termEnum.Term.Text;
                 results.Add(term);
                 // Returns at most about 200 terms; terms from fields that sort after the requested
                 // one can be included.
                 if (i++ > 200)
+                {
+                    break;
+                }
+                if (!termEnum.Next())
                 {
                     break;
                 }
@@ -1088,7 +1096,15 @@ namespace Indexer.Implement.Index
 
             if (indexScope == Index.IndexScope.WINDOWS_AZURE_CLOUD)
             {
-                CreateIndexWriterUpdateAzure(ref writer, indexDir);
+                if (rewriteindex)
+                {
+                    IndexFileDAOSequence instanciaSequence = new IndexFileDAOSequence();
+                    instanciaSequence.IndexWriterSequence(ref writer, indexDir, new StandardAnalyzer(Version.LUCENE_CURRENT), true, new IndexWriter.MaxFieldLength(10000));
+                }
+                else
+                {
+                    CreateIndexWriterUpdateAzure(ref writer, indexDir);
+                }
             }
             else
             {
