@@ -43,6 +43,10 @@ namespace Indexer.Implement.Index
                     }
 
                 }
+                catch (System.IO.FileNotFoundException)
+                {
+                    throw;
+                }
                 catch (Exception)
                 {
                     count_ok++;
@@ -50,7 +54,8 @@ namespace Indexer.Implement.Index
                     
                 }
             }
-            // Throws only once every try has failed.
+            // A missing index is rethrown at once above; any other failure throws only once every
+            // try has failed.
             if (count_ok == intentos)
             {
                 throw new Exception("Error en la creacion de IndexWriter");
