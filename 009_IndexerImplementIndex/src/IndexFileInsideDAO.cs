@@ -130,7 +130,7 @@ namespace Indexer.Implement.Index
             return deltaT;
         }
         /// <summary>
-        /// Returns the document count before optimizing, or 0 when the writer could not be created.
+        /// Returns the document count before optimizing; a failure to create the writer is logged and rethrown.
         /// The writer is closed on both the success and failure paths.
         /// </summary>
         static int Index(Lucene.Net.Store.Directory indexDir, DirectoryInfo dataInfo, string file)
@@ -144,7 +144,7 @@ namespace Indexer.Implement.Index
             catch (System.Exception ex)
             {
                 SaciLog.Logger.Write(new SaciLog.LogEntry(ex.Message, "Exception", 1, 1, SaciLog.TraceEventType.Error, "Indexer", null));
-                return 0;
+                throw;
        
             }
             // The merge policy and factor are set after creation, because the writer comes back
