@@ -40,8 +40,7 @@ namespace Indexer.Implement.Index
 
         /// <summary>
         /// Process-wide cache of open searchers keyed by the index directory's full path, compared
-        /// case-insensitively. Entries are created and replaced under thisLock, but the daily flush
-        /// and RemoveSearcherFromList touch it without that lock.
+        /// case-insensitively. Entries are created, replaced, flushed and removed under thisLock.
         /// </summary>
         private static Dictionary<string, IndexSearcher> _ListSearchers = new Dictionary<string, IndexSearcher>(StringComparer.InvariantCultureIgnoreCase);
 
@@ -150,16 +149,19 @@ namespace Indexer.Implement.Index
             // Compares only the day of month, so the cache is flushed at least when the date
             // changes, and on every search if the day of month keeps changing between calls.
             DateTime dt = DateTime.Now;
-            if (dt.Day != _Day)
+            lock (thisLock)
             {
-                foreach (KeyValuePair<string, IndexSearcher> record in _ListSearchers)
+                if (dt.Day != _Day)
                 {
-                    record.Value.Dispose();
-                }
+                    foreach (KeyValuePair<string, IndexSearcher> record in _ListSearchers)
+                    {
+                        record.Value.Dispose();
+                    }
 
-                _ListSearchers.Clear();
-                dt = DateTime.Now;
-                _Day = dt.Day;
+                    _ListSearchers.Clear();
+                    dt = DateTime.Now;
+                    _Day = dt.Day;
+                }
             }
 
             IndexFileDAO indexFile = new IndexFileDAO();
@@ -343,14 +345,14 @@ namespace Indexer.Implement.Index
 
         /// <summary>
         /// Splits the keyword into quoted phrases and single words followed by whitespace, and adds
-        /// one clause per token to the query. A word at the very end of the string with no trailing
-        /// space does not match the pattern and is dropped.
+        /// one clause per token to the query. A word at the very end of the string needs no trailing
+        /// space.
         /// </summary>
         public static void CreateQuery(ref string keyword, QueryParser parser, ref BooleanQuery query)
         {
             List<TempTerm> tempTerms = new List<TempTerm>();
             string expression = keyword;
-            Regex regex = new Regex(@"""[^""]+""|\s?\w+?\s");
+            Regex regex = new Regex(@"""[^""]+""|\s?\w+?(?:\s|$)");
             Occur defaultOcur = Occur.MUST;
             int termNumber = 0;
             foreach (Match match in regex.Matches(expression))
@@ -373,9 +375,9 @@ namespace Indexer.Implement.Index
 
                     // OR applies to one pair of tokens only; the next token goes back to MUST.
                     defaultOcur = Occur.MUST;
-                    // Clauses are counted only for non-OR tokens, so termNumber - 1 points at the
-                    // previous clause. This holds only while each token adds exactly one clause.
-                    termNumber++;
+                    // termNumber follows the number of clauses added so far, so termNumber - 1
+                    // points at the previous clause.
+                    termNumber = tempTerms.Count;
                 }
             }
 
@@ -521,14 +523,17 @@ namespace Indexer.Implement.Index
 
         /// <summary>
         /// The key must match the full directory path used by Search (case does not matter). This
-        /// method does not take thisLock.
+        /// method takes thisLock.
         /// </summary>
         public static void RemoveSearcherFromList(string aIndexLocationPath)
         {
-            if (_ListSearchers.ContainsKey(aIndexLocationPath))
+            lock (thisLock)
             {
-                _ListSearchers[aIndexLocationPath].Dispose();
-                _ListSearchers.Remove(aIndexLocationPath);
+                if (_ListSearchers.ContainsKey(aIndexLocationPath))
+                {
+                    _ListSearchers[aIndexLocationPath].Dispose();
+                    _ListSearchers.Remove(aIndexLocationPath);
+                }
             }
         }
 
