@@ -50,11 +50,11 @@ namespace Indexer.Implement.Index
         {
             List<IndexSecurityMember> list = new List<IndexSecurityMember>();
 
-            IndexSearchDAO isDAO = new IndexSearchDAO(this.indexDirectory, guid);
+            IndexSearchDAO isDAO = new IndexSearchDAO(this.indexDirectory, guid, 100000);
             isDAO.cloudProvidersStorageConnection = this.cloudProvidersStorageConnection;
             isDAO.indexScope = this.indexScope;
-            // Prefix search on the security field. The top 25 hits are returned (defaultPaging),
-            // sorted by "path".
+            // Prefix search on the security field. Paging raised to Search's own 100000-hit cap, so
+            // every hit is returned, not only the first page.
             QueryViewerRows content = isDAO.Search("\"" + this.SECURITY + ":" + this.PREFIX + "*\"", null, true, this.SECURITY);
 
             foreach (var item in content.rows)
