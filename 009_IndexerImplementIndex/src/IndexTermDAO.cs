@@ -192,12 +192,14 @@ namespace Indexer.Implement.Index
 
                             IndexSearchDAO.CreateQuery(ref strQuery, queryParser, ref bq);
 
-                            Lucene.Net.Search.IndexSearcher searcher = new Lucene.Net.Search.IndexSearcher(dir, true/*R.O*/);
-
-                            // Takes only the first hit; when nothing matches, indexing
-                            // ScoreDocs[0] throws and the exception is only logged.
-                            int docId = searcher.Search(bq, 1).ScoreDocs[0].Doc;
-                            Lucene.Net.Documents.Document doc = searcher.Doc(docId);
+                            Lucene.Net.Documents.Document doc;
+                            using (Lucene.Net.Search.IndexSearcher searcher = new Lucene.Net.Search.IndexSearcher(dir, true/*R.O*/))
+                            {
+                                // Takes only the first hit; when nothing matches, indexing
+                                // ScoreDocs[0] throws and the exception is only logged.
+                                int docId = searcher.Search(bq, 1).ScoreDocs[0].Doc;
+                                doc = searcher.Doc(docId);
+                            }
                             // Removing before adding replaces the field instead of appending a
                             // second value.
                             doc.RemoveFields(bulkTerm.term.Field);
@@ -262,9 +264,21 @@ namespace Indexer.Implement.Index
             }
             using (luceneWriterLock.AcquireLock(this.name))
             {
-                Query qry = IndexSearchDAO.BuildQueryParser(term).Parse(keyword);
+                try
+                {
+                    Query qry = IndexSearchDAO.BuildQueryParser(term).Parse(keyword);
 
-                writer.DeleteDocuments(qry);
+                    writer.DeleteDocuments(qry);
+                }
+                catch
+                {
+                    if (!this.hasTransactionalWriter())
+                    {
+                        writer.Rollback();
+                        writer.Dispose();
+                    }
+                    throw;
+                }
                 if (!this.hasTransactionalWriter())
                 {
                     writer.Commit();
@@ -315,12 +329,15 @@ namespace Indexer.Implement.Index
 
                             IndexSearchDAO.CreateQuery(ref strQuery, queryParser, ref bq);
 
-                            // Opened read-only on the directory, so it sees only committed state,
-                            // not updates pending in this writer.
-                            Lucene.Net.Search.IndexSearcher searcher = new Lucene.Net.Search.IndexSearcher(dir, true/*R.O*/);
-
-                            int docId = searcher.Search(bq, 1).ScoreDocs[0].Doc;
-                            Lucene.Net.Documents.Document doc = searcher.Doc(docId);
+                            // Opened on the writer, so it also sees updates pending in this
+                            // writer.
+                            Lucene.Net.Documents.Document doc;
+                            using (IndexReader reader = writer.GetReader())
+                            using (Lucene.Net.Search.IndexSearcher searcher = new Lucene.Net.Search.IndexSearcher(reader))
+                            {
+                                int docId = searcher.Search(bq, 1).ScoreDocs[0].Doc;
+                                doc = searcher.Doc(docId);
+                            }
                             doc.RemoveFields(bulkTerm.term.Field);
                             doc.Add(new Field(bulkTerm.term.Field, bulkTerm.term.Text, Field.Store.YES, Field.Index.ANALYZED) 
                                 { OmitTermFreqAndPositions = IndexFileDAO.OMIT_TERM_FREQ_AND_POSITIONS, OmitNorms = true });
