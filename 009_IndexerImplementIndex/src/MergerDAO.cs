@@ -56,11 +56,14 @@ namespace Indexer.Implement.Index
             List<String> destinationFiles = new List<String>();
             foreach (String file in sourceFiles)
             {
-                // indexSource is used as a regular expression and every match in the full path is
-                // replaced, so names with regex characters or appearing elsewhere in the path
-                // change the result.
-                Regex regex = new Regex(indexSource);
-                String newDestFile = regex.Replace(file, indexDestination);
+                // The source index root at the start of the path is swapped for the destination
+                // index root; indexSource is matched literally, and only once, otherwise.
+                String fullFile = Path.GetFullPath(file);
+                String sourceRoot = Path.GetFullPath(Path.Combine(indexDirectory, indexSource));
+                Regex regex = new Regex(Regex.Escape(indexSource));
+                String newDestFile = fullFile.StartsWith(sourceRoot, StringComparison.OrdinalIgnoreCase)
+                    ? Path.GetFullPath(Path.Combine(indexDirectory, indexDestination)) + fullFile.Substring(sourceRoot.Length)
+                    : regex.Replace(file, indexDestination, 1);
                 // Copies the file to the new path, so the source files remain in place.
                 Indexer.Implement.Index.etc.Utils.SimpleFileCopy(file, newDestFile);
                 destinationFiles.Add(newDestFile);
