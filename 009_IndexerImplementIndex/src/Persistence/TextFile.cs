@@ -22,8 +22,8 @@ namespace Indexer.Implement.Index.Persistence
 
 
         /// <summary>
-        /// Overwrites any existing file of the same name; any write error is swallowed, so the
-        /// caller is not told of a failure.
+        /// Overwrites any existing file of the same name; any write error is passed on to the
+        /// caller.
         /// </summary>
         public void Write(string body)
         {
@@ -35,6 +35,7 @@ namespace Indexer.Implement.Index.Persistence
             }
             catch (Exception)
             {
+                throw;
             }            
         }
     }
