@@ -114,6 +114,14 @@ namespace Indexer.Implement.Index
             try
             {
                 List<String> files = Utils.WalkDirectoryTree(new DirectoryInfo(Path.Combine(indexPath, index)));
+                String tempIndexDir = Path.GetFullPath(Path.Combine(indexPath, index, "tempIndex"));
+                String ismTempIndexDir = Path.GetFullPath(Path.Combine(indexPath, index, "ISMBacktempIndex"));
+                files.RemoveAll(f =>
+                {
+                    String dir = Path.GetDirectoryName(Path.GetFullPath(f));
+                    return String.Equals(dir, tempIndexDir, StringComparison.OrdinalIgnoreCase)
+                           || String.Equals(dir, ismTempIndexDir, StringComparison.OrdinalIgnoreCase);
+                });
                 Logger.Write(String.Join("\n", files.ToArray()));
                 Logger.Write("Reindexing " + files.Count + " documents.");
                 // Any failure here puts the copied index files back and rethrows, so the ism.bak
