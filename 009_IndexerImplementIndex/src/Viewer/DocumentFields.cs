@@ -190,7 +190,7 @@ namespace Indexer.Implement.Index.Viewer
 
                         // Version 1.2 keeps withheld taxes on the payroll node; otherwise they
                         // come from the Impuestos node.
-                        if (version1_2.value == "1.2")
+                        if (version1_2 != null && version1_2.value == "1.2")
                         {
                         result.Add(GetXMLValue("Nomina ", "TotalImpuestosRetenidos", "Nom Retencion", xml, Type.FLOAT));
                         }
@@ -437,14 +437,19 @@ namespace Indexer.Implement.Index.Viewer
                 if (value.Length >= 19)
                 {
                     value = value.Substring(0, 19);
-                    date = DateTime.ParseExact(value, "yyyy-MM-ddTHH:mm:ss", null);
+                    if (!DateTime.TryParseExact(value, "yyyy-MM-ddTHH:mm:ss", null, System.Globalization.DateTimeStyles.None, out date))
+                    {
+                        result = null;
+                    }
                 }
                 else
                 {
                     
-                     // An exception thrown inside this catch block is not caught by the sibling
-                     // handler and propagates to the caller.
-                     date = DateTime.Parse(value);
+                     // A value that still does not parse gives null, like any other failure.
+                     if (!DateTime.TryParse(value, out date))
+                     {
+                         result = null;
+                     }
                 }
 
             }
