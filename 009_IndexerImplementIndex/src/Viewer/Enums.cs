@@ -45,10 +45,10 @@ namespace Indexer.Implement.Index.Viewer
         [Description("AuxiliarCtas13")]
         AUXILIARCTAS13 = 17,
         /// <summary>
-        /// Description repeats "AuxiliarCtas13", so looking up by description gives the same text
-        /// as AUXILIARCTAS13.
+        /// Description "AuxiliarFolios13" is distinct from AUXILIARCTAS13, so looking up by description
+        /// resolves to this type.
         /// </summary>
-        [Description("AuxiliarCtas13")]
+        [Description("AuxiliarFolios13")]
         AUXILIARFOLIOS13 = 18,
         [Description("Polizas13")]
         POLIZAS13 = 19,
