@@ -45,14 +45,14 @@ namespace IxreNex.Tests
             Directory.CreateDirectory(Path.Combine(package, "Servidor de Auth"));
             File.WriteAllText(Path.Combine(package, "Servidor de Auth", "a.txt"), "a");
             var destino = Path.Combine(Path.GetTempPath(), "sp-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(destino);
+            Directory.CreateDirectory(Path.Combine(destino, "Servidor de Auth"));
             try
             {
                 var boxes = WinFormsRun.Run(new ServicesPackSyvaTec.Form1(), f => Procesar(f, destino));
 
-                // Files go only under the fixed C:\ path, which is not here; the service is no
+                // Files go into the chosen folder's installed subfolders; the service is no
                 // Windows service here, so it cannot be started.
-                Assert.Empty(Directory.GetFileSystemEntries(destino));
+                Assert.Equal("a", File.ReadAllText(Path.Combine(destino, "Servidor de Auth", "a.txt")));
                 Assert.Single(boxes);
                 Assert.StartsWith("Advertencia: No se pudo iniciar el servicio automáticamente:", boxes[0]);
             }
