@@ -34,7 +34,11 @@ namespace Web
 
         public static eAcceso Acceso = eAcceso.SyvaTec;
         #region Properties
-        public static string GuidCompany { get; set; }
+        public static string GuidCompany
+        {
+            get { return HttpContext.Current.Session["GuidCompany"] as string; }
+            set { HttpContext.Current.Session["GuidCompany"] = value; }
+        }
         public string SN { get; set; }
         public enum eAcceso
         {
@@ -600,7 +604,7 @@ namespace Web
 
                 pageData = _filterReceiptList.Skip(options.Start).Take(options.Length).ToList();
                 result.Total = _satReceiptList.Count();
-                result.TotalFiltered = pageData.Count;
+                result.TotalFiltered = _filterReceiptList.Count;
             }
 
             var Rows = new List<DetailsTable>();
