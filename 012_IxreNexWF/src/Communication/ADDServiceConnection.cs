@@ -83,7 +83,9 @@ namespace IxreNex.WF.Communication
             {
                 // The previous connection is disposed first, so each attempt builds a fresh
                 // HubConnection and proxy at the address read now.
-                Connection?.Dispose();
+                var previousConnection = Connection;
+                Connection = null;
+                previousConnection?.Dispose();
 
                 string baseAddress = GetSignalRBaseAddress();
                 Console.WriteLine($"Conectando a SignalR en: {baseAddress}");
@@ -106,8 +108,11 @@ namespace IxreNex.WF.Communication
 
         private void SetupConnectionEvents()
         {
+            var connection = Connection;
             Connection.Closed += async () =>
             {
+                // A connection that has already been replaced does not start another loop.
+                if (!ReferenceEquals(connection, Connection)) return;
                 try
                 {
                     // A closed connection starts the reconnect loop under the shared token, so
