@@ -99,39 +99,39 @@ namespace IxreNex.WF.Communication
             }
         }
 
-        public Task<AddCompanyresponse> CreateCompanyInADD(CompaniesData company)
+        public async Task<AddCompanyresponse> CreateCompanyInADD(CompaniesData company)
         {
-            return SafeInvoke<AddCompanyresponse>("CreateCompanyInADD", company) ?? Task.FromResult(new AddCompanyresponse());
+            return await SafeInvoke<AddCompanyresponse>("CreateCompanyInADD", company) ?? new AddCompanyresponse();
         }
-        public Task<Company> GetCompanyInfo(Guid guidCompany)
+        public async Task<Company> GetCompanyInfo(Guid guidCompany)
         {
-            return SafeInvoke<Company>("GetCompanyInfo", guidCompany) ?? Task.FromResult(new Company());
-        }
-
-        public Task<List<Company>> GetCompanies(string RFC)
-        {
-            return SafeInvoke<List<Company>>("GetCompanies", RFC) ?? Task.FromResult(new List<Company>());
+            return await SafeInvoke<Company>("GetCompanyInfo", guidCompany) ?? new Company();
         }
 
-        public Task<List<Company>> GetCompanies()
+        public async Task<List<Company>> GetCompanies(string RFC)
         {
-            return SafeInvoke<List<Company>>("GetCompanies") ?? Task.FromResult(new List<Company>());
+            return await SafeInvoke<List<Company>>("GetCompanies", RFC) ?? new List<Company>();
         }
 
-        public Task<List<Company>> GetAddCompanyList(string rfc)
+        public async Task<List<Company>> GetCompanies()
         {
-            return SafeInvoke<List<Company>>("GetAddCompanyList", rfc) ?? Task.FromResult(new List<Company>());
+            return await SafeInvoke<List<Company>>("GetCompanies") ?? new List<Company>();
         }
 
-        public Task<SaciAvailabilityResult> GetSaciAvailabilityAsync()
+        public async Task<List<Company>> GetAddCompanyList(string rfc)
         {
-            return SafeInvoke<SaciAvailabilityResult>("GetSaciAvailabilityAsync") ??
-                   Task.FromResult(new SaciAvailabilityResult
+            return await SafeInvoke<List<Company>>("GetAddCompanyList", rfc) ?? new List<Company>();
+        }
+
+        public async Task<SaciAvailabilityResult> GetSaciAvailabilityAsync()
+        {
+            return await SafeInvoke<SaciAvailabilityResult>("GetSaciAvailabilityAsync") ??
+                   new SaciAvailabilityResult
                    {
                        IsSaciInstalled = false,
                        IsActive = false,
                        Endpoint = string.Empty
-                   });
+                   };
         }
 
         /// <summary>
