@@ -88,7 +88,11 @@ namespace IxreNex.WF.Communication
                 // The previous connection is disposed before a new one is built, so each attempt
                 // starts from a fresh HubConnection and proxy.
                 if (Connection != null)
-                    Connection.Dispose();
+                {
+                    var previousConnection = Connection;
+                    Connection = null;
+                    previousConnection.Dispose();
+                }
 
                 // Usar la configuración obtenida en lugar del puerto fijo
                 string baseAddress = GetSignalRBaseAddress();
@@ -122,8 +126,11 @@ namespace IxreNex.WF.Communication
 
         private void SetupConnectionEvents()
         {
+            var connection = Connection;
             Connection.Closed += () =>
             {
+                if (connection != Connection)
+                    return;
                 // The returned task is discarded on purpose; ReconnectAfterCloseAsync catches its
                 // own exceptions so nothing escapes unobserved from the event handler.
                 _ = ReconnectAfterCloseAsync();
@@ -209,10 +216,11 @@ namespace IxreNex.WF.Communication
                 catch (Exception ex)
                 {
                     Console.WriteLine($"Ping falló para {_hubName}: {ex.Message}");
-                    // Passes CancellationToken.None, so this reconnection loop is not stopped by
-                    // Dispose cancelling _cts; it ends only on success or after _maxRetries
-                    // attempts.
-                    await ReconnectWithRetriesAsync(CancellationToken.None);
+                    // Uses the token of _cts, so Dispose cancelling _cts stops this reconnection
+                    // loop; otherwise it ends only on success or after _maxRetries attempts.
+                    var cts = _cts;
+                    if (cts != null)
+                        await ReconnectWithRetriesAsync(cts.Token);
                 }
             }
         }
