@@ -293,12 +293,18 @@ namespace IxreNex.WF.Communication
 
         /// <summary>
         /// This is async void, so the caller cannot await it. An exception from SafeInvoke, a
-        /// timeout included, is raised on the synchronization context and is not returned to the
-        /// caller.
+        /// timeout included, is logged and not returned to the caller.
         /// </summary>
         public async void UpdateAddMetadata(List<DownloadReqDocument> detailUuids, DownloadReqDocument response)
         {
-            await SafeInvoke("UpdateAddMetadata", detailUuids, response);
+            try
+            {
+                await SafeInvoke("UpdateAddMetadata", detailUuids, response);
+            }
+            catch (Exception ex)
+            {
+                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"UpdateAddMetadata falló: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex);
+            }
         }
 
 
@@ -330,7 +336,14 @@ namespace IxreNex.WF.Communication
         /// </summary>
         public async void ModificaMetadata(Guid CompanyGuid, Guid? DocAdd, DownloadReqDocument DocDat)
         {
-            await SafeInvoke("ModificaMetadata", CompanyGuid, DocAdd, DocDat);
+            try
+            {
+                await SafeInvoke("ModificaMetadata", CompanyGuid, DocAdd, DocDat);
+            }
+            catch (Exception ex)
+            {
+                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"ModificaMetadata falló: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex);
+            }
         }
 
 
@@ -340,7 +353,14 @@ namespace IxreNex.WF.Communication
         /// </summary>
         public async void ModificaMetadataMasivo(Guid CompanyGuid, List<Guid> Docs, DownloadReqDocument DocDat)
         {
-            await SafeInvoke("ModificaMetadataMasivo", CompanyGuid, Docs, DocDat);
+            try
+            {
+                await SafeInvoke("ModificaMetadataMasivo", CompanyGuid, Docs, DocDat);
+            }
+            catch (Exception ex)
+            {
+                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"ModificaMetadataMasivo falló: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex);
+            }
         }
 
         /// <summary>
