@@ -65,7 +65,7 @@ namespace IxreNex.WF.ExecuteProcess.CompaniesServices
                     }
                     else
                     {
-                        if (Guidempresa is null || validateResult.ResultData is null)
+                        if (Guidempresa is null && validateResult.ResultData is null)
                         {
                             throw new Exception(validateResult.Error.ToString());
                         }
