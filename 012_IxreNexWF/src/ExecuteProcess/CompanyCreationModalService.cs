@@ -42,7 +42,7 @@ namespace IxreNex.WF.ExecuteProcess
             var RS = new List<Company>();
 
             var addMngr = new ADDManager();
-            if (string.IsNullOrEmpty(rfc))
+            if (!string.IsNullOrEmpty(rfc))
             {
                 RS = (from x in addMngr.GetCompanies(false) where x.RFC.ToUpper() == rfc.ToUpper().trim() select new Company { Id = x.Id, Name = String.IsNullOrWhiteSpace(x.Name) ? x.RFC : DecodeHTMLtoUtf8(x.Name), RFC = x.RFC }).ToList();
             }
