@@ -32,7 +32,7 @@ namespace IxreNex.WF.ExecuteProcess
             var t = new ExecuteProcessResult();
             var company = DataRepoManager.Instance.GetCompany(CompanyGuid);
 
-            if (company.EsFavorita)
+            if (!company.EsFavorita)
             {
                 Orchestrator.Instance.MakeFavorite(company);
             }
