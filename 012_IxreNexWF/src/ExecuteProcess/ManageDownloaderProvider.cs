@@ -105,7 +105,7 @@ namespace IxreNex.WF.ExecuteProcess
                     var parameters = new object[] { comp, true };
                     // Tells the page which view to reopen the company properties in, depending on
                     // how the action was started.
-                    var name = DocumentType.Contains("/") ? "CompanyModal" : "MainWindow";
+                    var name = DocumentType != null && DocumentType.Contains("/") ? "CompanyModal" : "MainWindow";
                     var parameters2 = new object[] { name };
                     WBrowser.Document.InvokeScript("showCompanyProps", parameters2);
                     WBrowser.Document.InvokeScript("ADDCompanies", parameters);
