@@ -43,9 +43,9 @@ namespace IxreNex.WF.ExecuteProcess
 
             try
             {
-                // The object itself is passed to the page, not jsonData. Script errors are
+                // The serialized jsonData is passed to the page. Script errors are
                 // swallowed, so the refresh flags are still returned.
-                WBrowser.Document.InvokeScript("ChangeMetaData", new object[] { totalInBD });
+                WBrowser.Document.InvokeScript("ChangeMetaData", new object[] { jsonData });
             }
             catch (Exception ex)
             {
