@@ -111,7 +111,7 @@ namespace IxreNex.WF.ExecuteProcess.SATWebService
                         // and received flags instead of a counter.
                         if (request.TotalDocumentos == 0)
                         {
-                            if ((request.IncluyeEmitidos && request.EstatusEmitidos != Enums.EstatusDocumentos.Ninguno) || (request.IncluyeRecibidos && request.EstatusRecibidos == Enums.EstatusDocumentos.Ninguno))
+                            if ((request.IncluyeEmitidos && request.EstatusEmitidos != Enums.EstatusDocumentos.Ninguno) || (request.IncluyeRecibidos && request.EstatusRecibidos != Enums.EstatusDocumentos.Ninguno))
                                 downloadStatus = "Procesando, No se encontraron documentos";
                             else
                                 downloadStatus = !string.IsNullOrEmpty(request.Estatus) ? request.Estatus : "Procesando";
