@@ -167,6 +167,10 @@ namespace IxreNex.WF.Forms
                             hubProxyADD = _hubConnection.CreateHubProxy("HubADDService");
                             hubProxyDownlaod = _hubConnection.CreateHubProxy("HubDownloadService");
                             hubProxyCompany = _hubConnection.CreateHubProxy("HubCompanyService");
+
+                            ADDServiceBinding.RegisterADDPushHandlers(hubProxyADD, _ADDClientPush);
+                            DownloadServiceBinding.RegisterDownloadPushHandlers(hubProxyDownlaod, _DownloadClientPush);
+                            CompanyServiceBinding.RegisterCompanyPushHandlers(hubProxyCompany, _CompanyClientPush);
                         }
 
                         await Task.Delay(TimeSpan.FromSeconds(10));
@@ -199,6 +203,10 @@ namespace IxreNex.WF.Forms
                                 hubProxyADD = _hubConnection.CreateHubProxy("HubADDService");
                                 hubProxyDownlaod = _hubConnection.CreateHubProxy("HubDownloadService");
                                 hubProxyCompany = _hubConnection.CreateHubProxy("HubCompanyService");
+
+                                ADDServiceBinding.RegisterADDPushHandlers(hubProxyADD, _ADDClientPush);
+                                DownloadServiceBinding.RegisterDownloadPushHandlers(hubProxyDownlaod, _DownloadClientPush);
+                                CompanyServiceBinding.RegisterCompanyPushHandlers(hubProxyCompany, _CompanyClientPush);
 
                                 // Unlike the first loop, this start has no timeout race. It waits
                                 // as long as Start itself takes.
