@@ -217,7 +217,13 @@ namespace IxreNex.WF.Forms
                         // Only a result that arrives within the 5 seconds stamps the cache time
                         // and updates SACIEndpoint and SACIRunning; an empty endpoint keeps the
                         // previous one.
-                        _saciStatusCache = await backgroundTask;
+                        _saciStatusCache = (await backgroundTask)
+                            ?? new SaciAvailabilityResult
+                            {
+                                IsSaciInstalled = SACIInstalled,
+                                IsActive = false,
+                                Endpoint = SACIEndpoint
+                            };
                         _saciStatusCacheTime = DateTime.Now;
 
                         if (!string.IsNullOrEmpty(_saciStatusCache.Endpoint))
