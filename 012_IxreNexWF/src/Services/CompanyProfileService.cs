@@ -71,7 +71,7 @@ namespace IxreNex.WF.Services
                         // only the impersonated account has access.
                         _mainForm._impersonator.Ejecutar(() =>
                         {
-                            var cerb64 = FileAndFielExtensions.LoadFileToB64(fiel.CertificateFullPath);
+                            var cerb64 = fiel != null ? FileAndFielExtensions.LoadFileToB64(fiel.CertificateFullPath) : null;
 
                             if (fiel != null && !string.IsNullOrEmpty(cerb64))
                             {
@@ -355,13 +355,14 @@ namespace IxreNex.WF.Services
                 string RazonSocial = formData.razonsocial == "" || formData.razonsocial == null
                     ? formData.nombre
                     : formData.razonsocial;
+                string legalName = ExtractFielLegalName(RazonSocial.ToString().ToUpper());
 
                 // These are the real settings for the second call: the certificate and key paths,
-                // the decrypted password and the name taken from the CN.
+                // the decrypted password and the name taken from the CN when one is present.
                 makeConfigParams = new
                 {
                     uuid = formData.cuid,
-                    razonsocial = ExtractFielLegalName(RazonSocial.ToString().ToUpper()),
+                    razonsocial = legalName != "" ? legalName : RazonSocial.ToString().ToUpper(),
                     crt = formData.cer,
                     key = formData.key,
                     password = passwordDecr,
