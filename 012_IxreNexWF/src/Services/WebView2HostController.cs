@@ -19,6 +19,7 @@ namespace IxreNex.WF.Services
         private Func<string, Task> _messageHandler;
         private TaskCompletionSource<bool> _pageLoadedTcs;
         private EventHandler<CoreWebView2NavigationCompletedEventArgs> _pageLoaded;
+        private CoreWebView2NavigationCompletedEventArgs _lastNavigationArgs;
         public event EventHandler WebViewReadyForSignalR;
         public WebView2 WebView => _webView;
         public bool IsPageLoaded { get; private set; } = false;
@@ -27,27 +28,13 @@ namespace IxreNex.WF.Services
             add
             {
                 _pageLoaded += value;
-                // When a handler subscribes after a successful load, it is called at once with a
-                // synthesized args object, so late subscribers still see the completion. The
+                // When a handler subscribes after a successful load, it is called at once with the
+                // args of the last completed navigation, so late subscribers still see the completion. The
                 // combined _pageLoaded delegate is not re-raised; only the new handler runs.
-                if (IsPageLoaded && _webView?.CoreWebView2 != null)
+                if (IsPageLoaded && _webView?.CoreWebView2 != null && _lastNavigationArgs != null)
                 {
                     // Llamar inmediatamente si la página ya está cargada
-                    var simulatedArgs = (CoreWebView2NavigationCompletedEventArgs)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CoreWebView2NavigationCompletedEventArgs));
-                    // The args type has no public constructor, so success and error status are
-                    // written into private fields by name. If those field names do not exist in
-                    // the loaded WebView2 assembly, GetField returns null, the writes are skipped,
-                    // and the handler receives default field values.
-                    var successField = typeof(CoreWebView2NavigationCompletedEventArgs).GetField("_isSuccess", 
-                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    var errorField = typeof(CoreWebView2NavigationCompletedEventArgs).GetField("_webErrorStatus", 
-                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    
-                    if (successField != null)
-                        successField.SetValue(simulatedArgs, true);
-                    if (errorField != null)
-                        errorField.SetValue(simulatedArgs, CoreWebView2WebErrorStatus.Unknown);
-                    
+                    var simulatedArgs = _lastNavigationArgs;
                     // This runs on the subscriber's thread, inside the add accessor, before the +=
                     // expression returns to the caller.
                     value?.Invoke(this, simulatedArgs);
@@ -409,6 +396,7 @@ namespace IxreNex.WF.Services
             // A failed navigation sets IsPageLoaded back to false, so a later subscriber receives
             // no immediate callback after an error.
             IsPageLoaded = e.IsSuccess;
+            _lastNavigationArgs = e;
             // The completion source is completed only once. Only RetryLastNavigation creates it,
             // so PageLoadedTask yields false until the first retry, and navigations before that
             // are never awaited through it.
