@@ -17,7 +17,7 @@ namespace IxreNex.WF.SignalR
             // Configurar la conexión SignalR
             var config = new HubConfiguration
             {
-                EnableDetailedErrors = true
+                EnableDetailedErrors = false
             };
 
             // Añadir rutas de SignalR con fully qualified name
