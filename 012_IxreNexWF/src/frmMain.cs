@@ -586,10 +586,17 @@ namespace IxreNex.WF
                         companyListProcess.WBrowser = webBrowser1;
                         firstFromCTi = true;
                     });
-                    // Completes only if a DocumentCompleted for the current URL arrives within 3 s
-                    // after subscribing. If the page has already finished loading, this throws
-                    // TimeoutException and the list is not loaded.
-                    await WaitForDocumentReady();
+                    // If the page has already finished loading, no further DocumentCompleted is
+                    // awaited. Otherwise this waits up to 3 s for one for the current URL.
+                    bool documentReady = false;
+                    await this.InvokeAsync(() =>
+                    {
+                        documentReady = webBrowser1.ReadyState == WebBrowserReadyState.Complete;
+                    });
+                    if (!documentReady)
+                    {
+                        await WaitForDocumentReady();
+                    }
                     await this.InvokeAsync(() =>
                     {
                         if (companyListProcess.WBrowser.Document != null)
