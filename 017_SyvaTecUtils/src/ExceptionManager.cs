@@ -41,9 +41,13 @@ namespace SyvaTec.Utils
                 if (ex is CustomException)
                 {
                     var exception = (CustomException)ex;
-                    if (string.IsNullOrWhiteSpace(exception.ExtraInfo))
+                    if (!string.IsNullOrWhiteSpace(exception.ExtraInfo))
                     {
-                        Log(exception.Message, exception.ExtraInfo, rename);
+                        Log(exception.Message, exception.ExtraInfo + " " + extraInfo, rename);
+                    }
+                    else
+                    {
+                        Log(exception.Message, extraInfo, rename);
                     }
 
                     return exception.Code + " - " + exception.Message;
