@@ -51,7 +51,7 @@ namespace SyvaTec.Utils
 
                     client.DownloadFileCompleted += Extract;
                     client.DownloadProgressChanged += ProgessChanged;
-                    client.DownloadFileAsync(uri, fileToDownload);
+                    client.DownloadFileAsync(uri, fileToDownload, fileToDownload);
                 }
                 catch (Exception)
                 {
@@ -62,10 +62,20 @@ namespace SyvaTec.Utils
         }
 
         /// <summary>
-        /// Sets the flag on every completion, without looking at the outcome in e.
+        /// Sets the flag only when the download completed without error or cancellation.
         /// </summary>
         private void Extract(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                DownloadedFile = false;
+                string partialFile = e.UserState as string;
+                if (partialFile != null && File.Exists(partialFile))
+                {
+                    File.Delete(partialFile);
+                }
+                return;
+            }
             DownloadedFile = true;
         }
 
