@@ -173,13 +173,27 @@ namespace SyvaTec.Web
 
                     // SE VAN A SUBIR AL ADD
                     SyvaTec.Web.DigitalStorageServices.DigitalStorageClient digitalStorageClient = new SyvaTec.Web.DigitalStorageServices.DigitalStorageClient();
-                    digitalStorageClient.Endpoint.Address = new EndpointAddress(targetEndPoint);
-                    int bytes = System.Text.Encoding.ASCII.GetByteCount(textBase64);
-                    String query = "\"uuid:" + document.UUID + "\"";
-                    SyvaTec.Web.DigitalStorageServices.QueryViewerRows rows = digitalStorageClient.SearchDocument(indexName, query);
-                    if (rows.totalHits == 0)
+                    try
                     {
-                        digitalStorageClient.IndexFile(indexName, fileName, textBase64);
+                        digitalStorageClient.Endpoint.Address = new EndpointAddress(targetEndPoint);
+                        int bytes = System.Text.Encoding.ASCII.GetByteCount(textBase64);
+                        String query = "\"uuid:" + document.UUID + "\"";
+                        SyvaTec.Web.DigitalStorageServices.QueryViewerRows rows = digitalStorageClient.SearchDocument(indexName, query);
+                        if (rows.totalHits == 0)
+                        {
+                            digitalStorageClient.IndexFile(indexName, fileName, textBase64);
+                        }
+                    }
+                    finally
+                    {
+                        try
+                        {
+                            digitalStorageClient.Close();
+                        }
+                        catch
+                        {
+                            digitalStorageClient.Abort();
+                        }
                     }
                 }
                 catch (Exception ex)
