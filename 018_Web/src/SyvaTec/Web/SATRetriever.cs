@@ -491,7 +491,7 @@ namespace SyvaTec.Web
             do
             {
                 // Each pass uses a fresh browser that is disposed in the finally; an error in one
-                // pass is reported and the loop goes on with the same range.
+                // pass is reported and ends the search.
                 WebBrowser webBrowserContent = new WebBrowser();
                 webBrowserContent.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx");
 
@@ -652,6 +652,7 @@ namespace SyvaTec.Web
                 catch (Exception ex)
                 {
                     RaiseDownloadErrorEvent(ex.Message);
+                    return null;
                 }
                 finally
                 {
@@ -697,7 +698,7 @@ namespace SyvaTec.Web
         /// <summary>
         /// Each row may add up to two records: one if it mentions Cancelado, holding its
         /// cancellation receipt link, and one if it has a download button. Any parse error stops
-        /// reading and returns the rows read so far.
+        /// reading and is passed on to the caller.
         /// </summary>
         private static List<Document> ReadDocumentsAll(string html, string directory)
         {
@@ -781,7 +782,9 @@ namespace SyvaTec.Web
                 }
             }
             catch
-            {}
+            {
+                throw;
+            }
 
             return docs;
         }
@@ -860,7 +863,9 @@ namespace SyvaTec.Web
                 }
             }
             catch (Exception ex)
-            {}
+            {
+                throw;
+            }
             return docs;
         }
         #endregion
