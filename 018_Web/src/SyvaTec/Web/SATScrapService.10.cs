@@ -39,6 +39,14 @@ namespace SyvaTec.Web
                         await fileStream.WriteAsync(data, 0, data.Length);
                     }
                 }
+                else
+                {
+                    // Crear el archivo si no existe
+                    using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None, 4096, true))
+                    {
+                        await fileStream.WriteAsync(data, 0, data.Length);
+                    }
+                }
             }
             catch (Exception ex)
             {
