@@ -127,12 +127,10 @@ namespace SyvaTec.Web
                 await totalFilasLocator.WaitForAsync();
                 int totalFilas = await totalFilasLocator.CountAsync();
 
-                // The "no information" check only runs when the results table has visible rows,
-                // and it waits for that text to become visible, so a non-empty result without the
-                // message times out and surfaces as an error.
-                if (totalFilas > 0)
+                // The "no information" check only runs when that text is shown on the page.
+                var labelMessageLocator = page.Locator("text=No se encontró información.");
+                if (await labelMessageLocator.First.IsVisibleAsync())
                 {
-                    var labelMessageLocator = page.Locator("text=No se encontró información.");
                     await WaitForSelectorAsync(labelMessageLocator);
                     await labelMessageLocator.WaitForAsync(new LocatorWaitForOptions { State = WaitForSelectorState.Visible });
 
