@@ -92,12 +92,12 @@ namespace SyvaTec.Web
                                 package,
                                  linkOnly);
 
-                            // When the search returned rows directly, only the documents whose
-                            // status is Cancelado go into the bag.
+                            // When the search returned rows directly, the documents go into the bag;
+                            // with onlyCancelledItems only those whose status is Cancelado.
                             if (agendaUserResponse.IsOk)
                             {
                                 foreach (var doc in agendaUserResponse.Metadata.Where(m =>
-                                    m.Status == options.Models.TipoCancelacion.Cancelado))
+                                    !onlyCancelledItems || m.Status == options.Models.TipoCancelacion.Cancelado))
                                 {
                                     metadataBag.Add(doc);
                                 }
@@ -113,16 +113,17 @@ namespace SyvaTec.Web
                                         await ProcessDailyScrapEmited(
                                          page,
                                          _playwrightConfig,
-                                         StartDate,
-                                         EndDate,
+                                         dtDiaActual.StartDate,
+                                         dtDiaActual.StartDate,
                                          
                                          request,
                                          package,
                                          linkOnly);
 
-                                    // Documents from the split search are added without the
-                                    // Cancelado filter used on the direct path.
-                                    foreach (var doc in result.Metadata)
+                                    // Documents from the split search get the same filter as the
+                                    // direct path.
+                                    foreach (var doc in result.Metadata.Where(m =>
+                                        !onlyCancelledItems || m.Status == options.Models.TipoCancelacion.Cancelado))
                                     {
                                         metadataBag.Add(doc);
                                     }
@@ -136,6 +137,8 @@ namespace SyvaTec.Web
                     }
                     catch (Exception ex)
                     {
+                        Console.Out.WriteLine("Error en búsqueda por rango: " + ex.Message);
+                        throw;
                     }
                     finally
                     {
@@ -354,6 +357,14 @@ namespace SyvaTec.Web
                                      request,
                                       package,
                                       linkOnly);
+
+                            resp = new TableResponse
+                            {
+                                IsOk = result.isTheCorrectCfdiType,
+                                Cantidad = resp.Cantidad,
+                                Error = result.isTheCorrectCfdiType ? string.Empty : resp.Error,
+                                Metadata = result.Metadata
+                            };
                         }
                     }
                 }
