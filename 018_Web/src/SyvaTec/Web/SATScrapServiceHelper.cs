@@ -254,11 +254,20 @@ namespace SyvaTec.Web
                         break;
                     }
 
-                    var isCancelado = page.Locator("div#ctl00_MainContent_pnlCodEstatus").ClickWithRetryAsync().Result;
-                    // When clicking the status panel fails, the loop starts over without reading
-                    // the table.
+                    var isCancelado = await page.Locator("div#ctl00_MainContent_pnlCodEstatus").ClickWithRetryAsync();
+                    // When clicking the status panel fails, the search stops with an error
+                    // without reading the table.
                     if (isCancelado > 0)
-                        continue;
+                    {
+                        resp = new TableResponse
+                        {
+                            IsOk = false,
+                            Error = new ScrappingError(new Exception("No se puede buscar en la página")).Error,
+                            Metadata = { }
+                        };
+
+                        break;
+                    }
                 }
 
                 // Obtener el html despues de cualquier interacción
