@@ -43,6 +43,7 @@ namespace SyvaTec.Web
             var week = RangeDates(startDate, endDate).ToList();
 
             ConcurrentBag<DownloadReqDocument> metadataBag = new ConcurrentBag<DownloadReqDocument>();
+            ConcurrentBag<string> errorBag = new ConcurrentBag<string>();
 
             List<Task> tasks = new List<Task>();
             var semaphore = new SemaphoreSlim(1);
@@ -60,7 +61,16 @@ namespace SyvaTec.Web
 
                     // The page is opened after the semaphore is taken, so only one page exists at
                     // a time.
-                    var page = await browserContext.NewPageAsync();
+                    IPage page;
+                    try
+                    {
+                        page = await browserContext.NewPageAsync();
+                    }
+                    catch
+                    {
+                        semaphore.Release();
+                        throw;
+                    }
                     try
                     {
                         // Navega a la URL de búsqueda
@@ -79,7 +89,7 @@ namespace SyvaTec.Web
                         {
                             // True: significa que no considera los 500 registros
                             foreach (DownloadReqDocument item in resp.Metadata.Where(m =>
-                                m.Status == options.Models.TipoCancelacion.Cancelado))
+                                !onlyCancelledItems || m.Status == options.Models.TipoCancelacion.Cancelado))
                             {
                                 metadataBag.Add(item);
                             }
@@ -101,10 +111,15 @@ namespace SyvaTec.Web
                                         package,
                                         linkOnly);
 
-                                foreach (DownloadReqDocument item in weeklyResult.Metadata)
+                                foreach (DownloadReqDocument item in weeklyResult.Metadata.Where(m =>
+                                    !onlyCancelledItems || m.Status == options.Models.TipoCancelacion.Cancelado))
                                 {
                                     metadataBag.Add(item);
                                 }
+                            }
+                            else
+                            {
+                                errorBag.Add(resp.Error);
                             }
                         }
 
@@ -123,11 +138,12 @@ namespace SyvaTec.Web
             Task.WaitAll(tasks.ToArray());
 
 
-            // Always reports success. Cantidad is the number of collected documents, not the count
+            // Reports success unless a range search failed. Cantidad is the number of collected documents, not the count
             // the portal reported.
             return new TableResponse()
             {
-                IsOk = true,
+                IsOk = errorBag.IsEmpty,
+                Error = errorBag.IsEmpty ? string.Empty : string.Join("; ", errorBag),
                 Cantidad = metadataBag.Count,
                 Metadata = metadataBag.ToList()
             };
