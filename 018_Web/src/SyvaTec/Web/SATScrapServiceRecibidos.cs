@@ -90,6 +90,10 @@ namespace SyvaTec.Web
                                 processedDocs++;
                             }
                         }
+                        else
+                        {
+                            return resp;
+                        }
                     }
                 }
                 finally
