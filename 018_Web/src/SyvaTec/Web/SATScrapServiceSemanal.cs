@@ -70,6 +70,14 @@ namespace SyvaTec.Web
                                     request,
                                     package,
                                     linkOnly);
+
+                            resp = new TableResponse
+                            {
+                                IsOk = weeklyResult.isTheCorrectCfdiType,
+                                Cantidad = resp.Cantidad,
+                                Error = weeklyResult.isTheCorrectCfdiType ? string.Empty : resp.Error,
+                                Metadata = weeklyResult.Metadata
+                            };
                         }
                     }
                 }
@@ -80,13 +88,14 @@ namespace SyvaTec.Web
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
                 semaphore.Release();
             }
 
-            // The result is null if anything threw before ScrapSearchTable returned.
+            // Any exception from navigation, filtering or table reading reaches the caller.
             return resp;
         }
     }
