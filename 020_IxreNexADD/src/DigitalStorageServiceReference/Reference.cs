@@ -52,7 +52,7 @@ namespace IxreNex.ADD.DigitalStorageServiceReference {
                 this.RaisePropertyChanged("RFC");
             }
         }
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
         public ExtensionDataObject ExtensionData {
             get {
                 return this.extensionDataField;
