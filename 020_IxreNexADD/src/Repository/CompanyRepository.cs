@@ -181,10 +181,15 @@ namespace IxreNex.ADD.Repository
                         },
                     };
 
-                    // This client uses its configured default address, not the one set from the
-                    // endpoint.
+                    // This client uses the address set from the endpoint, or its configured
+                    // default when none is set.
                     using (DigitalStorageClient digitalStorageClient = new DigitalStorageClient())
                     {
+                        var uri = GetUri("digitalstorage");
+                        if (uri != null)
+                        {
+                            digitalStorageClient.Endpoint.Address = new EndpointAddress(uri);
+                        }
                         digitalStorageClient.SetSecurityIndexMetadata(guidSession, indexSecurityMember);
                     }
                 });
