@@ -93,7 +93,7 @@ namespace IxreNex.Connect
 
         private async Task SyncFielStatusForCompanies(Guid CompanyGuid) //sincroniza el status del fiel en todas las empresas relacionadas
         {
-            FielRow InfoFiel = ((IFielService)_orchestrator).GetFielInfo(CompanyGuid);
+            FielRow InfoFiel = ((IFielService)_orchestrator).GetFielInfo(((IFielService)_orchestrator).GetFielIdForCompany(CompanyGuid));
             FielRow FielByEnterpriseCert = ((FSFiel)_orchestrator).GetFielByCompanyGUID_CertificateSegment(InfoFiel.FielGuid);
 
             // Desactivar las que ya no están vigentes iguales al fiel a actualizar
