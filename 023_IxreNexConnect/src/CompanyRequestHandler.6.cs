@@ -189,7 +189,7 @@ namespace IxreNex.Connect
         /// </summary>
         private void ProcessSingleFiel(FielRow fiel)
         {
-            _storageFacade.UpdateHoraUltimaVerificacionAsync(fiel.CompanyGuid, fiel.FielGuid);
+            Task.Run(() => _storageFacade.UpdateHoraUltimaVerificacionAsync(fiel.CompanyGuid, fiel.FielGuid)).GetAwaiter().GetResult();
         }
 
         #endregion
