@@ -132,7 +132,7 @@ namespace IxreNex.Connect
 		private static IEnumerable<CfdDataSAT> GetCfdDataSAT(string xml)
 		{
 			var xmlDocument = XmlNavigator.GetXmlDocument(xml);
-			var CFDIs = xmlDocument.SelectNodes(@"//*[local-name()='CfdiRelacionados']/@UUID");
+			var CFDIs = xmlDocument.SelectNodes(@"//*[local-name()='CfdiRelacionado']/@UUID");
 			return Leer_TipoRelacion_CFDIsRelacionados(CFDIs);
 			#region
 
@@ -140,7 +140,7 @@ namespace IxreNex.Connect
 			{
 				foreach (System.Xml.XmlNode uuidNode in comprobante)
 				{
-					var relacionadosNode = uuidNode.SelectSingleNode("parent::node()");
+					var relacionadosNode = uuidNode.SelectSingleNode("parent::node()/parent::node()");
 					var tipoRelacion = relacionadosNode.Attributes.GetNamedItem("TipoRelacion").Value;
 					yield return new CfdDataSAT { UUID = uuidNode.Value, TipoRelacion = tipoRelacion };
 				}
