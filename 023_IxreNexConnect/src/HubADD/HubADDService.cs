@@ -335,11 +335,10 @@ namespace IxreNex.Connect.HubADD
                 if (ServiceLocator.IsInstalledSaci)
                 {
                     var manager = ServiceLocator.ADDService;
-                    if (!string.IsNullOrEmpty(rfc))
+                    if (manager != null && !string.IsNullOrEmpty(rfc))
                     {
-                        // Here ADDService is used without a null check. If SACI is installed but
-                        // the service is missing, this throws and SafeHubCall returns an empty
-                        // list.
+                        // If SACI is installed but the service is missing, no matches are added
+                        // and only the fixed entries are returned.
                         filtered = manager.GetCompanies(true)
                             .Where(x => x.RFC.ToUpper() == rfc.ToUpper().Trim())
                             .Select(ADD => new Company { Id = ADD.Id, Name = string.IsNullOrWhiteSpace(ADD.Name) ? ADD.RFC : WebUtility.HtmlDecode(ADD.Name), RFC = ADD.RFC })
@@ -498,8 +497,8 @@ namespace IxreNex.Connect.HubADD
             // 2) extraigo el GUID de cada Company.Id
             var addGuids = addCompanies
                 .Select(addc => new { addc, addcGuid = Guid.Parse(addc.Id) })
-                .Where(x => !updatedBlackList.Any(b => b.DSLID == x.addcGuid && b.RFC == x.addc.RFC)
-                         && !xmlCompanies.Any(c => c.DSLID.HasValue && c.DSLID.Value == x.addcGuid && c.RFC == x.addc.RFC))
+                .Where(x => !updatedBlackList.Any(b => b.DSLID == x.addcGuid && b.RFC == x.addc.RFC?.Trim().ToUpper())
+                         && !xmlCompanies.Any(c => c.DSLID.HasValue && c.DSLID.Value == x.addcGuid && c.RFC == x.addc.RFC?.Trim().ToUpper()))
                 .Select(b => b.addc);
             // The query is deferred and is evaluated each time the caller enumerates it.
             return addGuids;
