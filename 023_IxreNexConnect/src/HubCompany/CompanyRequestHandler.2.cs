@@ -29,8 +29,8 @@ namespace IxreNex.Connect.HubCompany
     public partial class CompanyRequestHandler
     {
         /// <summary>
-        /// Records a scrapper download request against its company. Every exception is swallowed,
-        /// so callers never learn whether the request was recorded.
+        /// Records a scrapper download request against its company. Every exception is rethrown,
+        /// so callers learn when the request was not recorded.
         /// </summary>
         public async Task UpdateScrappRequest(DownloadScrappRequest scrappRequest)
         {
@@ -54,7 +54,7 @@ namespace IxreNex.Connect.HubCompany
                         {
                             // A non-additional request reuses the 13-month request from the
                             // download service and takes its DownloadGuid, so DownloadGuid must
-                            // parse as a Guid or the catch below swallows the error. An additional
+                            // parse as a Guid or the catch below rethrows the error. An additional
                             // request gets a fresh local Guid instead.
                             if (!scrappRequest.Adicional)
                             {
@@ -109,13 +109,14 @@ namespace IxreNex.Connect.HubCompany
             }
             catch (Exception ex)
             {
+                throw;
             }
             
         }
 
         /// <summary>
         /// Deletes the 13-month request from the download service, only when the company exists
-        /// locally. Failures are swallowed like in UpdateScrappRequest.
+        /// locally. Failures are swallowed.
         /// </summary>
         public async Task DeleteScrappRequest(DownloadScrappRequest scrappRequest)
         {
@@ -173,9 +174,17 @@ namespace IxreNex.Connect.HubCompany
                     CompanyName = addItem.Nombre ?? string.Empty
                 });
 
+                if (response.data == null)
+                    throw new Exception("No se pudo registrar la empresa en ADD.");
+
                 // Persistir el EmpresaID devuelto por la API en lugar del que envió el cliente
                 if (response.data?.Id != null && response.data.Id != Guid.Empty)
+                {
                     addItem.EmpresaID = response.data.Id;
+                    DataStorageDataContext.TryExecute(db =>
+                        db.ExecuteCommand("UPDATE ADDList SET EmpresaID = {0} WHERE RFC = {1}", addItem.EmpresaID, addItem.RFC)
+                    );
+                }
             }
             else
             {
@@ -186,7 +195,7 @@ namespace IxreNex.Connect.HubCompany
                     throw new Exception(result.ErrorMessage ?? "No se pudo eliminar la empresa de ADD.");
             }
 
-            // Solo actualizar el booleano ADDActive, sin tocar el EmpresaID existente.
+            // Actualizar el booleano ADDActive; el EmpresaID solo se guarda al registrar.
             DataStorageDataContext.TryExecute(db =>
                 db.ExecuteCommand("UPDATE ADDList SET ADDActive = {0} WHERE RFC = {1}", addItem.ADDActive, addItem.RFC)
             );
@@ -261,9 +270,8 @@ namespace IxreNex.Connect.HubCompany
                 return false;
             }
 
-            // Local active companies are filtered by the Id of that first remote company compared
-            // with their DSLID, not by the DSLID.
-            var existingCompanies = (await GetCompaniesAsync()).Where(x => x.EsActiva && x.DSLID == guidEmpresa).ToList();
+            // Local active companies are filtered by the DSLID of that first remote company.
+            var existingCompanies = (await GetCompaniesAsync()).Where(x => x.EsActiva && x.DSLID == dslIdEmpresa).ToList();
 
             // Check RFC uniqueness within the same DSL
             bool hasSameRfcInDsl = existingCompanies.Any(c => c.RFC == company.RFC);
