@@ -37,7 +37,8 @@ namespace IxreNex.Connect.HubCompany
         {
             if (Fiel == null)
                 return;
-            if (await _companyManager.GetFielAsync(Fiel.CompanyGuid) != null)
+            // The store answers an empty row, not null, for a company without a FIEL.
+            if ((await _companyManager.GetFielAsync(Fiel.CompanyGuid))?.CompanyGuid == Fiel.CompanyGuid)
                 await _companyManager.UpdateFielAsync(Fiel);
             else
                 await _companyManager.SaveFielAsync(Fiel);

@@ -95,6 +95,7 @@ namespace IxreNex.Connect.HubCompany
             catch (Exception ex)
             {
                 ExceptionManager.ManageException(ex, "HubADDService - " + operationName + ": " + ex.Message);
+                throw;
             }
         }
 
@@ -294,7 +295,7 @@ namespace IxreNex.Connect.HubCompany
 
                     if (fiel != null)
                     {
-                        if (!company.TieneFIEL || fiel.CompanyGuid != Guid.Empty)
+                        if (!company.TieneFIEL || fiel.CompanyGuid == Guid.Empty)
                         {
                             fiel.CompanyGuid = company.CompanyGuid;
                             fiel.RFC = company.RFC.ToUpper();

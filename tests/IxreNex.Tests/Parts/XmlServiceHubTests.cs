@@ -95,6 +95,24 @@ namespace IxreNex.Tests
                 Assert.Equal("DDD010101DDD", (string)listed["RFC"]);
                 Assert.True((bool)listed["TieneFIEL"]);
 
+                // A FIEL sent with a company's update, as the desktop sends it (with no company
+                // yet), is saved as that company's.
+                var otra = StorageTestStore.Company("EEE010101EEE", "Otra por hub");
+                await hub.Invoke<string>("CreateCompany", otra, null, false);
+                otra.TieneFIEL = true;
+                await hub.Invoke("UpdateCompany", otra, new FielRow
+                {
+                    RFC = "eee010101eee",
+                    CertificateName = "nueva.cer",
+                    CertificateFullPath = "/fiel/nueva.cer",
+                    KeyName = "nueva.key",
+                    KeyFullPath = "/fiel/nueva.key",
+                    Password = "cifrada"
+                });
+                fiel = await hub.Invoke<FielRow>("GetFiel", otra.CompanyGuid);
+                Assert.Equal("/fiel/nueva.key", fiel.KeyFullPath);
+                Assert.Equal("EEE010101EEE", fiel.RFC);
+
                 var unknown = await hub.Invoke<string>("ToggleCompanyEnable", Guid.NewGuid());
                 Assert.StartsWith("Error en ToggleCompanyEnable", unknown);
             }
