@@ -151,11 +151,13 @@ namespace IxreNex.DataStorage.Application
                     resultado.MatchReason = $"RFC+Nombre 1:1 — '{addCompany.Name}'";
                     autoLinked++;
 
-                    // The DSLID is assigned to the CompaniesData object taken from `locales`, but
-                    // the RFC index was built before the loop and is not updated. If a later
-                    // catalogue entry has the same RFC and name, it still sees this company as a
-                    // candidate without a DSLID.
+                    // The DSLID is assigned to the CompaniesData object taken from `locales`, and
+                    // the company is then removed from the RFC index, so a later catalogue entry
+                    // with the same RFC and name no longer sees it as a candidate without a DSLID.
                     await ExecuteRelinkAsync(empresa, addDslid, addRfc, "RFC+Nombre(1:1)", ct);
+                    candidatosPorRfc.Remove(empresa);
+                    if (candidatosPorRfc.Count == 0)
+                        storageSinDslidPorRfc.Remove(addRfc);
                     resultados.Add(resultado);
                 }
                 else if (candidatosPorNombre.Count > 1)
