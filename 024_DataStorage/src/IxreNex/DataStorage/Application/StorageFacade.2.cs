@@ -646,7 +646,7 @@ namespace IxreNex.DataStorage.Application
                     // existingDoc is null when no row matches. Later reads then fall back to 0 or
                     // null through ?. and ??.
                     var existingDoc = await readConn.QueryFirstOrDefaultAsync<XmlDocument>(
-                        $@"SELECT EjecutivoCuenta, ADD, CarpetaOrigen FROM {storage.T("Documents")} WHERE Id = @Id AND CompanyGuid = @CompanyGuid",
+                        $@"SELECT EjecutivoCuenta, ADD, CarpetaOrigen, FechaCalla, FechaVentanaInicio FROM {storage.T("Documents")} WHERE Id = @Id AND CompanyGuid = @CompanyGuid",
                         new { Id, CompanyGuid = companyGuid.ToString() });
 
                     BaseLogger.DevelopLog(() =>
@@ -1078,25 +1078,37 @@ namespace IxreNex.DataStorage.Application
                     // constant.
                     var fechaCalculadaPorConsulta = settings.ModoOperacion == (int)ModoOperacion.Detallado ? (settings.FechaCallaDetallado > 0 ? settings.FechaCallaDetallado : IxreNex.Common.Version.FechaCallaPorConsulta) : IxreNex.Common.Version.FechaCallaPorConsulta;
                     BaseLogger.Log("ActualizarCamposDocumentoAsync #9", () => $"DocID {Id} - estatusDescarga=4 → fechaCalla calculada ={fechaCalculadaPorConsulta}");
+                    var docConsulta = downloadManager?.FindBy(companyGuid, Id);
                     XmlDocument.RecalculateCalla(
-                        new XmlDocument { FechaCalla = fechaCalculadaPorConsulta, FechaDesBoveda = App._useLocalFechasOnUpdate ? null : downloadManager.FindBy(companyGuid, Id).FechaDesBoveda },
+                        new XmlDocument { FechaCalla = fechaCalculadaPorConsulta, FechaDesBoveda = App._useLocalFechasOnUpdate ? null : docConsulta?.FechaDesBoveda },
                         autorizacion: Convert.ToInt32(preValidacion == "1"));
-                    parameters.Add("Estatus", downloadManager.FindBy(companyGuid, Id).Estatus);
-                    setClauses.Add("Estatus = @Estatus");
+                    if (docConsulta != null)
+                    {
+                        parameters.Add("Estatus", docConsulta.Estatus);
+                        setClauses.Add("Estatus = @Estatus");
+                    }
                 }
                 else if (estatusDescarga == "6")
                 {
                     BaseLogger.Log("ActualizarCamposDocumentoAsync #10", () => $"DocID {Id} - estatusDescarga=6");
-                    XmlDocument.RecalculateCalla(downloadManager.FindBy(companyGuid, Id));
-                    parameters.Add("Estatus", downloadManager.FindBy(companyGuid, Id).Estatus);
-                    setClauses.Add("Estatus = @Estatus");
+                    var docRecalculo6 = downloadManager?.FindBy(companyGuid, Id);
+                    if (docRecalculo6 != null)
+                    {
+                        XmlDocument.RecalculateCalla(docRecalculo6);
+                        parameters.Add("Estatus", docRecalculo6.Estatus);
+                        setClauses.Add("Estatus = @Estatus");
+                    }
                 }
                 else if (estatusDescarga == "7")
                 {
                     BaseLogger.Log("ActualizarCamposDocumentoAsync #11", () => $"DocID {Id} - estatusDescarga=7");
-                    XmlDocument.RecalculateCalla(downloadManager.FindBy(companyGuid, Id));
-                    parameters.Add("Estatus", downloadManager.FindBy(companyGuid, Id).Estatus);
-                    setClauses.Add("Estatus = @Estatus");
+                    var docRecalculo7 = downloadManager?.FindBy(companyGuid, Id);
+                    if (docRecalculo7 != null)
+                    {
+                        XmlDocument.RecalculateCalla(docRecalculo7);
+                        parameters.Add("Estatus", docRecalculo7.Estatus);
+                        setClauses.Add("Estatus = @Estatus");
+                    }
                 }
 
                 // estatusDescarga itself is always written when given, after any Estatus that
@@ -1377,15 +1389,15 @@ namespace IxreNex.DataStorage.Application
                 var storage = MultiTenantSQLite.GetOrCreate(rfc, companyGuid);
                 using var conn = storage.OpenConnection();
 
-                // SQLite's datetime('now') is in UTC. The five-minute age test compares against
-                // the stored fechaLocalActualizacion text.
+                // SQLite's datetime('now') is in UTC, so it is converted to local time before the
+                // five-minute age test compares against the stored fechaLocalActualizacion text.
                 var sql = $@"UPDATE {storage.T("Documents")}
                              SET ADD = '5CA', fechaActualizacion = @FechaActualizacion
                              WHERE CompanyGuid = @CompanyGuid
                                AND ADD = '5'
                                AND FechaCalla IS NULL
                                AND PreValidacion = '1'
-                               AND datetime(fechaLocalActualizacion) <= datetime('now', '-5 minute')
+                               AND datetime(fechaLocalActualizacion) <= datetime('now', 'localtime', '-5 minute')
                                AND id NOT IN (SELECT id FROM {storage.T("Documents")} WHERE CompanyGuid = @CompanyGuid AND ADD = '5CA' AND FechaCalla > 0)";
                 int rows = await conn.ExecuteAsync(sql, new { FechaActualizacion = DateTime.Now.ConvertToDB(), CompanyGuid = companyGuid.ToString() });
                 // This count comes from the in-memory settings list, not from the rows just
