@@ -28,9 +28,10 @@ public sealed partial class SqliteDbFactory
             // Works on a snapshot so entries can be removed while iterating.
             foreach (var kvp in _companyLocks.ToArray())
             {
-                // A caller can take the entry between this check and TryRemove; it then holds a
-                // semaphore that has been removed and disposed.
-                if (kvp.Value.UseCount == 0 && kvp.Value.LastUsed < expiredKeys)
+                // Marked first (UseCount 0 to int.MinValue), so a concurrent LockCompanyAsync skips
+                // the entry and uses a new semaphore.
+                if (kvp.Value.LastUsed < expiredKeys &&
+                    Interlocked.CompareExchange(ref kvp.Value.UseCount, int.MinValue, 0) == 0)
                 {
                     if (_companyLocks.TryRemove(kvp.Key, out var companyLock))
                     {

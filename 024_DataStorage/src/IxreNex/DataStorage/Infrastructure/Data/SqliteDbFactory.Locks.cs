@@ -26,10 +26,12 @@ public sealed partial class SqliteDbFactory
         // not found.
         var key = $"{rfc}_{companyGuid:N}";
 
-        // After removal a later LockCompanyAsync creates a new semaphore, so a holder of the old
-        // one no longer excludes new callers.
-        if (_companyLocks.TryRemove(key, out var companyLock))
+        // Only an entry with no holder or waiter is removed; it is marked first, so a concurrent
+        // LockCompanyAsync skips it and uses a new semaphore.
+        if (_companyLocks.TryGetValue(key, out var companyLock) &&
+            Interlocked.CompareExchange(ref companyLock.UseCount, int.MinValue, 0) == 0)
         {
+            _companyLocks.TryRemove(key, out _);
             companyLock.Dispose();
             _logger.LogInformation("Lock removido para empresa {0}/{1}", rfc, companyGuid);
             return true;
@@ -54,9 +56,14 @@ public sealed partial class SqliteDbFactory
     {
         var key = $"{rfc}_{guid:N}";
         // The count goes up before waiting, so cleanup does not remove an entry that has a waiter.
-        var companyLock = _companyLocks.GetOrAdd(key, _ => new CompanyLock());
-
-        Interlocked.Increment(ref companyLock.UseCount);
+        CompanyLock companyLock;
+        while (true)
+        {
+            companyLock = _companyLocks.GetOrAdd(key, _ => new CompanyLock());
+            if (Interlocked.Increment(ref companyLock.UseCount) > 0)
+                break;
+            Interlocked.Decrement(ref companyLock.UseCount);
+        }
         companyLock.LastUsed = DateTime.UtcNow;
 
         var callerInfo = GetRealCaller();
