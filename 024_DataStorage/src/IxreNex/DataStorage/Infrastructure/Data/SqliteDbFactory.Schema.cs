@@ -147,7 +147,7 @@ public sealed partial class SqliteDbFactory
         var migrationKey = $"{rfc}_{companyGuid:N}";
         
         // Verificar si ya migró esta empresa (thread-safe)
-        if (!_migratedCompanies.TryAdd(migrationKey, 1))
+        if (_migratedCompanies.ContainsKey(migrationKey))
         {
             // Ya migrada, no hacer nada
             return;
@@ -156,9 +156,14 @@ public sealed partial class SqliteDbFactory
         // PRIMERA VEZ: Aplicar migraciones con lock
         using (var migrationLock = await LockCompanyAsync(rfc, companyGuid, cancellationToken))
         {
+            if (_migratedCompanies.ContainsKey(migrationKey))
+            {
+                return;
+            }
             using var conn = await GetCompanyConnectionAsync(rfc, companyGuid, cancellationToken);
             // The constructor call does the work; the instance is never used afterwards.
             new Migrations.UpgradeDatabase(conn);
+            _migratedCompanies.TryAdd(migrationKey, 1);
         } // 🔓 Lock de migración se libera automáticamente aquí
     }
 

@@ -28,8 +28,8 @@ public sealed partial class SqliteDbFactory : IDisposable
     private readonly ConcurrentDictionary<string, CompanyLock> _companyLocks;
     private readonly ConcurrentDictionary<string, long> _connectionCounters;
     /// <summary>
-    /// Keys of companies whose migrations already ran in this process, so UpgradeDatabase runs at
-    /// most once per company per factory instance.
+    /// Keys of companies whose migrations already ran in this process, so UpgradeDatabase is not
+    /// run again once it has succeeded for that company in this factory instance.
     /// </summary>
     private readonly ConcurrentDictionary<string, byte> _migratedCompanies;
     private readonly Timer _cleanupTimer;
