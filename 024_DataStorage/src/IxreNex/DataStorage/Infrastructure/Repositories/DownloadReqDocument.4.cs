@@ -285,9 +285,9 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
 
             var sbWhere = $" WHERE PackageId = @packageId";
 
-            // When isParentStatus is true, @estatus is referenced even if estatus is null, and no
+            // When isParentStatus is true and a status is given, @estatus is referenced and the
             // parameter with that name is added below.
-            if (isParentStatus)
+            if (isParentStatus && estatus.HasValue)
             {
                 // In parent-status mode a row qualifies when any row with the same Uuid and
                 // TipoComprobante, in any package, has the requested status, not only the row
