@@ -87,7 +87,7 @@ namespace IxreNex.XmlDowload.SAT.Domain
             var dailyRanges = new List<DateRange>();
             // Each day becomes its own one-day range. For Jan 1–Jan 4 this gives four ranges, with
             // both ends included.
-            for (var d = inicio; d <= fin; d = d.AddDays(1))
+            for (var d = inicio; d.Date <= fin.Date; d = d.AddDays(1))
             {
                 dailyRanges.Add(new DateRange(d, d));
             }
@@ -137,7 +137,7 @@ namespace IxreNex.XmlDowload.SAT.Domain
         {
             var ranges = new List<DateRange>();
             var chunkStart = inicio;
-            while (chunkStart <= fin)
+            while (chunkStart.Date <= fin.Date)
             {
                 // A chunk ends the day before the same date N months later. For a 1-month chunk,
                 // Jan 10 gives Jan 10–Feb 9. The last chunk is cut at the end date.
