@@ -65,7 +65,7 @@ namespace IxreNex.XmlDownload.Application.Services
                     value = await operation(token).ConfigureAwait(false);
                     lastValue = value;
                 }
-                catch (OperationCanceledException) { throw; }
+                catch (OperationCanceledException) when (token.IsCancellationRequested) { throw; }
                 catch (Exception e)
                 {
                     ex = e;
