@@ -36,7 +36,7 @@ namespace IxreNex.XmlDownload.Application.Services.CFDI
                 {
                     //Sacar documentos que han sido completados intentando descarga
                     args.Package.DocumentosCompletados = XmlRepositoryManager.Instance.GetAllDocumentsByPackageId(args.Package.GuidCompany, args.Package.Id)
-                        .Where(d => d.EstatusDescarga == EstatusDescarga.Descargado || d.EstatusDescarga == EstatusDescarga.NoEncontrado ||  d.EstatusDescarga == EstatusDescarga.Pendiente)
+                        .Where(d => d.EstatusDescarga == EstatusDescarga.Descargado || d.EstatusDescarga == EstatusDescarga.NoEncontrado)
                         .Count();
                     XmlRepositoryManager.Instance.UpdatePackage_DocumentosCompletados(args.Package);
                 }
