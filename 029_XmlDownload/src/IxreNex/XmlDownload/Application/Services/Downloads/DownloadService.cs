@@ -195,8 +195,9 @@ namespace IxreNex.XmlDownload.Application.Services.Downloads
                     return await _storage.GetExportUuidsToZip(Directorio.Trim(), bloque);
                    
                 }
-                catch
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.TraceError($"Export of UUID block failed: {ex}");
                     // Any export failure becomes an empty string, and the caller treats that as
                     // "skip this block". The documents in that block keep their current dictionary
                     // value.
@@ -250,7 +251,7 @@ namespace IxreNex.XmlDownload.Application.Services.Downloads
                         try
                         {
                             // The UUID match ignores case. If no key matches, doc is null, and the
-                            // dereference below throws into the empty catch.
+                            // dereference below throws into the catch, which logs it.
                             var doc = documents.Keys.FirstOrDefault(x => string.Compare(x.Uuid.ToString(), uuid, StringComparison.OrdinalIgnoreCase) == 0);
 
                             await ParseSummary(doc.Uuid.ToString(), doc.QueryType, File.ReadAllText(file.FullName), request.OperatorId, request.TaxEntityId, request.Id, package.Id, request.DocType);
@@ -274,6 +275,7 @@ namespace IxreNex.XmlDownload.Application.Services.Downloads
                         }
                         catch (Exception ex)
                         {
+                            System.Diagnostics.Trace.TraceError($"Processing of exported file {file.Name} failed: {ex}");
                         }
                     }
                 }
@@ -319,6 +321,7 @@ namespace IxreNex.XmlDownload.Application.Services.Downloads
                         }
                         catch (Exception ex)
                         {
+                            System.Diagnostics.Trace.TraceError($"Processing of file {file.Name} exported by GUID failed: {ex}");
                         }
                     }
 
