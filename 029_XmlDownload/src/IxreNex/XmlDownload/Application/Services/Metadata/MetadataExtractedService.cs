@@ -177,15 +177,14 @@ public class MetadataExtractedService : IMetadataExtractedService
                 {
                     var status = await _downloadByScrappingService.DownloadByScrapping(doc, args.Package,args.Download, args.Download.Directorio);
                    
-                    return new { doc = doc, Status = status };
+                    return new { doc = doc, Status = (bool?)status };
 
 
                 }
                 catch (Exception)
                 {
-                    // A thrown download counts the same as a false result, so the document ends up
-                    // marked "Cancelado".
-                    return new { doc = doc, Status = false };
+                    // A thrown download gives no result, so the document keeps its current status.
+                    return new { doc = doc, Status = (bool?)null };
                 }
                 finally
                 {
@@ -201,7 +200,8 @@ public class MetadataExtractedService : IMetadataExtractedService
 
             foreach (var estado in estados)
             {
-                estado.Key.Estatus = estado.Value ? "Vigente" : "Cancelado";
+                if (estado.Value.HasValue)
+                    estado.Key.Estatus = estado.Value.Value ? "Vigente" : "Cancelado";
             }
 
             // Targets stored documents that still lack a wait link while matching metadata has
