@@ -79,9 +79,9 @@ namespace IxreNex.XmlDownload.Application.Services
                 {
                     lastResult = await operation(token).ConfigureAwait(false);
                 }
-                catch (OperationCanceledException)
+                catch (OperationCanceledException) when (token.IsCancellationRequested)
                 {
-                    // Cancellation is rethrown rather than counted as a failure, so a cancelled
+                    // Caller cancellation is rethrown rather than counted as a failure, so a cancelled
                     // run is never reported as Exhausted.
                     throw;
                 }
