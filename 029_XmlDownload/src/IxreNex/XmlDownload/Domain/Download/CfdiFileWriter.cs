@@ -44,9 +44,9 @@ public static class CfdiFileWriter
         }
         catch (IOException)
         {
-            // On an IOException the result depends only on whether some file exists at the path,
-            // which may be partial or from an earlier write.
-            return File.Exists(filePath);
+            // On an IOException the write counts as failed, since any file at the path
+            // may be partial or from an earlier write.
+            return false;
         }
     }
 }
