@@ -25,13 +25,15 @@ namespace IxreNex.XmlDownload
     {
         /// <summary>
         /// Handles a failure reported by the download service for one package of a request. Being
-        /// async void, any exception thrown after the first await is not returned to the raiser of
-        /// the event and is not caught here.
+        /// async void, exceptions are not returned to the raiser of the event; they are passed to
+        /// ExceptionManager here.
         /// </summary>
         private async void HandleDownloadServiceError(XmlProgressEventArgs args)
         {
             var download = args.Download;
             var package = args.Package;
+            try
+            {
 
             #region FASE 3 - Detener servicios y actualizar estado
             var pkg = await _storageQueryFacade.ObtenerPaquetePorIdAsync(
@@ -108,6 +110,11 @@ namespace IxreNex.XmlDownload
                 download.DownloadGUID,
                 package);
             #endregion
+            }
+            catch (Exception ex)
+            {
+                ExceptionManager.ManageException(ex, "HandleDownloadServiceError");
+            }
         }
         
         /// <summary>
@@ -172,6 +179,8 @@ namespace IxreNex.XmlDownload
                 // package of the request.
                 return;
             }
+            try
+            {
 
             #region FASE 3 - Detener servicios y actualizar estado
             var pkg = await _storageQueryFacade.ObtenerPaquetePorIdAsync(
@@ -245,6 +254,11 @@ namespace IxreNex.XmlDownload
                 download.DownloadGUID,
                 package);
             #endregion
+            }
+            catch (Exception ex)
+            {
+                ExceptionManager.ManageException(ex, "HandleMetadataServiceError");
+            }
         }
     }
 }
