@@ -294,7 +294,7 @@ namespace IxreNex.XmlDownload.Services
                                 }
                             }
 
-                            if (groupDocuments.Count(d => d.ADD) > groupDocuments.Count * 0.3)
+                            if (groupDocuments.Count(d => !d.ADD) > groupDocuments.Count * 0.3)
                                 Interlocked.Increment(ref failedCompanies);
                             // Several company tasks can write this flag at once. They only ever
                             // set it to true, so the order of the writes does not matter.
