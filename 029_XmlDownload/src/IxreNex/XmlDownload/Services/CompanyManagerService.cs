@@ -171,9 +171,9 @@ namespace IxreNex.XmlDownload.Services
             {
                 try
                 {
-                    // In the download queue, only priority 3 jobs are kept for this company;
-                    // priority 0 jobs are stopped too.
-                    if (serviceDictionary.downloadRequest.GuidCompany == companyGuid && serviceDictionary.downloadRequest.Prioridad != 3)
+                    // In the download queue, priority 0 and priority 3 jobs are kept for this
+                    // company.
+                    if (serviceDictionary.downloadRequest.GuidCompany == companyGuid && serviceDictionary.downloadRequest.Prioridad != 3 && serviceDictionary.downloadRequest.Prioridad != 0)
                     {
                         serviceDictionary.Stop();
                     }
