@@ -175,8 +175,8 @@ namespace IxreNex.XmlDownload.Workers.HttpScraping
                 item.FechaSolicitudCancelacion = GetCellText(15);
                 item.FechaDeCancelacion = GetCellText(17);
 
-                // Cell 18 is read directly, so a row with 10 to 18 cells throws here even though
-                // it passed the 10-cell check.
+                // Cell 18 holds the action links, so a row with fewer than 19 cells is skipped.
+                if (cells.Count < 19) continue;
                 var lastCell = cells[18];
                 item.UrlDescargaXml = ExtractDownloadUrl(lastCell, "BtnDescarga");
                 item.UrlDescargaPdf = ExtractPdfUrl(lastCell, "BtnRI");
