@@ -122,14 +122,7 @@ namespace IxreNex.XmlDownload.Workers.HttpScraping
                 return DateTime.Today;
             }
 
-            // Invariant culture reads "03/04/2024" month-first as 4 March, so day-first strings
-            // that are valid both ways never reach the exact formats below.
-            if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var result))
-            {
-                return result;
-            }
-
-            // Reached only for values the general parse rejects, such as "25/04/2024".
+            // Day-first exact formats are tried first so "03/04/2024" reads as 3 April.
             string[] formats =
             {
                 "dd/MM/yyyy HH:mm:ss",
@@ -137,7 +130,13 @@ namespace IxreNex.XmlDownload.Workers.HttpScraping
                 "yyyy-MM-ddTHH:mm:ss"
             };
 
-            if (DateTime.TryParseExact(value, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+            if (DateTime.TryParseExact(value, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out var result))
+            {
+                return result;
+            }
+
+            // Reached only for values the exact formats reject.
+            if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
             {
                 return result;
             }
@@ -155,12 +154,6 @@ namespace IxreNex.XmlDownload.Workers.HttpScraping
                 return null;
             }
 
-            // Allows surrounding whitespace here, unlike ParseDate.
-            if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out var result))
-            {
-                return result;
-            }
-
             string[] formats =
             {
                 "dd/MM/yyyy HH:mm:ss",
@@ -168,7 +161,13 @@ namespace IxreNex.XmlDownload.Workers.HttpScraping
                 "yyyy-MM-ddTHH:mm:ss"
             };
 
-            if (DateTime.TryParseExact(value, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+            if (DateTime.TryParseExact(value, formats, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out var result))
+            {
+                return result;
+            }
+
+            // Allows surrounding whitespace here, unlike ParseDate.
+            if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out result))
             {
                 return result;
             }
