@@ -445,9 +445,11 @@ public sealed partial class XmlAutomaticDownloadHandler
             }
             catch (Exception ex)
             {
-                // Any other error is logged and the loop continues after no delay, so a persistent
-                // failure repeats immediately.
+                // Any other error is logged and the loop continues after the usual wait, so a
+                // persistent failure does not repeat immediately.
                 ExceptionManager.ManageException(ex, "Error en WorkerMethodAsync");
+                try { await Task.Delay(AutomaticDownloadWaitTimeMs, token); }
+                catch (OperationCanceledException) { break; }
             }
         }
     }
