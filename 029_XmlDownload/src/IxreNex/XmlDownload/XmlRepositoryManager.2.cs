@@ -204,6 +204,12 @@ namespace IxreNex.XmlDownload
                             {
                                 var medium = otherDownloads.Where(x => x.Prioridad == 2).ToList();
 
+                                if (medium.Count == 0)
+                                {
+                                    overall.Add(fullRequest);
+                                    return;
+                                }
+
                                 currentRequestByProgress = medium.OrderByDescending(x => x.FechaFinal).First();
                             }
                         }
