@@ -26,6 +26,7 @@ namespace IxreNex.XmlDownload
         public ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadRequest>> RequestCache = new ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadRequest>>();
         public ConcurrentDictionary<string, ConcurrentDictionary<int, DownloadReqPackage>> PackageCache = new ConcurrentDictionary<string, ConcurrentDictionary<int, DownloadReqPackage>>();
         public ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadReqDocument>> DocumentCache = new ConcurrentDictionary<string, ConcurrentDictionary<Guid, DownloadReqDocument>>();
+        private readonly object packageIdLock = new object();
 
  
         public async Task<List<CompanyDownloadRequestStatus>> GetOverallRequestStatus()
@@ -69,9 +70,9 @@ namespace IxreNex.XmlDownload
 
                     // ToDictionary throws on a duplicate key, so two stored items sharing a key
                     // stop the load in the same way.
-                    RequestCache.TryAdd(company, new ConcurrentDictionary<Guid, DownloadRequest>(requestData.ToDictionary(x => x.DownloadGUID)));
-                    PackageCache.TryAdd(company, new ConcurrentDictionary<int, DownloadReqPackage>(packageData.ToDictionary(x => x.Id)));
-                    DocumentCache.TryAdd(company, new ConcurrentDictionary<Guid, DownloadReqDocument>(documentData.ToDictionary(x => x.Id)));
+                    RequestCache[company] = new ConcurrentDictionary<Guid, DownloadRequest>(requestData.ToDictionary(x => x.DownloadGUID));
+                    PackageCache[company] = new ConcurrentDictionary<int, DownloadReqPackage>(packageData.ToDictionary(x => x.Id));
+                    DocumentCache[company] = new ConcurrentDictionary<Guid, DownloadReqDocument>(documentData.ToDictionary(x => x.Id));
                 }
             }
             catch (Exception ex)
@@ -136,6 +137,8 @@ namespace IxreNex.XmlDownload
 
                 // Ids are assigned here, and any Id set by the caller is overwritten. With no
                 // cached packages the first id is 0. Cached ids 0, 1 and 4 give 5.
+                lock (packageIdLock)
+                {
                 int packageId = 0;
                 if (PackageCache.TryGetValue(companyGuid, out var packages) && packages.Count != 0)
                 { 
@@ -151,6 +154,7 @@ namespace IxreNex.XmlDownload
                     cache.AddOrUpdate(package.Id, package, (_, _) => package);
                     return cache;
                 });
+                }
 
                 // The lambda captures companyGuid and package, and the repository is looked up
                 // when the queued task runs.
