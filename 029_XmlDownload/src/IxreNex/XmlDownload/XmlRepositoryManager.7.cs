@@ -30,16 +30,15 @@ namespace IxreNex.XmlDownload
 
                 // Get max id, if there are any
                 int id = 0;
-                // The new id equals the largest existing id, not one more. For example, cached ids
-                // 3 and 7 give 7, and an empty or missing company map gives 0.
+                // The new id is one more than the largest existing id. For example, cached ids
+                // 3 and 7 give 8, and an empty or missing company map gives 0.
                 if (RequestCache.TryGetValue(companyGuid, out var value) && value.Count != 0)
-                    id = value.Values.ToList().Select(temp => temp.Id).Max();
+                    id = value.Values.ToList().Select(temp => temp.Id).Max() + 1;
 
                 request.Id = id;
-                // When the company key already exists, the update factory returns the existing map
-                // unchanged, so this call does not insert the request. The request is only stored
-                // when the company entry is created here.
-                RequestCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<Guid, DownloadRequest>([new KeyValuePair<Guid, DownloadRequest>(request.DownloadGUID, request)]), (_, _) => RequestCache[companyGuid]);
+                // When the company key already exists, the update factory stores the request in the
+                // existing map; otherwise the company entry is created here with the request.
+                RequestCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<Guid, DownloadRequest>([new KeyValuePair<Guid, DownloadRequest>(request.DownloadGUID, request)]), (_, existing) => { existing[request.DownloadGUID] = request; return existing; });
 
                 // Enqueue task
                 EnqueueTask(() =>
@@ -67,10 +66,10 @@ namespace IxreNex.XmlDownload
                 if (!DocumentRepo.ContainsKey(companyGuid) || !DocumentCache.ContainsKey(companyGuid))
                     AddCompany(companyGuid);
 
-				// When the company key already exists, the update factory keeps the existing map,
-				// so the incoming document is only inserted when this call creates the company
-				// entry.
-				DocumentCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<Guid, DownloadReqDocument>([new KeyValuePair<Guid, DownloadReqDocument>(document.Id, document)]), (_, _) => DocumentCache[companyGuid]);
+				// When the company key already exists, the update factory stores the incoming
+				// document in the existing map; otherwise this call creates the company entry
+				// with it.
+				DocumentCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<Guid, DownloadReqDocument>([new KeyValuePair<Guid, DownloadReqDocument>(document.Id, document)]), (_, existing) => { existing[document.Id] = document; return existing; });
 
                 // Get document from cache
                 DownloadReqDocument cachedDocument = GetDocumentById(document.GuidCompany, document.Id);
@@ -111,9 +110,9 @@ namespace IxreNex.XmlDownload
                 if (!PackageRepo.ContainsKey(companyGuid) || !PackageCache.ContainsKey(companyGuid))
                     AddCompany(companyGuid);
 
-                // When the company key already exists, the existing package map is kept, so the
-                // incoming package is only stored when this call creates the company entry.
-                PackageCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<int, DownloadReqPackage>([new KeyValuePair<int, DownloadReqPackage>(package.Id, package)]), (_, _) => PackageCache[companyGuid]);
+                // When the company key already exists, the incoming package is stored in the
+                // existing package map; otherwise this call creates the company entry with it.
+                PackageCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<int, DownloadReqPackage>([new KeyValuePair<int, DownloadReqPackage>(package.Id, package)]), (_, existing) => { existing[package.Id] = package; return existing; });
 
                 // Get package from cache
                 DownloadReqPackage cachedPackage = GetPackage(package.GuidCompany, package.Id);
@@ -172,7 +171,7 @@ namespace IxreNex.XmlDownload
                 if (!RequestRepo.ContainsKey(companyGuid) || !RequestCache.ContainsKey(companyGuid))
                     AddCompany(companyGuid);
 
-                RequestCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<Guid, DownloadRequest>([new KeyValuePair<Guid, DownloadRequest>(request.DownloadGUID, request)]), (_, _) => RequestCache[companyGuid]);
+                RequestCache.AddOrUpdate(companyGuid, new ConcurrentDictionary<Guid, DownloadRequest>([new KeyValuePair<Guid, DownloadRequest>(request.DownloadGUID, request)]), (_, existing) => { existing[request.DownloadGUID] = request; return existing; });
 
                 // Get request from cache
                 DownloadRequest cachedRequest = GetRequest(request.guidCompany, request.DownloadGUID);
