@@ -278,9 +278,8 @@ namespace IxreNex.XmlDownload
             }
             else
             {
-                // companyGuid is passed to a parameter named rfc, so it is looked up with
-                // GetCompanyByRfc.
-                return await GetAllRequestByRfc(companyGuid);
+                // Only the requests of the given company are returned.
+                return await Task.FromResult(GetRequestList(companyGuid));
             }
         }
         public DownloadRequest GetRequest(string companyGuid, Guid downloadGuid)
