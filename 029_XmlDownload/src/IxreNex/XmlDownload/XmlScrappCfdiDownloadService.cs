@@ -270,9 +270,9 @@ namespace IxreNex.XmlDownload
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // On a cancelled run, reading e.Result throws. Otherwise a null result still raises
-            // the done event, with a null package.
-            var qwp = e.Result as QueueWorkerParameter;
+            // On a cancelled run, reading e.Result throws, so it is not read and qwp stays null.
+            // A null result still raises the done event, with a null package.
+            var qwp = e.Cancelled ? null : e.Result as QueueWorkerParameter;
             RaiseDoneEvent(qwp?.Package);
         }
 
