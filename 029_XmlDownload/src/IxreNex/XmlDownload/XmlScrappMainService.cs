@@ -546,7 +546,7 @@ namespace IxreNex.XmlDownload
                             // downloads in flight. Each batch of 15 must finish before the next
                             // one starts. For example, 40 documents run as batches of 15, 15 and
                             // 10.
-                            await batchSemaphore.WaitAsync(cancellationTokenSource.Token);
+                            await batchSemaphore.WaitAsync();
 
                             var downloadTask = Task.Run(async () =>
                             {
