@@ -34,7 +34,7 @@ namespace IxreNex.XmlDownload
                 {
                     AddCompany(companyGuid);
                 }
-                RequestCache.AddOrUpdate(companyGuid, new(), (key, _) => new());
+                RequestCache.AddOrUpdate(companyGuid, new(), (key, existing) => existing);
                 // The removal is queued, not done here, so the request may still be in the cache
                 // when this method returns. The lambda looks up RequestCache[companyGuid] when it
                 // runs, not now.
