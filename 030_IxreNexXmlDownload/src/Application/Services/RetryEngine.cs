@@ -53,11 +53,11 @@ namespace IxreNex.XmlDownload.Application.Services
 
                 try
                 {
-                    // Cancellation is rethrown below rather than retried; any other exception
-                    // counts as a failed attempt.
+                    // Cancellation of the caller's token is rethrown below rather than retried; any
+                    // other exception counts as a failed attempt.
                     result = await operation(token).ConfigureAwait(false);
                 }
-                catch (OperationCanceledException) { throw; }
+                catch (OperationCanceledException) when (token.IsCancellationRequested) { throw; }
                 catch (Exception ex)
                 {
                     caughtException = ex;
