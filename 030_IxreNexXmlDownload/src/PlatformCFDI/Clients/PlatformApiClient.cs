@@ -26,7 +26,7 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Clients
             System.Net.ServicePointManager.SecurityProtocol |= System.Net.SecurityProtocolType.Tls12;
         }
 
-        public PlatformApiClient(string apiDownloadHost, string apiSecHost, string authorizationToken)
+        public PlatformApiClient(string apiDownloadHost, string apiSecHost, string authorizationToken) : this()
         {
             _apiDownload = new HttpClientCaller(apiDownloadHost);
 
