@@ -66,14 +66,12 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Clients
 
         internal async Task<string> GetSatToken()
         {
-            // A cached certificate that still verifies means the cached token is reused without
-            // re-authenticating.
-            if (_certifcate != null && _certifcate.Verify())
+            // A cached certificate that still verifies is reused; the short-lived token is
+            // requested again on every call.
+            if (_certifcate == null || !_certifcate.Verify())
             {
-                return _token;
+                _certifcate = ObtenerX509Certificado();
             }
-
-            _certifcate = ObtenerX509Certificado();
 
             var client = new SatAuthentication(urlAutentica, urlAutenticaAction);
             client.Generate(_certifcate);
