@@ -64,7 +64,7 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Services
                 DownloadRequest request = new DownloadRequest();
                 request.StartDate = cfdiRequest.StartDate;
                 request.EndDate = cfdiRequest.EndDate;
-                request.RFC = _parameters.Rfc;
+                request.RFC = _parameters.Rfc.ToUpper().Trim();
                 request.DocumentStatus = cfdiRequest.DocumentStatus;
 
                 request.SetTypesFromRequest(cfdiRequest.TypeRequest);
