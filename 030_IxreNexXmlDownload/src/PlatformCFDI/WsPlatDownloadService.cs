@@ -290,6 +290,7 @@ namespace IxreNex.XmlDownload.PlatformCFDI
                                     // A false result from DownloadAndUnzipAsync, meaning no
                                     // progress, also counts as an error.
                                     bool hadError = false;
+                                    bool wasCancelled = false;
                                     try
                                     {
                                         var workerParam = new CFDIWorkerParameter
@@ -304,7 +305,7 @@ namespace IxreNex.XmlDownload.PlatformCFDI
                                             hadError = true;
                                         }
                                     }
-                                    catch (OperationCanceledException) { }
+                                    catch (OperationCanceledException) { wasCancelled = true; }
                                     catch (Exception exDown)
                                     {
                                         hadError = true;
@@ -312,8 +313,8 @@ namespace IxreNex.XmlDownload.PlatformCFDI
                                     }
                                     finally
                                     {
-                                        // This runs on success, error and swallowed cancellation
-                                        // alike. A cancellation leaves hadError false.
+                                        // This runs on success, error and cancellation alike. A
+                                        // cancellation leaves hadError false and sets wasCancelled.
                                         _isRunning = false;
                                         try { linkedCts.Dispose(); } catch (ObjectDisposedException) { }
                                         try
@@ -326,7 +327,7 @@ namespace IxreNex.XmlDownload.PlatformCFDI
                                                 ServiceKey = _serviceKey.Key,
                                                 ServiceQueue = new IxreNex.Models.Queue.ServiceQueueItem(_package, (EPriority)_package.Prioridad),
                                                 PackageId = _package.Id,
-                                                WasCancelled = false,
+                                                WasCancelled = wasCancelled,
                                                 HadError = hadError
                                             });
                                         }
@@ -475,7 +476,8 @@ namespace IxreNex.XmlDownload.PlatformCFDI
                 {
                     WorkerLogger.Instance.WsPlat(WorkerLogLevel.Debug, _downloadRequest.Rfc, _package.Id.ToString(),
                         $"CheckDownload → PlataformaCaptureResponse=true, verificando estado...");
-                    await CheckCFDIPlatformStatus(workerParameter, ct).ConfigureAwait(false);
+                    if (!await CheckCFDIPlatformStatus(workerParameter, ct).ConfigureAwait(false))
+                        throw new InvalidOperationException("CheckDownload → estado de Plataforma no completado");
                 }
                 else
                 {
@@ -1263,7 +1265,14 @@ namespace IxreNex.XmlDownload.PlatformCFDI
                     WorkerLogger.Instance.WsPlat(WorkerLogLevel.Info, _downloadRequest.Rfc, _package.Id.ToString(),
                         $"SUBDIV_OK | SubRango:{range.Inicio:yyyy-MM-dd}~{range.Fin:yyyy-MM-dd} RequestId:{platRequestId}");
 
-                    await PollSubRangeWithoutNotifyAsync(platRequestId, token).ConfigureAwait(false);
+                    if (!await PollSubRangeWithoutNotifyAsync(platRequestId, token).ConfigureAwait(false))
+                    {
+                        successSubRanges--;
+                        string incompleteRangeId = $"{range.Inicio:yyyy-MM-dd}~{range.Fin:yyyy-MM-dd}(incomplete)";
+                        failedRanges.Add(incompleteRangeId);
+                        WorkerLogger.Instance.WsPlat(WorkerLogLevel.Warn, _downloadRequest.Rfc, _package.Id.ToString(),
+                            $"SUBDIV_FAIL | {incompleteRangeId}");
+                    }
                 }
                 else if (result.Outcome == RetryOutcome.Subdivision)
                 {
