@@ -33,7 +33,7 @@ namespace Indexer.Implement.Index
         {
             List<IndexTag> indexTags = new List<IndexTag>();
 
-            IndexSearchDAO searcher = new IndexSearchDAO(indexDirectory, index);
+            IndexSearchDAO searcher = new IndexSearchDAO(indexDirectory, index, 100000);
             searcher.cloudProvidersStorageConnection = cloudProvidersStorageConnection;
             searcher.indexScope = this.indexScope;
 
