@@ -76,6 +76,7 @@ namespace IxreNex.Connect.HubDownload
             catch (Exception ex)
             {
                 IxreNex.Common.ExceptionManager.ManageException(ex, $"HubADDService - {operationName}: {ex.Message}", "");
+                throw;
             }
         }
 
