@@ -83,7 +83,7 @@ namespace IxreNex.XmlDowload.SAT.Domain
             var result = new List<DateRange>();
             // Reached only for ranges over one and at most seven days, giving one single-day range
             // per calendar day, both ends inclusive.
-            for (DateTime d = inicio; d <= fin; d = d.AddDays(1))
+            for (DateTime d = inicio; d.Date <= fin.Date; d = d.AddDays(1))
                 result.Add(new DateRange(d, d));
             return result;
         }
@@ -120,7 +120,7 @@ namespace IxreNex.XmlDowload.SAT.Domain
         {
             var result = new List<DateRange>();
             DateTime current = inicio;
-            while (current <= fin)
+            while (current.Date <= fin.Date)
             {
                 // Chunks are anchored on the start date, not calendar months: from Jan 15 one
                 // month gives Jan 15 to Feb 14.
