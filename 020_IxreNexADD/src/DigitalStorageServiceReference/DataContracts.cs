@@ -1,5 +1,6 @@
-// The data contracts of the DigitalStorage service that the proxy (ixrenexAD.ref.cs, Reference.5.cs,
-// Reference.3.cs) names and that no file of the part declares. The enums take their values from
+// The data contracts of the DigitalStorage service that the proxy (ixrenexAD.ref.cs,
+// Reference.MessagesAndClient.cs, Reference.ComprobanteTypes.cs) names and that no file of the part
+// declares. The enums take their values from
 // 018's sibling proxy (SyvaTec.Web.DigitalStorageServices); MemberTagType holds RAZON_SOCIAL, the
 // name CompanyRepository gives to 018's COMPANY_NAME. The classes carry no member that built code
 // reads: they only travel through operations nothing calls.

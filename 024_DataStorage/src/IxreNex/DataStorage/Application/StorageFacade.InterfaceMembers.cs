@@ -12,7 +12,7 @@ namespace IxreNex.DataStorage.Application
 {
     /// <summary>
     /// Miembros de IStorageFacade que los demás archivos de la fachada no declaran: los públicos
-    /// de los métodos Core de StorageFacade.4, los que sólo tenían las otras versiones
+    /// de los métodos Core de StorageFacade.CoreUpdates, los que sólo tenían las otras versiones
     /// (StorageFacade.2 y .5, fuera de la compilación) y los que no tenía ninguna.
     /// </summary>
     public partial class StorageFacade : IStorageFacade, IDisposable

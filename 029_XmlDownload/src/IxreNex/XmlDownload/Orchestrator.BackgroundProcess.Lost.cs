@@ -1,4 +1,4 @@
-// Members of the first commit's Orchestrator.2.cs that stand nowhere else in the class, moved here
+// Members of the first commit's Orchestrator.BackgroundProcess.cs that stand nowhere else in the class, moved here
 // as they stood. Left out of the build: they need types and members no file holds (README).
 using System;
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-// A member of the first commit's Orchestrator.9.cs that stands nowhere else in the class, moved here
+// A member of the first commit's Orchestrator.ThreadControl.cs that stands nowhere else in the class, moved here
 // as it stood. Left out of the build: it needs members no file holds (README).
 using SW.Tools;
 using System;
