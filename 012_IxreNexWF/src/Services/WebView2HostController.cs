@@ -34,10 +34,9 @@ namespace IxreNex.WF.Services
                 if (IsPageLoaded && _webView?.CoreWebView2 != null && _lastNavigationArgs != null)
                 {
                     // Llamar inmediatamente si la página ya está cargada
-                    var simulatedArgs = _lastNavigationArgs;
                     // This runs on the subscriber's thread, inside the add accessor, before the +=
                     // expression returns to the caller.
-                    value?.Invoke(this, simulatedArgs);
+                    value?.Invoke(this, _lastNavigationArgs);
                 }
             }
             remove
