@@ -184,6 +184,22 @@ namespace IxreNex.WF.Communication
         }
 
         /// <summary>
+        /// For the async void callers: a failure of SafeInvoke, a timeout included, is logged and
+        /// not rethrown.
+        /// </summary>
+        private async Task SafeInvokeAndLog(string method, params object[] args)
+        {
+            try
+            {
+                await SafeInvoke(method, args);
+            }
+            catch (Exception ex)
+            {
+                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"{method} falló: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex);
+            }
+        }
+
+        /// <summary>
         /// Asegura la conexión e invoca el método del Hub devolviendo su resultado
         /// </summary>
         private async Task<T> InvokeCore<T>(string method, object[] args)
@@ -297,14 +313,7 @@ namespace IxreNex.WF.Communication
         /// </summary>
         public async void UpdateAddMetadata(List<DownloadReqDocument> detailUuids, DownloadReqDocument response)
         {
-            try
-            {
-                await SafeInvoke("UpdateAddMetadata", detailUuids, response);
-            }
-            catch (Exception ex)
-            {
-                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"UpdateAddMetadata falló: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex);
-            }
+            await SafeInvokeAndLog("UpdateAddMetadata", detailUuids, response);
         }
 
 
@@ -336,14 +345,7 @@ namespace IxreNex.WF.Communication
         /// </summary>
         public async void ModificaMetadata(Guid CompanyGuid, Guid? DocAdd, DownloadReqDocument DocDat)
         {
-            try
-            {
-                await SafeInvoke("ModificaMetadata", CompanyGuid, DocAdd, DocDat);
-            }
-            catch (Exception ex)
-            {
-                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"ModificaMetadata falló: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex);
-            }
+            await SafeInvokeAndLog("ModificaMetadata", CompanyGuid, DocAdd, DocDat);
         }
 
 
@@ -353,14 +355,7 @@ namespace IxreNex.WF.Communication
         /// </summary>
         public async void ModificaMetadataMasivo(Guid CompanyGuid, List<Guid> Docs, DownloadReqDocument DocDat)
         {
-            try
-            {
-                await SafeInvoke("ModificaMetadataMasivo", CompanyGuid, Docs, DocDat);
-            }
-            catch (Exception ex)
-            {
-                IxreNex.Logger.Logger.WriteLog(IxreNex.Logger.LoggerType.Error, $"ModificaMetadataMasivo falló: {ex.Message}", System.Reflection.MethodBase.GetCurrentMethod(), ex);
-            }
+            await SafeInvokeAndLog("ModificaMetadataMasivo", CompanyGuid, Docs, DocDat);
         }
 
         /// <summary>
