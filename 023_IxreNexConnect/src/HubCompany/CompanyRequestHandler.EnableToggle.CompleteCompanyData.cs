@@ -78,10 +78,10 @@ namespace IxreNex.Connect.HubCompany
 					c.CompanyGuid)
 				+ string.Format(@"<button title=""Descargar"" {0}  data-providertype=""ManageDownloaderProvider"" data-documenttype=""{1}/{2}"" data-value=""1"" class = ""transparent-button {3}""> <img  data-providertype=""ManageDownloaderProvider"" data-documenttype=""{4}/{5}"" data-value=""1"" src=""content300/img/icon-cloud-download15.png"" />   </button>",
 					c.EsActiva ? " " : "disabled",
-					c.RFC,
+					HttpUtility.HtmlEncode(c.RFC),
 					c.CompanyGuid,
 					c.EsActiva ? " " : "disabled",
-					c.RFC,
+					HttpUtility.HtmlEncode(c.RFC),
 					c.CompanyGuid),
 				isActive = c.EsActiva,
 				fielStatus = !String.IsNullOrWhiteSpace(c.RFC) ? fielHTML : "<span class=\"EstatusInfo\">" + "Por Validar" + "</span>",
