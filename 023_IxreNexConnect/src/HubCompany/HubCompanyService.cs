@@ -2,6 +2,7 @@ using Microsoft.AspNet.SignalR;
 using Microsoft.AspNet.SignalR.Hubs;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using IxreNex.Abstractions;
 using IxreNex.Abstractions.Connect;
@@ -317,7 +318,10 @@ namespace IxreNex.Connect.HubCompany
 
         public Task<bool> ValidateCompanyUniqueness(string rfc, string name, string currentGuid)
         {
-            return SafeHubCall(() => _handler.ValidateCompanyUniqueness(rfc, name), "ValidateCompanyUniqueness");
+            // The company being edited (currentGuid) does not count as its own duplicate.
+            return SafeHubCall(async () => await _handler.ValidateCompanyUniqueness(rfc, name)
+                || Guid.TryParse(currentGuid, out var guid) && !(await _handler.GetAllCompanies()).Any(c => c.CompanyGuid != guid
+                    && string.Equals(c.RFC, rfc, StringComparison.OrdinalIgnoreCase) && string.Equals(c.Nombre, name, StringComparison.OrdinalIgnoreCase)), "ValidateCompanyUniqueness");
         }
 
 

@@ -95,6 +95,11 @@ namespace IxreNex.Tests
                 Assert.Equal("DDD010101DDD", (string)listed["RFC"]);
                 Assert.True((bool)listed["TieneFIEL"]);
 
+                // Editing the company with its own RFC and name is no duplicate; another company
+                // with them is.
+                Assert.True(await hub.Invoke<bool>("ValidateCompanyUniqueness", "DDD010101DDD", "Empresa por hub", company.CompanyGuid.ToString()));
+                Assert.False(await hub.Invoke<bool>("ValidateCompanyUniqueness", "DDD010101DDD", "Empresa por hub", Guid.NewGuid().ToString()));
+
                 // A FIEL sent with a company's update, as the desktop sends it (with no company
                 // yet), is saved as that company's.
                 var otra = StorageTestStore.Company("EEE010101EEE", "Otra por hub");
