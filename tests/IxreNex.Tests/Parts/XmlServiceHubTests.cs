@@ -100,6 +100,11 @@ namespace IxreNex.Tests
                 Assert.True(await hub.Invoke<bool>("ValidateCompanyUniqueness", "DDD010101DDD", "Empresa por hub", company.CompanyGuid.ToString()));
                 Assert.False(await hub.Invoke<bool>("ValidateCompanyUniqueness", "DDD010101DDD", "Empresa por hub", Guid.NewGuid().ToString()));
 
+                // The FIEL's files are not where it says: the status tooltip names the RFC,
+                // encoded for the attribute it is in.
+                var span = await hub.Invoke<string>("GetStatusFielSpanHtml", company.CompanyGuid, "DDD\"010101DDD");
+                Assert.Contains("title=\"Los certificados de la FIEL DDD&quot;010101DDD, no se encuentran", span);
+
                 // A FIEL sent with a company's update, as the desktop sends it (with no company
                 // yet), is saved as that company's.
                 var otra = StorageTestStore.Company("EEE010101EEE", "Otra por hub");

@@ -262,7 +262,7 @@ namespace SyvaTec.Common
                     additionalInformation = "<i class=\"fas fa-exclamation-triangle\"\r\n" +
                                             "                    data-bs-toggle=\"tooltip\"\r\n" +
                                             "                    data-bs-placement=\"bottom\"\r\n" +
-                                            "                    title=\"" + additionalInformation + "\"\r\n" +
+                                            "                    title=\"" + System.Net.WebUtility.HtmlEncode(additionalInformation) + "\"\r\n" +
                                             "                    style=\"margin-right: 5px;\"></i>";
                 }
 
