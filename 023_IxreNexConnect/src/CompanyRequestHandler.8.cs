@@ -228,13 +228,18 @@ namespace IxreNex.Connect
 
 		private bool IsPasswordEncrypted(string pwd)
 		{
-			if (pwd.Contains(" ")) return true;
+			if (string.IsNullOrEmpty(pwd)) return false;
 
-			var sr = pwd.Count(el => el.ToString() == "Z");
-			var er = pwd.Count(el => el.ToString() == "Y");
-			var gr = pwd.Count(el => el.ToString() == "R");
-
-			return sr > 2 || er > 2 || gr > 2;
+			// Only a password that decrypts counts as encrypted.
+			try
+			{
+				EncryptAndDecrypt.Decrypt(pwd);
+				return true;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 		}
 
 		#region Private Methods
