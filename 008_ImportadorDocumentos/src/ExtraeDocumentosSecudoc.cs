@@ -72,10 +72,16 @@ namespace Importador_Documentos
                     // 0 holds the id.
                     DB.SiguienteResultado(); //Se apunta al siguiente resultado
 
-                    // LeeRegistroDB returns an error text instead of "END" when Read throws, and
-                    // an error text is not "END", so the loop keeps calling it.
-                    while (DB.LeeRegistroDB() != "END") //Comienza a leer registros de la base de datos
+                    // LeeRegistroDB returns an error text instead of "END" when Read throws; that
+                    // text stops the stage through the catch below.
+                    string leido;
+                    while ((leido = DB.LeeRegistroDB()) != "END") //Comienza a leer registros de la base de datos
                     {
+                        if (leido != "")
+                        {
+                            throw new Exception(leido);
+                        }
+
                         nvoXML = DB.LeeCampoDB(3, 1); //Guarda el registro leido del XML
                         docID = DB.LeeCampoDB(0, 2);  //Guarda el ID del documento leído
 

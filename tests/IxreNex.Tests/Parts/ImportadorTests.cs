@@ -244,6 +244,51 @@ namespace IxreNex.Tests
         }
 
         [Fact]
+        public void ExtraeDocumentosSecudoc_StopsAtARowThatCannotBeRead()
+        {
+            // A damaged Secudoc: the count reads, but the second row's XML runs on into an
+            // overflow page whose link points past the end of the file.
+            var secudoc = Path.Combine(empresa, "SECUDOC.DB");
+            using (var db = new SQLiteConnection("Data Source=" + secudoc))
+            {
+                db.Open();
+                var comando = db.CreateCommand();
+                comando.CommandText = "PRAGMA page_size=1024; CREATE TABLE Documents (Id INTEGER PRIMARY KEY, Uuid TEXT, Tipo INTEGER, Xml TEXT);" +
+                    "INSERT INTO Documents VALUES (101, 'u1', 1, '<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/3\" Version=\"3.3\" Serie=\"A\" Folio=\"15\" Fecha=\"2018-03-05T10:15:30\"/>');" +
+                    "INSERT INTO Documents VALUES (102, 'u2', 1, '<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/3\" Version=\"3.3\" Serie=\"B\" Folio=\"16\" Fecha=\"2018-03-06T10:15:30\" Sello=\"" + new string('x', 3000) + "\"/>');";
+                comando.ExecuteNonQuery();
+            }
+            SQLiteConnection.ClearAllPools();
+            using (var archivo = new FileStream(secudoc, FileMode.Open, FileAccess.ReadWrite))
+            {
+                // Pages 1 and 2 are the schema and the table; page 3 is the first overflow page,
+                // whose first four bytes are the number of the next one.
+                archivo.Position = 2 * 1024;
+                archivo.Write(new byte[] { 0x0F, 0xFF, 0xFF, 0xFF }, 0, 4);
+            }
+            Argumentos(205, empresa);
+            Global("gRutaBitacora", Path.Combine(empresa, "secudoc.bit"));
+            var tipo = Programa.GetType("Importador_Documentos.ExtraeDocumentosSecudoc");
+
+            var avances = new List<int>();
+            var worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+            worker.ProgressChanged += (s, e) =>
+            {
+                avances.Add(e.ProgressPercentage);
+                // A reading that never ends is cut here (the stage's catch takes it).
+                if (avances.Count > 10)
+                    throw new InvalidOperationException("sin fin");
+            };
+            Activator.CreateInstance(tipo, secudoc, worker);
+
+            // The total, the first row, then the stage stops at the row it cannot read.
+            Assert.Equal(new[] { 2, 1 }, avances);
+            Assert.Equal("Error al extraer documentos de secudoc", Global("gError"));
+            Assert.True(worker.CancellationPending);
+            Assert.DoesNotContain("sin fin", File.ReadAllText(Path.Combine(empresa, "secudoc.bit")));
+        }
+
+        [Fact]
         public void AgregaDocumentosDesdeCarpeta_CountsTheXmlFiles_ThenNeedsSqlServer()
         {
             var carpeta = Path.Combine(empresa, "xml");
