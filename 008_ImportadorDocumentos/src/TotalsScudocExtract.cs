@@ -87,9 +87,15 @@ namespace Importador_Documentos
                     // Moves to the next result set, where the document rows start.
                     objEnt.SiguienteResultado();                   
 
-                    // The reader returns "END" once there are no more records.
-                    while (objEnt.LeeRegistroDB() != "END")
+                    // The reader returns "END" once there are no more records, and an error
+                    // text when a record cannot be read, which ends the load through the catch.
+                    string leido;
+                    while ((leido = objEnt.LeeRegistroDB()) != "END")
                     {            
+                        if (leido != "")
+                        {
+                            throw new Exception(leido);
+                        }
                         // Column 3 holds the document XML and column 0 its id.
                         strXML = objEnt.LeeCampoDB(3, 1);
                         ciddocaldi = objEnt.LeeCampoDB(0, 2);
