@@ -24,7 +24,11 @@ public partial class Classifier : System.Web.UI.Page
     /// <summary>
     /// Establece si se puede consultar documentos
     /// </summary>
-    private static bool CanLoadDocuments { get; set; }
+    private static bool CanLoadDocuments
+    {
+        get { return HttpContext.Current.Session["CanLoadDocuments"] as bool? == true; }
+        set { HttpContext.Current.Session["CanLoadDocuments"] = value; }
+    }
 
     public string LoadType { get; set; }
 
@@ -98,6 +102,10 @@ public partial class Classifier : System.Web.UI.Page
                 if (string.IsNullOrEmpty(canLoadDocuments) == false)
                 {
                     Classifier.CanLoadDocuments = bool.Parse(canLoadDocuments);
+                }
+                else
+                {
+                    Classifier.CanLoadDocuments = false;
                 }
             }
         }
