@@ -24,10 +24,22 @@ namespace Web
 {
     public partial class Classifier300 : System.Web.UI.Page
     {
-        private static LoadingSummary _loadingSummary = new LoadingSummary();
+        private static LoadingSummary _loadingSummary
+        {
+            get { return (LoadingSummary)(HttpContext.Current.Session["LoadingSummary"] ?? (HttpContext.Current.Session["LoadingSummary"] = new LoadingSummary())); }
+            set { HttpContext.Current.Session["LoadingSummary"] = value; }
+        }
         private static ImportSummary _importSummary = new ImportSummary();
-        private static List<SATReceipt> _satReceiptList = new List<SATReceipt>();
-        private static List<SATReceipt> _filterReceiptList = new List<SATReceipt>();
+        private static List<SATReceipt> _satReceiptList
+        {
+            get { return (List<SATReceipt>)(HttpContext.Current.Session["SatReceiptList"] ?? (HttpContext.Current.Session["SatReceiptList"] = new List<SATReceipt>())); }
+            set { HttpContext.Current.Session["SatReceiptList"] = value; }
+        }
+        private static List<SATReceipt> _filterReceiptList
+        {
+            get { return (List<SATReceipt>)(HttpContext.Current.Session["FilterReceiptList"] ?? (HttpContext.Current.Session["FilterReceiptList"] = new List<SATReceipt>())); }
+            set { HttpContext.Current.Session["FilterReceiptList"] = value; }
+        }
         
         private static List<SATReceipt> saveLast = new List<SATReceipt>();
         private static IADDManager addManager = new ADDManager();
@@ -232,9 +244,9 @@ namespace Web
         /// <summary>
         /// Correct the flags for exigibles,cancelables and not active receipts
         /// </summary>
-        private static void fixSatReceiptList()
+        private static void fixSatReceiptList(List<SATReceipt> satReceiptList)
         {
-            _satReceiptList.ForEach(doc =>
+            satReceiptList.ForEach(doc =>
             {
                 if (doc.Estado == "0") doc.Estado = "Cancelado";
                 else if (doc.Estado == "1") doc.Estado = "Vigente";
@@ -259,13 +271,19 @@ namespace Web
 
             addManager.GetSession(GuidCompany);
 
+            // The task runs outside the request, where HttpContext.Current is null: it takes the
+            // user's session, company and summary with it.
+            var session = HttpContext.Current.Session;
+            var guidCompany = GuidCompany;
+            var loadingSummary = _loadingSummary;
+
             _ = Task.Run(() =>
             {
                 try
                 {
                     var result = new SATReceiptResult();
 
-                    result = addManager.GetSATReceipts(GuidCompany, ref _loadingSummary);
+                    result = addManager.GetSATReceipts(guidCompany, ref loadingSummary);
 
                     _lastBitacora = String.Empty;
 
@@ -274,8 +292,8 @@ namespace Web
                         _existsADD = result.ExistsDocuments;
                         BitacoraWriter.SetFileData("cfdiaddexists", result.ExistsDocuments.ToString());
 
-                        _satReceiptList = result.SATReceipts;
-                        fixSatReceiptList();
+                        fixSatReceiptList(result.SATReceipts);
+                        session["SatReceiptList"] = result.SATReceipts;
                     }
 
                     if (result != null)
@@ -284,16 +302,16 @@ namespace Web
                         BitacoraWriter.SetFileData("cfdiaddexists", result.ExistsDocuments.ToString());
                     }
 
-                    _loadingSummary.Response = result.Message.ToString();
+                    loadingSummary.Response = result.Message.ToString();
                 }
                 catch (Exception ex)
                 {
-                    _loadingSummary.Error = ex.Message + " " + ex.StackTrace;
+                    loadingSummary.Error = ex.Message + " " + ex.StackTrace;
                 }
                 finally
                 {
                     //set flag finished when task is completed
-                    _loadingSummary.IsFinishedSATReceipt = true;
+                    loadingSummary.IsFinishedSATReceipt = true;
 
                 }
             });
@@ -942,9 +960,17 @@ namespace Web
         public static int _existsADD = 0;
         private static string _lastBitacora = null;
         private static bool _isLuceneStorage = false;
-        private static string _docType;
+        private static string _docType
+        {
+            get { return HttpContext.Current.Session["DocType"] as string; }
+            set { HttpContext.Current.Session["DocType"] = value; }
+        }
         private static int _totalNewADD = 0;
-        private static string _currentCompanyRfc;
+        private static string _currentCompanyRfc
+        {
+            get { return HttpContext.Current.Session["CurrentCompanyRfc"] as string; }
+            set { HttpContext.Current.Session["CurrentCompanyRfc"] = value; }
+        }
         #endregion
 
         #region Public fields
