@@ -81,6 +81,34 @@ namespace IxreNex.Tests
             }
         }
 
+        [Fact]
+        public async Task Scraper_WeeklyAndMonthlySearchesCloseTheirPages()
+        {
+            using (var fiel = TestFiel.Vigente(Rfc))
+            using (var carpeta = new CarpetaPortal())
+            {
+                await ConPortal(carpeta.Ruta, fiel, fiel.Password, async (portal, scraper, conf, webApi) =>
+                {
+                    var request = new DownloadRequest { Id = 8, Rfc = Rfc, SoloElementosCancelados = false };
+                    var package = new DownloadReqPackage { Id = 4 };
+                    Assert.False(await scraper.LoginPlaywrigth(request));
+                    int paginas = scraper.Page.Context.Pages.Count;
+
+                    // Issued, Tuesday 5 to Tuesday 12 March: two weeks, each on a page of its own.
+                    var (filas, ok) = await scraper.GetMetadataSolicitud(scraper.Page, conf, DiaLleno.AddDays(1), DiaLleno.AddDays(8), request, package, false);
+                    Assert.True(ok);
+                    Assert.Equal(4, filas.Count);
+                    Assert.Equal(paginas, scraper.Page.Context.Pages.Count);
+
+                    // Received, 5 and 6 March, a page a day.
+                    conf.etapa = "recibidos";
+                    var mes = await scraper.ScrapSearchMonth(scraper.Page, conf, DiaLleno.AddDays(1), DiaLleno.AddDays(2), request, package, false);
+                    Assert.Equal(carpeta.Recibido, Assert.Single(mes.Metadata).Uuid.ToString().ToUpperInvariant());
+                    Assert.Equal(paginas, scraper.Page.Context.Pages.Count);
+                });
+            }
+        }
+
         private static async Task ConPortal(string carpeta, TestFiel fiel, string password, Func<PortalSat, SATScrapService, SatPlaywrightConf, IWebApiService, Task> prueba)
         {
             var conf = CommonUtils.GetConfig<SatPlaywrightConf>();

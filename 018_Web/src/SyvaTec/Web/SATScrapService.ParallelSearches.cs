@@ -86,18 +86,25 @@ namespace SyvaTec.Web
                         try
                         {
                             var weekPage = await browserContext.NewPageAsync();
-                            await weekPage.GotoAsync(searchUrl);
-
-                            var response = await SaveLinkMetadata(weekPage, _playwrightConfig, weekStart, weekEnd, request, package, linkOnly, false);
-                            if (response.HasMetadata)
+                            try
                             {
-                                foreach (var document in response.Metadata)
-                                {
-                                    metadataBag.Add(document);
-                                }
-                            }
+                                await weekPage.GotoAsync(searchUrl);
 
-                            return response;
+                                var response = await SaveLinkMetadata(weekPage, _playwrightConfig, weekStart, weekEnd, request, package, linkOnly, false);
+                                if (response.HasMetadata)
+                                {
+                                    foreach (var document in response.Metadata)
+                                    {
+                                        metadataBag.Add(document);
+                                    }
+                                }
+
+                                return response;
+                            }
+                            finally
+                            {
+                                await weekPage.CloseAsync();
+                            }
                         }
                         finally
                         {
@@ -185,7 +192,14 @@ namespace SyvaTec.Web
                         try
                         {
                             var dayPage = await browserContext.NewPageAsync();
-                            return await ScrapSearchTable(dayPage, config, dtDiaActual, request, package, linkOnly);
+                            try
+                            {
+                                return await ScrapSearchTable(dayPage, config, dtDiaActual, request, package, linkOnly);
+                            }
+                            finally
+                            {
+                                await dayPage.CloseAsync();
+                            }
                         }
                         finally
                         {
