@@ -109,6 +109,32 @@ namespace IxreNex.Tests
             }
         }
 
+        [Fact]
+        public async Task Helper_OnTheExportPageAnswersAnErrorNamingTheExportFile()
+        {
+            using (var fiel = TestFiel.Vigente(Rfc))
+            using (var carpeta = new CarpetaPortal())
+            {
+                await ConPortal(carpeta.Ruta, fiel, fiel.Password, async (portal, scraper, conf, webApi) =>
+                {
+                    // The page of an export of issued invoices, with one row and the link to its file.
+                    string export = conf.UrlBase + "export.aspx?tipoDescarga=emitidos";
+                    await scraper.Page.RouteAsync(export, ruta => ruta.FulfillAsync(new Microsoft.Playwright.RouteFulfillOptions
+                    {
+                        ContentType = "text/html",
+                        Body = "<html><body><div id='ctl00_MainContent_PnlResultados'><table><tbody><tr><td>1</td></tr></tbody></table></div>" +
+                               "<a href='" + export + "&archivo=1'>Exportar</a></body></html>"
+                    }));
+                    await scraper.Page.GotoAsync(export);
+
+                    var resp = await new SATScrapServiceHelper(conf, webApi).VerifyComprobantesIsOnDateRange(scraper.Page, DiaLleno, DiaLleno, false, null, null);
+
+                    Assert.False(resp.IsOk);
+                    Assert.Contains(export + "&archivo=1", resp.Error);
+                });
+            }
+        }
+
         private static async Task ConPortal(string carpeta, TestFiel fiel, string password, Func<PortalSat, SATScrapService, SatPlaywrightConf, IWebApiService, Task> prueba)
         {
             var conf = CommonUtils.GetConfig<SatPlaywrightConf>();

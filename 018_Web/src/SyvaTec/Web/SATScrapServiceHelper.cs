@@ -180,7 +180,7 @@ namespace SyvaTec.Web
                 if (collection == null)
                 {
                     resp.IsOk = false;
-                    resp.Error = "Error. No se encontró plantilla existe en la ruta " + resp1.descarga.DownloadUrl + ", verificar si la página inicia en el tipo de CFDI correcto.";
+                    resp.Error = "Error. No se encontró plantilla existe en la ruta " + downloadUrl + ", verificar si la página inicia en el tipo de CFDI correcto.";
 
                     return resp;
                 }
