@@ -271,6 +271,40 @@ namespace IxreNex.Tests
         }
 
         [Fact]
+        public async Task DownloadRequest_AFailedPackageInsertThrowsAndLeavesNoRequest()
+        {
+            using var store = new StorageTestStore();
+            var (company, _, _, _) = await SavedRequest(store, "AAA010101AAA");
+            var rfc = company.RFC;
+            var dbPath = Path.Combine(store.BasePath, rfc, $"storage_{company.CompanyGuid:N}.db");
+
+            // The database refuses one side's package, as a full disk or a locked file would.
+            foreach (var side in new[] { "EsEmitidos", "EsRecibidos" })
+            {
+                using (var db = new SQLiteConnection("Data Source=" + dbPath))
+                {
+                    db.Open();
+                    using var cmd = db.CreateCommand();
+                    cmd.CommandText = "DROP TRIGGER IF EXISTS RefusePackage; CREATE TRIGGER RefusePackage BEFORE INSERT ON DownloadReqPackage WHEN NEW." + side + " = 1 BEGIN SELECT RAISE(ABORT, 'disk full'); END;";
+                    cmd.ExecuteNonQuery();
+                }
+
+                await Assert.ThrowsAsync<SQLiteException>(() => store.Storage.CrearSolicitudConPaquetesAsync(new DownloadRequest
+                {
+                    Rfc = rfc,
+                    GuidCompany = company.CompanyGuid,
+                    FechaInicial = new DateTime(2024, 4, 1),
+                    FechaFinal = new DateTime(2024, 4, 30),
+                    IncluyeEmitidos = true,
+                    IncluyeRecibidos = true,
+                    Directorio = "descargas"
+                }));
+                Assert.Single(await store.Query.ObtenerSolicitudesPorEmpresaAsync(rfc, company.CompanyGuid));
+                Assert.Equal(2, (await store.Query.ObtenerTodosPaquetesPorEmpresaAsync(rfc, company.CompanyGuid)).Count());
+            }
+        }
+
+        [Fact]
         public async Task Packages_SingleFieldSettersAreReadBack()
         {
             using var store = new StorageTestStore();

@@ -83,7 +83,8 @@ namespace IxreNex.DataStorage.Application
         /// <summary>
         /// Creates one request row, then one package row for each side it includes (issued,
         /// received). Returns the three rows mapped back to the older model types. A package slot
-        /// is null when that side wasn't requested or its insert threw.
+        /// is null when that side wasn't requested; a package insert that throws deletes the
+        /// request (its packages go with it) and the exception reaches the caller.
         /// </summary>
         public async Task<(DownloadRequest? Request, DownloadReqPackage? IssuedPackage, DownloadReqPackage? ReceivedPackage)> CrearSolicitudConPaquetesAsync(DownloadRequest request, CancellationToken cancellationToken = default)
         {
@@ -114,8 +115,7 @@ namespace IxreNex.DataStorage.Application
             Guid companyGuid = request.GuidCompany;
 
             // The request is inserted before any package so that both packages can carry its
-            // DownloadGUID. Nothing after this point deletes it, so a request with zero, one or
-            // two packages can result.
+            // DownloadGUID. Only a failed package insert deletes it again.
             solicitudCreada = await _solicitudes.InsertarSolicitudAsync(newSolicitud, cancellationToken);
 
             if (newSolicitud.IncluyeEmitidos)
@@ -138,14 +138,15 @@ namespace IxreNex.DataStorage.Application
                         FechaSolicitud = DateTime.UtcNow,
                         UltimoIntento = DateTime.UtcNow
                     };
-                    // An exception here is written to the console and swallowed, so the request
-                    // row stays stored even though this package is missing. Callers must check the
-                    // returned package for null rather than rely on an exception.
+                    // An exception here is written to the console, the request row is deleted and
+                    // the exception is rethrown, so no request stays stored without this package.
                     paqueteEmitidos = await _paquetes.InsertarPaqueteAsync(request.Rfc, companyGuid, paqueteEmitidosParaInsertar, cancellationToken);
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine("Error al insertar paquete de emitidos: " + ex.Message);
+                    await _solicitudes.EliminarSolicitudAsync(request.Rfc, companyGuid, newSolicitud.DownloadGUID, CancellationToken.None);
+                    throw;
                 }
             }
 
@@ -166,13 +167,15 @@ namespace IxreNex.DataStorage.Application
                         FechaSolicitud = DateTime.UtcNow,
                         UltimoIntento = DateTime.UtcNow
                     };
-                    // Same handling as the issued package: a failure leaves paqueteRecibidos null
-                    // and does not undo the request or the issued package already inserted.
+                    // Same handling as the issued package: a failure deletes the request, and the
+                    // issued package already inserted goes with it.
                     paqueteRecibidos = await _paquetes.InsertarPaqueteAsync(request.Rfc, companyGuid, paqueteRecibidosParaInsertar, cancellationToken);
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine("Error al insertar paquete de recibidos: " + ex.Message);
+                    await _solicitudes.EliminarSolicitudAsync(request.Rfc, companyGuid, newSolicitud.DownloadGUID, CancellationToken.None);
+                    throw;
                 }
             }
 
