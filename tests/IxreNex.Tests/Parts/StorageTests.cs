@@ -400,6 +400,40 @@ namespace IxreNex.Tests
         }
 
         [Fact]
+        public async Task Documents_UpsertWritesTheNewValuesOverAStoredDocument()
+        {
+            using var store = new StorageTestStore();
+            var (company, request, issued, _) = await SavedRequest(store, "AAA010101AAA");
+            var repository = new IxreNex.DataStorage.Infrastructure.Repositories.DownloadReqDocument(store.Factory);
+            var doc = new IxreNex.DataStorage.Domain.Entites.DownloadDocumentEntity
+            {
+                Uuid = Guid.NewGuid(),
+                PackageId = issued.Id,
+                DownloadGuid = request.DownloadGUID,
+                GuidCompany = company.CompanyGuid,
+                RfcEmisor = "EEE010101AAA",
+                RfcReceptor = "BBB010101BBB",
+                FechaEmision = new DateTime(2024, 1, 10),
+                FechaCertificacionSat = new DateTime(2024, 1, 10),
+                Monto = "100.00",
+                EfectoComprobante = "I",
+                Estatus = "Vigente",
+                EstatusDescarga = "0",
+                EsEmitidos = true
+            };
+            await repository.UpsertDocumentsAsync(company.RFC, company.CompanyGuid, new[] { doc });
+            var id = (await repository.GetDocumentsByDownloadAsync(company.RFC, company.CompanyGuid, request.DownloadGUID)).Single().Id;
+
+            doc.Estatus = "Cancelado";
+            doc.FechaCancelacion = new DateTime(2024, 2, 1);
+            doc.EstatusDescarga = "1";
+            await repository.UpsertDocumentsAsync(company.RFC, company.CompanyGuid, new[] { doc });
+
+            var stored = (await repository.GetDocumentsByDownloadAsync(company.RFC, company.CompanyGuid, request.DownloadGUID)).Single();
+            Assert.Equal((id, "Cancelado", new DateTime(2024, 2, 1), "1"), (stored.Id, stored.Estatus, stored.FechaCancelacion, stored.EstatusDescarga));
+        }
+
+        [Fact]
         public async Task Documents_AddSendBatchGuardRecoveryAndRetries()
         {
             using var store = new StorageTestStore();

@@ -65,12 +65,14 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
             SQLiteConnection conn,
             List<DownloadDocumentEntity> batch,
             Guid downloadGuid,
-            Guid companyGuid)
+            Guid companyGuid,
+            bool actualizarExistentes = false)
         {
             // INSERT OR IGNORE skips rows that violate a constraint instead of failing, so the
-            // returned row count can be lower than the batch size.
-            const string sql = @"
-                INSERT OR IGNORE INTO DownloadReqDocument (
+            // returned row count can be lower than the batch size. With actualizarExistentes a
+            // row already stored under the same (Uuid, PackageId) takes the batch's values instead.
+            var sql = @"
+                INSERT " + (actualizarExistentes ? "" : "OR IGNORE ") + @"INTO DownloadReqDocument (
                     Uuid, PackageId, DownloadGuid, GuidCompany,
                     RfcEmisor, NombreEmisor, RfcReceptor, NombreReceptor,
                     RfcPac, FechaEmision, FechaCertificacionSat, Monto, EfectoComprobante,
@@ -86,7 +88,22 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
                     @EstatusDescarga, @EsEmitidos, @EsRecibidos, @Error,
                     @DirectorioArchivo, @Referencia, @Observaciones, @Proceso, @Responsable,
                     @UrlDescarga, @DSLID, @FechaScrapLimite, @ScrapWaitLink
-                );";
+                )" + (actualizarExistentes ? @"
+                ON CONFLICT(Uuid, PackageId) DO UPDATE SET
+                    DownloadGuid = excluded.DownloadGuid, GuidCompany = excluded.GuidCompany,
+                    RfcEmisor = excluded.RfcEmisor, NombreEmisor = excluded.NombreEmisor,
+                    RfcReceptor = excluded.RfcReceptor, NombreReceptor = excluded.NombreReceptor,
+                    RfcPac = excluded.RfcPac, FechaEmision = excluded.FechaEmision,
+                    FechaCertificacionSat = excluded.FechaCertificacionSat, Monto = excluded.Monto,
+                    EfectoComprobante = excluded.EfectoComprobante, Estatus = excluded.Estatus,
+                    FechaCancelacion = excluded.FechaCancelacion, EstadoCancelacion = excluded.EstadoCancelacion,
+                    EstatusDescarga = excluded.EstatusDescarga, EsEmitidos = excluded.EsEmitidos,
+                    EsRecibidos = excluded.EsRecibidos, Error = excluded.Error,
+                    DirectorioArchivo = excluded.DirectorioArchivo, Referencia = excluded.Referencia,
+                    Observaciones = excluded.Observaciones, Proceso = excluded.Proceso,
+                    Responsable = excluded.Responsable, UrlDescarga = excluded.UrlDescarga,
+                    DSLID = excluded.DSLID, FechaScrapLimite = excluded.FechaScrapLimite,
+                    ScrapWaitLink = excluded.ScrapWaitLink" : "") + ";";
 
             var parameters = batch.Select(d => new
             {
@@ -146,7 +163,8 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
             string rfc,
             Guid companyGuid,
             IEnumerable<DownloadDocumentEntity> documents,
-            CancellationToken cancellationToken = default)
+            CancellationToken cancellationToken = default,
+            bool actualizarExistentes = false)
         {
             if (documents == null)
                 throw new ArgumentNullException(nameof(documents));
@@ -164,7 +182,7 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
 
             // Ejecutar inserción en lote usando la conexión de forma atómica
             await _dbFactory.ExecuteWithCompanyAsync(rfc, companyGuid,
-                conn => InsertBatchAsync(conn, lista, lista[0].DownloadGuid, lista[0].GuidCompany),
+                conn => InsertBatchAsync(conn, lista, lista[0].DownloadGuid, lista[0].GuidCompany, actualizarExistentes),
                 cancellationToken);
         }
 
@@ -350,8 +368,8 @@ namespace IxreNex.DataStorage.Infrastructure.Repositories
             IEnumerable<DownloadDocumentEntity> documents,
             CancellationToken cancellationToken = default)
         {
-            // Para simplificar, usamos BatchInsertDocumentsAsync
-            return BatchInsertDocumentsAsync(rfc, companyGuid, documents, cancellationToken);
+            // BatchInsertDocumentsAsync con actualizarExistentes: los documentos ya guardados toman los valores nuevos
+            return BatchInsertDocumentsAsync(rfc, companyGuid, documents, cancellationToken, actualizarExistentes: true);
         }
 
         private static string EstatusVisualizadoSql() =>
