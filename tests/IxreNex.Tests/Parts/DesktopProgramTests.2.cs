@@ -134,6 +134,31 @@ namespace IxreNex.Tests
         }
 
         /// <summary>
+        /// The download hub's connection with the service down: a monitor tick that comes while
+        /// the reconnect of an earlier one is still waiting out its backoff starts no second
+        /// reconnect, so one loop alone replaces the connection.
+        /// </summary>
+        [Fact]
+        public void DownloadConnection_TickDuringAReconnect_StartsNoSecondOne()
+        {
+            PointAtService(NoServicePort);
+            var output = Capture(() =>
+            {
+                using (var connection = new DownloadServiceConnection<DownloadServiceClientPush>("HubDownloadService", null, maxRetries: 1))
+                {
+                    // What each 30 s tick of the monitor runs, on the thread pool as the timer runs it.
+                    var tick = typeof(DownloadServiceConnection<DownloadServiceClientPush>).GetMethod("CheckConnectionHealth", BindingFlags.Instance | BindingFlags.NonPublic);
+                    var first = Task.Run<Task>(() => (Task)tick.Invoke(connection, null)).Result;
+                    var second = Task.Run<Task>(() => (Task)tick.Invoke(connection, null)).Result;
+                    Assert.False(first.IsCompleted);
+                    Assert.True(second.IsCompleted);
+                    Assert.True(first.Wait(20000));
+                }
+            });
+            Assert.Single(output.Split('\n'), l => l.StartsWith("Conectando a SignalR en: http://localhost:" + NoServicePort + "/"));
+        }
+
+        /// <summary>
         /// The extra parameters of a request's documents, asked for by the page with the ADD
         /// behind the service: the dialog's values are stored with the document and reach its
         /// metadata in the ADD.

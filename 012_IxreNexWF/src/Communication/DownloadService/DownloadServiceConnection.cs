@@ -30,6 +30,7 @@ namespace IxreNex.WF.Communication.DownloadService
         public Task ConnectionStarted => _connectionStartedTcs?.Task ?? Task.CompletedTask;
         private TaskCompletionSource<bool> _connectionStartedTcs;
         private bool _disposed;
+        private int _reconnecting;
 
         public DownloadServiceConnection(string hubName, TClientInterface handler, int maxRetries = 5, int retryDelayMilliseconds = 2000)
         {
@@ -278,6 +279,9 @@ namespace IxreNex.WF.Communication.DownloadService
         
         private async Task ReconnectWithRetriesAsync(CancellationToken token)
         {
+            // One reconnect loop at a time: a monitor tick or a close that comes while one runs
+            // returns here, so only that loop replaces Connection, HubProxy and the timer.
+            if (Interlocked.CompareExchange(ref _reconnecting, 1, 0) != 0) return;
             int retryCount = 0;
             // A fresh source is created so that callers awaiting ConnectionStarted after this
             // point see the outcome of this reconnect. Tasks obtained earlier keep their old
@@ -327,6 +331,7 @@ namespace IxreNex.WF.Communication.DownloadService
             {
                 Console.WriteLine($"No se pudo reconectar a {_hubName} después de {_maxRetries} intentos");
             }
+            Interlocked.Exchange(ref _reconnecting, 0);
         }
 
         private async Task ReconnectAfterCloseAsync()
