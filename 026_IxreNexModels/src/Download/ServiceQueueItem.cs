@@ -24,12 +24,12 @@ namespace IxreNex.Models.Download
         public EPriority Priority { get; set; }
 
         /// <summary>
-        /// Does not override object.Equals, so collections compare items by reference unless given
-        /// ServiceQueueItemComparer.
+        /// Compares the key strings. Does not override object.Equals, so collections compare items
+        /// by reference unless given ServiceQueueItemComparer.
         /// </summary>
         public virtual bool Equals(ServiceQueueItem item)
         {
-            return ServiceKey.Equals(item.ServiceKey);
+            return ServiceKey.Key == item.ServiceKey.Key;
         }
     }
 }

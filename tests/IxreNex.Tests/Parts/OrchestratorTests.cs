@@ -10,6 +10,7 @@ using IxreNex.XmlDownload;
 using IxreNex.XmlDownload.Application.Services.Downloads;
 using IxreNex.XmlDownload.Services;
 using Xunit;
+using Package = IxreNex.Models.Storage.Descargas.DownloadReqPackage;
 
 namespace IxreNex.Tests
 {
@@ -98,6 +99,16 @@ namespace IxreNex.Tests
             Assert.Equal(((int)EDownloadProgress.ERROR).ToString(), status);
             var request = await orchestrator.GetRequestById(company.RFC, company.CompanyGuid, queued.Download.Id);
             Assert.Contains("no disponible", request.Error);
+        }
+
+        [Fact]
+        public void QueueItems_BuiltApartForTheSamePackage_AreEqual()
+        {
+            var company = Guid.NewGuid();
+            Package Paquete() => new Package { Id = 7, GuidCompany = company, DownloadGuid = Guid.NewGuid() };
+
+            Assert.True(new Models.Download.ServiceQueueItem(Paquete(), EPriority.HIGH)
+                .Equals(new Models.Download.ServiceQueueItem(Paquete(), EPriority.LOW)));
         }
     }
 }
