@@ -28,7 +28,7 @@ namespace IxreNex.Models.Queue
         /// </summary>
         public virtual bool Equals(ServiceQueueItem item)
         {
-            return ServiceKey.Equals(item.ServiceKey);
+            return ServiceKey.Key == item.ServiceKey.Key;
         }
     }
 }

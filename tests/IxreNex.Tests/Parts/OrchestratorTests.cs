@@ -109,6 +109,10 @@ namespace IxreNex.Tests
 
             Assert.True(new Models.Download.ServiceQueueItem(Paquete(), EPriority.HIGH)
                 .Equals(new Models.Download.ServiceQueueItem(Paquete(), EPriority.LOW)));
+            Assert.True(new Models.Queue.ServiceQueueItem(Paquete(), Models.Queue.Enums.EPriority.HIGH)
+                .Equals(new Models.Queue.ServiceQueueItem(Paquete(), Models.Queue.Enums.EPriority.HIGH)));
+            Assert.False(new Models.Queue.ServiceQueueItem(Paquete(), Models.Queue.Enums.EPriority.HIGH)
+                .Equals(new Models.Queue.ServiceQueueItem(new Package { Id = 8, GuidCompany = company }, Models.Queue.Enums.EPriority.HIGH)));
         }
     }
 }
