@@ -28,13 +28,11 @@ namespace IxreNex.XmlDownload.Models
 		public EPriority Priority { get; set; }
 
 		/// <summary>
-		/// Compares ServiceKey with object.Equals, which ServiceKey does not override, so two items
-		/// with equal keys are still unequal here; ServiceQueueItemComparer compares the key
-		/// strings.
+		/// Compares the key strings as ServiceQueueItemComparer does, ignoring case.
 		/// </summary>
 		public virtual bool Equals(ServiceQueueItem item)
 		{
-			return this.ServiceKey.Equals(item.ServiceKey);
+			return string.Equals(this.ServiceKey.Key, item.ServiceKey.Key, System.StringComparison.OrdinalIgnoreCase);
 		}
 	}
 
