@@ -148,14 +148,15 @@ namespace IxreNex.XmlDowload.SAT
                 // type other than Issued goes to "Recibidos".
                 string soapAction = _endpoints.UrlSolicitudAction + (request.Type == RequestType.Issued ? "Emitidos" : "Recibidos");
 
+                // The token result is discarded because GetSatToken loads _certifcate and refreshes
+                // _autorization as a side effect; this must run before Generate signs with the
+                // certificate and before Send so the header is current.
+                _ = await GetSatToken();
+
                 var srequest = new SatRequest(_endpoints.UrlSolicitud, soapAction);
                 // Dates are sent as date only in yyyy-MM-dd, so the time part of StartDate and
                 // EndDate is dropped.
                 srequest.Generate(_certifcate, request.RFC, request.StartDate.ToString("yyyy-MM-dd"), request.EndDate.ToString("yyyy-MM-dd"), request.Type, request.DownloadType, request.DocumentStatus);
-
-                // The token result is discarded because GetSatToken refreshes _autorization as a
-                // side effect; this must run before Send so the header is current.
-                _ = await GetSatToken();
 
                 var response = await srequest.Send(_autorization);
 
