@@ -8,6 +8,8 @@ using IxreNex.Models.Connect;
 using IxreNex.Models.Platforma;
 using IxreNex.XmlDownload;
 using IxreNex.XmlDownload.Application.Services.Downloads;
+using IxreNex.XmlDownload.Domain.Queue.Services;
+using IxreNex.XmlDownload.Queue.Infrastructure;
 using IxreNex.XmlDownload.Services;
 using Xunit;
 using Package = IxreNex.Models.Storage.Descargas.DownloadReqPackage;
@@ -113,6 +115,23 @@ namespace IxreNex.Tests
                 .Equals(new Models.Queue.ServiceQueueItem(Paquete(), Models.Queue.Enums.EPriority.HIGH)));
             Assert.False(new Models.Queue.ServiceQueueItem(Paquete(), Models.Queue.Enums.EPriority.HIGH)
                 .Equals(new Models.Queue.ServiceQueueItem(new Package { Id = 8, GuidCompany = company }, Models.Queue.Enums.EPriority.HIGH)));
+        }
+
+        [Fact]
+        public async Task LeasedPackage_WhoseGroupingFails_IsQueuedAgain()
+        {
+            var urgent = new PriorityPackageChannel(Models.Queue.Enums.EPriority.URGENT);
+            // No store to read the company's RFC from: grouping the leased package fails.
+            var queues = new QueueService(null, null, null, null, new GlobalParameters(), urgent,
+                new PriorityPackageChannel(Models.Queue.Enums.EPriority.HIGH), new PriorityPackageChannel(Models.Queue.Enums.EPriority.LOW));
+            var package = new Package { Id = 7, GuidCompany = Guid.NewGuid(), DownloadGuid = Guid.NewGuid() };
+            urgent.Enqueue(new Models.Queue.ServiceQueueItem(package, Models.Queue.Enums.EPriority.URGENT));
+
+            Assert.Empty(await queues.ExtractAndGroupPackagesByRFCAndPriorityAsync());
+
+            Assert.Equal(1, urgent.Count());
+            Assert.True(urgent.TryDequeue(out var again));
+            Assert.Same(package, again.Package);
         }
     }
 }

@@ -43,10 +43,13 @@ namespace IxreNex.XmlDownload.Queue.Domain
         /// </summary>
         public void Release()
         {
-            // Re-enqueue goes through the key check; since the key is still active, the channel's
-            // Enqueue refuses it unless the key was released first.
+            // Re-enqueue goes through the key check; the key is still active, so it is released
+            // first or the channel's Enqueue would refuse it.
             if (!_confirmed)
+            {
+                _originalQueue.TryReleaseKey(Item.ServiceKey.Key);
                 _originalQueue.Enqueue(Item);
+            }
         }
     }
 }
