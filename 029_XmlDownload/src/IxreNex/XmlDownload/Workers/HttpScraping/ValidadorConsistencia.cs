@@ -85,11 +85,10 @@ namespace IxreNex.XmlDownload.Workers.HttpScraping
                 if (paginadoSegundaConsistente) criteriosFalladosSegunda += "+PAGINADO_OK";
                 if (!lb4PresenteSegunda) criteriosFalladosSegunda += "+NO_LB4_ENCONTRADO";
 
-                // Any single criterion is enough: equal counts, paging under the blank limit, or
-                // the label present on the second run.
+                // Equal counts, or the label present on the second run. The paging test only
+                // marks the log: it passes whenever not every page was visited.
                 bool consistente =
                     cantidadIgual
-                    || paginadoSegundaConsistente
                     || lb4PresenteSegunda;
 
                 return new ResultadoVerificacion(
