@@ -26,7 +26,7 @@ namespace IxreNex.WF.ExecuteProcess
             // The returned flags tell the caller not to reload the page and to keep the "recibido"
             // document type.
             t.reloadPage = false;
-            t.typeDocuments = "recibido";
+            t.typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Recibidos;
             return t;
         }
     }
