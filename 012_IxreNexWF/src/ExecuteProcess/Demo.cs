@@ -30,7 +30,7 @@ namespace IxreNex.WF.ExecuteProcess
             var t = new ExecuteProcessResult();
 
             t.reloadPage = false;
-            t.typeDocuments = "emitido";
+            t.typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Emitidos;
             return t;
         }
     }
