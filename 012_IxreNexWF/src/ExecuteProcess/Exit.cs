@@ -22,7 +22,7 @@ namespace IxreNex.WF.ExecuteProcess
 		{
 			var executeProcessResult = new ExecuteProcessResult();
 			executeProcessResult.reloadPage = true;
-			executeProcessResult.typeDocuments = "";
+			executeProcessResult.typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Nothing;
 
 			// Application.Exit only starts the shutdown, so the result below is still returned to
 			// the caller.
