@@ -25,7 +25,7 @@ namespace IxreNex.WF.ExecuteProcess
             System.Diagnostics.Process.Start(filename);
             var t = new IxreNex.WF.Entities.ExecuteProcessResult();
             t.reloadPage = false;
-            t.typeDocuments = "recibido";
+            t.typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Recibidos;
             return t;
         }
      
