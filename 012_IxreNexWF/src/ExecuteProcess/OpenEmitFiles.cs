@@ -19,7 +19,7 @@ namespace IxreNex.WF.ExecuteProcess
 
         public ExecuteProcessResult ExecuteAction(string guidCompany)
         {
-            ExecuteProcessResult ExecuteProcessResult = OpenSelectedFiles(initialPath, fileNameSelectedPath, "Emitidos");
+            ExecuteProcessResult ExecuteProcessResult = OpenSelectedFiles(initialPath, fileNameSelectedPath, (int)IxreNex.Models.Platforma.RequestTypeEnum.Emitidos);
             return ExecuteProcessResult;
         }
     }
