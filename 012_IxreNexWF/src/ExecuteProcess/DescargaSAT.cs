@@ -44,7 +44,7 @@ namespace IxreNex.WF.ExecuteProcess
             // to Cancel.
             var executeProcessResult = new ExecuteProcessResult()
             {
-                typeDocuments = "Recibidos",
+                typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Recibidos,
                 reloadPage = SATScrapper.UserInterface.frmLogin.DialogResult == DialogResult.OK
             };
 
