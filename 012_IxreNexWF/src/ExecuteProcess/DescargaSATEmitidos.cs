@@ -33,7 +33,7 @@ namespace IxreNex.WF.ExecuteProcess
             loginPeltelio.ShowDialog();
             var ExecuteProcessResult = new ExecuteProcessResult()
             {
-                typeDocuments = "Emitidos"
+                typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Emitidos
             };
             // Read before the static DialogResult is reset below; afterwards it would always be
             // Cancel.
