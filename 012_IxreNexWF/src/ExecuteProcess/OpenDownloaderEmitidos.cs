@@ -35,7 +35,7 @@ namespace IxreNex.WF.ExecuteProcess
             loginPeltelio.ShowDialog();
             var ExecuteProcessResult = new ExecuteProcessResult()
             {
-                typeDocuments = "Emitidos"
+                typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Emitidos
             };
             // Always true here, even when the login dialog was cancelled.
             ExecuteProcessResult.reloadPage = true;
