@@ -39,7 +39,7 @@ namespace IxreNex.WF.ExecuteProcess
             loginPeltelio.ShowDialog();
             var ExecuteProcessResult = new ExecuteProcessResult()
             {
-                typeDocuments = "Recibidos"
+                typeDocuments = (int)IxreNex.Models.Platforma.RequestTypeEnum.Recibidos
             };
             // Fixed at false, whatever the user did in the login dialog.
             ExecuteProcessResult.reloadPage = false;
@@ -73,7 +73,7 @@ namespace IxreNex.WF.ExecuteProcess
 
         public ExecuteProcessResult ExecuteAction(string guidCompany)
         {
-            ExecuteProcessResult ExecuteProcessResult = OpenSelectedFiles(initialPath, fileNameSelectedPath, "Recibidos");
+            ExecuteProcessResult ExecuteProcessResult = OpenSelectedFiles(initialPath, fileNameSelectedPath, (int)IxreNex.Models.Platforma.RequestTypeEnum.Recibidos);
             return ExecuteProcessResult;
         }
     }
