@@ -26,11 +26,11 @@ namespace IxreNex.Models.Platforma
         /// <summary>
         /// Download type define el tipo de descarga (metadata, Emitidos, Recibidos)
         /// </summary>
-        public DownloadTypeEnum DownloadType { get; set; } = DownloadTypeEnum.XML;
+        public DownloadTypeEnum DownloadType { get; set; } = DownloadTypeEnum.CFDI;
         /// <summary>
         /// Define el estado del documento (Vigente/Cancelado)
         /// </summary>
-        public CfdiDownloadManagerType DocumentStatus { get; set; } = CfdiDownloadManagerType.EN_TODOS_LOS_ESTADOS;
+        public CfdiDownloadManagerType DocumentStatus { get; set; } = CfdiDownloadManagerType.TODOS;
         /// <summary>
         /// Esto es opcional, puede ser requerido en la consulta, sin embargo no se utilizará en el servicio de descargas.
         /// </summary>
@@ -46,19 +46,16 @@ namespace IxreNex.Models.Platforma
         /// <param name="typeRequest"></param>
         public void SetTypesFromRequest(DocumentTypeEnum typeRequest)
         {
-            // HasFlag is called on the reporte constant with the request as argument, so this is
-            // true only when every bit of typeRequest is also set in reporte. Undefined is tested
-            // first because a zero value would pass HasFlag and wrongly select PDF.
-            if(typeRequest == DocumentTypeEnum.Undefined || !DocumentTypeEnum.reporte.HasFlag(typeRequest))
-                DownloadType = DownloadTypeEnum.XML;
-            else DownloadType = DownloadTypeEnum.PDF;
+            // Only the two Metadata members ask for the metadata report; every other member asks
+            // for the CFDI.
+            if(typeRequest != DocumentTypeEnum.Emitidos_Metadata && typeRequest != DocumentTypeEnum.Recibidos_Metadata)
+                DownloadType = DownloadTypeEnum.CFDI;
+            else DownloadType = DownloadTypeEnum.Metadata;
 
-            // Same subset test against emisor: any request carrying a bit outside emisor falls
-            // back to CFDI, and only a request that lies entirely within emisor becomes Metadata.
-            // The two decisions are independent, so one request can map to PDF together with CFDI.
-            if(typeRequest == DocumentTypeEnum.Undefined || !DocumentTypeEnum.emisor.HasFlag(typeRequest))
-                Type = RequestTypeEnum.CFDI;
-            else Type = RequestTypeEnum.Metadata;
+            // Only the two Emitidos members are issued; every other member is received.
+            if(typeRequest != DocumentTypeEnum.Emitidos_Metadata && typeRequest != DocumentTypeEnum.Emitidos_Cfdi)
+                Type = RequestTypeEnum.Recibidos;
+            else Type = RequestTypeEnum.Emitidos;
         }
     }
 }
