@@ -5,7 +5,7 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Models
         /// <summary>
         /// The base check looks only at the status code.
         /// </summary>
-        public virtual bool IsOk() => this.CodigoEstatus == ECodigoMensajesSAT.CODIGO_OPERACION_SATISFACTORIA;
+        public virtual bool IsOk() => this.CodigoEstatus == ECodigoMensajesSAT.Solicitud_Con_Exito;
 
         public ECodigoMensajesSAT CodigoEstatus { get; set; }
 
@@ -22,10 +22,9 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Models
     public class VerifySatResponse : RespuestaSAT 
     {
         /// <summary>
-        /// This is true only for DOCUMENTS_COMPLETOS, so TERMINADA alone does not set it even
-        /// though IsOk accepts it.
+        /// This is true only for Terminada, the state in which the packages can be downloaded.
         /// </summary>
-        public bool responseReceived => this.CodigoSolicitud == EEstadoSolicitudSAT.DOCUMENTOS_COMPLETOS;
+        public bool responseReceived => this.CodigoSolicitud == EEstadoSolicitudSAT.Terminada;
 
         public EEstadoSolicitudSAT CodigoSolicitud { get; set; }
 
@@ -34,29 +33,25 @@ namespace IxreNex.XmlDownload.PlatformCFDI.Models
         public int NumeroCFDIs { get; set; }
 
         /// <summary>
-        /// Success needs both a successful status code and a request state of DOCUMENTOS_COMPLETOS
-        /// or TERMINADA.
+        /// Success needs both a successful status code and the request state Terminada.
         /// </summary>
         public override bool IsOk()
         {
-            return this.CodigoEstatus == ECodigoMensajesSAT.CODIGO_OPERACION_SATISFACTORIA
-                && (
-                    this.CodigoSolicitud == EEstadoSolicitudSAT.DOCUMENTOS_COMPLETOS 
-                    || this.CodigoSolicitud == EEstadoSolicitudSAT.TERMINADA
-                );
+            return this.CodigoEstatus == ECodigoMensajesSAT.Solicitud_Con_Exito
+                && this.CodigoSolicitud == EEstadoSolicitudSAT.Terminada;
         }
 
         /// <summary>
-        /// This is true when the call itself succeeded but the request was RECHAZADA or VENCIDA. A
-        /// SOLICITUD_TOKEN_RECHAZADA message code is excluded.
+        /// This is true when the call itself succeeded but the request was Rechazada or Vencida. A
+        /// Usuario_No_Valido message code (the token refused) is excluded.
         /// </summary>
         public bool isOkAndRejected()
         {
-            return this.CodigoEstatus == ECodigoMensajesSAT.CODIGO_OPERACION_SATISFACTORIA
-                && this.CodigoMensaje != ECodigoMensajesSAT.SOLICITUD_TOKEN_RECHAZADA
+            return this.CodigoEstatus == ECodigoMensajesSAT.Solicitud_Con_Exito
+                && this.CodigoMensaje != ECodigoMensajesSAT.Usuario_No_Valido
                 && (
-                    this.CodigoSolicitud == EEstadoSolicitudSAT.RECHAZADA
-                    || this.CodigoSolicitud == EEstadoSolicitudSAT.VENCIDA
+                    this.CodigoSolicitud == EEstadoSolicitudSAT.Rechazada
+                    || this.CodigoSolicitud == EEstadoSolicitudSAT.Vencida
                 );
         }
     }
