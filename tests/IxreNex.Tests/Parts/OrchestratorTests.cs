@@ -133,5 +133,22 @@ namespace IxreNex.Tests
             Assert.True(urgent.TryDequeue(out var again));
             Assert.Same(package, again.Package);
         }
+
+        [Fact]
+        public async Task LeasedPackage_StillInFlight_KeepsItsKeyThroughMaintenanceCleanup()
+        {
+            using var store = new StorageTestStore();
+            var urgent = new PriorityPackageChannel(Models.Queue.Enums.EPriority.URGENT);
+            var queues = new QueueService(store.Storage, store.Query, null, null, new GlobalParameters(), urgent,
+                new PriorityPackageChannel(Models.Queue.Enums.EPriority.HIGH), new PriorityPackageChannel(Models.Queue.Enums.EPriority.LOW));
+            var item = new Models.Queue.ServiceQueueItem(new Package { Id = 7, GuidCompany = Guid.NewGuid(), DownloadGuid = Guid.NewGuid() },
+                Models.Queue.Enums.EPriority.URGENT);
+            urgent.Enqueue(item);
+            Assert.Single(await queues.ExtractAndGroupPackagesByRFCAndPriorityAsync());
+
+            queues.CleanOrphanedKeys();
+
+            Assert.True(urgent.ContainsKey(item.ServiceKey.Key));
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using IxreNex.Models.Storage;
@@ -36,6 +37,8 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
         private readonly CompanyEligibilitySpec _companySpec;
         private readonly PackageEnqueueableSpec _packageSpec;
         private readonly QueueCapacityPolicy _capacityPolicy;
+        // Keys leased out of the queues and not yet released: their packages are in flight.
+        private readonly ConcurrentDictionary<string, byte> _leasedKeys = new ConcurrentDictionary<string, byte>();
 
         public QueueService(IStorageFacade StorageFacade, IStorageQueryFacade StorageQueryFacade, IProcessManager processManager, IImpersonationService Impersonator, GlobalParameters Parameters,
             IQueueWithKeyTracking<ServiceQueueItem> urgentQueue,
@@ -416,6 +419,7 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
             {
                 if (queue.TryDequeue(out var item))
                 {
+                    _leasedKeys[item.ServiceKey.Key] = 0;
                     leases.Add(new QueueLease(item, priority, queue));
                 }
             }
@@ -520,6 +524,7 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
             }
 
             bool liberado = false;
+            _leasedKeys.TryRemove(key, out _);
 
             // Si se proporciona prioridad, liberar solo de esa cola (optimización)
             if (priority.HasValue)
@@ -575,19 +580,19 @@ namespace IxreNex.XmlDownload.Domain.Queue.Services
         private void CleanOrphanedKeysInQueue(IQueueWithKeyTracking<ServiceQueueItem> queue, string queueName)
         {
             // Keys are taken from the items still waiting in the queue. An active key with no
-            // waiting item is treated as orphaned and released.
+            // waiting item and no lease still in flight is treated as orphaned and released.
             var keysInQueue = new HashSet<string>(
                 queue.Where(x => x?.ServiceKey?.Key != null)
                      .Select(x => x.ServiceKey.Key)
             );
 
             // A key leased by ExtractAndGroupPackagesByRFCAndPriorityAsync is already out of the
-            // queue, so if this runs while that key is still active, the key is released.
+            // queue, so it is kept while its package is in flight, until its key is released.
             var activeKeys = queue.GetActiveKeys();
 
             foreach (var key in activeKeys)
             {
-                if (!keysInQueue.Contains(key))
+                if (!keysInQueue.Contains(key) && !_leasedKeys.ContainsKey(key))
                 {
                     // Liberar keys huérfanas (que ya no están en la cola)
                     queue.TryReleaseKey(key);
