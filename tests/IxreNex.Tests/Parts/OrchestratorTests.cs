@@ -150,5 +150,14 @@ namespace IxreNex.Tests
 
             Assert.True(urgent.ContainsKey(item.ServiceKey.Key));
         }
+
+        [Fact]
+        public void RangeTooLargeCode_IsClassifiedForSubdivision()
+        {
+            var classifier = new IxreNex.XmlDownload.Application.Services.ErrorClassifier();
+
+            Assert.Equal(IxreNex.Abstractions.Orchestrator.ErrorClassification.Subdivision, classifier.Classify(5000));
+            Assert.False(classifier.IsTerminal(5000));
+        }
     }
 }

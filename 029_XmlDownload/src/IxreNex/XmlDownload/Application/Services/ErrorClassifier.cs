@@ -17,7 +17,6 @@ namespace IxreNex.XmlDownload.Application.Services
         {
             404,
             401,
-            5000,
             5002
         };
 
@@ -41,9 +40,8 @@ namespace IxreNex.XmlDownload.Application.Services
         };
 
         /// <summary>
-        /// Checks run in a fixed order, so a code in two sets gets the first match. 5000 is in both
-        /// TerminalCodes and SubdivisionCodes, so it comes back Terminal and Subdivision is
-        /// never returned for it.
+        /// Checks run in a fixed order, so a code in two sets would get the first match; each code
+        /// is in one set only, so 5000 comes back Subdivision.
         /// </summary>
         public Abstractions.ErrorClassification Classify(int errorCode)
         {
@@ -72,8 +70,7 @@ namespace IxreNex.XmlDownload.Application.Services
                Classify(errorCode) == Abstractions.ErrorClassification.Unknown;
 
         /// <summary>
-        /// Reads the set directly rather than Classify, so 5000 answers true here and also in
-        /// RequiresSubdivision.
+        /// Reads the set directly rather than Classify, which agrees while each code is in one set.
         /// </summary>
         public bool IsTerminal(int errorCode)
             => TerminalCodes.Contains(errorCode);
