@@ -128,8 +128,6 @@ namespace IxreNex.XmlDownload.Application.Services
                         case ErrorClassification.Terminal:
                             return RetryResult<T>.Terminal(lastResult, totalRetries, errorCode.Value);
 
-                        // Not reached for 5000 while the classifier returns Terminal first for
-                        // that code.
                         case ErrorClassification.Subdivision:
                             // Subdivisión es responsabilidad del caller.
                             return RetryResult<T>.NeedsSubdivision(lastResult, totalRetries, errorCode.Value);
