@@ -26,10 +26,10 @@ namespace IxreNex.XmlDownload.Application.Services
             new RetryResult<T> { Value = value, Success = false, Attempts = attempts, Outcome = RetryOutcome.Terminal, ErrorCode = errorCode };
 
         public static RetryResult<T> NeedsSubdivision(T value, int attempts, int errorCode) =>
-            new RetryResult<T> { Value = value, Success = false, Attempts = attempts, Outcome = RetryOutcome.NeedsSubdivision, ErrorCode = errorCode };
+            new RetryResult<T> { Value = value, Success = false, Attempts = attempts, Outcome = RetryOutcome.Subdivision, ErrorCode = errorCode };
 
         public static RetryResult<T> Withdrawal(T value, int attempts, int errorCode) =>
-            new RetryResult<T> { Value = value, Success = false, Attempts = attempts, Outcome = RetryOutcome.Withdrawal, ErrorCode = errorCode };
+            new RetryResult<T> { Value = value, Success = false, Attempts = attempts, Outcome = RetryOutcome.GracefulWithdrawal, ErrorCode = errorCode };
 
         /// <summary>
         /// Value may be the type's default when every attempt threw.
