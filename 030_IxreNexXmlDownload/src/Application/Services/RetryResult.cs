@@ -59,13 +59,13 @@ namespace IxreNex.XmlDownload.Application.Services
                 Value = value,
                 Success = false,
                 Attempts = attempts,
-                Outcome = RetryOutcome.NeedsSubdivision,
+                Outcome = RetryOutcome.Subdivision,
                 ErrorCode = errorCode
             };
         }
 
         /// <summary>
-        /// Maps to RetryOutcome.Graceful, the withdraw outcome.
+        /// Maps to RetryOutcome.GracefulWithdrawal, the withdraw outcome.
         /// </summary>
         public static RetryResult<T> Withdrawal(T value, int attempts, int errorCode)
         {
@@ -74,7 +74,7 @@ namespace IxreNex.XmlDownload.Application.Services
                 Value = value,
                 Success = false,
                 Attempts = attempts,
-                Outcome = RetryOutcome.Graceful,
+                Outcome = RetryOutcome.GracefulWithdrawal,
                 ErrorCode = errorCode
             };
         }
