@@ -76,6 +76,21 @@ namespace IxreNex.Tests
             }
         }
 
+        [Fact]
+        public async Task SatDownloadService_AMetadataRequestForCurrentCfdiSendsVigente()
+        {
+            using (var fiel = TestFiel.Vigente(Rfc))
+            using (var carpeta = new CarpetaDePrueba())
+            using (var sat = Iniciar(carpeta.Ruta))
+            {
+                var servicio = new SatDownloadService(Parametros(fiel.CerPath, fiel.KeyPath, fiel.Password));
+
+                string id = await servicio.SendRequest(new CfdiRequestConfig { StartDate = Inicio, EndDate = Fin, TypeRequest = DocumentTypeEnum.Emitidos_Metadata, DocumentStatus = CfdiDownloadManagerType.VIGENTES });
+
+                Assert.Equal("Vigente", sat.Solicitudes[id].Estado);
+            }
+        }
+
         internal static ServicioSat Iniciar(string carpeta)
         {
             var sat = new ServicioSat(ServicioSat.ClavesDirecciones.Select(clave => ConfigurationManager.AppSettings[clave]), carpeta);

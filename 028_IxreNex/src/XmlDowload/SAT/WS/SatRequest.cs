@@ -52,9 +52,9 @@ namespace IxreNex.XmlDowload.SAT.WS
             // leaving extra spaces in the element, and those spaces are part of the digested text.
             string emisor = tipoDocumento == RequestTypeEnum.Emitidos ? "RfcEmisor=\"" + rfc + "\"" : "";
             string receptor = tipoDocumento == RequestTypeEnum.Recibidos ? "RfcReceptor=\"" + rfc + "\"" : string.Empty;
-            // Turns the enum name into capitalised form, e.g. TODOS becomes "Todos" and CANCELADO
-            // becomes "Cancelado".
-            var estado = char.ToUpper(documentStatus.ToString()[0]) + documentStatus.ToString().Substring(1).ToLower();
+            // The values SAT takes, as in the CFDI request: TODOS is "Todos", CANCELADO is
+            // "Cancelado" and any other status "Vigente".
+            var estado = documentStatus == CfdiDownloadManagerType.TODOS ? "Todos" : documentStatus == CfdiDownloadManagerType.CANCELADO ? "Cancelado" : "Vigente";
             var subfijoSolicitud = tipoDocumento
                            == RequestTypeEnum.Emitidos ? "Emitidos" : "Recibidos";
 
