@@ -122,10 +122,10 @@ namespace IxreNex.WF.Services
 
             List<IxreNex.Schemas.Storage.CompaniesData> CompaniesList = SyvaTec.Storage.DataRepoManager.Instance.GetAllCompanies();
 
-            // The match on RFC is exact and case-sensitive, and the dslid argument is not used for
-            // filtering.
+            // The blocked (inactive) companies with this DSLID; an empty RFC takes any, else the
+            // RFC must match without regard to case.
             company_data_block = CompaniesList.Where(c =>
-                      c.RFC == rfc
+                      c.DSLID == dslid && !c.EsActiva && (string.IsNullOrEmpty(rfc) || string.Equals(c.RFC, rfc, StringComparison.OrdinalIgnoreCase))
                   ).ToList();
 
             return company_data_block;
