@@ -465,11 +465,12 @@ namespace IxreNex.Connect.HubCompany
                         }
                     }
 
-                    // These fields are set on dslFiel, but they are not saved in this method.
+                    // These fields are set on dslFiel and saved to DSLList.
                     dslFiel.EstatusFiel = SelectedCompany.ADDFiel.InvalidFielCertificate ? (int)Version.SATFiel.INVALIDO : (int)Version.SATFiel.VIGENTE;
                     dslFiel.fechaInicial = SelectedCompany.ADDFiel.DateStartFiel;
                     dslFiel.fechaFinal = SelectedCompany.ADDFiel.DateEndFiel;
                     dslFiel.mensajeadicional = SelectedCompany.ADDFiel.FielMessageError;
+                    await Task.Run(() => new IxreNex.DataStorage.DSLListDM().Actualizar(dslFiel));
 
                     await Task.Run(() =>
                     {
