@@ -159,6 +159,80 @@ namespace IxreNex.Tests
         }
 
         /// <summary>
+        /// The download hub's connection with the service down: a monitor tick's reconnect that
+        /// spends its attempts faults ConnectionStarted, as the first connect does, so whoever
+        /// awaits it does not wait forever.
+        /// </summary>
+        [Fact]
+        public void DownloadConnection_ReconnectThatFails_FaultsConnectionStarted()
+        {
+            PointAtService(NoServicePort);
+            Capture(() =>
+            {
+                using (var connection = new DownloadServiceConnection<DownloadServiceClientPush>("HubDownloadService", null, maxRetries: 1))
+                {
+                    var tick = typeof(DownloadServiceConnection<DownloadServiceClientPush>).GetMethod("CheckConnectionHealth", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.True(Task.Run(() => (Task)tick.Invoke(connection, null)).Wait(20000));
+                    Assert.True(connection.ConnectionStarted.IsFaulted);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The download hub's connection closed while it connects: Dispose during a connect
+        /// attempt that then fails ends the connect quietly, and Dispose during a monitor tick's
+        /// reconnect ends that reconnect, which makes no connection after it.
+        /// </summary>
+        [Fact]
+        public void DownloadConnection_DisposedDuringAConnectOrAReconnect_EndsThere()
+        {
+            // A listener that drops each connection after 1 s, so the attempt fails after Dispose.
+            const int DroppingPort = 18143;
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, DroppingPort);
+            listener.Start();
+            Task.Run(async () =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var client = await listener.AcceptTcpClientAsync();
+                        _ = Task.Delay(1000).ContinueWith(_ => client.Close());
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            });
+            try
+            {
+                Capture(() =>
+                {
+                    PointAtService(DroppingPort);
+                    var connecting = new DownloadServiceConnection<DownloadServiceClientPush>("HubDownloadService", null, maxRetries: 2);
+                    var connect = Task.Run(connecting.ConnectWithRetriesAsync);
+                    Thread.Sleep(300);
+                    connecting.Dispose();
+                    Assert.True(connect.Wait(20000));
+
+                    PointAtService(NoServicePort);
+                    var reconnecting = new DownloadServiceConnection<DownloadServiceClientPush>("HubDownloadService", null, maxRetries: 2);
+                    Task.Run(reconnecting.ConnectWithRetriesAsync).Wait(20000);
+                    var tick = typeof(DownloadServiceConnection<DownloadServiceClientPush>).GetMethod("CheckConnectionHealth", BindingFlags.Instance | BindingFlags.NonPublic);
+                    var reconnect = Task.Run(() => (Task)tick.Invoke(reconnecting, null));
+                    Thread.Sleep(500);
+                    reconnecting.Dispose();
+                    Assert.True(reconnect.Wait(20000));
+                    Assert.Null(reconnecting.Connection);
+                });
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        /// <summary>
         /// The extra parameters of a request's documents, asked for by the page with the ADD
         /// behind the service: the dialog's values are stored with the document and reach its
         /// metadata in the ADD.

@@ -43,15 +43,17 @@ namespace IxreNex.WF.Communication.DownloadService
         public async Task ConnectWithRetriesAsync()
         {
             _cts = new CancellationTokenSource();
+            // Dispose sets _cts to null, so the loop keeps the token it started with.
+            var token = _cts.Token;
             _connectionStartedTcs = new TaskCompletionSource<bool>();
             int retryCount = 0;
             
-            while (!_cts.IsCancellationRequested && retryCount < _maxRetries)
+            while (!token.IsCancellationRequested && retryCount < _maxRetries)
             {
                 try
                 {
                     Console.WriteLine($"Conectando a {_hubName} (intento {retryCount + 1}/{_maxRetries})");
-                    await ConnectAsync(_cts.Token);
+                    await ConnectAsync(token);
                     
                     // Configurar manejo de eventos de la conexión
                     SetupConnectionEvents();
@@ -73,11 +75,11 @@ namespace IxreNex.WF.Communication.DownloadService
                     int retryDelayMilliseconds = Math.Min(10000, (int)(Math.Pow(2, retryCount) * 1000));
                     Console.WriteLine($"Intento {retryCount} fallido: {ex.Message}. Reintentando en {retryDelayMilliseconds /1000}s...");
                     
-                    if (!_cts.IsCancellationRequested)
+                    if (!token.IsCancellationRequested)
                     {
                         try
                         {
-                            await Task.Delay(retryDelayMilliseconds, _cts.Token);
+                            await Task.Delay(retryDelayMilliseconds, token);
                         }
                         catch (TaskCanceledException)
                         {
@@ -248,8 +250,9 @@ namespace IxreNex.WF.Communication.DownloadService
                 // Si no estamos conectados, intentar reconectar
                 if (Connection == null || Connection.State != ConnectionState.Connected)
                 {
-                    // Uses CancellationToken.None, so this reconnect does not depend on _cts.
-                    await ReconnectWithRetriesAsync(CancellationToken.None);
+                    // Uses the token of _cts once a connect has run, so Dispose stops this
+                    // reconnect.
+                    await ReconnectWithRetriesAsync(_cts?.Token ?? CancellationToken.None);
                     return;
                 }
                 
@@ -267,7 +270,7 @@ namespace IxreNex.WF.Communication.DownloadService
                     {
                         Console.WriteLine($"Ping falló para {_hubName}: {ex.Message}");
                         // La conexión puede estar muerta aunque no lo haya detectado SignalR
-                        await ReconnectWithRetriesAsync(CancellationToken.None);
+                        await ReconnectWithRetriesAsync(_cts?.Token ?? CancellationToken.None);
                     }
                 }
             }
@@ -325,11 +328,13 @@ namespace IxreNex.WF.Communication.DownloadService
                
             }
             
-            // When all reconnect attempts fail, this is only logged. ConnectionStarted stays
-            // pending, and the next monitor tick can try again if a timer is still running.
+            // When all reconnect attempts fail, ConnectionStarted faults as after the first
+            // connect, and the next monitor tick can try again if a timer is still running.
             if (retryCount >= _maxRetries)
             {
-                Console.WriteLine($"No se pudo reconectar a {_hubName} después de {_maxRetries} intentos");
+                string msg = $"No se pudo reconectar a {_hubName} después de {_maxRetries} intentos";
+                Console.WriteLine(msg);
+                _connectionStartedTcs.TrySetException(new InvalidOperationException(msg));
             }
             Interlocked.Exchange(ref _reconnecting, 0);
         }
