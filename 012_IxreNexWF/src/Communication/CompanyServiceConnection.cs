@@ -279,17 +279,19 @@ namespace IxreNex.WF.Communication
         public async Task ConnectWithRetriesAsync()
         {
             _cts = new CancellationTokenSource();
+            // Dispose sets _cts to null, so the loop keeps the token it started with.
+            var token = _cts.Token;
 
             // Crear una nueva instancia del TaskCompletionSource aquí
             _connectionStartedTcs = new TaskCompletionSource<bool>();
 
             int retryCount = 0;
-            while (!_cts.IsCancellationRequested && retryCount < _maxRetries)
+            while (!token.IsCancellationRequested && retryCount < _maxRetries)
             {
                 try
                 {
                     Console.WriteLine($"Conectando a {_hubName} (intento {retryCount + 1}/{_maxRetries})");
-                    await ConnectAsync(_cts.Token);
+                    await ConnectAsync(token);
                     SetupConnectionEvents();
                     StartConnectionMonitoring();
                     Console.WriteLine($"Conectado exitosamente a {_hubName}");
@@ -305,7 +307,7 @@ namespace IxreNex.WF.Communication
                     Console.WriteLine($"Intento {retryCount} fallido para {_hubName}: {ex.Message}. Reintentando en {delay / 1000}s...");
                     try
                     {
-                        await Task.Delay(delay, _cts.Token);
+                        await Task.Delay(delay, token);
                     }
                     catch (TaskCanceledException)
                     {
