@@ -166,7 +166,7 @@ namespace IxreNex.WF.Communication
                 }
                 catch (Exception)
                 {
-                    await ReconnectWithRetriesAsync(CancellationToken.None);
+                    await ReconnectWithRetriesAsync(_cts?.Token ?? CancellationToken.None);
                 }
             }
         }
@@ -212,15 +212,17 @@ namespace IxreNex.WF.Communication
             // A new token source and completion source are created on every call, so
             // ConnectionStarted tracks only the latest call.
             _cts = new CancellationTokenSource();
+            // Dispose sets _cts to null, so the loop keeps the token it started with.
+            var token = _cts.Token;
             _connectionStartedTcs = new TaskCompletionSource<bool>();
 
             int retryCount = 0;
-            while (retryCount < _maxRetries && !_cts.IsCancellationRequested)
+            while (retryCount < _maxRetries && !token.IsCancellationRequested)
             {
                 try
                 {
                     Console.WriteLine($"Conectando a {_hubName} (intento {retryCount + 1}/{_maxRetries})");
-                    await ConnectAsync(_cts.Token);
+                    await ConnectAsync(token);
                     SetupConnectionEvents();
                     StartConnectionMonitoring();
                     Console.WriteLine($"Conectado exitosamente a {_hubName}");
@@ -232,7 +234,7 @@ namespace IxreNex.WF.Communication
                     retryCount++;
                     int delay = Math.Min(120000, (int)Math.Pow(2, retryCount) * 1000);
                     Console.WriteLine($"Intento {retryCount} fallido para {_hubName}: {ex.Message}. Reintentando en {delay / 1000}s...");
-                    try { await Task.Delay(delay, _cts.Token); } catch (TaskCanceledException) { break; }
+                    try { await Task.Delay(delay, token); } catch (TaskCanceledException) { break; }
                 }
             }
 

@@ -214,6 +214,13 @@ namespace IxreNex.Tests
                     Thread.Sleep(300);
                     connecting.Dispose();
                     Assert.True(connect.Wait(20000));
+                    var companies = new CompanyServiceConnection<CompanyServiceClientPush>("HubCompanyService", null, maxRetries: 2);
+                    var add = new ADDServiceConnection<ADDServiceClientPush>("HubADDService", null, maxRetries: 2);
+                    var connects = new[] { Task.Run(companies.ConnectWithRetriesAsync), Task.Run(add.ConnectWithRetriesAsync) };
+                    Thread.Sleep(300);
+                    companies.Dispose();
+                    add.Dispose();
+                    Assert.True(Task.WaitAll(connects, 20000));
 
                     PointAtService(NoServicePort);
                     var reconnecting = new DownloadServiceConnection<DownloadServiceClientPush>("HubDownloadService", null, maxRetries: 2);
