@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using IxreNex.Abstractions.Orchestrator.Queue.ServiceDictionaries;
 using IxreNex.Infrastructure;
 using IxreNex.Models;
 using IxreNex.Models.Connect;
@@ -179,6 +180,69 @@ namespace IxreNex.Tests
             }
         }
     
+
+        // The CFDI worker's start and the CFDI files it writes (XmlMetadataDownloadService), on the
+        // issued package of a request queued for the company (the engine not started), its metadata
+        // taken as downloaded and SAT having its CFDI ready at the first verification.
+        private static async Task<(IWsSatDownloadService Servicio, DownloadReqPackage Package)> PaqueteEmitidosAsync(StorageTestStore store, TestFiel fiel, ServicioSat sat, string descargas)
+        {
+            var company = StorageTestStore.Company(Rfc);
+            await store.Storage.GuardarEmpresaAsync(company);
+            var parameters = CommonUtils.GetConfig<GlobalParameters>();
+            var processManager = new ProcessManager(store.Storage, store.Query);
+            var orchestrator = new Orchestrator(processManager, store.Storage, store.Query,
+                new CfdiDownloadService(parameters, processManager), new PackageDownloadPipeline(processManager, store.Query),
+                new ImpersonationService(), null, parameters);
+            var param = new CfdiDownloadParameter
+            {
+                guidCompany = company.CompanyGuid, Rfc = Rfc, FromDate = new DateTime(2024, 3, 1), ToDate = new DateTime(2024, 3, 31),
+                IncludeEmmited = true, Directory = descargas, PathCert = fiel.CerPath, PathKey = fiel.KeyPath, Password = fiel.Password
+            };
+            var queued = await orchestrator.ProcessDownload(param);
+            var package = (await orchestrator.GetDownloadPackages(Rfc, company.CompanyGuid, queued.Download.DownloadGUID)).Single(p => p.EsEmitidos);
+            package.MetadataDescargada = true;
+            package.SATMetadataRequestId = Guid.NewGuid().ToString();
+            sat.VerificacionesEnProceso = 0;
+            return (orchestrator.CrearServicioWsSat(queued.Download, package, param), package);
+        }
+
+        [Fact]
+        public async Task APackageWhoseMetadataRequestSatAnsweredExisting_StillHasItsCfdiDownloaded()
+        {
+            using (var fiel = TestFiel.Vigente(Rfc))
+            using (var carpeta = new CarpetaDePrueba())
+            using (var sat = Iniciar(carpeta.Ruta))
+            using (var store = new StorageTestStore())
+            {
+                string descargas = Path.Combine(store.BasePath, "descargas");
+                var (servicio, package) = await PaqueteEmitidosAsync(store, fiel, sat, descargas);
+                // SAT answered the package's metadata request as one it already had (5005).
+                package.SATMetadataCodigoSolicitud = 5005;
+
+                Assert.True((await servicio.ProcessDownload()).Success);
+                Assert.True(File.Exists(Path.Combine(descargas, "Emitidos", UuidEmitido1.ToLower() + ".xml")));
+            }
+        }
+
+        [Fact]
+        public async Task ACfdiFileThatCannotBeWritten_StoresNoDocumentForIt()
+        {
+            using (var fiel = TestFiel.Vigente(Rfc))
+            using (var carpeta = new CarpetaDePrueba())
+            using (var sat = Iniciar(carpeta.Ruta))
+            using (var store = new StorageTestStore())
+            {
+                string descargas = Path.Combine(store.BasePath, "descargas");
+                var (servicio, package) = await PaqueteEmitidosAsync(store, fiel, sat, descargas);
+                Directory.CreateDirectory(Path.Combine(descargas, "Emitidos"));
+                // The first issued CFDI's file is held open by another program while the package downloads.
+                using (new FileStream(Path.Combine(descargas, "Emitidos", UuidEmitido1.ToLower() + ".xml"), FileMode.Create, FileAccess.Write, FileShare.None))
+                    await servicio.ProcessDownload();
+
+                var documentos = await store.Query.ObtenerDocumentosPorPaqueteAsync(Rfc, package.GuidCompany, package.Id);
+                Assert.Equal(new[] { UuidEmitido2 }, documentos.Select(d => d.Uuid.ToString().ToUpper()));
+            }
+        }
 
         [Fact]
         public async Task ARequestCancelledAsItIsQueued_StoresAndDownloadsNothing()

@@ -114,7 +114,7 @@ namespace IxreNex.XmlDownload
                         package.SATMetadataRequestId = metadataResult.RequestId;
                         StartDownloadWorker(package, DownloadTypeEnum.Metadata);
                     }
-                    if (cfdiResult.Success && !package.CFDIDescargada && package.SATMetadataCodigoSolicitud != 5005 && _parameters.SATCaptureCfdiResponse)
+                    if (cfdiResult.Success && !package.CFDIDescargada && package.SATCfdiCodigoSolicitud != 5005 && _parameters.SATCaptureCfdiResponse)
                     {
                         package.SATCfdiDocumentId = cfdiResult.RequestId;
                         StartDownloadWorker(package, DownloadTypeEnum.CFDI);
@@ -642,14 +642,14 @@ namespace IxreNex.XmlDownload
             {
                 byte[] xmlBytes = System.Text.Encoding.UTF8.GetBytes(xmlContent);
                 // FileMode.Create truncates any existing file. FileShare.None blocks other writers
-                // while it is open. An IOException is swallowed below, so the document record is
-                // still built and points at this path.
+                // while it is open. An IOException is rethrown below, so ProcessSingleXml logs it
+                // and builds no document record pointing at this path.
                 using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None, 4096, FileOptions.SequentialScan))
                 {
                     fileStream.Write(xmlBytes, 0, xmlBytes.Length);
                 }
             }
-            catch (IOException) { }
+            catch (IOException) { throw; }
         }
 
         // Helper class for request execution results
