@@ -304,10 +304,9 @@ namespace IxreNex.XmlDownload
         }
         public DownloadRequest GetRequestById(string companyGuid, int id)
         {
-            // As with GetRequest, a miss yields an empty object, never null. For this reason the
-            // null checks in the UpdateRequest_* methods never fire, and a missing Id sends an
-            // empty request to UpdateRequest.
-            DownloadRequest result = new DownloadRequest();
+            // Unlike GetRequest, a miss yields null, so the null checks in the UpdateRequest_*
+            // methods skip a missing Id instead of sending an empty request to UpdateRequest.
+            DownloadRequest result = null;
 
             try
             {
