@@ -35,11 +35,12 @@ namespace IxreNex.XmlDownload
             var semaphore = new SemaphoreSlim(10);
             try
             {
-                List<Task> tasks = (await DataRepoManager.Instance.GetAllCompaniesGuid().ConfigureAwait(false)).Select(company => Task.Run(() =>
+                List<Task> tasks = (await DataRepoManager.Instance.GetAllCompaniesGuid().ConfigureAwait(false)).Select(company => Task.Run(async () =>
                     {
                         RequestRepo[company].GetCompanyCountDownloadRequestStatus();
                         PackageRepo[company].GetCompanyCountDownloadReqPackageStatus();
                         DocumentRepo[company].GetCompanyCountDownloadReqDocumentStatus();
+                        overall.Add(await GetLastRequestStatus(company).ConfigureAwait(false));
                     })).ToList();
 
                 await Task.WhenAll(tasks);
