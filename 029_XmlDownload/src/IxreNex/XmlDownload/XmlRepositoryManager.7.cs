@@ -176,9 +176,9 @@ namespace IxreNex.XmlDownload
                 // Get request from cache
                 DownloadRequest cachedRequest = GetRequest(request.guidCompany, request.DownloadGUID);
 
-                // Unlike the document and package paths, this does not check cachedRequest for
-                // null. A missing entry throws here, and the catch below handles it.
-                if (request.EstatusDescarga != EDownloadProgress.Error.ToString() && cachedRequest.EstatusDescarga != EDownloadProgress.Detenido.ToString())
+                // A request missing from the cache is not Detenido, so its update takes the first
+                // branch.
+                if (request.EstatusDescarga != EDownloadProgress.Error.ToString() && cachedRequest?.EstatusDescarga != EDownloadProgress.Detenido.ToString())
                 {
                     // Enqueue task
                     EnqueueTask(() =>
